@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Plain class with no members or behaviour; not a MonoBehaviour.
+/// </summary>
+public class GooglePlayDownloader{
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+/// <summary>
+/// Shows the level start banner on the game HUD.
+/// </summary>
+public class ActivateStartBanner : BaseEvent
+{
+	public override void StartEvent ()
+	{
+		GameHUDBase hud = GameUI.hud as GameHUDBase;
+		hud.BeginLevel();
+	}
+}

@@ -1,0 +1,41 @@
+using UnityEngine;
+
+public class AmazonaProjectileAttack : ProjectileAttack
+{
+  public override void FireAttack(ProxyCollider col)
+  {
+    if (col.entity.HitByAttack(attacks, _id))
+    {
+      // With a cooldown the entity is recorded as hit; a zero cooldown leaves it unrecorded.
+      if (attacks.attackStats.cooldown > 0f)
+        hitEntities.Add(col.entity.GetInstanceID());
+      GameObject vfxOverride = col.entity.GetOverrideHitPrefab();
+      if (attacks.hitPrefab || vfxOverride)
+      {
+        // Narrows the projectile's bounds to the overlap with the target, so the effect appears
+        // inside the contact area.
+        Rect bounds = enemyBox.bounds;
+        if (col.bounds.xMin > bounds.xMin)
+          bounds.xMin = col.bounds.xMin;
+
+        if (col.bounds.xMax < bounds.xMax)
+          bounds.xMax = col.bounds.xMax;
+
+        if (col.bounds.yMin > bounds.yMin)
+          bounds.yMin = col.bounds.yMin;
+
+        if (col.bounds.yMax < bounds.yMax)
+          bounds.yMax = col.bounds.yMax;
+
+        // The attack's own hit prefab wins over the target's override.
+        GameObject hitVfx = (attacks.hitPrefab) ? attacks.hitPrefab : vfxOverride;
+
+        Vector2 vfxPos = new Vector2(Random.Range(bounds.xMin, bounds.xMax),
+                                     Random.Range(bounds.yMin, bounds.yMax));
+        GameObject obj = Instantiate(hitVfx, vfxPos, Quaternion.identity) as GameObject;
+        // The effect lives for the cooldown but at least half a second.
+        Destroy(obj, Mathf.Max(attacks.attackStats.cooldown, 0.5f));
+      }
+    }
+  }
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+/// <summary>
+/// Starts music; the loop field doubles as the wait time before finishing.
+/// </summary>
+public class BGMEffect : BaseEvent {
+	
+	public override void StartEvent ()
+	{
+		MusicPlayer.PlayMusic (audioName, musicLoop);
+		Timer.CreateTimer (musicLoop, Finished);
+	}
+}

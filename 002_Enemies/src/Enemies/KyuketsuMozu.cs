@@ -1,0 +1,47 @@
+using System;
+using UnityEngine;
+
+namespace Enemies
+{
+    /// <summary>
+    /// Enemy that slows toward ࡻ along a curve during timed kamikaze steps and always faces the
+    /// closest player.
+    /// </summary>
+    public class KyuketsuMozu : Enemy
+    {
+        float baseSpeed;
+        public float ࡻ = 2;
+
+        protected override void Awake()
+        {
+            base.Awake();
+            // Captures the configured speed once so the lerp always starts from the original
+            // value.
+            baseSpeed = moveSpeed;
+        }
+
+        protected override void TakeDamage(float damage)
+        {
+            base.TakeDamage(damage);
+            // Any hit clears the override state.
+            SetOverrideState(null);
+        }
+
+        internal override void UpdateMovement()
+        {
+            // Plays the jump sound only when the kamikaze step index is 1 and ࠊ is zero.
+            if (ࡼ == MotionType.Kamikaze && ࢼ == 1 && ࠊ == 0)
+                SoundPlayer.PlaySound(oq.jumpSound);
+            if (ࡼ == MotionType.Kamikaze && ࢲ[ࢼ].minTime > 0f)
+                moveSpeed = Mathf.Lerp(baseSpeed, ࡻ, ࡽ.Evaluate(ࢢ.ࠈ));
+            base.UpdateMovement();
+        }
+
+        internal override void UpdateAnim()
+        {
+            Vector3 playerPosition = (PlayerSpawner.GetClosestPlayer(transform.position)).transform.position;
+            float playerX = playerPosition.x;
+            ahk.SetLookDirection(Math.Sign(playerX - transform.position.x));
+        }
+    }
+}

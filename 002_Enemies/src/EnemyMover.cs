@@ -1,0 +1,46 @@
+using UnityEngine;
+
+/// <summary>
+/// Mover that walks along the level path and reverses when the next step would leave it.
+/// </summary>
+public class EnemyMover : MoverBase
+{
+
+	//
+	// Methods
+	//
+	public override void FixedUpdate()
+	{
+        Vector2 pos = transform.position;
+		// The look-ahead point is one collider width to the right, whatever the direction, and is
+		// the point written to the position.
+		Vector2 nextPos = new Vector2(pos.x + baseCollider.bounds.width, transform.position.y) + velocity * Time.fixedDeltaTime;
+		Vector2 result;
+        if (LevelInfo.GetLevelInfo().pathData != null)
+        {
+			if (LevelInfo.GetLevelInfo().pathData.IsOnPath(nextPos, out result))
+			{
+				transform.position = nextPos;
+			}
+			else
+			{
+				// Bouncing back reverses direction without moving this step.
+				this.SetVelocity(-this.velocity);
+			}
+		}
+        else
+        {
+            transform.position = nextPos;
+        }
+        // Ground flag comes from a short downward ray. Only the CollidedBelow bit is set or
+        // cleared.
+        if (Physics2D.Raycast(this.transform.position, -Vector2.up, onGroundDistance, groundLayers))
+		{
+			m_onGround |= CollisionFlags.CollidedBelow;
+		}
+		else
+		{
+			m_onGround &= ~CollisionFlags.CollidedBelow;
+		}
+	}
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+
+/// <summary>
+/// Destroys the actor found by name at Init time.
+/// </summary>
+public class EntityDelete : BaseEvent {
+	
+	public override void Init(string audio, float time, Vector2 position, int wait, bool loop, string entity, GameObject child)
+	{
+		base.Init (audio, time, position, wait, loop, entity, child);
+		entityObject = GameObject.Find (ValueString);
+	}
+	
+	public override void StartEvent ()
+	{
+		GameObject.Destroy (entityObject);
+	}
+}

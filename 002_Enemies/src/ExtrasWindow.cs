@@ -1,0 +1,71 @@
+using UnityEngine;
+
+public class ExtrasWindow : SubMenuWindow
+{
+
+    protected override void OnAwake()
+    {
+        base.OnAwake();
+    }
+
+    public override void OnOpen()
+    {
+        base.OnOpen();
+
+        IButton comicButton = GetButton("ComicButton") as IButton;
+        IButton staffButton = GetButton("StaffRollButton") as IButton;
+        IButton backButton = GetButton("BackButton") as IButton;
+
+        // Vertical wrap: comic and staff roll both link to Back, and left and right are cleared so
+        // focus stays in this column.
+        comicButton.navigation.up = backButton;
+        backButton.navigation.down = comicButton;
+        comicButton.navigation.left = null;
+        comicButton.navigation.right = null;
+        staffButton.navigation.left = null;
+        staffButton.navigation.right = null;
+        staffButton.navigation.down = backButton;
+        backButton.navigation.up = staffButton;
+
+
+        AddButtonListener("ComicButton", OnComicButtonListener, HitPhase.up);
+        AddButtonListener("StaffRollButton", OpenStaffRoll, HitPhase.up);
+    }
+
+    private void OpenURL(string url)
+    {
+        Application.OpenURL(url);
+    }
+
+    private void OpenMomoJP()
+    {
+        OpenURL("http://comic-site.example/");
+    }
+
+    private void OpenStaffRoll()
+    {
+        mainMenu.OpenWindow(((IElement)mainMenu.creditsWindow).elementName);
+        mainMenu.activeWindow = mainMenu.creditsWindow;
+        CloseWindow();
+    }
+
+    public override void OnClose()
+    {
+        base.OnClose();
+        // Clearing listeners on buttons never registered here is harmless. StaffRollButton is not
+        // cleared, so reopening adds OpenStaffRoll again.
+        ClearButtonListeners("TwitterButton", HitPhase.up);
+        ClearButtonListeners("FacebookButton", HitPhase.up);
+        ClearButtonListeners("ShiftyButton", HitPhase.up);
+        ClearButtonListeners("ComicButton", HitPhase.up);
+    }
+
+    private void OnComicButtonListener()
+    {
+        // Opens the external link only after the player confirms.
+        PopupUtilities.OpenYesNoPrompt("$MenuShifty", OpenMomoJP);
+        (GetButton("ComicButton") as UIButton).SetMode(ButtonModes.Up);
+    }
+
+
+}

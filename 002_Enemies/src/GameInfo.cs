@@ -1,0 +1,258 @@
+using UnityEngine;
+
+/// <summary>
+/// Global game state: mode, tokens, credits, and which scene the loader should open next.
+/// </summary>
+public static class GameInfo {
+    public static class GameType {
+        public const byte ARCADE = 0;
+        public const byte STORY = 1;
+        public const byte PAUSE = 2;
+    }
+
+    private const string LOADER_SCENE = "Loader";
+    private const string DEFAULT_NEXT_LEVEL = "1-1";
+
+    public static bool updatedScreen = false;
+    private static string _goToLevel;
+    private static byte _type;
+    public static byte type {
+        get {
+            return _type;
+        }
+        private set {
+            _type = value;
+        }
+    }
+    public static bool isPlaying {
+        get {
+            // These compare against the GameType constants: 1 is STORY and 2 is PAUSE.
+            return type == 1;
+        }
+    }
+    public static bool isPaused {
+        get {
+            return type == 2;
+        }
+    }
+
+    private static byte _storyLevel;
+    public static byte storyLevel {
+        get {
+            return _storyLevel;
+        }
+        private set {
+            _storyLevel = value;
+        }
+    }
+
+    private static int _tokenCount;
+    public static int tokenCount {
+        get {
+            return _tokenCount;
+        }
+        private set {
+            _tokenCount = value;
+        }
+    }
+
+    private static int _creditCount;
+    public static int creditCount {
+        get {
+            return _creditCount;
+        }
+        private set {
+            _creditCount = value;
+        }
+    }
+
+    private static bool _test;
+    public static bool test {
+        get {
+            return _test;
+        }
+        private set {
+            _test = value;
+        }
+    }
+
+    /// <summary>
+    /// Runs on first access to any member, so the saved token and credit counts are loaded before
+    /// anything reads them.
+    /// </summary>
+    static GameInfo() {
+        _goToLevel = DEFAULT_NEXT_LEVEL;
+        Load();
+        GameCollection.SetInitialCollection();
+    }
+
+    public static void Load() {
+        if (SaveManager.HasData("LevelSelectUnlocked")) {
+            updatedScreen = (bool)SaveManager.Load("LevelSelectUnlocked");
+        }
+        if (SaveManager.HasData("Tokens")) {
+            tokenCount = (int)SaveManager.Load("Tokens");
+        } else {
+            tokenCount = 4;
+        }
+        if (SaveManager.HasData("Credits")) {
+            creditCount = (int)SaveManager.Load("Credits");
+        } else {
+            creditCount = 0;
+        }
+        // A player left with neither tokens nor credits gets 4 tokens back, so the game can always
+        // be started.
+        if (tokenCount == 0 && creditCount == 0) {
+            tokenCount = 4;
+        }
+        LoadLanguage();
+    }
+
+    public static void LoadLanguage() {
+        if (SaveManager.HasData("LanguageSelection")) {
+            SystemLanguage loadedLanguage = (SystemLanguage)(int)SaveManager.Load("LanguageSelection");
+            if (Localizer.language != loadedLanguage) {
+                Localizer.language = loadedLanguage;
+            }
+        }
+    }
+
+    public static void Save() {
+        SaveManager.Save("Tokens", tokenCount);
+        SaveManager.Save("Credits", creditCount);
+        SaveManager.Save("LevelSelectUnlocked", updatedScreen);
+        SaveManager.WriteToDisk();
+    }
+
+    public static void SaveLanguage() {
+        SaveManager.Save("LanguageSelection", Localizer.language);
+    }
+
+    public static void UnlockLevelSelect() {
+        updatedScreen = true;
+        SaveManager.Save("LevelSelectUnlocked", updatedScreen);
+        SaveManager.WriteToDisk();
+    }
+
+    public static void LoadAudioSettings(){
+        MusicPlayer.bgmVolume = (float)SaveManager.Load("MusicVolume");
+        SoundPlayer.sfxVolume = (float)SaveManager.Load("SoundVolume");
+    }
+
+    public static void LoadGraphicsSettings(){
+        Resolution resolution = (Resolution)SaveManager.Load("ScreenResolution");
+        bool fullscreen = (bool)SaveManager.Load("Fullscreen");
+
+        Screen.SetResolution(resolution.width, resolution.height, fullscreen);
+    }
+
+    public static void SetTokensAndCredits(int tokens, int credits) {
+        tokenCount = tokens;
+        creditCount = credits;
+    }
+
+    public static void AddToken() {
+        tokenCount++;
+        // The coin collector achievement is complete at 8 tokens. The value passed is the whole
+        // token count divided by 8, not the one token just added, and ReportProgress adds it to
+        // the stored progress.
+        AchievementManager.ReportProgress(AchievementManager.AchievementType.CoinCollector, ((float)tokenCount) / 8);
+        Save();
+    }
+
+    public static void AddToken(int count) {
+        tokenCount = tokenCount + count;
+        AchievementManager.ReportProgress(AchievementManager.AchievementType.CoinCollector, ((float)tokenCount) / 8);
+        Save();
+    }
+
+    public static bool UseToken() {
+        // Credits are capped at 9; inserting a token when at the cap does nothing.
+        if(creditCount >= 9) {
+            return false;
+        }
+        if(tokenCount > 0 && !PauseManager.IsPaused(PauseManager.EntityMask.AllEntities)) {
+            SoundPlayer.PlaySound("effect_InsertToken");
+            tokenCount--;
+            creditCount++;
+            Save();
+            return true;
+        }
+        return false;
+    }
+
+    public static bool UseCredit() {
+        if(creditCount > 0) {
+            creditCount--;
+            Save();
+            return true;
+        }
+        return false;
+    }
+
+    public static void SetCurrentMode(byte c) {
+		// Leaving a non-play state refills empty tokens, saves, resets player stats and resets the
+		// next level to the default. A test run skips all of this.
+		if (!isPlaying && !isPaused && !test) {
+			if (tokenCount == 0 && creditCount == 0) {
+				tokenCount = 4;
+			}
+            Save();
+            PlayerSpawner.ResetStats();
+            SetNextLevel();
+        }
+        type = c;
+	}
+
+    public static void LevelEnd() {
+        LoadLoaderScene();
+    }
+
+    public static void SetNextLevel() {
+        _goToLevel = DEFAULT_NEXT_LEVEL;
+    }
+
+    /// <summary>
+    /// gotoStage sets the test flag, which makes the loader open the credit scene and changes
+    /// whether a comic plays.
+    /// </summary>
+    public static void SetNextLevel(string nextLevel, bool gotoStage = false) {
+        test = gotoStage;
+        _goToLevel = nextLevel;
+    }
+
+    /// <summary>
+    /// Gets a value indicating whether the next level to be loaded is preceded by a Full Screen Image loading screen, or Comic.        
+    /// </summary>
+    public static bool ShoudLoadComic() {
+		if (!test) {
+			if (_goToLevel.Equals("2-1")) {
+				return false;
+			}
+            if (_goToLevel.Equals("3-1")) {
+                return false;
+            }
+            if (_goToLevel.Equals("4-1")) {
+                return false;
+            }
+            if (_goToLevel.Equals("5-1")) {
+                return false;
+            }
+            if (_goToLevel.Equals("Credits")) {
+                return true;
+            }
+        }
+        else if (_goToLevel.Equals("Credits")) {
+            return false;
+        }
+		return true;
+	}
+
+    public static string GetNextLevel() {
+        return _goToLevel;
+    }
+
+    public static void LoadLoaderScene() {
+        Application.LoadLevel(LOADER_SCENE);
+    }
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+
+/// <summary>
+/// Destroys the scene object whose name is ValueString; no match is ignored.
+/// </summary>
+public class KillFX : BaseEvent
+{
+	public override void StartEvent()
+	{
+		GameObject killFXObj = GameObject.Find (ValueString);
+		if (killFXObj != null)
+		{
+			GameObject.Destroy (killFXObj);
+		}
+	}	
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class MenuStarter : MonoBehaviour 
+{
+	/// <summary>
+	/// Clears any pause carried over from gameplay before the menu state is set.
+	/// </summary>
+	void Awake () 
+	{
+		PauseManager.UnpauseAll();
+		UIController.inst.SetState(GameState.MainMenu);
+	}
+}

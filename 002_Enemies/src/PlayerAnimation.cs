@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// Fires an animator trigger on player one only, named by audioName.
+/// </summary>
+public class PlayerAnimation : BaseEvent {
+	
+	public override void StartEvent ()
+	{
+		PlayerSpawner.player.animator.SetTrigger(audioName);
+	}
+}

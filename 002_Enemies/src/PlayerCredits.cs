@@ -1,0 +1,6 @@
+/// <summary>
+/// Declares a player-credits event type with no behaviour of its own.
+/// </summary>
+public class PlayerCredits : BaseEvent {
+	
+}

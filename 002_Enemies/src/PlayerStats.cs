@@ -1,0 +1,6 @@
+/// <summary>
+/// Declares a player-stats event type with no behaviour of its own.
+/// </summary>
+public class PlayerStats : BaseEvent {
+	
+}

@@ -1,0 +1,189 @@
+using UnityEngine;
+
+/// <summary>
+/// Jumps to the centre anchor, then dashes to the anchor opposite the one it started from.
+/// destination is set twice: first to the centre, then to the final anchor.
+/// </summary>
+public class RAmazonaStateJumpCharge : BossState
+{
+    private RAmazonaEnemy enemy;
+    private Vector2 startPos;
+    private Stage stage;
+    public float horizontalJumpSpeed = 10f;
+    public float jumpGravity = -20f;
+    public float dashSpeed = 10f;
+    private float ascentTime;
+    private float ascentGravity;
+    private Vector2 jumpStartPos;
+    private GameObject selDestination;
+
+    protected override void Awake()
+    {
+        base.Awake();
+        enemy = (mp as RAmazonaEnemy);
+    }
+
+    protected override void Update()
+    {
+        if (PauseManager.IsPaused(PauseManager.EntityMask.Boss))
+        {
+            return;
+        }
+        base.Update();
+        switch (stage)
+        {
+            case Stage.Jump:
+                UpdateJump();
+                break;
+            case Stage.Land:
+                break;
+            case Stage.Charge:
+                UpdateCharge();
+                break;
+            case Stage.SlowDown:
+                UpdateSlowDown();
+                break;
+        }
+    }
+
+    private void OnEnable()
+    {
+        timeInState = 0f;
+        StartJumpLoad();
+    }
+
+    private void StartChargeAntic()
+    {
+        stage = Stage.ChargeAntic;
+        bag.SetTrigger("OnDashAntic");
+        (avfx as AmazonaVfx).StartDashAntic();
+        CreateTimer(0.55f, () => StartCharge());
+    }
+    private void StartCharge()
+    {
+        timeInState = 0f;
+        enemy.furtherDestination = selDestination;
+        bag.SetTrigger("OnDash");
+        stage = Stage.Charge;
+        (avfx as AmazonaVfx).StartDashTrail();
+        AmazonaSounds.PlaySound(AmazonaSounds.Actions.Dash);
+        GameCamera.instance.ShakeScreen(0.2f, 1f);
+    }
+
+    private void UpdateCharge()
+    {
+        var vec2 = (Vector2)bd.transform.position;
+        vec2.x = bd.transform.position.x + Mathf.Sign(enemy.furtherDestination.transform.position.x - bd.transform.position.x) * dashSpeed * Time.deltaTime;
+
+        bb.SetPosition(vec2);
+        if (Mathf.Abs(enemy.furtherDestination.transform.position.x - bd.transform.position.x) <= 0.2f)
+        {
+            StartSlowDown();
+        }
+    }
+    private void StartSlowDown()
+    {
+        timeInState = 0f;
+        bag.SetTrigger("OnGround");
+        stage = Stage.SlowDown;
+        var lookerBase = bd.GetComponent<LookerBase>();
+        // Reverses the current facing direction.
+        int lookDir = lookerBase.IsLookingLeft() ? 1 : -1;
+        lookerBase.SetLookDirection(lookDir);
+        (avfx as AmazonaVfx).StopDashTrail();
+        (avfx as AmazonaVfx).StartDashSkid();
+        GameCamera.instance.ShakeScreen(0.2f, 1f);
+    }
+
+    private void UpdateSlowDown()
+    {
+        var vec2 = (Vector2)bd.transform.position;
+        vec2.x = Mathf.Lerp(bd.transform.position.x, enemy.furtherDestination.transform.position.x, timeInState);
+        bb.SetPosition(vec2);
+        // Without a stage change this branch can run on more frames, and each one creates another
+        // Idle timer.
+        if (Mathf.Abs(enemy.furtherDestination.transform.position.x - bd.transform.position.x) <= 0.05f)
+        {
+            bd.transform.setX(enemy.furtherDestination.transform.position.x);
+            enemy.destination = selDestination;
+            CreateTimer(0.25f, () => ChangeToIdle());
+        }
+    }
+
+    private void StartJumpLoad()
+    {
+        // Chosen before leaving, because GetOppositeAnchor depends on destination, which the
+        // landing changes to the centre.
+        selDestination = enemy.GetOppositeAnchor();
+        enemy.furtherDestination = enemy.anchorC;
+        bag.SetTrigger("OnJump");
+        stage = Stage.JumpLoad;
+        jumpStartPos = bd.transform.position;
+        // If the boss is already at the centre, ascentTime is 0 and ascentGravity becomes NaN.
+        ascentTime = Mathf.Abs(enemy.furtherDestination.transform.position.x - jumpStartPos.x) / horizontalJumpSpeed;
+        ascentGravity = (-0.5f * jumpGravity * ascentTime * ascentTime) / ascentTime;
+        CreateTimer(0.4f, () => StartJumpLaunch());
+    }
+
+    private void StartJumpLaunch()
+    {
+        stage = Stage.JumpLaunch;
+        bag.SetTrigger("OnJumpLaunch");
+        (avfx as AmazonaVfx).StartJump();
+        AmazonaSounds.PlaySound(AmazonaSounds.Actions.Jump);
+        StartJump();
+    }
+
+    private void StartJump()
+    {
+        timeInState = 0f;
+        stage = Stage.Jump;
+        startPos = bd.transform.position;
+        GameCamera.instance.ShakeScreen(0.2f, 2f);
+    }
+
+    private void UpdateJump()
+    {
+        var vec2 = (Vector2)bd.transform.position;
+        vec2.x = bd.transform.position.x + Mathf.Sign(enemy.furtherDestination.transform.position.x - bd.transform.position.x) * horizontalJumpSpeed * Time.deltaTime;
+        vec2.y = jumpStartPos.y + ascentGravity * timeInState + ((0.5f * jumpGravity * timeInState) * timeInState);
+        bb.SetPosition(vec2);
+        var vel = ascentGravity + jumpGravity * timeInState;
+
+        bag.SetFloat("JumpVelocity", vel);
+        if (bb.m_Grounded && timeInState > 0.1f)
+        {
+            var position = (Vector2)enemy.furtherDestination.transform.position;
+            position.y = startPos.y;
+            bd.transform.position = position;
+            enemy.destination = enemy.furtherDestination;
+            StartLand();
+        }
+    }
+
+    private void StartLand()
+    {
+        bag.SetTrigger("OnGround");
+        stage = Stage.Land;
+        (avfx as AmazonaVfx).StartJumpLand();
+        AmazonaSounds.PlaySound(AmazonaSounds.Actions.Land);
+        CreateTimer(0.25f, () => StartChargeAntic());
+        GameCamera.instance.ShakeScreen(0.2f, 2f);
+    }
+
+    private enum Stage
+    {
+        JumpLoad,
+        JumpLaunch,
+        Jump,
+        Land,
+        ChargeAntic,
+        Charge,
+        SlowDown
+    }
+
+    private void IdleAnim()
+  {
+    bag.SetTrigger("OnIdle");
+  }
+}

@@ -1,0 +1,122 @@
+using UnityEngine;
+
+/// <summary>
+/// Boss state that slices, winds up, then dashes horizontally to the opposite anchor and skids to a
+/// stop there before returning to idle.
+/// </summary>
+public class RAmazonaStateSliceCharge : BossState
+{
+    RAmazonaEnemy amazona;
+
+    enum Stage
+    {
+        Slice,
+        ChargeAntic,
+        Charge,
+        SlowDown
+    }
+
+    Stage stage;
+    public float ࣈ = 10;
+
+    protected override void Awake()
+    {
+        base.Awake();
+        amazona = mp as RAmazonaEnemy;
+    }
+
+    protected override void Update()
+    {
+        // Returning before base.Update keeps timers and the stage logic frozen while the boss is
+        // paused.
+        if (PauseManager.IsPaused(PauseManager.EntityMask.Boss))
+            return;
+
+        base.Update();
+        switch (stage)
+        {
+            case Stage.Charge:
+                UpdateCharge();
+                break;
+            case Stage.SlowDown:
+                UpdateSlowDown();
+                break;
+        }
+    }
+
+    void OnEnable()
+    {
+        // Resetting mn here matters because the slow-down lerp uses it as its blend factor.
+        mn = 0;
+        mq.SetTrigger("OnSlice");
+        stage = Stage.Slice;
+        CreateTimer(0.95f, () => { StartChargeAntic(); });
+    }
+
+    void StartChargeAntic()
+    {
+        stage = Stage.ChargeAntic;
+        mq.SetTrigger("OnDashAntic");
+        (mr as AmazonaVfx).StartDashAntic();
+        // The dash begins 0.65 seconds after the wind-up, which itself starts 0.95 seconds after
+        // the slice.
+        CreateTimer(0.65f, () => { StartCharge(); });
+    }
+
+    void StartCharge()
+    {
+        mn = 0;
+        // The destination is read every frame while dashing, so it must be set before the stage
+        // switches to Charge.
+        amazona.px = amazona.GetOppositeAnchor();
+        mq.SetTrigger("OnDash");
+        stage = Stage.Charge;
+        (mr as AmazonaVfx).StartDashTrail();
+        AmazonaSounds.PlaySound(AmazonaSounds.Actions.Dash);
+        GameCamera.iq.ShakeScreen(0.2f, 1f, null);
+    }
+
+    void UpdateCharge()
+    {
+        Vector2 position = (Vector2)ࡽ.transform.position;
+        // Moves at a fixed ࣈ units per second toward the target; at ࣈ = 10 and 60 fps that is
+        // about 0.17 units a frame, under the 0.2 stop threshold, so the dash cannot overshoot at
+        // that rate.
+        position.x = ࡽ.transform.position.x + Mathf.Sign(amazona.px.transform.position.x - ࡽ.transform.position.x) * ࣈ * Time.deltaTime;
+        ࡺ.SetPosition(position);
+        if (Mathf.Abs(amazona.px.transform.position.x - ࡽ.transform.position.x) <= 0.2f)
+            StartSlowDown();
+    }
+
+    void StartSlowDown()
+    {
+        var looker = ࡽ.GetComponent<LookerBase>();
+        // Flips the facing so the skid plays facing back across the arena.
+        int direction = looker.IsLookingLeft() ? 1 : -1;
+        looker.SetLookDirection(direction);
+        mq.SetTrigger("OnGround");
+        mn = 0;
+        stage = Stage.SlowDown;
+        (mr as AmazonaVfx).StopDashTrail();
+        (mr as AmazonaVfx).StartDashSkid();
+        GameCamera.iq.ShakeScreen(0.2f, 2, null);
+    }
+
+    void UpdateSlowDown()
+    {
+        Vector2 position = (Vector2)ࡽ.transform.position;
+        // Lerps from the current position each frame, so the approach eases out as mn grows.
+        position.x = Mathf.Lerp(ࡽ.transform.position.x, amazona.px.transform.position.x, mn);
+        ࡺ.SetPosition(position);
+        if (Mathf.Abs(amazona.px.transform.position.x - ࡽ.transform.position.x) <= 0.05f)
+        {
+            // Snaps exactly onto the anchor and records it as the current one, so the next
+            // GetOppositeAnchor picks the other side.
+            ࡽ.transform.setX(amazona.px.transform.position.x);
+            amazona.pw = amazona.px;
+            // This branch can run on later frames before the timer fires and queue more idle
+            // timers.
+            CreateTimer(0.25f, () => { ChangeToIdle(); });
+        }
+    }
+}

@@ -1,0 +1,291 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Boss state: slice, jump, fire a three-bullet spread at the furthest player, optionally hover and
+/// air-dash to the opposite anchor, then fall and land.
+/// </summary>
+public class RAmazonaStateSliceJumpShoot : BossState
+{
+    RAmazonaEnemy amazona;
+
+    enum Stage
+    {
+        Slice,
+        JumpLoad,
+        JumpLaunch,
+        Jump,
+        Hover,
+        AirCharge,
+        SlowDown,
+        FallDelay,
+        Fall,
+        Land,
+    }
+
+    Stage stage;
+    public GameObject ࣇ;
+    public float ࡡ = 3;
+    public float rr = 5;
+    public float ࠐ = 10;
+    bool hasShot;
+    float stageTime;
+    public float ࠊ = 10;
+    bool shotPaused;
+
+    protected override void Awake()
+    {
+        base.Awake();
+        amazona = mp as RAmazonaEnemy;
+    }
+
+    protected override void Update()
+    {
+        if (PauseManager.IsPaused(PauseManager.EntityMask.Boss))
+            return;
+
+        base.Update();
+        switch (stage)
+        {
+            case Stage.Jump:
+                UpdateJump();
+                break;
+            case Stage.AirCharge:
+                UpdateAirCharge();
+                break;
+            case Stage.SlowDown:
+                UpdateSlowDown();
+                break;
+            case Stage.Fall:
+                UpdateFall();
+                break;
+        }
+    }
+
+    void OnEnable()
+    {
+        StartSlice();
+        shotPaused = false;
+    }
+
+    void StartSlice()
+    {
+        mn = 0;
+        mq.SetTrigger("OnSlice");
+        stage = Stage.Slice;
+        CreateTimer(0.95f, () => { StartJumpLoad(); });
+    }
+
+    void StartJumpLoad()
+    {
+        mq.SetTrigger("OnJump");
+        stage = Stage.JumpLoad;
+        CreateTimer(0.5f, () => { StartJumpLaunch(); });
+    }
+
+    void StartJumpLaunch()
+    {
+        stage = Stage.JumpLaunch;
+        mq.SetTrigger("OnJumpLaunch");
+        StartJump();
+    }
+
+    void StartJump()
+    {
+        stage = Stage.Jump;
+        mn = 0;
+        stageTime = 0;
+        hasShot = false;
+        (mr as AmazonaVfx).StartJump();
+        AmazonaSounds.PlaySound(AmazonaSounds.Actions.Jump);
+        mq.SetTrigger("OnShoot");
+        GameCamera.iq.ShakeScreen(0.2f, 2, null);
+    }
+
+    void UpdateJump()
+    {
+        // While the shot pause is active the jump arc is frozen, so stageTime does not advance
+        // either.
+        if (shotPaused)
+            return;
+
+        stageTime += Time.deltaTime;
+        var velocity = Vector2.zero;
+        // Linear deceleration: with ࡡ = 3 and rr = 5 the upward speed reaches zero after 0.6
+        // seconds and then turns into a fall.
+        velocity.y = ࡡ - stageTime * rr;
+        ࡺ.useVelocity = true;
+        ࡺ.SetVelocity(velocity);
+        mq.SetFloat("JumpVelocity", velocity.y);
+        // Fires once per jump, only when the enemy reports py.
+        if (!hasShot && (mp as RAmazonaEnemy).py)
+        {
+            hasShot = true;
+            DoShot();
+            PauseShot();
+        }
+        // Requiring downward velocity stops the grounded check from ending the jump on the takeoff
+        // frame.
+        if (ࡺ.brc && velocity.y < 0.0)
+            StartLand();
+    }
+
+    void DoShot()
+    {
+        // Side bullets are offset by 20 degrees either way from the clamped centre direction.
+        float spreadAngle = 20;
+        var pos = (mp as RAmazonaEnemy).pz.transform.position;
+        var target = PlayerSpawner.GetFurthestPlayer(ࡽ.transform.position).gameObject;
+        // Aims 1.5 units above the target's pivot.
+        var aim = target.transform.position + new Vector3(0, 1.5f, 0);
+        Vector3 dir = (aim - pos).normalized;
+        dir = (mp as RAmazonaEnemy).LimitShotAngle(dir);
+        GameObject bullet = Instantiate(ࣇ, pos, Quaternion.identity) as GameObject;
+        bullet.rigidbody2D.velocity = (Vector2)(dir * ࠐ);
+
+        // Rotate counter-clockwise
+        bullet = Instantiate(ࣇ, pos, Quaternion.identity) as GameObject;
+        float angle = Mathf.Atan2(dir.y, dir.x);
+        // Converts radians to degrees before adding the spread, because AngleAxis takes degrees.
+        angle = angle * 57.29578f + spreadAngle;
+        Quaternion quaternion = Quaternion.AngleAxis(angle, Vector3.forward);
+        Vector3 bulletDir = quaternion * Vector3.right;
+        bullet.rigidbody2D.velocity = (Vector2)(bulletDir * ࠐ);
+
+        // Rotate clockwise
+        bullet = Instantiate(ࣇ, pos, Quaternion.identity) as GameObject;
+        angle = Mathf.Atan2(dir.y, dir.x);
+        angle = angle * 57.29578f - spreadAngle;
+        quaternion = Quaternion.AngleAxis(angle, Vector3.forward);
+        bulletDir = quaternion * Vector3.right;
+        bullet.rigidbody2D.velocity = (Vector2)(bulletDir * ࠐ);
+
+        (mr as AmazonaVfx).StartBulletFire(pos);
+        AmazonaSounds.PlaySound(AmazonaSounds.Actions.Shoot);
+    }
+
+    bool CheckAirCharge()
+    {
+        // Even odds: half the time the boss hovers and air-dashes, otherwise it resumes the jump
+        // and falls normally.
+        if (UnityEngine.Random.Range(0, 2) == 0)
+        {
+            StartHover();
+            return true;
+        }
+        return false;
+    }
+
+    void PauseShot()
+    {
+        CreateTimer(0.4f, () => { UnPauseShot(); });
+        // Kinematic holds the boss in place in the air for the 0.4 second shot pause.
+        ࡽ.rigidbody2D.isKinematic = true;
+        shotPaused = true;
+    }
+
+    void UnPauseShot()
+    {
+        mp.gameObject.rigidbody2D.isKinematic = false;
+        shotPaused = false;
+        CheckAirCharge();
+    }
+
+    void StartHover()
+    {
+        stage = Stage.Hover;
+        ࡺ.SetVelocity(Vector2.zero);
+        // Stays kinematic through hover, air charge, slow down and fall delay; StartFall restores
+        // physics.
+        ࡽ.rigidbody2D.isKinematic = true;
+        mq.SetTrigger("OnHover");
+        CreateTimer(1, () => { StartAirCharge(); });
+    }
+
+    void StartAirCharge()
+    {
+        stage = Stage.AirCharge;
+        mn = 0;
+        amazona.px = amazona.GetOppositeAnchor();
+        (mr as AmazonaVfx).StartDashTrail();
+        AmazonaSounds.PlaySound(AmazonaSounds.Actions.Fly);
+        GameCamera.iq.ShakeScreen(0.2f, 1f, null);
+    }
+
+    void UpdateAirCharge()
+    {
+        Vector2 position = (Vector2)ࡽ.transform.position;
+        // Same fixed-speed step as the ground dash but using ࠊ; the 0.2 stop threshold assumes the
+        // per-frame step stays smaller than it.
+        position.x = ࡽ.transform.position.x + Mathf.Sign(amazona.px.transform.position.x - ࡽ.transform.position.x) * ࠊ * Time.deltaTime;
+        ࡺ.SetPosition(position);
+        if (Mathf.Abs(amazona.px.transform.position.x - ࡽ.transform.position.x) <= 0.2f)
+            StartSlowDown();
+    }
+
+    void StartSlowDown()
+    {
+        var looker = ࡽ.GetComponent<LookerBase>();
+        int dir = looker.IsLookingLeft() ? 1 : -1;
+        looker.SetLookDirection(dir);
+        mn = 0;
+        stageTime = 0;
+        stage = Stage.SlowDown;
+        (mr as AmazonaVfx).StopDashTrail();
+        (mr as AmazonaVfx).StartDashSkid();
+        GameCamera.iq.ShakeScreen(0.2f, 2, null);
+    }
+
+    void UpdateSlowDown()
+    {
+        Vector2 position = (Vector2)ࡽ.transform.position;
+        position.x = Mathf.Lerp(ࡽ.transform.position.x, amazona.px.transform.position.x, mn);
+        ࡺ.SetPosition(position);
+        if (Mathf.Abs(amazona.px.transform.position.x - ࡽ.transform.position.x) <= 0.05f)
+        {
+            ࡽ.transform.setX(amazona.px.transform.position.x);
+            amazona.pw = amazona.px;
+            // The branch may repeat on later frames before the stage changes, queueing additional
+            // fall timers.
+            StartFallDelay();
+        }
+    }
+
+    void StartFallDelay()
+    {
+        stage = Stage.FallDelay;
+        CreateTimer(1f, () => { StartFall(); });
+    }
+
+    void StartFall()
+    {
+        stage = Stage.Fall;
+        mn = 0;
+        stageTime = 0;
+        mp.gameObject.rigidbody2D.isKinematic = false;
+    }
+
+    void UpdateFall()
+    {
+        stageTime += Time.deltaTime;
+        var velocity = Vector2.zero;
+        // Falls from rest, accelerating at rr per second squared.
+        velocity.y = -(stageTime * rr);
+        ࡺ.useVelocity = true;
+        ࡺ.SetVelocity(velocity);
+        mq.SetFloat("JumpVelocity", velocity.y);
+        if (ࡺ.brc && velocity.y < 0.0)
+            StartLand();
+    }
+
+    void StartLand()
+    {
+        stage = Stage.Land;
+        mq.SetTrigger("OnGround");
+        (mr as AmazonaVfx).StartJumpLand();
+        AmazonaSounds.PlaySound(AmazonaSounds.Actions.Land);
+        // The landing animation gets 0.45 seconds before the state hands back to idle.
+        CreateTimer(0.45f, () => { ChangeToIdle(); });
+        GameCamera.iq.ShakeScreen(0.2f, 2, null);
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds nothing to AmazonaVfx.
+/// </summary>
+public class RAmazonaVfx : AmazonaVfx
+{
+
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+
+/// <summary>
+/// Turns a named actor by musicLoop and finishes at once.
+/// </summary>
+public class SetEntityTurn : BaseEvent {
+	
+	public override void Init(string audio, float time, Vector2 position, int wait, bool loop, string entity, GameObject child)
+	{
+		base.Init (audio, time, position, wait, loop, entity, child);
+		// The actor is looked up once at Init, so it must exist by then.
+		entityObject = GameObject.Find (ValueString);
+	}
+	
+	public override void StartEvent ()
+	{
+		CinematicMover mover = entityObject.GetComponent<CinematicMover>();
+		mover.TurnTowards (musicLoop);
+		Finished();
+	}
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// Enables or disables control for both players, then finishes immediately.
+/// </summary>
+public class SetPlayerControl : BaseEvent {
+	
+	public override void StartEvent ()
+	{
+		PlayerSpawner.player.SetControl (musicLoop);
+		if (PlayerSpawner.player2) 
+		{
+			PlayerSpawner.player2.SetControl (musicLoop);
+		}
+		Finished();
+	}
+}

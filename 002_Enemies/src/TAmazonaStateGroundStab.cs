@@ -1,0 +1,217 @@
+using UnityEngine;
+using System.Collections;
+
+/// <summary>
+/// Two jumps: the first to the centre anchor, then a stab that sends out waves, then a second jump
+/// to the anchor opposite the starting one, then idle.
+/// </summary>
+public class TAmazonaStateGroundStab : BossState {
+	enum Stage {
+		JumpLoad,
+		JumpLaunch,
+		Jump,
+		Land,
+		Stab,
+	}
+
+	TAmazonaEnemy   mEnemy;
+	public float    jumpSpeed = 5.0f;
+	public float    gravity = -20.0f;
+	Vector2 mJumpStartPos;
+	float   mT;
+	float   mHeadV;
+
+	Vector2 mFloorLocation;
+	GameObject  mEndLocation;
+	int     mJumpNum = 0;
+
+	Stage   mStage;
+
+	public TAmazonaStateGroundStab() {}
+
+	protected override void Awake ()
+    {
+        base.Awake();
+        mEnemy = mEntity as TAmazonaEnemy;
+    }
+
+    protected override void Update()
+    {
+        if (PauseManager.IsPaused(PauseManager.EntityMask.Enemy))
+        {
+            return;
+        }
+
+        base.Update();
+        switch (mStage)
+        {
+        case Stage.Jump:
+            UpdateJump();
+            break;
+        case Stage.Stab:
+            UpdateStab();
+            break;
+        }
+    }
+
+    void    OnEnable()
+    {
+        mTimer = 0.0f;
+        mJumpNum    = 0;
+        // Taken once on enable, before the first jump changes the floor anchor, so it is opposite
+        // the starting side.
+        mEndLocation = mEnemy.GetOppositeAnchor();
+        StartJumpLoad();
+
+        (mEntity as TAmazonaEnemy).mIsStabbing = false;
+    }
+
+    protected override void OnDisable()
+    {
+        // Stops the wave loop if the state is left mid-stab, since it would otherwise keep running
+        // on this behaviour.
+        StopCoroutine("StabWaves");
+        base.OnDisable();
+    }
+
+
+    void    StartJumpLoad()
+    {
+        // mJumpNum 0 goes to the centre and any later jump goes to the stored end location.
+        mEnemy.mTargetAnchor = (mJumpNum == 0) ? mEnemy.mCenterAnchor : mEndLocation;
+        mAnim.SetTrigger("OnJump");
+        mStage      = Stage.JumpLoad;
+        mJumpStartPos = transform.position;
+        mT          = Mathf.Abs(mEnemy.mTargetAnchor.transform.position.x - mJumpStartPos.x) / jumpSpeed;
+        // Reduces to -0.5 * gravity * mT, enough to return to the start height after mT. With a
+        // gap of 5, jumpSpeed 5 and gravity -20, mT = 1 and mHeadV = 10. A zero gap gives mT = 0
+        // and a NaN from 0/0.
+        mHeadV      = -0.5f * gravity * mT * mT / mT;
+
+        CreateTimer(0.4f, StartJumpLaunch);
+    }
+
+    void    StartJumpLaunch()
+    {
+        mStage = Stage.JumpLaunch;
+        mAnim.SetTrigger("OnJumpLaunch");
+        (mVfx as AmazonaVfx).StartJump();
+        AmazonaSounds.PlaySound(AmazonaSounds.Actions.Jump);
+
+        StartJump();
+
+        // Counted after launch, so StartLand sees 1 after the first jump and 2 after the second.
+        ++mJumpNum;
+    }
+
+    void    StartJump()
+    {
+        mTimer      = 0.0f;
+        mStage      = Stage.Jump;
+        mFloorLocation = transform.position;
+
+        GameCamera.Singleton.ShakeScreen(0.2f, 2f);
+    }
+
+    void    UpdateJump()
+    {
+        Vector2 pos = transform.position;
+        // Moves at a fixed speed toward the target and does not clamp, so x can overshoot by up to
+        // one frame's step before landing snaps it.
+        pos.x       = transform.position.x + Mathf.Sign(mEnemy.mTargetAnchor.transform.position.x - transform.position.x) * jumpSpeed * Time.deltaTime;
+        pos.y       = mJumpStartPos.y + mHeadV * mTimer + 0.5f * gravity * mTimer * mTimer;
+        mMover.SetPosition(pos);
+
+        float vel   = mHeadV + gravity * mTimer;
+        mAnim.SetFloat("JumpVelocity", vel);
+        // The 0.1 s guard ignores the ground contact still present at take-off.
+        if (mMover.mOnGround && mTimer > 0.1f)
+        {
+            // Snaps x onto the anchor and y back to the take-off floor height, which hides any
+            // overshoot.
+            Vector2 p   = mEnemy.mTargetAnchor.transform.position;
+            p.y         = mFloorLocation.y;
+            transform.position = p;
+            mEnemy.mFloorAnchor = mEnemy.mTargetAnchor;
+            StartLand();
+        }
+    }
+
+    void    StartLand()
+    {
+        mAnim.SetTrigger("OnGround");
+        mStage      = Stage.Land;
+        (mVfx as AmazonaVfx).StartJumpLand();
+        AmazonaSounds.PlaySound(AmazonaSounds.Actions.Land);
+        
+        // Second landing ends the attack; the first one leads into the stab.
+        if (mJumpNum >= 2)
+        {
+            DoFlip();
+            CreateTimer(0.55f, ChangeToIdle);
+        }
+        else
+        {
+            CreateTimer(0.75f, StartStab);    
+        }
+
+        GameCamera.Singleton.ShakeScreen(0.2f, 2f);
+    }
+
+    void    StartStab()
+    {
+        mStage  = Stage.Stab;
+        mAnim.SetTrigger("OnStab");
+        // The stab lasts 3.25 s. At a 0.75 s interval this leaves room for at most five wave
+        // bursts, depending on when mIsStabbing is raised.
+        CreateTimer(3.25f, EndStab);
+        StartCoroutine("StabWaves");
+    }
+
+    void    EndStab()
+    {
+        // The next jump is set up before the wave loop is stopped. StartJumpLoad only arms a
+        // timer, so no wave can slip in between.
+        StartJumpLoad();
+        StopCoroutine("StabWaves");
+    }
+
+    void    UpdateStab()
+    {
+
+    }
+
+    IEnumerator StabWaves()
+    {
+        // Waits each frame while paused or until the enemy raises mIsStabbing, then fires every
+        // 0.75 s until stopped. WaitForSeconds keeps counting during a pause.
+        while (true)
+        {
+            if (PauseManager.IsPaused(PauseManager.EntityMask.Enemy))
+            {
+                yield return null;
+            }
+            else
+            {
+                if (!(mEntity as TAmazonaEnemy).mIsStabbing)
+                {
+                    yield return null;
+                }
+                else
+                {
+                    (mEntity as TAmazonaEnemy).DoSlamWaves();
+                    AmazonaSounds.PlaySound(AmazonaSounds.Actions.Shoot);
+                    yield return new WaitForSeconds(0.75f);
+                }
+            }
+        }
+    }
+
+    void    DoFlip()
+    {
+        LookerBase lb   = gameObject.GetComponent<LookerBase>();
+        // Inverts the current facing.
+        int dir         = (!lb.IsLookingLeft()) ? -1 : 1;
+        lb.SetLookDirection(dir);
+    }
+}

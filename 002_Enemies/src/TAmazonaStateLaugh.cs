@@ -1,0 +1,67 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Laughs for laughTime. In phase 1 a player pose during the laugh switches to PunishPose; in phase
+/// 2 it switches to Phase2 when done.
+/// </summary>
+public class TAmazonaStateLaugh : BossState
+{
+    public float    laughTime = 3.0f;
+
+    public TAmazonaStateLaugh()
+    {
+    }
+
+    protected override void Awake ()
+    {
+        base.Awake();
+    }
+
+    void    OnEnable()
+    {
+        if (!(mEntity as TAmazonaEnemy).IsPhase2())
+        {
+            PlayerSpawner.RegisterForEvent(Players.Any, PlayerMessages.PoseEnter, OnPlayerPose);
+        }
+
+        mTimer = 0.0f;
+
+        StartLaugh();
+    }
+
+    protected override void OnDisable()
+    {
+        base.OnDisable();
+
+        // The mEntity check covers teardown order. The phase test must match the one used at
+        // registration, or the handler stays registered.
+        if (mEntity && !(mEntity as TAmazonaEnemy).IsPhase2())
+        {
+            PlayerSpawner.UnregisterForEvent(Players.Any, PlayerMessages.PoseEnter, OnPlayerPose);
+        }
+    }
+    void    StartLaugh()
+    {
+        mAnim.SetTrigger("OnLaugh");
+        if ((mEntity as TAmazonaEnemy).IsPhase2())
+        {
+            CreateTimer(laughTime, () => mEntity.ChangeState(TAmazonaStates.Phase2));
+
+        }
+        else
+        {
+            CreateTimer(laughTime, ChangeToIdle);
+        }
+
+        // Picks one of two voice clips with equal odds.
+        string laughName = (UnityEngine.Random.Range(0,2) != 0) ? "TrueAmazona/TrueAmazona_002" : "TrueAmazona/TrueAmazona_001";
+        SoundPlayer.PlayVoice(laughName);
+    }
+    
+    void    OnPlayerPose()
+    {
+        mEntity.ChangeState(TAmazonaStates.PunishPose);
+        return;
+    }
+}

@@ -1,0 +1,111 @@
+using UnityEngine;
+using System.Collections;
+
+/// <summary>
+/// Standing stream fired straight ahead with a narrower sweep, then returns to idle.
+/// </summary>
+public class TAmazonaStateStandShoot : BossState
+{
+    private enum Stage
+    {
+        StartShoot,
+        Shoot
+    }
+
+    Stage stage;
+    public GameObject projectile;
+    public float projectileSpeed = 10.0f;
+    float shootRate = 0.2f;
+    float shootDuration = 5.0f;
+
+    void OnEnable()
+    {
+        StartShootIntro();
+    }
+
+    protected override void OnDisable()
+    {
+        StopCoroutine("BulletHell");
+        base.OnDisable();
+    }
+
+    protected override void Update()
+    {
+        if (PauseManager.IsPaused(PauseManager.EntityMask.Boss))
+        {
+            return;
+        }
+
+        base.Update();
+
+        switch (stage)
+        {
+            case Stage.Shoot:
+                break;
+
+            case Stage.StartShoot:
+                UpdateStartShoot();
+                break;
+        }
+    }
+
+    void StartShootIntro()
+    {
+        time = 0.0f;
+        stage = Stage.StartShoot;
+        animator.SetTrigger("OnShoot");
+    }
+
+    void UpdateStartShoot()
+    {
+        // Waits, possibly indefinitely, until the enemy reports isFurthestPlayer before firing.
+        if ((enemy as TAmazonaEnemy).isFurthestPlayer)
+        {
+            StartShoot();
+        }
+    }
+
+    void StartShoot()
+    {
+        time = 0.0f;
+        stage = Stage.Shoot;
+        StartCoroutine("BulletHell");
+    }
+
+    IEnumerator BulletHell()
+    {
+        time = 0.0f;
+
+        AmazonaSounds.PlaySound(AmazonaSounds.Actions.Shoot);
+
+        while (time <= shootDuration)
+        {
+            if (PauseManager.IsPaused(PauseManager.EntityMask.Boss))
+            {
+                yield return null;
+                continue;
+            }
+
+            // Fire 
+            Vector3 arrowStart = (enemy as TAmazonaEnemy).shootPoint.transform.position;
+            Vector3 arrowEnd = arrowStart;
+            // Aims horizontally in the facing direction rather than at a player.
+            arrowEnd.x = arrowStart.x + (owner.GetComponent<LookerBase>().IsLookingLeft() ? -1.0f : 1.0f);
+            Vector3 dir = (arrowEnd - arrowStart).normalized;
+            dir = (enemy as TAmazonaEnemy).LimitShotAngle(dir);
+
+            GameObject bullet = Instantiate(projectile, arrowStart, Quaternion.identity) as GameObject;
+            float z = Mathf.Atan2(dir.y, dir.x);
+            // Sweep is 15 degrees either side, half the jump attack's sweep.
+            z = (z * 180.0f / Mathf.PI) + (15.0f * Mathf.Sin(time * 3.0f));
+            Quaternion rotation = Quaternion.AngleAxis(z, Vector3.forward);
+            Vector3 spread = rotation * Vector3.right;
+            bullet.rigidbody2D.velocity = spread * projectileSpeed;
+
+            yield return new WaitForSeconds(shootRate);
+        }
+
+        ChangeToIdle();
+        yield return null;
+    }
+}

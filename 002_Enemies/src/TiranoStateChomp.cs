@@ -1,0 +1,135 @@
+using System;
+using UnityEngine;
+using UT.API;
+
+/// <summary>
+/// Bite attack: walks toward the closest player, then chomps once in range or after a time limit.
+/// </summary>
+public class TiranoStateChomp : BossState
+{
+	private enum Stage
+	{
+		WaitAttack,
+		Attack
+	}
+	private bool phaseTwoStarted;
+	private TiranoStateChomp.Stage stage;
+	private float startY;
+
+	public float attackDuration = 5f;
+
+	protected override void Awake()
+	{
+		base.Awake();
+		this.phaseTwoStarted = false;
+	}
+
+	protected override void Update()
+	{
+		if (PauseManager.IsPaused(PauseManager.EntityMask.Boss))
+		{
+			return;
+		}
+		base.Update();
+		switch (this.stage)
+		{
+		case TiranoStateChomp.Stage.WaitAttack:
+			this.UpdateWaitAttack();
+			break;
+		case TiranoStateChomp.Stage.Attack:
+			this.UpdateAttack();
+			break;
+		}
+	}
+
+	private void OnEnable()
+	{
+		// Remembers the height on entry so OnDisable can put the body back there.
+		this.startY = this.ࡽ.transform.position.y;
+		this.StartWaitAttack();
+		// Clears any hit trigger queued before entry so it cannot interrupt the walk.
+		this.mq.ResetTrigger("GetHitTrigger");
+	}
+
+	protected override void OnDisable()
+	{
+		if (this.ࡽ != null)
+		{
+			this.ࡽ.transform.setY(this.startY);
+		}
+	}
+
+	private void StartWaitAttack()
+	{
+		this.stage = TiranoStateChomp.Stage.WaitAttack;
+		this.mq.SetTrigger("WalkTrigger");
+		this.mn = 0f;
+		(this.mr as TiranoVfx).StartSplash();
+	}
+
+	private void UpdateWaitAttack()
+	{
+		GameObject gameObject = PlayerSpawner.GetClosestPlayer((this.mp as TiranoEnemy).ࠔ.position).gameObject;
+		Vector3 position = gameObject.transform.position;
+		// Within 2 units horizontally the chomp starts at once; the drift below still runs this
+		// frame.
+		if (Mathf.Abs(position.x - (this.mp as TiranoEnemy).ࠔ.position.x) <= 2f)
+		{
+			this.StartAttack();
+		}
+		this.DriftToPlayer();
+		// After 4 seconds of walking the chomp starts even if no player came within reach.
+		if (this.mn >= 4f)
+		{
+			this.StartAttack();
+		}
+	}
+
+	private void DriftToPlayer()
+	{
+		GameObject gameObject = PlayerSpawner.GetClosestPlayer(this.ࡽ.transform.position).gameObject;
+		// Walks at 3 units per second toward the player's side, doubled to 6 at low health.
+		float num = 3f * Mathf.Sign(gameObject.transform.position.x - (this.mp as TiranoEnemy).ࠔ.position.x);
+		if ((this.mp as TiranoEnemy).LowHealth())
+		{
+			num *= 2f;
+		}
+		if (this.ࡽ.rigidbody2D)
+		{
+			this.ࡽ.rigidbody2D.velocity = new Vector2(num, 0f);
+		}
+	}
+
+	private void StartAttack()
+	{
+		this.stage = TiranoStateChomp.Stage.Attack;
+		this.mn = 0f;
+		this.mq.SetTrigger("ChompTrigger");
+		SoundPlayer.PlaySound("Boss_Tirano_Chomp 1");
+		float delay = 0.75f;
+		// Second chomp sound lands 0.75 seconds in, timed against the bite animation.
+		this.CreateTimer(delay, new System.Action(() => {
+			SoundPlayer.PlaySound("boss_tirano_chomp");
+		}));
+		(this.mr as TiranoVfx).StopSplash();
+	}
+
+	private void UpdateAttack()
+	{
+		if (this.mn >= this.attackDuration)
+		{
+			// The first finished chomp at low health goes to the phase-two state; the flag keeps
+			// that from happening again.
+			if ((this.mp as TiranoEnemy).LowHealth() && !this.phaseTwoStarted)
+			{
+				this.mp.ChangeState(TiranoStates.ࢬ);
+				this.phaseTwoStarted = true;
+			}
+			else
+			{
+				this.ChangeToIdle();
+				this.mq.ResetTrigger("GetHitTrigger");
+			}
+		}
+	}
+}

@@ -1,0 +1,15 @@
+/// <summary>
+/// Finishes after musicLoop seconds.
+/// </summary>
+public class WaitForTime : BaseEvent {
+	
+	public override void StartEvent ()
+	{
+		Timer.CreateTimer(musicLoop, Finished);
+	}
+	
+	public override void Finished()
+	{
+		base.Finished ();
+	}
+}

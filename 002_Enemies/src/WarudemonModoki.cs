@@ -1,0 +1,214 @@
+using Enemies;
+using UnityEngine;
+
+/// <summary>
+/// Enemy that arrives through a portal at the ceiling, floor or mid-air, hops, and leaves a
+/// dissolving corpse on death.
+/// </summary>
+public class WarudemonModoki : Enemy
+{
+    bool isDying;
+    SpriteShadow shadow;
+
+    protected override void Awake()
+    {
+        base.Awake();
+
+        float pathHeight = LevelInfo.axj.pathData.GetPathHeight(transform.position);
+        // Spawned below the path: the body becomes a trigger and the shadow hides while it emerges
+        // from the floor.
+        if (transform.position.y < pathHeight)
+        {
+            var mover = gameObject.GetComponent<MoverBase>();
+            mover.baseCollider.GetComponent<Collider2D>().isTrigger = true;
+            shadow = gameObject.GetComponentInChildren<SpriteShadow>();
+            shadow.gameObject.SetActive(false);
+        }
+    }
+
+    protected override void Start()
+    {
+        base.Start();
+
+        // The swap puts the second state first for portal arrivals.
+        if (!ࢫ)
+        {
+            // Swap the first two enemy states
+            if (ࢲ.Length > 1)
+            {
+                Enemy.EnemyStateNode first = ࢲ[0];
+                Enemy.EnemyStateNode second = ࢲ[1];
+                ࢲ[0] = second;
+                ࢲ[1] = first;
+            }
+
+            // The portal opens at the body's centre, then moves to the screen top or the path
+            // height if the body is beyond either.
+            GameObject portalObject = Instantiate(ࢨ.spawn, ࡰ.baseCollider.center, Quaternion.identity) as GameObject;
+            ModokiPortal modokiPortal = portalObject.GetComponent<ModokiPortal>();
+
+            if ((bool)modokiPortal)
+            {
+                var spawnLocation = ModokiPortal.SpawnLocation.floating;
+
+                var screenRect = GameCamera.iq.GetScreenRect();
+                Vector2 position = ࡰ.baseCollider.center;
+                float pathHeight = LevelInfo.axj.pathData.GetPathHeight(transform.position);
+                if (position.y > screenRect.yMax)
+                {
+                    position.y = screenRect.yMax;
+                    modokiPortal.transform.position = position;
+                    spawnLocation = ModokiPortal.SpawnLocation.ceiling;
+                }
+                else if (position.y <= pathHeight)
+                {
+                    position.y = pathHeight;
+                    modokiPortal.transform.position = position;
+                    spawnLocation = ModokiPortal.SpawnLocation.floor;
+                }
+                modokiPortal.SpawnPortal(spawnLocation);
+
+                // The enemy stays hidden for one second while the portal plays, then reappears.
+                gameObject.SetActive(false);
+                bqy.sprite.enabled = false;
+                Timer.CreateTimer(1f, () =>
+                {
+                    gameObject.SetActive(true);
+                    // A zero-second timer shows the sprite a step after reactivation.
+                    Timer.CreateTimer(0f, () =>
+                    {
+                        bqy.sprite.enabled = true;
+                        if (spawnLocation == ModokiPortal.SpawnLocation.floor)
+                        {
+                            // Floor arrivals draw behind the ground for 2.5 seconds; both
+                            // references are checked because the enemy may be destroyed by then.
+                            bqy.sprite.renderer.sortingOrder = -3;
+                            Timer.CreateTimer(2.5f, () =>
+                            {
+                                if (shadow)
+                                    shadow.gameObject.SetActive(true);
+                                if (bqy)
+                                    bqy.sprite.renderer.sortingOrder = 1;
+                            });
+                        }
+                    });
+                });
+            }
+        }
+    }
+
+    protected override void SetBehaviour()
+    {
+        base.SetBehaviour();
+        float pathHeight = LevelInfo.axj.pathData.GetPathHeight(transform.position);
+        // Snaps onto the walkable path height.
+        transform.position = new Vector2(transform.position.x, pathHeight);
+    }
+
+    protected override void AutoJumpStart()
+    {
+        bqy.SetTrigger("Jump");
+        base.AutoJumpStart();
+    }
+
+    protected override void AutoJumpEnd()
+    {
+        bqy.SetTrigger("Land");
+        // Holds the first override state for 0.2 seconds after landing.
+        SetOverrideState(ࠒ[0]);
+        Timer.CreateTimer(0.2f, () =>
+        {
+            SetOverrideState(null);
+        });
+        base.AutoJumpEnd();
+    }
+
+    protected override void Die()
+    {
+        // Guards against a second death while the delayed cleanup is pending.
+        if (isDying)
+            return;
+        isDying = true;
+        ChangeState(EntityState.Destroyed);
+        // The corpse, sounds and pickups wait 0.25 seconds after death.
+        Timer.CreateTimer(0.25f, () =>
+        {
+            if (corpse)
+            {
+                var corpseObject = Instantiate(corpse, transform.position, transform.rotation) as GameObject;
+                corpseObject.transform.localScale = transform.localScale;
+
+                var dissolve = corpseObject.GetComponent<ModokiDissolveController>();
+                var death = ModokiDissolveController.DeathPose.GetHit;
+                // In the air the dissolve pose follows the current jump animation; grounded it
+                // stays GetHit.
+                if (!ࡰ.brc)
+                {
+                    var info = ahi.ࢎ.GetCurrentAnimatorStateInfo(0);
+                    if (info.IsName("Base.jump"))
+                        death = ModokiDissolveController.DeathPose.Rise;
+                    else if (info.IsName("Base.apex"))
+                        death = ModokiDissolveController.DeathPose.Apex;
+                    else if (info.IsName("Base.fall"))
+                        death = ModokiDissolveController.DeathPose.Falling;
+                }
+
+                if (dissolve != null)
+                    dissolve.SetDissolvePose(bqy.sprite, death);
+            }
+
+            var colliders = gameObject.GetComponentsInChildren<Collider2D>();
+            foreach (var item in colliders)
+                item.enabled = false;
+            ࠁ.PlayDeath();
+            SoundPlayer.PlaySound(oq.deathSound);
+            Destroy(gameObject);
+            ChangeState(EntityState.Destroyed);
+
+            Vector3 pickupPosition = ahj.baseCollider.center - Vector2.up;
+            float pathHeight = LevelInfo.axj.pathData.GetPathHeight(pickupPosition);
+            // Pickups drop one unit below the centre but never lower than half a unit above the
+            // path.
+            pickupPosition.y = Mathf.Max(pickupPosition.y, pathHeight + 0.5f);
+            PickupSpawner.SpawnPickups(pickupPosition, ࡖ);
+        });
+    }
+
+    void FinishDeath()
+    {
+        if (corpse)
+        {
+            var corpseObject = Instantiate(corpse, transform.position, transform.rotation) as GameObject;
+            corpseObject.transform.localScale = transform.localScale;
+
+            var dissolve = corpseObject.GetComponent<ModokiDissolveController>();
+            var death = ModokiDissolveController.DeathPose.GetHit;
+            if (!ࡰ.brc)
+            {
+                var info = ahi.ࢎ.GetCurrentAnimatorStateInfo(0);
+                if (info.IsName("Base.jump"))
+                    death = ModokiDissolveController.DeathPose.Rise;
+                else if (info.IsName("Base.apex"))
+                    death = ModokiDissolveController.DeathPose.Apex;
+                else if (info.IsName("Base.fall"))
+                    death = ModokiDissolveController.DeathPose.Falling;
+            }
+
+            if (dissolve != null)
+                dissolve.SetDissolvePose(bqy.sprite, death);
+        }
+
+        var colliders = gameObject.GetComponentsInChildren<Collider2D>();
+        foreach (var item in colliders)
+            item.enabled = false;
+        ࠁ.PlayDeath();
+        SoundPlayer.PlaySound(oq.deathSound);
+        Destroy(gameObject);
+        ChangeState(EntityState.Destroyed);
+
+        Vector3 pickupPosition = ahj.baseCollider.center - Vector2.up;
+        float pathHeight = LevelInfo.axj.pathData.GetPathHeight(pickupPosition);
+        pickupPosition.y = Mathf.Max(pickupPosition.y, pathHeight + 0.5f);
+        PickupSpawner.SpawnPickups(pickupPosition, ࡖ);
+    }
+}

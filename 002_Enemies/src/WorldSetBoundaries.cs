@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// Sets the level bounds from position, then finishes.
+/// </summary>
+public class WorldSetBoundaries : BaseEvent {
+	
+	public override void StartEvent() {
+		LevelInfo.staticLevelInfo.levelBounds.SetBounds(position);
+		Finished();
+	}
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+
+/// <summary>
+/// Stops the level elevator if there is one, and always finishes.
+/// </summary>
+public class WorldStopElevator : BaseEvent {
+	
+	public override void StartEvent()
+	{
+		if (LevelInfo.staticLevelInfo.elevator != null) 
+		{
+			LevelInfo.staticLevelInfo.elevator.StopElevator (true);
+		}
+		Finished ();
+	}
+}
