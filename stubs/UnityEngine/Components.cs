@@ -1,0 +1,387 @@
+// Plain stand-in for the Unity engine: cameras (real orthographic point conversion), renderers, text
+// meshes, particles, Animator (keeps its parameters and the state that Play set), Animation and
+// AudioSource (keeps clip, volume, time advancing while it plays). Nothing is drawn or heard.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+	public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
+
+	public class Camera : Behaviour
+	{
+		public bool orthographic = true;
+		public float orthographicSize = 5f;
+		public float fieldOfView = 60f;
+		public float nearClipPlane = 0.3f, farClipPlane = 1000f;
+		public float depth;
+		public int cullingMask = -1;
+		public Color backgroundColor;
+		public CameraClearFlags clearFlags = CameraClearFlags.SolidColor;
+		public Rect rect = new Rect(0, 0, 1, 1);
+		public RenderTexture targetTexture;
+		float? aspectOverride;
+
+		public static Camera main { get { return allCameras.FirstOrDefault(c => c.CompareTag("MainCamera")) ?? allCameras.FirstOrDefault(); } }
+		public static Camera current { get { return main; } }
+		public static Camera[] allCameras { get { return Loop.Objects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Camera>()).Where(c => c.enabled).ToArray(); } }
+		public static int allCamerasCount { get { return allCameras.Length; } }
+
+		public float aspect
+		{
+			get { return aspectOverride ?? (pixelHeight > 0 ? pixelWidth / pixelHeight : 1f); }
+			set { aspectOverride = value; }
+		}
+		public void ResetAspect() { aspectOverride = null; }
+		public float pixelWidth { get { return (targetTexture != null ? targetTexture.width : Screen.width) * rect.width; } }
+		public float pixelHeight { get { return (targetTexture != null ? targetTexture.height : Screen.height) * rect.height; } }
+		public Rect pixelRect
+		{
+			get { float w = Screen.width, h = Screen.height; return new Rect(rect.x * w, rect.y * h, rect.width * w, rect.height * h); }
+			set { rect = new Rect(value.x / Screen.width, value.y / Screen.height, value.width / Screen.width, value.height / Screen.height); }
+		}
+
+		public Vector3 ViewportToWorldPoint(Vector3 v)
+		{
+			float h = orthographicSize, w = h * aspect;
+			Vector3 local = new Vector3((v.x * 2f - 1f) * w, (v.y * 2f - 1f) * h, v.z);
+			return transform.position + transform.rotation * local;
+		}
+		public Vector3 WorldToViewportPoint(Vector3 p)
+		{
+			float h = orthographicSize, w = h * aspect;
+			Vector3 local = Quaternion.Inverse(transform.rotation) * (p - transform.position);
+			return new Vector3(local.x / w * 0.5f + 0.5f, local.y / h * 0.5f + 0.5f, local.z);
+		}
+		public Vector3 ScreenToViewportPoint(Vector3 s) { Rect r = pixelRect; return new Vector3((s.x - r.x) / r.width, (s.y - r.y) / r.height, s.z); }
+		public Vector3 ViewportToScreenPoint(Vector3 v) { Rect r = pixelRect; return new Vector3(r.x + v.x * r.width, r.y + v.y * r.height, v.z); }
+		public Vector3 ScreenToWorldPoint(Vector3 s) { return ViewportToWorldPoint(ScreenToViewportPoint(s)); }
+		public Vector3 WorldToScreenPoint(Vector3 p) { return ViewportToScreenPoint(WorldToViewportPoint(p)); }
+		public Ray ScreenPointToRay(Vector3 s) { return new Ray(ScreenToWorldPoint(s), transform.forward); }
+		public void Render() { }
+		public Shader replacementShader;
+		public void SetReplacementShader(Shader shader, string replacementTag) { replacementShader = shader; }
+		public void ResetReplacementShader() { replacementShader = null; }
+		internal override void CopyEngineState(Component source) { aspectOverride = ((Camera)source).aspectOverride; }
+	}
+
+	public class Renderer : Component
+	{
+		public bool enabled = true;
+		Material[] mats = { new Material((Shader)null) };
+		public Material sharedMaterial { get { return mats[0]; } set { mats[0] = value; } }
+		public Material material { get { return mats[0]; } set { mats[0] = value; } }
+		public Material[] materials { get { return mats; } set { mats = value; } }
+		public Material[] sharedMaterials { get { return mats; } set { mats = value; } }
+		public int sortingOrder, sortingLayerID;
+		public string sortingLayerName = "Default";
+		public bool castShadows, receiveShadows;
+		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
+		public virtual Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
+		internal override void CopyEngineState(Component source) { mats = ((Renderer)source).mats.Select(m => m == null ? null : new Material(m)).ToArray(); }
+	}
+
+	public class MeshRenderer : Renderer { }
+	public class MeshFilter : Component { public Mesh mesh = new Mesh(); public Mesh sharedMesh { get { return mesh; } set { mesh = value; } } }
+
+	public class SpriteRenderer : Renderer
+	{
+		public Sprite sprite;
+		public Color color = Color.white;
+		public bool flipX, flipY;
+		public override Bounds bounds
+		{
+			get
+			{
+				if (sprite == null) return new Bounds(transform.position, Vector3.zero);
+				Vector3 size = Vector3.Scale(sprite.bounds.size, transform.lossyScale);
+				return new Bounds(transform.position, new Vector3(Mathf.Abs(size.x), Mathf.Abs(size.y), 0f));
+			}
+		}
+	}
+
+	public class LineRenderer : Renderer
+	{
+		public int positionCount;
+		readonly Dictionary<int, Vector3> points = new Dictionary<int, Vector3>();
+		public void SetVertexCount(int count) { positionCount = count; }
+		public void SetPosition(int index, Vector3 position) { points[index] = position; }
+		public void SetWidth(float start, float end) { }
+		public void SetColors(Color start, Color end) { }
+	}
+
+	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+	public enum TextAlignment { Left, Center, Right }
+	public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
+
+	public class TextMesh : Component
+	{
+		public string text = "";
+		public Font font;
+		public int fontSize;
+		public float characterSize = 1f;
+		public float lineSpacing = 1f;
+		public float offsetZ;
+		public float tabSize = 4f;
+		public bool richText = true;
+		public Color color = Color.white;
+		public TextAnchor anchor;
+		public TextAlignment alignment;
+		public FontStyle fontStyle;
+	}
+
+	public class ParticleSystem : Component
+	{
+		public bool isPlaying { get; private set; }
+		public bool isStopped { get { return !isPlaying; } }
+		public bool loop = true, playOnAwake = true;
+		public float duration = 1f, startLifetime = 1f, startSpeed = 1f, startSize = 1f, emissionRate = 10f, playbackSpeed = 1f, time;
+		public Color startColor = Color.white;
+		public bool enableEmission = true;
+		public int particleCount { get; private set; }
+		public void Play() { Play(true); }
+		public void Play(bool withChildren) { isPlaying = true; }
+		public void Stop() { Stop(true); }
+		public void Stop(bool withChildren) { isPlaying = false; }
+		public void Pause() { isPlaying = false; }
+		public void Clear() { particleCount = 0; }
+		public void Emit(int count) { particleCount += count; }
+		public bool IsAlive() { return isPlaying; }
+		public void Simulate(float t) { time += t; }
+	}
+
+	public class AnimationClip : Object { public float length = 1f; public float frameRate = 30f; public bool legacy; }
+
+	public class AnimationState
+	{
+		public string name;
+		public AnimationClip clip;
+		public float time, speed = 1f, weight = 1f, normalizedTime;
+		public bool enabled;
+		public WrapMode wrapMode;
+		public float length { get { return clip != null ? clip.length : 0f; } }
+	}
+
+	/// <summary>The legacy animation component: keeps its clips and which one plays; nothing moves.</summary>
+	public class Animation : Behaviour, System.Collections.IEnumerable
+	{
+		readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
+		public AnimationClip clip;
+		public bool playAutomatically = true;
+		public WrapMode wrapMode;
+		string playing;
+		public AnimationState this[string name] { get { return states.TryGetValue(name, out var s) ? s : null; } }
+		public AnimationClip GetClip(string name) { return this[name] != null ? this[name].clip : null; }
+		public void Rewind(string name) { if (this[name] != null) this[name].time = 0f; }
+		public void Rewind() { foreach (AnimationState s in states.Values) s.time = 0f; }
+		public void AddClip(AnimationClip clip, string name) { states[name] = new AnimationState { name = name, clip = clip }; }
+		public bool Play() { return clip != null && Play(clip.name); }
+		public bool Play(string name) { playing = name; return true; }
+		public void CrossFade(string name) { Play(name); }
+		public void CrossFade(string name, float fadeLength) { Play(name); }
+		public void Stop() { playing = null; }
+		public void Stop(string name) { if (playing == name) playing = null; }
+		public bool IsPlaying(string name) { return playing == name; }
+		public bool isPlaying { get { return playing != null; } }
+		public System.Collections.IEnumerator GetEnumerator() { return states.Values.GetEnumerator(); }
+	}
+
+	public struct AnimatorStateInfo
+	{
+		internal int hash;
+		internal float normalized;
+		public bool IsName(string name) { return Animator.StringToHash(name) == hash || hash == Animator.StringToHash("Base Layer." + name); }
+		public int nameHash { get { return hash; } }
+		public int fullPathHash { get { return hash; } }
+		public int shortNameHash { get { return hash; } }
+		public float normalizedTime { get { return normalized; } }
+		public float length { get { return 1f; } }
+		public bool loop { get { return false; } }
+		public bool IsTag(string tag) { return false; }
+	}
+
+	public class RuntimeAnimatorController : Object { }
+	public enum AnimatorCullingMode { AlwaysAnimate, CullUpdateTransforms, CullCompletely, BasedOnRenderers = 1 }
+
+	/// <summary>Keeps its parameters and the state that Play set. It has no clips, so no state advances on its own.</summary>
+	public class Animator : Behaviour
+	{
+		readonly Dictionary<int, object> parameters = new Dictionary<int, object>();
+		readonly Dictionary<int, string> names = new Dictionary<int, string>();
+		int state;
+		float stateStart;
+		public float speed = 1f;
+		public RuntimeAnimatorController runtimeAnimatorController;
+		public bool applyRootMotion;
+		public AnimatorCullingMode cullingMode;
+		public string currentState { get { return names.TryGetValue(state, out var n) ? n : null; } }
+
+		public static int StringToHash(string name)
+		{
+			unchecked { int h = (int)2166136261; foreach (char c in name) h = (h ^ c) * 16777619; return h; }
+		}
+		int Key(string name) { int h = StringToHash(name); names[h] = name; return h; }
+		T Get<T>(int id) { return parameters.TryGetValue(id, out object v) ? (T)v : default(T); }
+
+		public void SetFloat(string name, float value) { parameters[Key(name)] = value; }
+		public void SetFloat(int id, float value) { parameters[id] = value; }
+		public void SetFloat(string name, float value, float dampTime, float deltaTime) { SetFloat(name, value); }
+		public float GetFloat(string name) { return Get<float>(Key(name)); }
+		public float GetFloat(int id) { return Get<float>(id); }
+		public void SetBool(string name, bool value) { parameters[Key(name)] = value; }
+		public void SetBool(int id, bool value) { parameters[id] = value; }
+		public bool GetBool(string name) { return Get<bool>(Key(name)); }
+		public bool GetBool(int id) { return Get<bool>(id); }
+		public void SetInteger(string name, int value) { parameters[Key(name)] = value; }
+		public void SetInteger(int id, int value) { parameters[id] = value; }
+		public int GetInteger(string name) { return Get<int>(Key(name)); }
+		public int GetInteger(int id) { return Get<int>(id); }
+		public void SetTrigger(string name) { parameters[Key(name)] = true; }
+		public void SetTrigger(int id) { parameters[id] = true; }
+		public void ResetTrigger(string name) { parameters[Key(name)] = false; }
+		public void ResetTrigger(int id) { parameters[id] = false; }
+		public bool IsParameterTrue(string name) { return Get<object>(Key(name)) is bool b && b; }
+
+		public void Play(string stateName) { Play(stateName, -1, 0f); }
+		public void Play(string stateName, int layer) { Play(stateName, layer, 0f); }
+		public void Play(string stateName, int layer, float normalizedTime) { state = Key(stateName); stateStart = Time.time - normalizedTime; }
+		public void Play(int stateNameHash) { Play(stateNameHash, -1, 0f); }
+		public void Play(int stateNameHash, int layer) { Play(stateNameHash, layer, 0f); }
+		public void Play(int stateNameHash, int layer, float normalizedTime) { state = stateNameHash; stateStart = Time.time - normalizedTime; }
+		public void CrossFade(string stateName, float transitionDuration) { Play(stateName); }
+		public void CrossFade(string stateName, float transitionDuration, int layer) { Play(stateName); }
+		public void CrossFade(int stateNameHash, float transitionDuration) { Play(stateNameHash); }
+		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { hash = state, normalized = (Time.time - stateStart) * speed }; }
+		public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(); }
+		public bool IsInTransition(int layerIndex) { return false; }
+		public void Update(float deltaTime) { }
+		public void Rebind() { parameters.Clear(); state = 0; }
+		public int layerCount { get { return 1; } }
+		internal override void CopyEngineState(Component source) { foreach (var p in ((Animator)source).parameters) parameters[p.Key] = p.Value; }
+	}
+
+	public enum AudioRolloffMode { Logarithmic, Linear, Custom }
+
+	/// <summary>Keeps clip, volume and pitch; time advances while it plays and it stops at the clip's end unless it loops.</summary>
+	public class AudioSource : Behaviour
+	{
+		public AudioClip clip;
+		public float volume = 1f, pitch = 1f, pan, panStereo, spatialBlend, priority = 128, minDistance = 1f, maxDistance = 500f, dopplerLevel = 1f;
+		public bool loop, mute, playOnAwake = true, bypassEffects, ignoreListenerVolume, ignoreListenerPause;
+		public AudioRolloffMode rolloffMode;
+		bool playing, paused;
+		float startedAt, offset;
+		/// <summary>The clips PlayOneShot was asked to play, most recent last.</summary>
+		public readonly List<AudioClip> oneShots = new List<AudioClip>();
+
+		public bool isPlaying
+		{
+			get
+			{
+				if (playing && !paused && !loop && clip != null && time >= clip.length) playing = false;
+				return playing && !paused;
+			}
+		}
+		public float time
+		{
+			get
+			{
+				if (!playing) return offset;
+				float t = paused ? offset : offset + (Time.time - startedAt) * pitch;
+				return clip != null && clip.length > 0f ? (loop ? t % clip.length : Mathf.Min(t, clip.length)) : t;
+			}
+			set { offset = value; startedAt = Time.time; }
+		}
+		public int timeSamples { get { return clip == null ? 0 : (int)(time * clip.frequency); } set { time = clip == null ? 0 : value / (float)clip.frequency; } }
+		public void Play() { playing = true; paused = false; offset = 0f; startedAt = Time.time; }
+		public void Play(ulong delay) { Play(); }
+		public void PlayDelayed(float delay) { Play(); }
+		public void Stop() { playing = false; paused = false; offset = 0f; }
+		public void Pause() { if (playing && !paused) { offset = time; paused = true; } }
+		public void UnPause() { if (paused) { paused = false; startedAt = Time.time; } }
+		public double scheduledEnd = double.MaxValue;
+		public void PlayScheduled(double dspTime) { Play(); }
+		public void SetScheduledEndTime(double dspTime) { scheduledEnd = dspTime; }
+		public void PlayOneShot(AudioClip clip) { oneShots.Add(clip); }
+		public void PlayOneShot(AudioClip clip, float volumeScale) { oneShots.Add(clip); }
+		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
+		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { }
+	}
+
+	public static class AudioSettings { public static double dspTime { get { return Time.unscaledTime; } } public static int outputSampleRate = 44100; }
+
+	public class AudioListener : Behaviour
+	{
+		public static float volume = 1f;
+		public static bool pause;
+	}
+
+	public class Light : Behaviour { public Color color = Color.white; public float intensity = 1f, range = 10f; }
+
+	public class GUIElement : Behaviour { }
+	public class GUILayer : Behaviour { }
+
+	public static class GL
+	{
+		public static void InvalidateState() { }
+		public static void Clear(bool clearDepth, bool clearColor, Color backgroundColor) { }
+		public static void Clear(bool clearDepth, bool clearColor, Color backgroundColor, float depth) { }
+		public static void PushMatrix() { }
+		public static void PopMatrix() { }
+		public static void LoadOrtho() { }
+	}
+
+	public static class Graphics
+	{
+		public static void Blit(Texture source, RenderTexture dest) { }
+		public static void Blit(Texture source, RenderTexture dest, Material mat) { }
+		public static void Blit(Texture source, RenderTexture dest, Material mat, int pass) { }
+		public static void DrawTexture(Rect screenRect, Texture texture) { }
+	}
+
+	public static class Gizmos
+	{
+		public static Color color;
+		public static Matrix4x4 matrix;
+		public static void DrawLine(Vector3 from, Vector3 to) { }
+		public static void DrawWireSphere(Vector3 center, float radius) { }
+		public static void DrawSphere(Vector3 center, float radius) { }
+		public static void DrawWireCube(Vector3 center, Vector3 size) { }
+		public static void DrawCube(Vector3 center, Vector3 size) { }
+		public static void DrawIcon(Vector3 center, string name) { }
+		public static void DrawRay(Vector3 from, Vector3 direction) { }
+	}
+
+	public static class RenderSettings { public static Color ambientLight; }
+
+	public static class QualitySettings
+	{
+		public static int currentLevel;
+		public static string[] names = { "Low", "Medium", "High" };
+		public static int GetQualityLevel() { return currentLevel; }
+		public static void SetQualityLevel(int index) { currentLevel = index; }
+		public static void SetQualityLevel(int index, bool applyExpensiveChanges) { currentLevel = index; }
+		public static int vSyncCount;
+		public static int antiAliasing;
+	}
+
+	public struct Ray
+	{
+		public Vector3 origin, direction;
+		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
+		public Vector3 GetPoint(float distance) { return origin + direction * distance; }
+	}
+
+	public struct Matrix4x4
+	{
+		public static Matrix4x4 identity { get { return new Matrix4x4(); } }
+		public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s) { return new Matrix4x4(); }
+	}
+}
+
+namespace UnityEngine.UI
+{
+	/// <summary>The engine's UI package: the game names the namespace and uses none of it.</summary>
+	internal static class Namespace { }
+}

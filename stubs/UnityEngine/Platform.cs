@@ -1,0 +1,230 @@
+// Plain stand-in for the Unity engine: Application and scene loading through the host's hook, Screen,
+// Input (set by the host or a test through SetKey/SetAxis/SetMouse...), PlayerPrefs kept in a file,
+// SystemInfo, and the platform services (Social, GameCenter), which answer "not available".
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+
+namespace UnityEngine
+{
+	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, OSXWebPlayer = 3, OSXDashboardPlayer = 4, WindowsWebPlayer = 5, WindowsEditor = 7, IPhonePlayer = 8, PS3 = 9, XBOX360 = 10, Android = 11, LinuxPlayer = 13, PS = 100, XBOX = 101 }
+	public enum SystemLanguage { English = 10, Japanese = 22, Unknown = 42 }
+
+	public class AsyncOperation : YieldInstruction
+	{
+		internal bool finished;
+		public bool allowSceneActivation = true;
+		public bool isDone { get { return finished; } }
+		public float progress { get { return finished ? 1f : allowSceneActivation ? 0.5f : 0.9f; } }
+		public int priority;
+	}
+
+	public static class Application
+	{
+		public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
+		public static bool isPlaying = true;
+		public static bool isEditor { get { return false; } }
+		public static SystemLanguage systemLanguage = SystemLanguage.English;
+		public static string loadedLevelName { get; internal set; } = "";
+		public static int loadedLevel { get { return Array.IndexOf(levels, loadedLevelName); } }
+		/// <summary>The scene names in build order (LoadLevel by index), set by the host.</summary>
+		public static string[] levels = new string[0];
+		static string dataPath;
+		public static string persistentDataPath
+		{
+			get { return dataPath ?? (dataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Game")); }
+			set { dataPath = value; Directory.CreateDirectory(value); PlayerPrefs.Reload(); }
+		}
+		public static bool quitRequested { get; private set; }
+		internal static (string name, AsyncOperation op)? pendingLoad;
+
+		public static void LoadLevel(string name) { pendingLoad = (name, new AsyncOperation()); }
+		public static void LoadLevel(int index) { LoadLevel(levels[index]); }
+		public static AsyncOperation LoadLevelAsync(string name) { var op = new AsyncOperation(); pendingLoad = (name, op); return op; }
+		public static AsyncOperation LoadLevelAsync(int index) { return LoadLevelAsync(levels[index]); }
+
+		/// <summary>At the end of the frame: drops the old scene's objects but the kept ones, then lets the host build the new scene.</summary>
+		internal static void FinishLoad()
+		{
+			if (pendingLoad == null || !pendingLoad.Value.op.allowSceneActivation) return;
+			var (name, op) = pendingLoad.Value;
+			pendingLoad = null;
+			Loop.UnloadScene();
+			loadedLevelName = name;
+			Time.levelLoadTime = Time.time;
+			op.finished = true;
+			if (Loop.SceneLoaded != null) Loop.SceneLoaded(name);
+			Loop.SendToAll("OnLevelWasLoaded", loadedLevel);
+		}
+
+		public static void Quit() { quitRequested = true; Loop.SendToAll("OnApplicationQuit"); }
+		public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
+	}
+
+	namespace SceneManagement
+	{
+		public struct Scene { public string name; public int buildIndex; }
+		public static class SceneManager
+		{
+			public static void LoadScene(string name) { Application.LoadLevel(name); }
+			public static void LoadScene(int index) { Application.LoadLevel(index); }
+			public static AsyncOperation LoadSceneAsync(string name) { return Application.LoadLevelAsync(name); }
+			public static Scene GetActiveScene() { return new Scene { name = Application.loadedLevelName, buildIndex = Application.loadedLevel }; }
+		}
+	}
+
+	public static class SleepTimeout { public const int NeverSleep = -1, SystemSetting = -2; }
+
+	public static class Screen
+	{
+		public static int width = 1280, height = 720;
+		public static bool fullScreen;
+		public static bool showCursor = true;
+		public static int sleepTimeout = SleepTimeout.SystemSetting;
+		public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
+		public static Resolution[] resolutions = { new Resolution { width = 1280, height = 720, refreshRate = 60 }, new Resolution { width = 1920, height = 1080, refreshRate = 60 } };
+		public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
+		public static void SetResolution(int w, int h, bool full, int preferredRefreshRate) { SetResolution(w, h, full); }
+	}
+
+	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public struct Touch { public int fingerId; public Vector2 position, deltaPosition; public TouchPhase phase; public int tapCount; }
+
+	public static class Input
+	{
+		static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), now = new HashSet<KeyCode>(), before = new HashSet<KeyCode>();
+		static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
+		static readonly Dictionary<string, KeyCode[]> buttons = new Dictionary<string, KeyCode[]>
+		{
+			{ "Submit", new[] { KeyCode.Return, KeyCode.JoystickButton0 } }, { "Cancel", new[] { KeyCode.Escape, KeyCode.JoystickButton1 } },
+			{ "Jump", new[] { KeyCode.Space } }, { "Fire1", new[] { KeyCode.LeftControl, KeyCode.Mouse0 } },
+		};
+		public static string[] joystickNames = new string[0];
+		public static Vector3 mousePosition;
+		public static int touchCount { get { return 0; } }
+		public static bool multiTouchEnabled;
+
+		// --- the host's and tests' side ---
+		/// <summary>Holds or releases a key (or mouse button, as KeyCode.Mouse0..6) from the next frame on.</summary>
+		public static void SetKey(KeyCode key, bool down) { if (down) held.Add(key); else held.Remove(key); }
+		/// <summary>Sets an axis value (Horizontal, Vertical, a joystick axis) until set again.</summary>
+		public static void SetAxis(string axisName, float value) { axes[axisName] = value; }
+		public static void SetMouse(Vector3 position) { mousePosition = position; }
+		public static void ReleaseAll() { held.Clear(); axes.Clear(); }
+		internal static void NextFrame() { before.Clear(); before.UnionWith(now); now.Clear(); now.UnionWith(held); }
+		internal static void Reset() { held.Clear(); now.Clear(); before.Clear(); axes.Clear(); mousePosition = Vector3.zero; joystickNames = new string[0]; }
+
+		// --- the game's side ---
+		public static bool GetKey(KeyCode key) { return now.Contains(key); }
+		public static bool GetKeyDown(KeyCode key) { return now.Contains(key) && !before.Contains(key); }
+		public static bool GetKeyUp(KeyCode key) { return !now.Contains(key) && before.Contains(key); }
+		public static bool GetKey(string name) { return GetKey(KeyName(name)); }
+		public static bool GetKeyDown(string name) { return GetKeyDown(KeyName(name)); }
+		public static bool GetKeyUp(string name) { return GetKeyUp(KeyName(name)); }
+		static KeyCode KeyName(string name)
+		{
+			string n = name.Replace(" ", "");
+			if (n.Length == 1 && char.IsDigit(n[0])) n = "Alpha" + n;
+			return Enum.TryParse(n, true, out KeyCode k) ? k : KeyCode.None;
+		}
+		public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
+		public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
+		public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
+		public static bool anyKey { get { return now.Count > 0; } }
+		public static bool anyKeyDown { get { return now.Any(k => !before.Contains(k)); } }
+		public static bool GetButton(string name) { return buttons.TryGetValue(name, out var keys) && keys.Any(GetKey); }
+		public static bool GetButtonDown(string name) { return buttons.TryGetValue(name, out var keys) && keys.Any(GetKeyDown); }
+		public static bool GetButtonUp(string name) { return buttons.TryGetValue(name, out var keys) && keys.Any(GetKeyUp); }
+		public static float GetAxis(string axisName)
+		{
+			if (axes.TryGetValue(axisName, out float v)) return v;
+			if (axisName == "Horizontal") return (GetKey(KeyCode.RightArrow) || GetKey(KeyCode.D) ? 1f : 0f) - (GetKey(KeyCode.LeftArrow) || GetKey(KeyCode.A) ? 1f : 0f);
+			if (axisName == "Vertical") return (GetKey(KeyCode.UpArrow) || GetKey(KeyCode.W) ? 1f : 0f) - (GetKey(KeyCode.DownArrow) || GetKey(KeyCode.S) ? 1f : 0f);
+			return 0f;
+		}
+		public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
+		public static string[] GetJoystickNames() { return joystickNames; }
+		public static Touch GetTouch(int index) { throw new ArgumentOutOfRangeException("index", "no touch screen"); }
+		/// <summary>The keys held this frame, for key-binding screens.</summary>
+		public static IEnumerable<KeyCode> HeldKeys { get { return now; } }
+	}
+
+	public static class PlayerPrefs
+	{
+		static Dictionary<string, string> values;
+		static string FilePath { get { return Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt"); } }
+		static Dictionary<string, string> Values
+		{
+			get
+			{
+				if (values != null) return values;
+				values = new Dictionary<string, string>();
+				if (File.Exists(FilePath))
+					foreach (string line in File.ReadAllLines(FilePath))
+					{
+						int tab = line.IndexOf('\t');
+						if (tab > 0) values[Uri.UnescapeDataString(line.Substring(0, tab))] = Uri.UnescapeDataString(line.Substring(tab + 1));
+					}
+				return values;
+			}
+		}
+		internal static void Reload() { values = null; }
+		public static void Save()
+		{
+			Directory.CreateDirectory(Application.persistentDataPath);
+			File.WriteAllLines(FilePath, Values.Select(p => Uri.EscapeDataString(p.Key) + "\t" + Uri.EscapeDataString(p.Value)));
+		}
+		static void Set(string key, string value) { Values[key] = value; Save(); }
+		public static void SetInt(string key, int value) { Set(key, value.ToString()); }
+		public static void SetFloat(string key, float value) { Set(key, value.ToString("R", System.Globalization.CultureInfo.InvariantCulture)); }
+		public static void SetString(string key, string value) { Set(key, value); }
+		public static int GetInt(string key, int defaultValue = 0) { return Values.TryGetValue(key, out var v) && int.TryParse(v, out int i) ? i : defaultValue; }
+		public static float GetFloat(string key, float defaultValue = 0f) { return Values.TryGetValue(key, out var v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float f) ? f : defaultValue; }
+		public static string GetString(string key, string defaultValue = "") { return Values.TryGetValue(key, out var v) ? v : defaultValue; }
+		public static bool HasKey(string key) { return Values.ContainsKey(key); }
+		public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
+		public static void DeleteAll() { Values.Clear(); Save(); }
+	}
+
+	public static class SystemInfo
+	{
+		public static string deviceModel = "PC";
+		public static bool supportsImageEffects = true;
+		public static string deviceUniqueIdentifier = "stand-in";
+		public static string operatingSystem = "Linux";
+	}
+
+	public interface ILocalUser { void Authenticate(Action<bool> callback); bool authenticated { get; } string userName { get; } }
+
+	/// <summary>Platform social services: none here, so authentication and reports fail.</summary>
+	public static class Social
+	{
+		class NoUser : ILocalUser
+		{
+			public void Authenticate(Action<bool> callback) { callback(false); }
+			public bool authenticated { get { return false; } }
+			public string userName { get { return ""; } }
+		}
+		public static ILocalUser localUser { get; } = new NoUser();
+		public static void ReportProgress(string achievementID, double progress, Action<bool> callback) { if (callback != null) callback(false); }
+		public static void ShowAchievementsUI() { }
+	}
+
+	namespace SocialPlatforms.GameCenter
+	{
+		/// <summary>Game Center: not available here.</summary>
+		public static class GameCenterPlatform
+		{
+			public static void ShowDefaultAchievementCompletionBanner(bool value) { }
+			public static void ResetAllAchievements(Action<bool> callback) { if (callback != null) callback(false); }
+		}
+	}
+
+	/// <summary>Handheld devices: not available here.</summary>
+	public static class Handheld
+	{
+		public static void Vibrate() { }
+		public static void PlayFullScreenMovie(string path) { }
+	}
+}

@@ -1,0 +1,25 @@
+using System;
+using System.IO;
+using UnityEngine;
+
+namespace Game.Tests
+{
+	/// <summary>Each test starts from a fresh engine whose saves and preferences go to a folder of its own.</summary>
+	public abstract class EngineTest : IDisposable
+	{
+		protected readonly string dataDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+
+		protected EngineTest()
+		{
+			Loop.Reset();
+			Debug.Errors.Clear();
+			Application.persistentDataPath = dataDir;
+		}
+
+		public virtual void Dispose()
+		{
+			Loop.Reset();
+			if (Directory.Exists(dataDir)) Directory.Delete(dataDir, true);
+		}
+	}
+}
