@@ -1909,25 +1909,23 @@ namespace UnityEngine
 			return mask;
 		}
 
-		/// <summary>Stand-in only (not Unity API): names layer 0..31, as the project's tag manager would. Null or empty clears it.</summary>
-		public static void SetLayerName(int layer, string layerName)
-		{
-			if (layer < 0 || layer > 31)
-				throw new ArgumentOutOfRangeException(nameof(layer), "Layer must be between 0 and 31.");
-			lock (layerNames)
-				layerNames[layer] = string.IsNullOrEmpty(layerName) ? null : layerName;
-		}
-
-		/// <summary>The layer number of the name, or -1 if no layer has that name.</summary>
+		/// <summary>The layer number of the name. The project's own layers are not written anywhere here, so a
+		/// name met for the first time takes the next free user layer (8 to 31); -1 when none is left.</summary>
 		public static int NameToLayer(string layerName)
 		{
-			if (layerName == null)
+			if (string.IsNullOrEmpty(layerName))
 				return -1;
 			lock (layerNames)
 			{
 				for (int i = 0; i < layerNames.Length; i++)
 					if (layerNames[i] == layerName)
 						return i;
+				for (int i = 8; i < layerNames.Length; i++)
+					if (layerNames[i] == null)
+					{
+						layerNames[i] = layerName;
+						return i;
+					}
 			}
 			return -1;
 		}

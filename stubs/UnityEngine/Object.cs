@@ -73,7 +73,8 @@ namespace UnityEngine
 			if (position.HasValue) copy.transform.position = position.Value;
 			if (rotation.HasValue) copy.transform.rotation = rotation.Value;
 			foreach (var pair in map)
-				if (pair.Value is Component c) FieldCopier.CopyFields(pair.Key, c, map);
+				if (pair.Value is Component c && !(c is Transform)) FieldCopier.CopyFields(pair.Key, c, map);
+			foreach (Transform t in copy.transform.SelfAndDescendants()) t.gameObject.isAsset = false;
 			copy.Register();
 			return original is GameObject ? copy : (Object)map[original];
 		}
@@ -290,7 +291,7 @@ namespace UnityEngine
 
 		internal static GameObject CopyTree(GameObject source, Dictionary<object, object> map)
 		{
-			var copy = new GameObject(source.name, true) { tag = source.tag, layer = source.layer, activeSelfFlag = source.activeSelfFlag, isAsset = false, hideFlags = source.hideFlags };
+			var copy = new GameObject(source.name, true) { tag = source.tag, layer = source.layer, activeSelfFlag = source.activeSelfFlag, hideFlags = source.hideFlags };
 			map[source] = copy;
 			Transform st = source.transform, ct = copy.transform;
 			map[st] = ct;

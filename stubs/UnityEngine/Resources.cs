@@ -137,7 +137,7 @@ namespace UnityEngine
 			if (parent != null) go.transform.SetParent(parent, false);
 			if (e.TryGetProperty("active", out JsonElement a)) go.activeSelfFlag = a.GetBoolean();
 			if (e.TryGetProperty("tag", out JsonElement tag)) go.tag = tag.GetString();
-			if (e.TryGetProperty("layer", out JsonElement layer)) go.layer = layer.GetInt32();
+			if (e.TryGetProperty("layer", out JsonElement layer)) go.layer = layer.ValueKind == JsonValueKind.String ? LayerMask.NameToLayer(layer.GetString()) : layer.GetInt32();
 			if (e.TryGetProperty("position", out JsonElement p)) go.transform.localPosition = (Vector3)Convert(p, typeof(Vector3), null, null);
 			if (e.TryGetProperty("rotation", out JsonElement r)) go.transform.localRotation = Quaternion.Euler((Vector3)Convert(r, typeof(Vector3), null, null));
 			if (e.TryGetProperty("scale", out JsonElement s)) go.transform.localScale = (Vector3)Convert(s, typeof(Vector3), null, null);

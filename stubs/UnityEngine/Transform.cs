@@ -32,7 +32,6 @@ namespace UnityEngine
 				Vector3 ps = newParent != null ? newParent.lossyScale : Vector3.one;
 				localScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
 			}
-			if (newParent != null && !newParent.gameObject.isAsset && gameObject.isAsset == false && !gameObject.registered) gameObject.Register();
 		}
 		internal void SetParentRaw(Transform p) { if (parentRef != null) parentRef.children.Remove(this); parentRef = p; }
 		static float Div(float a, float b) { return b == 0f ? a : a / b; }
