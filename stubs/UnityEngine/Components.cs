@@ -201,7 +201,22 @@ namespace UnityEngine
 		public bool IsTag(string tag) { return false; }
 	}
 
-	public class RuntimeAnimatorController : Object { }
+	/// <summary>The state graph of an Animator, loaded as a Resources asset: its first state and the transitions
+	/// between states, each taken on a trigger, on a bool parameter's value, or after a time in the state.</summary>
+	public class RuntimeAnimatorController : Object
+	{
+		public string defaultState;
+		public AnimatorTransition[] transitions = new AnimatorTransition[0];
+	}
+
+	[Serializable]
+	public class AnimatorTransition
+	{
+		/// <summary>from: a state name, or "Any"; exitTime: seconds in the state, or -1 to wait on a parameter only.</summary>
+		public string from, to, trigger, boolName;
+		public bool boolValue = true;
+		public float exitTime = -1f;
+	}
 	public enum AnimatorCullingMode { AlwaysAnimate, CullUpdateTransforms, CullCompletely, BasedOnRenderers = 1 }
 
 	/// <summary>Keeps its parameters and the state that Play set. It has no clips, so no state advances on its own.</summary>
@@ -257,6 +272,24 @@ namespace UnityEngine
 		public bool IsInTransition(int layerIndex) { return false; }
 		public void Update(float deltaTime) { }
 		public void Rebind() { parameters.Clear(); state = 0; }
+
+		/// <summary>Once a frame after Update: enters the controller's first state, then takes the first transition whose condition holds.</summary>
+		internal void Advance()
+		{
+			if (runtimeAnimatorController == null) return;
+			if (state == 0 && runtimeAnimatorController.defaultState != null) Play(runtimeAnimatorController.defaultState);
+			foreach (AnimatorTransition t in runtimeAnimatorController.transitions)
+			{
+				if (t.from != "Any" && Key(t.from) != state) continue;
+				bool ready = t.trigger != null ? IsParameterTrue(t.trigger)
+					: t.boolName != null ? GetBool(t.boolName) == t.boolValue
+					: t.exitTime >= 0f && Time.time - stateStart >= t.exitTime;
+				if (!ready) continue;
+				if (t.trigger != null) ResetTrigger(t.trigger);
+				Play(t.to);
+				return;
+			}
+		}
 		public int layerCount { get { return 1; } }
 		internal override void CopyEngineState(Component source) { foreach (var p in ((Animator)source).parameters) parameters[p.Key] = p.Value; }
 	}

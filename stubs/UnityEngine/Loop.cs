@@ -54,6 +54,8 @@ namespace UnityEngine
 				Coroutines.Resume(Coroutines.Phase.FixedUpdate);
 			}
 			Broadcast("Update");
+			foreach (Animator a in sceneObjects.Where(g => Object.Alive(g) && g.activeInHierarchy).SelectMany(g => g.GetComponents<Animator>()).ToList())
+				if (a.enabled) a.Advance();
 			RunInvokes();
 			Coroutines.Resume(Coroutines.Phase.Update);
 			Broadcast("LateUpdate");
