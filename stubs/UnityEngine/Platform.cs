@@ -95,6 +95,7 @@ namespace UnityEngine
 	{
 		static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), now = new HashSet<KeyCode>(), before = new HashSet<KeyCode>();
 		static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
+		static Dictionary<string, float> axesNow = new Dictionary<string, float>(), axesBefore = new Dictionary<string, float>();
 		static readonly Dictionary<string, KeyCode[]> buttons = new Dictionary<string, KeyCode[]>
 		{
 			{ "Submit", new[] { KeyCode.Return, KeyCode.JoystickButton0 } }, { "Cancel", new[] { KeyCode.Escape, KeyCode.JoystickButton1 } },
@@ -112,8 +113,8 @@ namespace UnityEngine
 		public static void SetAxis(string axisName, float value) { axes[axisName] = value; }
 		public static void SetMouse(Vector3 position) { mousePosition = position; }
 		public static void ReleaseAll() { held.Clear(); axes.Clear(); }
-		internal static void NextFrame() { before.Clear(); before.UnionWith(now); now.Clear(); now.UnionWith(held); }
-		internal static void Reset() { held.Clear(); now.Clear(); before.Clear(); axes.Clear(); mousePosition = Vector3.zero; joystickNames = new string[0]; }
+		internal static void NextFrame() { before.Clear(); before.UnionWith(now); now.Clear(); now.UnionWith(held); axesBefore = axesNow; axesNow = new Dictionary<string, float>(axes); }
+		internal static void Reset() { held.Clear(); now.Clear(); before.Clear(); axes.Clear(); axesNow.Clear(); axesBefore.Clear(); mousePosition = Vector3.zero; joystickNames = new string[0]; }
 
 		// --- the game's side ---
 		public static bool GetKey(KeyCode key) { return now.Contains(key); }
@@ -144,6 +145,8 @@ namespace UnityEngine
 			return 0f;
 		}
 		public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
+		/// <summary>An axis's value as set in the frame before this one (cInput reads pad axes bound as buttons).</summary>
+		internal static float GetAxisBefore(string axisName) { return axesBefore.TryGetValue(axisName, out float v) ? v : 0f; }
 		public static string[] GetJoystickNames() { return joystickNames; }
 		public static Touch GetTouch(int index) { throw new ArgumentOutOfRangeException("index", "no touch screen"); }
 		/// <summary>The keys held this frame, for key-binding screens.</summary>
