@@ -6,10 +6,10 @@ using System.Runtime.InteropServices;
 /// button that way.
 /// </summary>
 public class ButtonMap  {
-	IButton up;
-	IButton down;
-	IButton left;
-	IButton right;
+	public IButton up;
+	public IButton down;
+	public IButton left;
+	public IButton right;
 	
 	public IButton BtnLeft{ get{ return this.left; } set{ this.left = value; } }
 	public IButton BtnRight{ get{ return this.right; } set{ this.right = value; } }
@@ -42,5 +42,24 @@ public class ButtonMap  {
 		BtnUp = btnup;
 		BtnDown = btndown;
 	}
-	
+
+	// The neighbours by direction index (Left, Right, Up, Down), and under the obfuscated names.
+	public ButtonMap keyOverrideSettings { get { return this; } }
+	public IButton this[int direction]
+	{
+		get { return GetButtonInDirection((ButtonDirection) direction); }
+		set
+		{
+			switch ((ButtonDirection) direction) {
+			case ButtonDirection.Left: left = value; break;
+			case ButtonDirection.Right: right = value; break;
+			case ButtonDirection.Up: up = value; break;
+			case ButtonDirection.Down: down = value; break;
+			}
+		}
+	}
+	public IButton ࠂ { get { return left; } set { left = value; } }
+	public IButton bso { get { return right; } set { right = value; } }
+	public IButton ࡵ { get { return up; } set { up = value; } }
+	public IButton ࡕ { get { return down; } set { down = value; } }
 }

@@ -25,7 +25,7 @@ public class ControlBindingPrompt : UIWindow
         // chosen device.
         int deviceInt = 1;
 
-        if (device == HardwareInputType.Gamepads)
+        if (device == HardwareInputType.Gamepad)
             deviceInt = 2;
 
         bool controls1 = true;

@@ -19,7 +19,8 @@ public enum ControllerType : byte
     Generic,
     Xbox360,
     PS3,
-    TegraPlatform
+    TegraPlatform,
+    XInput
 }
 
 public enum ControllerNum : byte

@@ -22,6 +22,10 @@ public class InputPCMenu : SubMenuWindow
 
 	private IButton[] inputButtons = new IButton[10];
 
+	private IButton ࢎ { get { return activeButton; } }
+
+	private MainMenu ࡘ { get { return mainMenu; } }
+
 	protected override void OnAwake()
 	{
 		this.keyboardButton = (base.GetButton("KeyboardButton") as IButton);

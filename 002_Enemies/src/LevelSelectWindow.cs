@@ -6,6 +6,7 @@ using UnityEngine;
 /// </summary>
 public class LevelSelectWindow : SubMenuWindow {
     public int mode;
+    public int playerCount { get { return mode; } set { mode = value; } }
     public override void OnOpen(){
         base.OnOpen();
         // These listeners use HitPhase.up, so a level starts when the button is released.

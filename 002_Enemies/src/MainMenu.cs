@@ -73,6 +73,13 @@ public class MainMenu : GameUI
     /// OnChangeMenuState does not run for them.
     /// </summary>
     public int menuState;
+    string activeWindowName;
+    public string lastOpenedWindow { get { return lastWindowOpen; } }
+
+    public static class MenuState
+    {
+        public const int TextInput = 6;
+    }
 
     // Use this for initialization
     protected override void Start()

@@ -3,6 +3,8 @@ using UnityEngine;
 public class OptionsIngameWindow : OptionsWindowBase
 {
 	private GameUI ui;
+	public UIButton voiceSlider, musicArrowController, effectArrowController, voiceArrowController;
+	protected IButton musicSlider { get { return musicSliderButton; } }
 	public override void OnOpen()
 	{
 		base.OnOpen();

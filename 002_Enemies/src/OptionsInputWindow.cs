@@ -28,6 +28,8 @@ public class OptionsInputWindow : SubOptionsWindow{
     }
 
     HardwareInputType curHardware = HardwareInputType.Keyboard;
+    MainMenu controller { get { return mainMenu; } }
+    IButton mActiveButton { get { return activeButton; } }
     IButton lastHardware;
 
     public override void OnOpen(){
@@ -238,15 +240,15 @@ public class OptionsInputWindow : SubOptionsWindow{
     }
     /// <summary>
     /// Every child of `buttons` needs a UIButton, or SetState throws on null. True makes them
-    /// Hidden and adds listeners; false makes them Invisible and removes them.
+    /// Normal and adds listeners; false makes them Disabled and removes them.
     /// </summary>
     void ToggleInputButtons(bool state){
         inputsOpen = state;
         foreach(Transform child in buttons.transform){
             if(state == false)
-                child.GetComponent<UIButton>().SetState(ButtonStates.Invisible);
+                child.GetComponent<UIButton>().SetState(ButtonStates.Disabled);
             else{
-                child.GetComponent<UIButton>().SetState(ButtonStates.Hidden);
+                child.GetComponent<UIButton>().SetState(ButtonStates.Normal);
             }
         }
         if(state){

@@ -7,6 +7,10 @@ public class OptionsSoundAndVideoWindow : OptionsWindowBase{
     private MainMenu mainMenu;
     protected IButton toggleLanguageButton;
     public UITextField languageLabel;
+    protected IButton fullScreenButton { get { return useFullScreenButton; } }
+    protected IButton soundButton { get { return soundSliderButton; } }
+    protected IButton displayModesButton { get { return resolutionSliderButton; } }
+    protected IButton rightToggleButton { get { return resolutionSliderButton; } }
 
 
     protected SystemLanguage language = SystemLanguage.English;

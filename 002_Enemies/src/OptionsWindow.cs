@@ -4,6 +4,9 @@ using UnityEngine;
 /// Options hub that opens the input and sound/video sub-windows.
 /// </summary>
 public class OptionsWindow : SubMenuWindow{
+    MainMenu menuController { get { return mainMenu; } }
+    bool BlockInput { get { return CheckOpen(); } }
+
     public override void OnOpen(){
         base.OnOpen();
         AddButtonListener("AudioOptions", OpenSoundAndVideoSettings , HitPhase.up);

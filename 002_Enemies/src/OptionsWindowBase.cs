@@ -79,7 +79,7 @@ public class OptionsWindowBase : UIWindow
 	{
 		backButton.currentMap.SetButtonMap(null, null, backButton, soundSliderButton);
 		
-		useFullScreenButton.currentMap.SetButtonMap(backButton      , null, resolutionSliderButton, applyButton);
+		useFullScreenButton.buttonMap.SetButtonMap(backButton      , null, resolutionSliderButton, applyButton);
 		applyButton        .currentMap.SetButtonMap(backButton      , null, useFullScreenButton, backButton);
 		resolutionSliderButton.currentMap.SetButtonMap(null         , null, musicSliderButton, useFullScreenButton);
 		musicSliderButton.currentMap.SetButtonMap(null              , null, soundSliderButton, resolutionSliderButton);
@@ -144,7 +144,7 @@ public class OptionsWindowBase : UIWindow
 			
 		// Only a drag commits a new resolution here. Button and stick input commit through
 		// AddResolutionVal.
-		if(resolutionScroller.isDragging)
+		if(resolutionScroller.IsDragging)
 		{
 			int setIndex = GetIndexfromScrollerValue( (float)resolutionScroller.GetValue() );
 			SetResolution = supportedResolutions[ setIndex ];
@@ -169,14 +169,14 @@ public class OptionsWindowBase : UIWindow
 		}
 		
 		// Saves to SaveManager on every frame of a drag. Writing to disk happens only in OnClose.
-		if(musicVolumeScroller.isDragging)
+		if(musicVolumeScroller.IsDragging)
 		{
 			MusicPlayer.playerMusicVolume = (float)musicVolumeScroller.GetValue();
 			if( MusicPlayer.GetMusic() != null ) MusicPlayer.GetMusic().SetVolume( MusicPlayer.playerMusicVolume );
 			SaveManager.Save("MusicVolume", MusicPlayer.playerMusicVolume);
 		}
 		
-		if(soundVolumeScroller.isDragging)
+		if(soundVolumeScroller.IsDragging)
 		{
 			SoundPlayer.playerSoundVolume = (float)soundVolumeScroller.GetValue();
 			SaveManager.Save("SoundVolume", SoundPlayer.playerSoundVolume);
@@ -313,13 +313,13 @@ public class OptionsWindowBase : UIWindow
 	protected virtual void ApplyGraphics()
 	{
 		if(  ( SetResolution.width == Screen.width && SetResolution.height == Screen.height 
-			&& useFullScreenButton.checkBoxState == Screen.fullScreen ) 
+			&& useFullScreenButton.isToggled == Screen.fullScreen ) 
 		  || (SetResolution.width == 0 || SetResolution.height == 0) )
 		{
 			return;
 		}
 
-		Screen.SetResolution(SetResolution.width, SetResolution.height, useFullScreenButton.checkBoxState); 
+		Screen.SetResolution(SetResolution.width, SetResolution.height, useFullScreenButton.isToggled); 
 		// Updates the camera aspect on a zero-delay timer, not right away, so it runs after the
 		// resolution change has been handled.
 		Timer.CreateTimer(0f, ()=>{ GameUI.UI.UpdateCameraAspect(); });

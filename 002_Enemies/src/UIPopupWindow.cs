@@ -191,4 +191,6 @@ public class UIPopupWindow : UIWindow
         /// </summary>
         None = 0xFF
     }
+
+    public bool hasClose = true;
 }

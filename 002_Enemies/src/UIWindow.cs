@@ -616,4 +616,7 @@ public class UIWindow : MonoBehaviour, IWindow
 			child.gameObject.SetActive(true);
 		}
 	}
+
+	public bool gameWindowIsOpen { get { return isOpen; } set { isOpen = value; } }
+	public bool windowIsSetup { get { return buttonMap != null; } }
 }
