@@ -1,0 +1,5 @@
+/// <summary>Something that attacks can hit.</summary>
+public interface IEntity
+{
+	bool HitByAttack(Attack att, Entity emitter = null);
+}

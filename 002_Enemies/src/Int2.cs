@@ -1,0 +1,13 @@
+/// <summary>A pair of whole numbers, such as a range from x to y.</summary>
+[System.Serializable]
+public struct Int2
+{
+	public int x;
+	public int y;
+
+	public Int2(int x, int y)
+	{
+		this.x = x;
+		this.y = y;
+	}
+}
