@@ -131,7 +131,7 @@ public class UIController : UniqueAndPersistent
 			// Loader and MomoCatcher keep the current mode; every other non-game screen forces
 			// Story mode.
 			if (state != GameState.Loader && state != GameState.MomoCatcher)
-				GameInfo.SetCurrentMode(GameMode.Story);
+				GameInfo.SetCurrentMode(GameInfo.GameType.STORY);
 			stateName = state.ToString();
 			GoogleAnalytics.LogScreenTracking("Screen: " + state.ToString());
 			break;

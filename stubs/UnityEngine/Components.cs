@@ -151,6 +151,8 @@ namespace UnityEngine
 		public void Simulate(float t) { time += t; }
 	}
 
+	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
+
 	public class AnimationClip : Object { public float length = 1f; public float frameRate = 30f; public bool legacy; }
 
 	public class AnimationState
@@ -178,6 +180,7 @@ namespace UnityEngine
 		public void AddClip(AnimationClip clip, string name) { states[name] = new AnimationState { name = name, clip = clip }; }
 		public bool Play() { return clip != null && Play(clip.name); }
 		public bool Play(string name) { playing = name; return true; }
+		public bool Play(string name, PlayMode mode) { return Play(name); }
 		public void CrossFade(string name) { Play(name); }
 		public void CrossFade(string name, float fadeLength) { Play(name); }
 		public void Stop() { playing = null; }
