@@ -6,10 +6,12 @@ using System.Runtime.InteropServices;
 /// button that way.
 /// </summary>
 public class ButtonMap  {
-	IButton up;
-	IButton down;
-	IButton left;
-	IButton right;
+	// Neighbours by index, in SetButtonMap's order: 0 left, 1 right, 2 up, 3 down.
+	public IButton[] keyOverrideSettings = new IButton[4];
+	public IButton left { get { return keyOverrideSettings[0]; } set { keyOverrideSettings[0] = value; } }
+	public IButton right { get { return keyOverrideSettings[1]; } set { keyOverrideSettings[1] = value; } }
+	public IButton up { get { return keyOverrideSettings[2]; } set { keyOverrideSettings[2] = value; } }
+	public IButton down { get { return keyOverrideSettings[3]; } set { keyOverrideSettings[3] = value; } }
 	
 	public IButton BtnLeft{ get{ return this.left; } set{ this.left = value; } }
 	public IButton BtnRight{ get{ return this.right; } set{ this.right = value; } }

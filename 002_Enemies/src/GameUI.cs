@@ -73,11 +73,11 @@ public class GameUI : MonoBehaviour, IDisplay {
 		
 		UIWindow[] tmpWindows = gameObject.GetComponentsInChildren<UIWindow>();
 		
-		// Windows are keyed by controlName; when two children share a name, the first one found
+		// Windows are keyed by their uuid; when two children share one, the first one found
 		// wins and later ones are ignored.
 		foreach ( UIWindow tmpWindow in tmpWindows ) {
-			if (!windows.ContainsKey( tmpWindow.controlName )){
-				windows.Add( tmpWindow.controlName, tmpWindow );
+			if (!windows.ContainsKey( tmpWindow.uuid )){
+				windows.Add( tmpWindow.uuid, tmpWindow );
 			}
 		}
 
@@ -329,4 +329,14 @@ public class GameUI : MonoBehaviour, IDisplay {
 	public string lastWindowOpen { get { return lastOpenWindow; } set { lastOpenWindow = value; }}
 	public static Camera			display{ get { return displayCamera;} private set { displayCamera = value; } }
 	private static Camera displayCamera;
+
+	public static GameUI current { get { return instance; } }
+	public static GameUI UI { get { return instance; } }
+	public static GameUI singleton { get { return instance; } }
+	public static GameUI bbb { get { return instance; } }
+	public static Camera UICamera { get { return display; } }
+	public static Camera _2DCamera { get { return display; } }
+	GameObject IDisplay.camera { get { return display.gameObject; } }
+	public Dictionary<string, IWindow> uiElements { get { return windows; } }
+	public bool hasButtonMapper { get { foreach (IWindow w in windows.Values) if (w.main != null) return true; return false; } }
 }

@@ -27,7 +27,7 @@ public static class PopupUtilities
 			{
 				// Save IElement code
 				string activeWindowName;
-				activeWindowName = ((IElement)ui.activeWindow).name;
+				activeWindowName = ((IElement)ui.activeWindow).ID;
 				
 				// The popup records its parent by name, so the hidden window can be restored when
 				// the popup closes.
@@ -55,7 +55,7 @@ public static class PopupUtilities
 		UIPopupWindow popup;
 		popup = OpenPopup(message, PopupType.InformationPrompt);
 		
-		popup.expirationTime = expirationTime;
+		popup.dismissTime = expirationTime;
 		
 		return popup;
 	}

@@ -99,7 +99,7 @@ public partial class TileList : UIHitZone, IValue
                 uIGraphic = gameObject.AddComponent<UIIcon> ( );
                 uIGraphic.width = width;
                 uIGraphic.height = height;
-                uIGraphic.anchor = TextAnchor.MiddleCenter;
+                uIGraphic.anchorPoint = TextAnchor.MiddleCenter;
                 uIGraphic.GetComponent<Renderer> ().enabled = true;
                 // The counter wraps at 10, so each list parent and its camera get their own depth
                 // band of 10 units. Slots repeat after ten lists, and the eleventh list shares a
@@ -199,7 +199,7 @@ public partial class TileList : UIHitZone, IValue
                         // height 2 give a 200 by 100 texture. A new texture is made on every call.
                         renderTex = new RenderTexture ((int)(width * 50), (int)(height * 50), 0, RenderTextureFormat.ARGB32, RenderTextureReadWrite.Default);
                         renderTex.useMipMap = false;
-                        uIGraphic.texture = renderTex;
+                        uIGraphic.graphic = renderTex;
                         uIGraphic.GetComponent<Renderer> ().enabled = true;
                         list.SetCameraTex (ref renderTex);
                 } else if (data == null) {
@@ -213,7 +213,7 @@ public partial class TileList : UIHitZone, IValue
                                         renderTex.Release ( );
                                         Destroy (renderTex);
                                 }
-                                uIGraphic.texture = null;
+                                uIGraphic.graphic = null;
                         }
                         if (scrollBar) {
                                 scrollBar.enableDrag = false;

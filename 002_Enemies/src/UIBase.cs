@@ -103,9 +103,9 @@ public class UIBase : MonoBehaviour
                         IWindow window = (IWindow)w;
                         // Windows with duplicate ids are skipped. Only the first one found is
                         // initialised and registered.
-                        if (!windows.ContainsKey (window.id)) {
+                        if (!windows.ContainsKey (window.ID)) {
                                 window.Init (this);
-                                windows.Add (window.id, window);
+                                windows.Add (window.ID, window);
                         }
                 }
 
@@ -189,7 +189,7 @@ public class UIBase : MonoBehaviour
                 if (activeWindow != null)
                         return activeWindow.HitTest (worldHit, phase);
                 foreach (KeyValuePair<string, IWindow> p in childWindows) {
-                        if (p.Value.isWindowOpen) {
+                        if (p.Value.isOpen) {
                                 if (p.Value.HitTest (worldHit, phase))
                                         return true;
                         }
@@ -412,7 +412,7 @@ public class UIBase : MonoBehaviour
                         return false;
                 IWindow window;
                 if (windows.TryGetValue (id, out window)) {
-                        return window.isWindowOpen;
+                        return window.isOpen;
                 }
                 return false;
         }
@@ -444,7 +444,7 @@ public class UIBase : MonoBehaviour
                         return null;
                 List<IWindow> windowList = new List<IWindow> ( );
                 foreach (KeyValuePair<string, IWindow> w in windows)
-                        if (w.Value.isWindowOpen)
+                        if (w.Value.isOpen)
                                 windowList.Add (w.Value);
                 return windowList;
         }

@@ -69,15 +69,15 @@ public class UIButton : UIHitZone, IButton {
 			IValue ivalue = (IValue)comp;
 			if(ivalue != this)
 			{
-				if(!string.IsNullOrEmpty(ivalue.elementID))
+				if(!string.IsNullOrEmpty(ivalue.ID))
 				{
-					if(values.ContainsKey(ivalue.elementID))
+					if(values.ContainsKey(ivalue.ID))
 					{
-						Debug.LogWarning("Button value found duplicate: " + ivalue.elementID,ivalue.gameObject);
+						Debug.LogWarning("Button value found duplicate: " + ivalue.ID,ivalue.gameObject);
 					}
 					else
 					{
-						values.Add(ivalue.elementID,ivalue);
+						values.Add(ivalue.ID,ivalue);
 					}
 				}
 			}
@@ -100,7 +100,7 @@ public class UIButton : UIHitZone, IButton {
 		{
 			IButtonState currentComp = (IButtonState)comp;
 			//Create an index of this button state
-			byte stateInd = (byte)(currentComp.stateFlags | currentComp.modeFlags);
+			byte stateInd = (byte)(currentComp.finalButtonState | currentComp.finalButtonMode);
 			//Add the state to all the possible states its valid in
 			for(int i = 0; i < possibleStates.Count; i++)
 			{
@@ -374,4 +374,9 @@ public class UIButton : UIHitZone, IButton {
 
 	float IButton.width { get { return width; } }
 	float IButton.height { get { return height; } }
+
+	public byte state { get { return buttonState; } }
+	public Dictionary<string, IValue> extras { get { return values; } }
+	public ButtonMap map { get { return buttonMap; } }
+	public ButtonMap buttonData { get { return buttonMap; } }
 }

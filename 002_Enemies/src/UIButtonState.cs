@@ -104,4 +104,10 @@ public class UIButtonState : MonoBehaviour , IButtonState {
 	}
 	
 	GameObject IElement.gameObject { get { return gameObject; } }
+
+	public string ID { get { return elementID; } set { elementID = value; } }
+	public int type { get; set; }
+	public bool isSelected { get; set; }
+	public byte finalButtonState { get { return stateFlags; } }
+	public byte finalButtonMode { get { return modeFlags; } }
 }

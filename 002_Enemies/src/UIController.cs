@@ -30,6 +30,10 @@ public class UIController : UniqueAndPersistent
 			return _current;
 		}
 	}
+	public static UIController inst { get { return current; } }
+	public static UIController instance { get { return current; } }
+	public static UIController Instance { get { return current; } }
+
 	/// <summary>
 	/// Reports whether an instance exists without creating one, unlike current.
 	/// </summary>

@@ -287,4 +287,8 @@ public class UIGraphic : MonoBehaviour , IElement
 	}
 	
 	GameObject IElement.gameObject { get { return gameObject; } }
+
+	public string ID { get { return elementID; } set { elementID = value; } }
+	public int type { get; set; }
+	public bool isSelected { get; set; }
 }

@@ -340,4 +340,13 @@ public class UIHitZone : MonoBehaviour , IElement, IHitZone
 	}
 	
 	GameObject IElement.gameObject { get { return gameObject; } }
+
+	public string ID { get { return elementID; } set { elementID = value; } }
+	public int type { get; set; }
+	public bool isSelected { get; set; }
+	public Bounds zone { get { return bounds; } }
+	public Action up { get { return onUp; } }
+	public Action down { get { return onDown; } }
+	public Action hover { get { return onHover; } }
+	public Action stay { get { return onStay; } }
 }

@@ -87,4 +87,7 @@ public class UIIcon : UIGraphic, System.IComparable<IElement>, IElement, IValue
     {
         return this._graphic;
     }
+
+    private float ࡼ { get { return this.height; } set { this.height = value; } }
+    private float ࣁ { get { return this.width; } set { this.width = value; } }
 }

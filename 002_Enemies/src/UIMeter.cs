@@ -323,11 +323,11 @@ public class UIMeter : MonoBehaviour, IComparable<IElement>, IElement, IValue
 
     public int CompareTo(IElement a)
     {
-        if (this.ࢴ > a.ࢴ)
+        if (this.ࢴ > a.depth)
         {
             return 1;
         }
-        if (this.ࢴ < a.ࢴ)
+        if (this.ࢴ < a.depth)
         {
             return -1;
         }
@@ -372,4 +372,9 @@ public class UIMeter : MonoBehaviour, IComparable<IElement>, IElement, IValue
     {
         get { return base.gameObject; }
     }
+
+    string IElement.ID { get { return this.ࠊ; } set { this.ࠊ = value; } }
+    int IElement.depth { get { return this.ࢴ; } }
+    public int type { get; set; }
+    public bool isSelected { get; set; }
 }

@@ -102,4 +102,6 @@ public class UIMusicCollectionsPanel : UICollectionsPanel
             this.record.transform.Rotate(euler);
         }
     }
+
+    private UICollectionsPanel.collectionPanelStates ࡑ { get { return this.currentPanelState; } set { this.currentPanelState = value; } }
 }

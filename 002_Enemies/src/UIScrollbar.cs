@@ -65,6 +65,12 @@ public class UIScrollbar : MonoBehaviour, IComparable<IElement>, IElement, IValu
         }
     }
 
+    public bool enableDrag
+    {
+        get { return this.nub.isEnabled; }
+        set { this.nub.isEnabled = value; if (this.trackZone != null) this.trackZone.isEnabled = value; }
+    }
+
     public bool IsDragging
     {
         get
@@ -220,11 +226,11 @@ public class UIScrollbar : MonoBehaviour, IComparable<IElement>, IElement, IValu
 
     public int CompareTo(IElement other)
     {
-        if (this.ࢴ < other.ࢴ)
+        if (this.ࢴ < other.depth)
         {
             return -1;
         }
-        if (this.ࢴ > other.ࢴ)
+        if (this.ࢴ > other.depth)
         {
             return 1;
         }
@@ -240,4 +246,9 @@ public class UIScrollbar : MonoBehaviour, IComparable<IElement>, IElement, IValu
     {
         get { return base.gameObject; }
     }
+
+    string IElement.ID { get { return this.ࠊ; } set { this.ࠊ = value; } }
+    int IElement.depth { get { return this.ࢴ; } }
+    public int type { get; set; }
+    public bool isSelected { get; set; }
 }

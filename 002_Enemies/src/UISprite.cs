@@ -87,11 +87,11 @@ public class UISprite : MonoBehaviour, IComparable<IElement>, IElement, IValue
 
     public int CompareTo(IElement other)
     {
-        if (this.ࢴ < other.ࢴ)
+        if (this.ࢴ < other.depth)
         {
             return -1;
         }
-        if (this.ࢴ > other.ࢴ)
+        if (this.ࢴ > other.depth)
         {
             return 1;
         }
@@ -102,4 +102,9 @@ public class UISprite : MonoBehaviour, IComparable<IElement>, IElement, IValue
     {
         get { return base.gameObject; }
     }
+
+    string IElement.ID { get { return this.ࠊ; } set { this.ࠊ = value; } }
+    int IElement.depth { get { return this.ࢴ; } }
+    public int type { get; set; }
+    public bool isSelected { get; set; }
 }

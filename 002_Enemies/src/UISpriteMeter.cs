@@ -159,11 +159,11 @@ public class UISpriteMeter : MonoBehaviour, IComparable<IElement>, IElement, IVa
 
     public int CompareTo(IElement other)
     {
-        if (this.ࢴ < other.ࢴ)
+        if (this.ࢴ < other.depth)
         {
             return -1;
         }
-        if (this.ࢴ > other.ࢴ)
+        if (this.ࢴ > other.depth)
         {
             return 1;
         }
@@ -174,4 +174,9 @@ public class UISpriteMeter : MonoBehaviour, IComparable<IElement>, IElement, IVa
     {
         get { return base.gameObject; }
     }
+
+    string IElement.ID { get { return this.ࠊ; } set { this.ࠊ = value; } }
+    int IElement.depth { get { return this.ࢴ; } }
+    public int type { get; set; }
+    public bool isSelected { get; set; }
 }

@@ -426,4 +426,8 @@ public class UITextField : MonoBehaviour, IValue
 		Gizmos.DrawLine (botRight, botLeft);
 		Gizmos.DrawLine (botLeft, topLeft);
 	}
+
+	public string ID { get { return uuid; } set { uuid = value; } }
+	public int type { get; set; }
+	public bool isSelected { get; set; }
 }

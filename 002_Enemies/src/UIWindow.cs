@@ -82,14 +82,14 @@ public class UIWindow : MonoBehaviour, IWindow
 		{
 			IValue field = (IValue)c;
 			
-			if(!string.IsNullOrEmpty(field.uuid)) 
+			if(!string.IsNullOrEmpty(field.ID)) 
 			{
-				if(valueMap.ContainsKey( field.uuid )) { 
-					Debug.LogWarning("Duplicate ID Found: "+field.uuid, field.gameObject);
+				if(valueMap.ContainsKey( field.ID )) { 
+					Debug.LogWarning("Duplicate ID Found: "+field.ID, field.gameObject);
 				}
 				else
 				{
-					valueMap.Add( field.uuid, field );
+					valueMap.Add( field.ID, field );
 				}
 			}
 		}
@@ -100,14 +100,14 @@ public class UIWindow : MonoBehaviour, IWindow
 		{
 			IHitZone button = (IHitZone)c;
 			
-			if(!string.IsNullOrEmpty(button.uuid)) 
+			if(!string.IsNullOrEmpty(button.ID)) 
 			{
-				if(buttonMap.ContainsKey( button.uuid )) { 
-					Debug.LogWarning("Duplicate ID Found: "+button.uuid, button.gameObject);
+				if(buttonMap.ContainsKey( button.ID )) { 
+					Debug.LogWarning("Duplicate ID Found: "+button.ID, button.gameObject);
 				}
 				else
 				{
-					buttonMap.Add( button.uuid, button );
+					buttonMap.Add( button.ID, button );
 				}
 			}
 		}
@@ -244,7 +244,7 @@ public class UIWindow : MonoBehaviour, IWindow
 				}
 			}
 		
-			btn.context.SetButtonMap(left, right, up, down);
+			btn.map.SetButtonMap(left, right, up, down);
 		}
 		
 		// set active gui startup button
@@ -274,9 +274,9 @@ public class UIWindow : MonoBehaviour, IWindow
             cInput.GetButtonDown("Left2") ||
             cInput.GetButtonDown("LS_Left2"))
         {
-            if (activeButton.context.button_left != null)
+            if (activeButton.map.BtnLeft != null)
             {
-                SetActiveButton(activeButton.context.button_left);
+                SetActiveButton(activeButton.map.BtnLeft);
                 SoundPlayer.PlaySound("Menu_OptionTickLeft");
             }
         }
@@ -285,9 +285,9 @@ public class UIWindow : MonoBehaviour, IWindow
             cInput.GetButtonDown("Right2") ||
             cInput.GetButtonDown("LS_Right2"))
         {
-            if (activeButton.context.button_right != null)
+            if (activeButton.map.BtnRight != null)
             {
-                SetActiveButton(activeButton.context.button_right);
+                SetActiveButton(activeButton.map.BtnRight);
                 SoundPlayer.PlaySound("Menu_OptionTickRight");
             }
         }
@@ -296,9 +296,9 @@ public class UIWindow : MonoBehaviour, IWindow
             cInput.GetButtonDown("Up2") ||
             cInput.GetButtonDown("LS_Up2"))
         {
-            if (activeButton.context.button_up != null)
+            if (activeButton.map.BtnUp != null)
             {
-                SetActiveButton(activeButton.context.button_up);
+                SetActiveButton(activeButton.map.BtnUp);
                 SoundPlayer.PlaySound("Menu_OptionTickUp");
             }
         }
@@ -307,9 +307,9 @@ public class UIWindow : MonoBehaviour, IWindow
             cInput.GetButtonDown("Down2") ||
             cInput.GetButtonDown("LS_Down2"))
         {
-            if (activeButton.context.button_down != null)
+            if (activeButton.map.BtnDown != null)
             {
-                SetActiveButton(activeButton.context.button_down);
+                SetActiveButton(activeButton.map.BtnDown);
                 SoundPlayer.PlaySound("Menu_OptionTickDown");
             }
         }
@@ -334,7 +334,7 @@ public class UIWindow : MonoBehaviour, IWindow
         }
         else if (Input.GetKeyDown(KeyCode.Return) || cInput.GetButtonDown("Pause1") || cInput.GetButtonDown("Pause2"))
         {
-            if (UIController.instance.currState == GameState.MainMenu)
+            if (UIController.instance.state == GameState.MainMenu)
             {
                 activeButton.Trigger(HitPhase.down);
                 activeButton.Trigger(HitPhase.up);
@@ -616,4 +616,14 @@ public class UIWindow : MonoBehaviour, IWindow
 			child.gameObject.SetActive(true);
 		}
 	}
+
+	public string ID { get { return uuid; } set { uuid = value; } }
+	public int type { get; set; }
+	public bool isSelected { get; set; }
+	public Dictionary<string, IHitZone> zones { get { return buttons; } }
+	public Dictionary<string, IValue> values { get { return fields; } }
+	public UIBase owner { get { return context_temp; } }
+	public IButton main { get { return activeButton; } }
+	public bool isTransitioning { get { return visible != isOpen; } }
+	public bool isDefault { get { return startsActive; } }
 }

@@ -41,6 +41,7 @@ public interface IButton : IComparable<IElement>, IElement, IHitZone {
 	Dictionary<string, IValue> extras { get; }
 	byte state { get; }
 	ButtonMap map { get; }
+	ButtonMap buttonData { get; }
 
     void SetValue(string id, object val);
 	object GetValue(string id);
@@ -67,6 +68,7 @@ public interface IButtonList : IComparable<IElement>, IButton, IElement, IHitZon
 public interface IButtonState : IComparable<IElement>, IElement {
 	byte finalButtonState{ get; }
 	byte finalButtonMode{ get; }
+	bool isEnabled{ get; set; }
 }
 ///<summary>
 ///IDisplay
@@ -131,6 +133,7 @@ public interface IElement: IComparable<IElement> {
     string ID{ get; set; }
     int type{ get; }
     bool isSelected{ get; set; }
+    int depth { get; }
 
 
     void UpdateElementID(string newID);
@@ -249,6 +252,7 @@ public interface IWindow : IComparable<IElement>, IElement {
     Dictionary<string, IValue> values { get; }
     bool isOpen { get; }
     bool isTransitioning { get; }
+    bool isDefault { get; }
     IButton main { get; }
     UIBase owner { get; }
 
