@@ -6,10 +6,12 @@ using System.Runtime.InteropServices;
 /// button that way.
 /// </summary>
 public class ButtonMap  {
-	public IButton up;
-	public IButton down;
-	public IButton left;
-	public IButton right;
+	// Neighbours by index, in SetButtonMap's order: 0 left, 1 right, 2 up, 3 down.
+	public IButton[] keyOverrideSettings = new IButton[4];
+	public IButton left { get { return keyOverrideSettings[0]; } set { keyOverrideSettings[0] = value; } }
+	public IButton right { get { return keyOverrideSettings[1]; } set { keyOverrideSettings[1] = value; } }
+	public IButton up { get { return keyOverrideSettings[2]; } set { keyOverrideSettings[2] = value; } }
+	public IButton down { get { return keyOverrideSettings[3]; } set { keyOverrideSettings[3] = value; } }
 	
 	public IButton BtnLeft{ get{ return this.left; } set{ this.left = value; } }
 	public IButton BtnRight{ get{ return this.right; } set{ this.right = value; } }
@@ -43,21 +45,7 @@ public class ButtonMap  {
 		BtnDown = btndown;
 	}
 
-	// The neighbours by direction index (Left, Right, Up, Down), and under the obfuscated names.
-	public ButtonMap keyOverrideSettings { get { return this; } }
-	public IButton this[int direction]
-	{
-		get { return GetButtonInDirection((ButtonDirection) direction); }
-		set
-		{
-			switch ((ButtonDirection) direction) {
-			case ButtonDirection.Left: left = value; break;
-			case ButtonDirection.Right: right = value; break;
-			case ButtonDirection.Up: up = value; break;
-			case ButtonDirection.Down: down = value; break;
-			}
-		}
-	}
+	// The neighbours under the obfuscated names.
 	public IButton ࠂ { get { return left; } set { left = value; } }
 	public IButton bso { get { return right; } set { right = value; } }
 	public IButton ࡵ { get { return up; } set { up = value; } }
