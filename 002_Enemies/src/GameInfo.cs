@@ -175,6 +175,7 @@ public static class GameInfo {
             SoundPlayer.PlaySound("effect_InsertToken");
             tokenCount--;
             creditCount++;
+            numTokensAdded++;
             Save();
             return true;
         }
@@ -200,11 +201,13 @@ public static class GameInfo {
             Save();
             PlayerSpawner.ResetStats();
             SetNextLevel();
+            numTokensAdded = 0;
         }
         type = c;
 	}
 
     public static void LevelEnd() {
+        AchievementCompleter.LevelCleared();
         LoadLoaderScene();
     }
 
@@ -255,4 +258,38 @@ public static class GameInfo {
     public static void LoadLoaderScene() {
         Application.LoadLevel(LOADER_SCENE);
     }
+
+    // Names the callers read for the members above.
+    public static int credits { get { return creditCount; } }
+    public static int Credits { get { return creditCount; } }
+    public static int Tokens { get { return tokenCount; } }
+    public static bool levelSelectUnlocked { get { return updatedScreen; } set { updatedScreen = value; } }
+
+    /// <summary>
+    /// The menu starts a game with its player count as the mode, so mode 2 is the two-player game,
+    /// where MomoMom joins Momoko.
+    /// </summary>
+    public static int numPlayers { get { return type == 2 ? 2 : 1; } }
+    public static bool isCoop { get { return numPlayers == 2; } }
+    public static bool twoPlayer { get { return isCoop; } }
+    public static bool IsMultiplayer { get { return isCoop; } }
+    public static bool HasMomom { get { return isCoop; } }
+
+    /// <summary>
+    /// One bit per player in the game (1 Momoko, 2 MomoMom), matched against a dialog node's flags.
+    /// </summary>
+    public static int PlayerFlags { get { return HasMomom ? 3 : 1; } }
+
+    public static class ModeType {
+        public const byte Normal = GameType.ARCADE;
+    }
+
+    public static bool hardEnemies;
+    public static bool isHardMode { get { return hardEnemies; } }
+    public static bool bsa;
+
+    /// <summary>
+    /// Tokens turned into credits since the game started.
+    /// </summary>
+    public static int numTokensAdded;
 }
