@@ -44,7 +44,7 @@ public class CollectionsMusicWindow : SubCollectionsWindow
     public override void ActivatePanel(string fileName, GameObject obj)
     {
         base.ActivatePanel(fileName, obj);
-        lastWasMusic = true;
+        musicOpen = true;
 
         // Starts with no fade-in, replacing whatever track was playing.
         MusicPlayer.PlayMusic(Resources.Load("Collections/music/" + fileName) as GameObject, 0f);

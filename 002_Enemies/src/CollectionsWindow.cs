@@ -117,4 +117,6 @@ public class CollectionsWindow : SubMenuWindow
 	    mainMenu.ChangeMenuState(5);
 	}
     }
+
+    GameUI gameUI { get { return gameUIs; } }
 }

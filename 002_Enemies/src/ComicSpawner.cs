@@ -348,4 +348,9 @@ public class ComicSpawner : MonoBehaviour {
 			Object.Destroy(previousWrapper);
 		}
 	}
+
+    /// <summary>
+    /// The name the Loader reads for FinalComic.
+    /// </summary>
+    public bool isMobileApart { get { return FinalComic; } }
 }

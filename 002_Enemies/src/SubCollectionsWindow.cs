@@ -499,4 +499,19 @@ public class SubCollectionsWindow : UIWindow
 		m_currentPageIdx = page;
 		desiredMasterPagePosition = new Vector3(deltaPage*-m_currentPageIdx, 0f, 0f);
 	}
+
+	// Names the collection windows use for the members above.
+	public static bool musicOpen;
+	public bool optionWindow;
+	protected bool checkAvailability = true;
+	protected MainMenu mainMenu { get { return menu; } }
+	protected GameCollection collectionsWindow { get { return masterCollection; } }
+	protected string[] m_collection { get { return collectionsInDataFiles; } set { collectionsInDataFiles = value; } }
+	protected string[] m_completeCollection { get { return collections; } set { collections = value; } }
+	protected List<GameObject> m_allPanels { get { return collectionObjs; } }
+	protected GameObject panelPrefab { get { return collectionsPanel; } }
+	protected Dictionary<string, IHitZone> m_uiButtonMap { get { return buttonMap; } }
+	protected IButton selectButton { get { return activeButton; } }
+	protected IButton currentButton { get { return activeButton; } }
+	protected void AddButtonListenerObject(string key, UIButton button) { buttonMap.Add(key, button); }
 }

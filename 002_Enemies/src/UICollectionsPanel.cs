@@ -118,4 +118,6 @@ public class UICollectionsPanel : MonoBehaviour
 			thumbSprite.color = Color.gray;
 		}		
 	}
+
+	protected collectionPanelStates ࡑ { get { return currentPanelState; } set { currentPanelState = value; } }
 }
