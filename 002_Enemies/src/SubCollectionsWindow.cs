@@ -82,8 +82,8 @@ public class SubCollectionsWindow : UIWindow
 		
 		AddButtonListener( "BackButton", Cancel, HitPhase.up );
 		
-		((base.GetButton("BackButton") as IButton)).currentMap.selectLeft = null;
-		((base.GetButton("BackButton") as IButton)).currentMap.selectRight = null;
+		((base.GetButton("BackButton") as IButton)).currentMap.BtnLeft = null;
+		((base.GetButton("BackButton") as IButton)).currentMap.BtnRight = null;
 	}
 	
 	protected override void OnSetActiveButton(IButton button)
@@ -98,8 +98,8 @@ public class SubCollectionsWindow : UIWindow
 		else
 		{
 			BuildButtonMap();
-			((base.GetButton("BackButton") as IButton)).currentMap.selectLeft = null;
-			((base.GetButton("BackButton") as IButton)).currentMap.selectRight = null;
+			((base.GetButton("BackButton") as IButton)).currentMap.BtnLeft = null;
+			((base.GetButton("BackButton") as IButton)).currentMap.BtnRight = null;
 			SetText("$MenuBack");
 		}
 	}
@@ -472,8 +472,8 @@ public class SubCollectionsWindow : UIWindow
 		IButton button = selectButton;
 		
 		BuildButtonMap();
-		((base.GetButton("BackButton") as IButton)).currentMap.selectLeft = null;
-		((base.GetButton("BackButton") as IButton)).currentMap.selectRight = null;
+		((base.GetButton("BackButton") as IButton)).currentMap.BtnLeft = null;
+		((base.GetButton("BackButton") as IButton)).currentMap.BtnRight = null;
 		
 		if( change == 0 )
 		{

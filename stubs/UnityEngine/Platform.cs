@@ -206,7 +206,8 @@ namespace UnityEngine
 			public bool authenticated { get { return false; } }
 			public string userName { get { return ""; } }
 		}
-		public static ILocalUser localUser { get; } = new NoUser();
+		/// <summary>No one signs in here; a test may put a signed-in user in its place (as Unity's Social.Active may be replaced).</summary>
+		public static ILocalUser localUser { get; set; } = new NoUser();
 		public static void ReportProgress(string achievementID, double progress, Action<bool> callback) { if (callback != null) callback(false); }
 		public static void ShowAchievementsUI() { }
 	}
