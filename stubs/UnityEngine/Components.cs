@@ -82,7 +82,21 @@ namespace UnityEngine
 		internal override void CopyEngineState(Component source) { mats = ((Renderer)source).mats.Select(m => m == null ? null : new Material(m)).ToArray(); }
 	}
 
-	public class MeshRenderer : Renderer { }
+	/// <summary>Beside a TextMesh its bounds are the text's: characterSize * lineSpacing per line, half a characterSize per character of the longest line.</summary>
+	public class MeshRenderer : Renderer
+	{
+		public override Bounds bounds
+		{
+			get
+			{
+				TextMesh text = GetComponent<TextMesh>();
+				if (text == null) return base.bounds;
+				string[] lines = text.text.Split('\n');
+				Vector3 size = Vector3.Scale(new Vector3(lines.Max(l => l.Length) * text.characterSize * 0.5f, lines.Length * text.characterSize * text.lineSpacing, 0f), transform.lossyScale);
+				return new Bounds(transform.position, new Vector3(Mathf.Abs(size.x), Mathf.Abs(size.y), 0f));
+			}
+		}
+	}
 	public class MeshFilter : Component { public Mesh mesh = new Mesh(); public Mesh sharedMesh { get { return mesh; } set { mesh = value; } } }
 
 	public class SpriteRenderer : Renderer
