@@ -9,7 +9,7 @@ namespace Game.Tests
 	public class SaveTests : EngineTest
 	{
 		/// <summary>What a restart does to the save: the file is read again on first use.</summary>
-		static void Restart()
+		internal static void Restart()
 		{
 			typeof(SaveManager).GetField("loaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 		}
