@@ -48,4 +48,11 @@ public class LevelInfo : MonoBehaviour {
             hud.BeginLevel();
         }
     }
+
+    // Names the callers use for instance.
+    public static LevelInfo Instance { get { return instance; } }
+    public static LevelInfo staticLevelInfo { get { return instance; } }
+    public static LevelInfo currentLevel { get { return instance; } }
+    public static LevelInfo axj { get { return instance; } }
+    public static LevelInfo GetLevelInfo() { return instance; }
 }
