@@ -118,6 +118,4 @@ public class UICollectionsPanel : MonoBehaviour
 			thumbSprite.color = Color.gray;
 		}		
 	}
-
-	protected collectionPanelStates ࡑ { get { return currentPanelState; } set { currentPanelState = value; } }
 }

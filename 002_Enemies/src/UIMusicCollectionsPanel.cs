@@ -102,4 +102,6 @@ public class UIMusicCollectionsPanel : UICollectionsPanel
             this.record.transform.Rotate(euler);
         }
     }
+
+    public GameObject lockedTab;
 }
