@@ -5,4 +5,5 @@ public static class Audio
 {
 	public static bool 	mute = false;
 	public static float	volume = 1.0f;
+	public static bool	isFading = false;
 }

@@ -26,6 +26,11 @@ public class GameCamera : MonoBehaviour {
 	public Vector2 targetOffset = Vector3.right;
 	
 	public static GameCamera instance;
+	public static GameCamera Instance { get { return instance; } }
+	public static GameCamera GameCameraInstance { get { return instance; } }
+	public static GameCamera Singleton { get { return instance; } }
+	public static GameCamera iq { get { return instance; } }
+	public static GameCamera GetSingletonInstance() { return instance; }
 	
 	private Transform myTransform;
 	
@@ -48,6 +53,9 @@ public class GameCamera : MonoBehaviour {
 		private set { _cameraCenterPoint = value; }
 	}
 	private Vector2 _cameraCenterPoint;
+	public Vector2 cameraPos { get { return cameraCenterPoint; } }
+	public Vector2 currentPosition { get { return cameraCenterPoint; } }
+	public Vector2 position { get { return cameraCenterPoint; } }
 
 	private List<IShakeEffect> shakers = new List<IShakeEffect>();
 
@@ -56,6 +64,14 @@ public class GameCamera : MonoBehaviour {
 	public float halfWidth {
 		get { return this.camera.aspect * camera.orthographicSize; }
 	}
+	public float cameraHalfWidth { get { return halfWidth; } }
+	public float cameraSize { get { return halfWidth; } }
+	public float frustumW { get { return halfWidth; } }
+	public float cullRange { get { return halfWidth; } }
+	public float offscreenDistance { get { return halfWidth; } }
+	public float BASE_CAMERA_WIDTH { get { return halfWidth; } }
+	// Half the diagonal of the view: a circle of this radius at the camera covers the screen.
+	public float screenDiagonal { get { return new Vector2(halfWidth, camera.orthographicSize).magnitude; } }
 	
 	public float positionThatPlayerExitsTheScreen {
 		get {
@@ -67,6 +83,7 @@ public class GameCamera : MonoBehaviour {
 			return 1 - (maxX - myTransform.position.x) / (maxX - minX);
 		}
 	}
+	public float distanceSmooth { get { return positionThatPlayerExitsTheScreen; } }
 
 	/// <summary>
 	/// Returns a viewport rect for the given aspect. The width is capped at the full screen, and
@@ -203,7 +220,7 @@ public class GameCamera : MonoBehaviour {
 		// Loops backwards so finished shakes can be removed during the loop.
 		for (int i = shakers.Count - 1; i >= 0; i--) {
 			addition += shakers[i].Update(Time.deltaTime);
-			if(shakers[i].shakeIsOver) {
+			if(!shakers[i].isShaking) {
 				shakers.RemoveAt(i);
 			}
 		}
@@ -409,6 +426,7 @@ public class GameCamera : MonoBehaviour {
 			get { return isFinished; }
 			protected set { isFinished = value; }
 		}
+		public bool isShaking { get { return !shakeIsOver; } }
 		
 		public float duration {
 			get { return shakeDuration; }
@@ -429,6 +447,7 @@ public class GameCamera : MonoBehaviour {
 			get { return shakeCurve; }
 			protected set { shakeCurve = value; }
 		}
+		public AnimationCurve curve { get { return animationCurve; } }
 		
 		protected float time {
 			get { return lastTime; }
