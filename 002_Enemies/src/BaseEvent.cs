@@ -112,5 +112,23 @@ public class BaseEvent : IEvent
 		get { return finishCallback; }
 		protected set { finishCallback = value; }
 	}
+
+	// The same values under the names of IEvent and of the event classes
+	public string type { get { return GetType().Name; } }
+	public bool isActive { get { return !finished; } }
+	public float fVal { get { return seconds; } }
+	public Vector2 pos { get { return value; } }
+	public int val { get { return duration; } }
+	public bool flag { get { return conditional; } }
+	public string text { get { return conditionalTarget; } }
+	public GameObject obj { get { return objRef; } }
+	Action<BaseEvent> IEvent.finishCallback { get { return finishCallback; } }
+	protected string audioName { get { return eventTarget; } }
+	protected float musicLoop { get { return seconds; } }
+	protected Vector2 position { get { return value; } set { this.value = value; } }
+	protected int ValueInt { get { return duration; } }
+	protected bool valueLoop { get { return conditional; } }
+	protected string ValueString { get { return conditionalTarget; } }
+	protected GameObject entityObject { get { return objRef; } set { objRef = value; } }
 	#endregion	
 }

@@ -1,4 +1,55 @@
 using UnityEngine;
+using System.Collections;
+
+/// <summary>
+/// A scripted sequence: from Start, runs its events one after another through EventRunner, waiting
+/// for each one whose wait flag is set. An event type that names no event is reported and skipped.
+/// </summary>
+public class EventList : MonoBehaviour
+{
+	[System.Serializable]
+	public class ScriptedEvent
+	{
+		public byte eventType;
+		public string eventTarget;
+		public float value;
+		public Vector2 value2;
+		public int duration;
+		public bool conditional;
+		public string conditionalTarget;
+		public GameObject objRef;
+		// Events that never call Finished (voices, animations, deletes) are started without waiting
+		public bool wait = true;
+	}
+
+	public ScriptedEvent[] events;
+
+	bool finished;
+
+	public bool IsFinished
+	{
+		get { return finished; }
+	}
+
+	IEnumerator Start()
+	{
+		foreach( ScriptedEvent e in events )
+		{
+			EventRunner runner = new EventRunner();
+			if( !runner.StartEvent( e.eventType, e.eventTarget, e.value, e.value2, e.duration, e.conditional, e.conditionalTarget, e.objRef ) )
+			{
+				Debug.LogWarning( name + ": no event of type " + e.eventType );
+				continue;
+			}
+			Coroutine run = StartCoroutine( runner.RunEvent() );
+			if( e.wait )
+			{
+				yield return run;
+			}
+		}
+		finished = true;
+	}
+}
 
 #region Cameras
 public class SetCameraLocked : BaseEvent

@@ -287,7 +287,7 @@ public class GameCamera : MonoBehaviour {
 		zoomAction = null;
 	}
 
-	public void ShakeScreen (float time, float magnitude, System.Action callback) {
+	public void ShakeScreen (float time, float magnitude, System.Action callback = null) {
 		ShakeEffect shake = new BasicShakeEffect(time, magnitude, callback);
 		shakers.Add(shake);
 	}

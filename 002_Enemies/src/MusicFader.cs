@@ -220,7 +220,7 @@ public class MusicFader : MonoBehaviour
 		StartCoroutine(DoFadeIn(duration));
 	}
 
-	public void FadeOut(float duration, bool destroyOnCompletion)
+	public void FadeOut(float duration, bool destroyOnCompletion = true)
 	{
 		StartCoroutine(DoFadeOut(duration, destroyOnCompletion));
 	}

@@ -7,10 +7,10 @@ public class PlayerHide : BaseEvent {
 	
 	public override void StartEvent ()
 	{
-		PlayerSpawner.player.transform.GetChild(0).renderer.enabled = musicLoop;
+		PlayerSpawner.player.transform.GetChild(0).renderer.enabled = valueLoop;
 		if (PlayerSpawner.player2 != null)
 		{
-			PlayerSpawner.player2.transform.GetChild(0).renderer.enabled = musicLoop;
+			PlayerSpawner.player2.transform.GetChild(0).renderer.enabled = valueLoop;
 		}
 	}
 }

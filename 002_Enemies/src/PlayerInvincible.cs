@@ -7,10 +7,10 @@ public class PlayerInvincible : BaseEvent {
 	
 	public override void StartEvent ()
 	{
-		PlayerSpawner.player.SetInvulnerable (musicLoop);
+		PlayerSpawner.player.SetInvulnerable (valueLoop);
 		if (PlayerSpawner.player2 != null)
 		{
-			PlayerSpawner.player2.SetInvulnerable (musicLoop);
+			PlayerSpawner.player2.SetInvulnerable (valueLoop);
 		}
 	}
 }

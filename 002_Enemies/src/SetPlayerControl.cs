@@ -7,10 +7,10 @@ public class SetPlayerControl : BaseEvent {
 	
 	public override void StartEvent ()
 	{
-		PlayerSpawner.player.SetControl (musicLoop);
+		PlayerSpawner.player.SetControl (valueLoop);
 		if (PlayerSpawner.player2) 
 		{
-			PlayerSpawner.player2.SetControl (musicLoop);
+			PlayerSpawner.player2.SetControl (valueLoop);
 		}
 		Finished();
 	}

@@ -1,13 +1,13 @@
 using UnityEngine;
 
 /// <summary>
-/// Sets the next level from audioName and musicLoop, then ends the current one.
+/// Sets the next level from audioName and valueLoop, then ends the current one.
 /// </summary>
 public class WorldEndLevel : BaseEvent {
 	
 	public override void StartEvent ()
 	{
-		GameInfo.SetNextLevel(audioName, musicLoop);
+		GameInfo.SetNextLevel(audioName, valueLoop);
 		GameInfo.LevelEnd ();
 		Finished();
 	}

@@ -161,6 +161,7 @@ public interface IEvent {
     Action<BaseEvent> finishCallback { get; }
     void StartEvent();
     void Finished();
+    bool IsFinished { get; }
 }
 
 ///<summary>
