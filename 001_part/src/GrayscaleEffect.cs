@@ -16,6 +16,7 @@ public class GrayscaleEffect : ImageEffectBase
 	#endregion
 
 	public static GrayscaleEffect Instance;
+	public static GrayscaleEffect instance { get { return Instance; } }
 
 	#region Serialize Variables
 

@@ -40,10 +40,10 @@ public class TiranoCamera : MonoBehaviour
 			this.fadeTime += Time.deltaTime;
 			// The lerp factor grows with time, so the fade speeds up and reaches the target by
 			// about 10 seconds.
-			this.grayscale.ratio = Mathf.Lerp(this.grayscale.ratio, this.targetRatio, this.fadeTime * 0.1f);
-			if (Mathf.Abs(this.grayscale.ratio - this.targetRatio) <= 0.01f)
+			this.grayscale.Ratio = Mathf.Lerp(this.grayscale.Ratio, this.targetRatio, this.fadeTime * 0.1f);
+			if (Mathf.Abs(this.grayscale.Ratio - this.targetRatio) <= 0.01f)
 			{
-				this.grayscale.ratio = this.targetRatio;
+				this.grayscale.Ratio = this.targetRatio;
 				this.isFading = false;
 			}
 		}
@@ -61,11 +61,11 @@ public class TiranoCamera : MonoBehaviour
 		}
 		bool flag = PlayerSpawner.PlayerInWonderForm(Players.Any);
 		// Only starts from exact 0 or 1, the values the fade snaps to on finishing.
-		if (flag && this.grayscale.ratio == 1f)
+		if (flag && this.grayscale.Ratio == 1f)
 		{
 			this.StartFade(0f);
 		}
-		else if (!flag && this.grayscale.ratio == 0f)
+		else if (!flag && this.grayscale.Ratio == 0f)
 		{
 			this.StartFade(1f);
 		}
@@ -73,7 +73,7 @@ public class TiranoCamera : MonoBehaviour
 
 	public void ForceRatio(float ratio)
 	{
-		this.grayscale.ratio = ratio;
+		this.grayscale.Ratio = ratio;
 		this.isFading = false;
 		// Locks out later form-based fades for good.
 		this.ratioLocked = true;
