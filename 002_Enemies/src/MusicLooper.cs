@@ -42,16 +42,16 @@ public class MusicLooper : MonoBehaviour {
 		// Set here because the waiting thread reads this flag instead of touching the source
 		// itself.
 		isRunning = source != null;
-		if( !isRunning ) loopWaiter.Abort( );
+		if( !isRunning ) loopWaiter.Interrupt( );
 	}
 	void OnDestroy() {
-		if( loopWaiter != null ) loopWaiter.Abort( );
+		if( loopWaiter != null ) loopWaiter.Interrupt( );
 	}
 
 	public void SetPlay( double dspTime ) {
 		source.PlayScheduled( dspTime );
 
-		if( loopWaiter != null ) loopWaiter.Abort( );
+		if( loopWaiter != null ) loopWaiter.Interrupt( );
 
 		// Take latency into consideration.
 		int elapsedTimeSinceStart = (int)( 1000.0 * ( source.time + ( AudioSettings.dspTime - dspTime ) ) );
@@ -60,6 +60,7 @@ public class MusicLooper : MonoBehaviour {
 		totalDuration = ( originalDuration - elapsedTimeSinceStart );
 
 		loopWaiter = new Thread( WaitForLoop );
+		loopWaiter.IsBackground = true;
 		loopWaiter.Start( );
 	}
 
@@ -67,20 +68,24 @@ public class MusicLooper : MonoBehaviour {
 		source.SetScheduledEndTime( dspTime );
 
 		// Stops the waiting thread so it cannot jump the source back after the scheduled end.
-		if( loopWaiter != null ) loopWaiter.Abort( );
+		if( loopWaiter != null ) loopWaiter.Interrupt( );
 	}
 
 	// This runs in a separate thread.
+	// Interrupt wakes it from its sleep and ends it (this runtime has no Thread.Abort).
 	void WaitForLoop() {
-		while( true ) {
-			Thread.Sleep( totalDuration );
+		try {
+			while( true ) {
+				Thread.Sleep( totalDuration );
 
-			if( isRunning ) {
-				// Don't use time = x here, as it causes an expensive hard reset.
-				source.timeSamples = originalLoopStartSamples;
+				if( isRunning ) {
+					// Don't use time = x here, as it causes an expensive hard reset.
+					source.timeSamples = originalLoopStartSamples;
+				}
+
+				totalDuration = loopDuration;
 			}
-
-			totalDuration = loopDuration;
+		} catch( ThreadInterruptedException ) {
 		}
 	}
 }
