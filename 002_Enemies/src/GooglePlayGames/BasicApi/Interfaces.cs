@@ -175,6 +175,7 @@ public interface IEvent {
     Action<BaseEvent> finishCallback { get; }
     void StartEvent();
     void Finished();
+    bool IsFinished { get; }
 }
 
 ///<summary>
