@@ -66,6 +66,10 @@ public class AutoWalker {
 	private Vector2 JumpArcOrigin { get { return jumpArcOrigin; } set { jumpArcOrigin = value; } }
 	private Vector2 JumpArcDestination { get { return jumpArcDestination; } set { jumpArcDestination = value; } }
 	public float Distance { get { return currentDistance; } private set { currentDistance = value; } }
+	public float ࠈ { get { return Progress; } }
+	public bool m_jumping { get { return JumpAnimationTime > 0; } }
+	/// <summary>Displacement per step of the positions the walker gave the parent's body.</summary>
+	public Vector2 velocity { get { return Parent.MoverBase.MovementDelta; } }
 	private System.Action DestinationCallback { get { return endPath; } set { endPath = value; } }
 	private System.Action OnJumpBegin { get { return jumpStartCallback; } set { jumpStartCallback = value; } }
 	private System.Action OnJumpEnd { get { return jumpEndCallback; } set { jumpEndCallback = value; } }

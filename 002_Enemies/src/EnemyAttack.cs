@@ -6,6 +6,10 @@ using Enemies;
 /// </summary>
 public class EnemyAttack : AttackBase
 {
+	// The attack running and its attacker, as AttackBase holds them.
+	protected Attack attack { get { return currentAttack; } }
+	protected Entity baseEntity { get { return AttackingEntity; } }
+
 	//
 	// Methods
 	//

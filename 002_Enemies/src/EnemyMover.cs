@@ -36,11 +36,11 @@ public class EnemyMover : MoverBase
         // cleared.
         if (Physics2D.Raycast(this.transform.position, -Vector2.up, onGroundDistance, groundLayers))
 		{
-			m_onGround |= CollisionFlags.CollidedBelow;
+			collisionFlags |= CollisionFlags.CollidedBelow;
 		}
 		else
 		{
-			m_onGround &= ~CollisionFlags.CollidedBelow;
+			collisionFlags &= ~CollisionFlags.CollidedBelow;
 		}
 	}
 }

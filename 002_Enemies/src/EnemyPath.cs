@@ -80,6 +80,26 @@ public partial class EnemyPath : MonoBehaviour
     }
 
 
+    /// <summary>
+    /// True when the x lies on a stretch of floor: from a node that is not a right edge to the
+    /// next node. The result is that x at the stretch's height; off the path it is the position.
+    /// </summary>
+    public bool IsOnPath(Vector2 position, out Vector2 result)
+    {
+        result = position;
+        for (int i = 0; i < points.Count - 1; i++)
+        {
+            if (points[i].endDir == EnemyPathNode.DIRECTION_RIGHT) { continue; }
+            if (position.x >= points[i].position.x && position.x <= points[i + 1].position.x)
+            {
+                result = new Vector2(position.x, points[i].position.y);
+                return true;
+            }
+        }
+        return false;
+    }
+
+
     public float GetPathEnd(int direction)
     {
         // Zero selects the leftmost end; any other value selects the rightmost.

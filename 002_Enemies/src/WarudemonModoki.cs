@@ -7,6 +7,7 @@ using UnityEngine;
 /// </summary>
 public class WarudemonModoki : Enemy
 {
+    public bool ࢫ;
     bool isDying;
     SpriteShadow shadow;
 

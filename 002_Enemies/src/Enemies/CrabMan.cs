@@ -16,6 +16,7 @@ namespace Enemies
         public bool riposte;
         public float retaliateTime = 0.3f;
         BlockMode blockMode = BlockMode.Low;
+        bool ࢸ;
 
         enum BlockMode
         {

@@ -129,6 +129,55 @@ namespace Enemies
 			}
 		}
 
+		// Other names the enemy files and spawners use for the members above and the
+		// MobileEntity components.
+		public LookerBase m_actor { get { return lookerBase; } }
+		public LookerBase ahk { get { return lookerBase; } }
+		public AutoWalker m_mover { get { return walker; } }
+		public AutoWalker mover { get { return walker; } }
+		public AutoWalker myMovement { get { return walker; } }
+		public AutoWalker behavior { get { return walker; } }
+		public AutoWalker ࢢ { get { return walker; } }
+		public MoverBase m_physicsCharacter { get { return moverBase; } }
+		public MoverBase physicsCharacter { get { return moverBase; } }
+		public MoverBase movement { get { return moverBase; } }
+		public MoverBase ࡰ { get { return moverBase; } }
+		public MoverBase ahj { get { return moverBase; } }
+		public AnimatorBase m_animator { get { return animatorBase; } }
+		public AnimatorBase m_animator2 { get { return animatorBase; } }
+		public AnimatorBase bqy { get { return animatorBase; } }
+		public AnimatorBase ahi { get { return animatorBase; } }
+		public ProjectilePatternSpawner m_projectilePatternSpawner { get { return ProjectileSpawner; } }
+		public MobileEntity.EntityState m_state { get { return eState; } set { eState = value; } }
+		internal EnemyState bps { get { return stateOverride; } set { stateOverride = value; } }
+		internal EnemyState patrol { get { return stateOverride; } set { stateOverride = value; } }
+		internal EnemyState[] ࠒ { get { return m_enemyStates; } }
+		public MotionType motionType { get { return m_motionType; } set { m_motionType = value; } }
+		public MotionType motion { get { return m_motionType; } set { m_motionType = value; } }
+		public MotionType ࡼ { get { return m_motionType; } }
+		public AnimationCurve motionCurve { get { return m_floatCurve; } set { m_floatCurve = value; } }
+		public AnimationCurve ࡽ { get { return m_floatCurve; } }
+		public DropTypes drop_type { get { return m_dropType; } set { m_dropType = value; } }
+		public DropTypes ࡖ { get { return m_dropType; } }
+		public bool randomizeMovement { get { return m_randomTransition; } set { m_randomTransition = value; } }
+		public EntitySounds oq { get { return m_entitySounds; } }
+		public VoiceSet ࠁ { get { return m_voiceSet; } }
+		public EntityEffects ࢨ { get { return m_entityEffects; } }
+		public EnemyStateNode[] ࢲ { get { return stateTransitions; } }
+		public int ࢼ { get { return stateIndex; } }
+		public float ࠊ { get { return m_state_timer; } }
+		public Vector2 os { get { return m_motionOffset; } }
+		public bool isFacingLeft { get { return lookerBase.IsLookingLeft(); } set { lookerBase.SetLookDirection(value ? -1 : 1); } }
+
+		// Speed ramp over a jump's progress (AutoWalker), keyed 0 to 1.
+		public AnimationCurve jumpCurve = new AnimationCurve();
+		// Set by spawners and the entry state.
+		public bool invulnerable;
+		public bool menuSetup;
+		public bool useEnterCallback;
+		public Vector3 controlPoint;
+		public float lifeTime;
+
 		//
 		// Methods
 		//
