@@ -15,13 +15,8 @@ public class ModokiPortal : MonoBehaviour
 
     public float portalTime = 1.5f;
 
-    private SpawnLocation location;
-
-    public SpawnLocation Location { get { return location; } }
-
     public void SpawnPortal(SpawnLocation spawnLocation)
     {
-        location = spawnLocation;
         Animator animator = GetComponentInChildren<Animator>();
         if (animator)
         {
