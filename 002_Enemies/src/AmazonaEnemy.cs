@@ -25,6 +25,19 @@ public class AmazonaEnemy : BossEnemy
 
   public GameObject deathSource;
 
+  // Names the Amazona files use for the members above and the entity's components. She dashes
+  // to the centre (bottom) anchor and faces right only at the left (top) one.
+  public GameObject targetAnchor { get { return nextAnchor; } set { nextAnchor = value; } }
+  public GameObject bottomAnchor { get { return anchorCenter; } }
+  public GameObject topAnchor { get { return anchorLeft; } }
+  public Transform firePoint { get { return projectileSpawnPoint; } }
+  public Transform _transformObject { get { return projectileSpawnPoint; } }
+  public bool shoot { get { return fireCheck; } set { fireCheck = value; } }
+  public bool canSpawn { get { return fireCheck; } }
+  AnimatorBase animationController { get { return animatorBase; } }
+  AnimatorBase animationEvents { get { return animatorBase; } }
+  MoverBase entityBox { get { return moverBase; } }
+
   protected override void Awake()
   {
     base.Awake();

@@ -17,6 +17,12 @@ public static class EnemyExtensions
 public class BossEnemy : MobileEntity 
 {
     public BossFSM fsm;
+    // Names the boss files use for the state machine and the looker.
+    public BossFSM _stateMachine { get { return fsm; } }
+    public BossFSM stateMachine { get { return fsm; } }
+    public LookerBase _newLooker { get { return lookerBase; } }
+    public LookerBase Looker { get { return lookerBase; } }
+    public LookerBase ࡱ { get { return lookerBase; } }
     private BossMeter _bossMeter;
 
     protected override void Awake()

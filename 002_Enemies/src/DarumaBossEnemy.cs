@@ -17,6 +17,14 @@ public class DarumaBossEnemy : BossEnemy
     #endregion References
     #region Private Members
     private bool _deathFlag = false;
+    // Names the Daruma files use for the members above and the entity's components.
+    public DarumaBossPhaseManager m_phaseManager { get { return darumaBossPhaseManager; } }
+    public DarumaBossPhaseManager _phase { get { return darumaBossPhaseManager; } }
+    public DarumaBossTowerManager m_tower { get { return darumaBossTowerManager; } }
+    public DarumaBossSpawner _spawner { get { return darumaBossSpawner; } }
+    AnimatorBase _animComponent { get { return animatorBase; } }
+    AnimatorBase visibleSpriteAnim { get { return animatorBase; } }
+    MoverBase _mover { get { return moverBase; } }
     #endregion Private Members
     #region MonoBehaviour Member Functions
 	protected override void Awake ()

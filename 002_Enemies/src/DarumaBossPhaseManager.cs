@@ -4,6 +4,8 @@ public class DarumaBossPhaseManager : MonoBehaviour
 {
     #region Public Member
     public int currentBossPhase = 0;
+    public int phase { get { return currentBossPhase; } }
+    public int m_phase { get { return currentBossPhase; } }
     #endregion Public Members
     #region Private Members
     private GameObject _bossObject;

@@ -15,6 +15,7 @@ public class DarumaBossStateIntro : BossState
 
 
     public float m_delay = 2.0f;
+    public float idleDuration { get { return m_delay; } set { m_delay = value; } }
 
 
     private Stage m_stage;

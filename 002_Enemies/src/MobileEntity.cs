@@ -140,6 +140,7 @@ public class MobileEntity : Entity {
 		Rush = 3,
 		Hit = 4,
 		Dead = 5,
+		Destroyed = Dead,
 		COUNT = 6, //Count
 	}
 }

@@ -322,4 +322,12 @@ public class MoverBase : MonoBehaviour, IMover
 			useGravity = false;
 		}
 	}
+
+	// Names the enemy and boss files use for the body and its ground test.
+	public Rigidbody2D rigidbody2d { get { return mover; } }
+	public bool onGround { get { return TouchingGround; } }
+	public bool isGrounded { get { return TouchingGround; } }
+	public bool m_Grounded { get { return TouchingGround; } }
+	public bool mOnGround { get { return TouchingGround; } }
+	public bool brc { get { return TouchingGround; } }
 }

@@ -14,6 +14,10 @@ public class TiranoEnemy : BossEnemy {
 	SpriteRenderer sonovisorSprite;
 	AnimatorBase headAnimator;
 	public bool isPhase2;
+	// A sub-boss starts as in phase 2: it skips the intro.
+	public bool isSubBoss { get { return isPhase2; } set { isPhase2 = value; } }
+	public Transform ࠔ { get { return bodyCenter; } }
+	AnimatorBase animator { get { return animatorBase; } }
 	Timer sndSparkTimer;
 
 	protected override void Awake() {

@@ -17,6 +17,7 @@ public class TiranoStateChomp : BossState
 	private float startY;
 
 	public float attackDuration = 5f;
+	public float jumpHeight;
 
 	protected override void Awake()
 	{
