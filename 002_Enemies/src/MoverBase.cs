@@ -330,4 +330,6 @@ public class MoverBase : MonoBehaviour, IMover
 	public bool m_Grounded { get { return TouchingGround; } }
 	public bool mOnGround { get { return TouchingGround; } }
 	public bool brc { get { return TouchingGround; } }
+	// A boss can take its last hit only while its body can be hit.
+	public bool CanTakeDamage { get { return baseCollider && baseCollider.collider2D.enabled; } }
 }

@@ -35,6 +35,15 @@ public class RAmazonaEnemy : BossEnemy
   public bool allowShot;
   public GameObject swordAnchor;
   public GameObject SliceShotPrefab;
+  // Set once she is beaten.
+  public bool visitedTeleport;
+
+  // Names the RAmazona files use for the anchors and the entity's animator.
+  public GameObject currentAnchor { get { return destination; } set { destination = value; } }
+  public GameObject pw { get { return destination; } set { destination = value; } }
+  public GameObject px { get { return furtherDestination; } set { furtherDestination = value; } }
+  AnimatorBase aData { get { return animatorBase; } }
+  AnimatorBase animEvents { get { return animatorBase; } }
 
   /// <summary>
   /// The anchors are found by name in the scene. SetupAnchorsBasedOnBattlePosition later replaces

@@ -154,12 +154,12 @@ public class RAmazonaStateChargeShoot : BossState
     private void PauseShot()
     {
         CreateTimer(0.2f, () => UnPauseShot());
-        (mp as Enemy).gameObject.rigidbody2D.isKinematic = true;
+        mp.gameObject.rigidbody2D.isKinematic = true;
         paused = true;
     }
     private void UnPauseShot()
     {
-        (mp as Enemy).gameObject.rigidbody2D.isKinematic = false;
+        mp.gameObject.rigidbody2D.isKinematic = false;
         paused = false;
     }
     
