@@ -15,6 +15,10 @@ public class Projectile : Entity
 
     protected float timer;
     protected MoverBase movement;
+    // Names the projectile files use for the body.
+    protected MoverBase hitBox { get { return movement; } }
+    protected MoverBase hitPoints { get { return movement; } }
+    protected MoverBase controller { get { return movement; } }
 
 
     //Members

@@ -24,6 +24,32 @@ public class TAmazonaEnemy : BossEnemy
     public bool playerHitReceived = false;
 
     public int phase = 1;
+    // The anchor she is heading for.
+    public GameObject target;
+    public bool isInvincible;
+
+    // Names the TAmazona files use for the members above and the entity's components.
+    public GameObject mTargetAnchor { get { return target; } set { target = value; } }
+    public GameObject oppositeAnchor { get { return target; } set { target = value; } }
+    public GameObject origin { get { return startAnchor; } set { startAnchor = value; } }
+    public GameObject currentAnchor { get { return startAnchor; } set { startAnchor = value; } }
+    public GameObject mFloorAnchor { get { return startAnchor; } set { startAnchor = value; } }
+    public GameObject mCenterAnchor { get { return anchorCenter; } }
+    public GameObject faceCenter { get { return anchorCenter; } }
+    public GameObject mDownAnchor { get { return anchorLeft; } }
+    public Transform shootPoint { get { return projectileSpawnPoint; } }
+    public Transform bubbleCenter { get { return projectileSpawnPoint; } }
+    public Transform mMuzzleSocket { get { return projectileSpawnPoint; } }
+    public bool halfJump { get { return allowShooting; } }
+    public bool isFurthestPlayer { get { return allowShooting; } }
+    public bool mFacingLeft { get { return allowShooting; } set { allowShooting = value; } }
+    public bool mIsStabbing { get { return playerHitReceived; } set { playerHitReceived = value; } }
+    public TAmazonaShield forceField { get { return damageShield; } }
+    public MoverBase entityBox { get { return moverBase; } }
+    AnimatorBase animGraph { get { return animatorBase; } }
+    // She can be finished only in the hard-enemies challenge, as RAmazona (LocalProgress.hardMode).
+    public class PlayerLoot { public bool hasTakenChallenge { get { return LocalProgress.hardMode; } } }
+    PlayerLoot playerLoot = new PlayerLoot();
 
     TAmazonaShield	_shield;
     public TAmazonaShield damageShield

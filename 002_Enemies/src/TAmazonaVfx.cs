@@ -5,6 +5,7 @@ public class TAmazonaVfx : AmazonaVfx
     public GameObject deathVfxPhase2;
     
     public GameObject swordSlamFx;
+    GameObject hitBloodFx { get { return deathEffect; } }
 
     public override void StartDeath()
     {

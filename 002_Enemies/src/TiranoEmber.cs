@@ -6,6 +6,7 @@ public class TiranoEmber : Projectile
 	public GameObject burnVfxPrefab;
 	public GameObject hitVfxPrefab;
 	private GameObject burnVfx;
+	MoverBase ࢪ { get { return movement; } }
 
 	protected override void Awake()
 	{
