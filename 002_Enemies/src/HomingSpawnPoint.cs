@@ -5,7 +5,7 @@ public class HomingSpawnPoint : MonoBehaviour
     private void Update()
     {
         // Points this transform at the closest player's base collider centre each frame.
-        Player closestPlayer = PlayerSpawner.GetClosestPlayer(transform.position);
+        PlayerController closestPlayer = PlayerSpawner.GetClosestPlayer(transform.position);
         Vector3 position = closestPlayer.movement.baseCollider.center;
 
         transform.up = position - transform.position;

@@ -43,6 +43,20 @@ public class PlayerSpawner : MonoBehaviour
     public static PlayerController Momoko { get { return _instance._playerOne; } }
     public static PlayerController MomoMom { get { return _instance._playerTwo; } }
 
+    // Names the callers use for the same players and spawner.
+    public static PlayerController player { get { return Momoko; } }
+    public static PlayerController playerOne { get { return Momoko; } }
+    public static PlayerController PlayerOne { get { return Momoko; } }
+    public static PlayerController p1Controller { get { return Momoko; } }
+    public static PlayerController mainPlayer { get { return Momoko; } }
+    public static PlayerController primaryPlayer { get { return Momoko; } }
+    public static PlayerController player2 { get { return MomoMom; } }
+    public static PlayerController PlayerTwo { get { return MomoMom; } }
+    public static PlayerController p2Controller { get { return MomoMom; } }
+    public static PlayerSpawner instance { get { return _instance; } }
+    public static PlayerSpawner play { get { return _instance; } }
+    public static bool PlayerExists { get { return _instance != null; } }
+
     public static Renderer[] renderers { get { return _renderers.ToArray(); } }
 
     #endregion
