@@ -3,10 +3,10 @@ using UnityEngine.UI;
 
 public class HoopAttack : AttackBase {
 	public override void EnterTrigger(Collider2D col) {
-		if (!hitBox) return;
+		if (!AttackingEntity) return;
 		// The hit box is assumed to be a WonderHoop; any other type makes the cast null and the
 		// next line throws.
-		WonderHoop wonderHoop = hitBox as WonderHoop;
+		WonderHoop wonderHoop = AttackingEntity as WonderHoop;
 		if (!wonderHoop.isThrown) return;
 		if (!wonderHoop.bodyCollider.baseCollider.enableCollider) return;
 
@@ -21,19 +21,19 @@ public class HoopAttack : AttackBase {
 		}
 
 		if (!_isAttacking) return;
-		if (stats == null) return;
+		if (currentAttack == null) return;
 
 		if(col.CompareTag("EnemyBase")) {
 			ProxyCollider proxyCol = col.gameObject.GetComponent<ProxyCollider>();
-			// idList holds instance IDs so each entity is hit once per attack; objects bounce the
+			// entitiesHit holds instance IDs so each entity is hit once per attack; objects bounce the
 			// hoop without raising the wonder counter.
-			if (proxyCol.entity && !idList.Contains(proxyCol.entity.GetInstanceID())) {
+			if (proxyCol.entity && !entitiesHit.Contains(proxyCol.entity.GetInstanceID())) {
 				if(proxyCol.entity.isObject) {
 					gameObject.GetComponent<HoopMover>().HitEnemyBasic();
 				} else {
 					gameObject.GetComponent<HoopMover>().HitEnemy();
 				}
-				idList.Add(proxyCol.entity.GetInstanceID());
+				entitiesHit.Add(proxyCol.entity.GetInstanceID());
 				SoundPlayer.PlaySound(PlayerSounds.PlayerSound.HoopPoof);
 				FireAttack(proxyCol);
 			}
@@ -42,9 +42,9 @@ public class HoopAttack : AttackBase {
 		// Pass-through targets raise the counter and take the attack but do not bounce the hoop.
 		if(col.CompareTag("HoopPassThrough")) {
 			ProxyCollider proxyCol = col.gameObject.GetComponent<ProxyCollider>();
-			if (proxyCol.entity && !idList.Contains(proxyCol.entity.GetInstanceID()) ) {
+			if (proxyCol.entity && !entitiesHit.Contains(proxyCol.entity.GetInstanceID()) ) {
 				WonderCounter.instance.Increment();
-				idList.Add(proxyCol.entity.GetInstanceID());
+				entitiesHit.Add(proxyCol.entity.GetInstanceID());
 				SoundPlayer.PlaySound(PlayerSounds.PlayerSound.HoopPoof);
 				FireAttack(proxyCol);
 			}

@@ -43,7 +43,7 @@ public class HoopMover : MoverBase {
 	/// </summary>
 	protected override void Awake() {
 		base.Awake();
-		origin = 0.2f;
+		epsilon = 0.2f;
 		onGroundDistance = 0.15f;
 		for(int i = 0; i < velocityControls.Length; i ++) {
 			velocityDictionary.Add(velocityControls[i].throwEnergy, velocityControls[i]);
@@ -73,16 +73,16 @@ public class HoopMover : MoverBase {
 	public override void FixedUpdate() {
 		if (PauseManager.IsPaused(PauseManager.EntityMask.WonderHoop))
 			return;
-		lastVelocity = mobile.velocity;
+		velocity = MoverTransform.velocity;
 		TestGround();
 		// Ducking throws keep their configured gravity only while grounded; in the air gravity
 		// goes back to 1.
-		if(((byte)throwType & (byte)WonderHoop.ThrowType.Ducking) > 0 && !grounded)
-			mobile.gravityScale = 1;
+		if(((byte)throwType & (byte)WonderHoop.ThrowType.Ducking) > 0 && !TouchingGround)
+			MoverTransform.gravityScale = 1;
 	}
 	protected override void GetStartEndPoints(out Vector2 start, out Vector2 end) {
-		start = (Vector2)baseCollider.transform.position + new Vector2(- (baseCollider.bounds.width / 2f - origin), - (baseCollider.bounds.height / 2f + onGroundDistance));
-		end = (Vector2)baseCollider.transform.position + new Vector2(baseCollider.bounds.width / 2f - origin, - (baseCollider.bounds.height / 2f + onGroundDistance));
+		start = (Vector2)baseCollider.transform.position + new Vector2(- (baseCollider.bounds.width / 2f - epsilon), - (baseCollider.bounds.height / 2f + onGroundDistance));
+		end = (Vector2)baseCollider.transform.position + new Vector2(baseCollider.bounds.width / 2f - epsilon, - (baseCollider.bounds.height / 2f + onGroundDistance));
 	}
 
 	public void SetMovementType(int direction, WonderHoop.ThrowConfigurations throwConfigurations) {
@@ -91,8 +91,8 @@ public class HoopMover : MoverBase {
 		if(throwConfigurations == WonderHoop.ThrowConfigurations.BounceMode && !isBounceAttack)
 		{
 			onGroundDistance = 0.15f;
-			mobile.gravityScale = 1f;
-			mobile.drag = 0.75f;
+			MoverTransform.gravityScale = 1f;
+			MoverTransform.drag = 0.75f;
 		} 
 		else {
 			onGroundDistance = 0.25f;
@@ -109,19 +109,19 @@ public class HoopMover : MoverBase {
 					velocityDictionary.TryGetValue(newConfig, out control);
 				}
 				vel = control.force;
-				mobile.gravityScale = control.gravityScale;
-				mobile.drag = control.friction;
+				MoverTransform.gravityScale = control.gravityScale;
+				MoverTransform.drag = control.friction;
 			} else {
 				vel = Vector2.zero;
-				mobile.gravityScale = 1.0f;
-				mobile.drag = 0.1f;
+				MoverTransform.gravityScale = 1.0f;
+				MoverTransform.drag = 0.1f;
 			}
-			mobile.velocity = Vector2.zero;
+			MoverTransform.velocity = Vector2.zero;
 			vel.x *= direction;
 			// Scales the force to the actual fixed step. At fixedDeltaTime 0.02, mod is 2, so half
 			// the force is applied.
 			float mod = Time.fixedDeltaTime / kFixedDelta;
-			mobile.AddForce(vel / mod);
+			MoverTransform.AddForce(vel / mod);
 		}
 	}
 	private void Bounce(Vector3 pos) {

@@ -10,7 +10,7 @@ public class OrbAttack : AttackBase
         base.FireAttack(collider);
 
         fireCount++;
-        WonderCounter.bgv.Increment();
+        WonderCounter.instance.Increment();
         // Reports full progress on the fifth firing and every firing after it.
         if (fireCount >= 5)
         {

@@ -45,8 +45,8 @@ public class PlayerAttack : AttackBase
         // is still marked as hit this swing so it is not struck again.
         if (Physics2D.OverlapAreaNonAlloc(attackMin, attackMax, _overlaps, 1 << LayerMask.NameToLayer("EnemyGuard")) > 0)
         {
-            attackedThisSwing.Add(col.entity.GetInstanceID());
-            col.entity.BlockAttack(currentAttack, collisionDirection);
+            entitiesHit.Add(col.entity.GetInstanceID());
+            col.entity.BlockAttack(currentAttack, AttackingEntity);
         }
         else
         {

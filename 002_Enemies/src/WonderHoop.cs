@@ -107,6 +107,16 @@ public class WonderHoop : MobileEntity {
 		get { return throwType; }
 		private set { throwType = value; }
 	}
+	public Players owner {
+		get { return playerEntered; }
+		set { playerEntered = value; }
+	}
+	public MoverBase bodyCollider {
+		get { return moverBase; }
+	}
+	private IMover mobileBehaviour {
+		get { return moverBase; }
+	}
 
 	protected override void Start() {
 		base.Start();
@@ -146,8 +156,8 @@ public class WonderHoop : MobileEntity {
 		}
 	}
 	public void Throw(int direction, ThrowType type, ThrowDirection subType) {
-		mover.mobile.gravityScale = 1;
-		mover.mobile.isKinematic = false;
+		mover.MoverTransform.gravityScale = 1;
+		mover.MoverTransform.isKinematic = false;
 		throwType = (ThrowConfigurations)((byte)type | (byte)subType);
 		mover.SetMovementType(direction, throwType);
 		collider2D.isTrigger = false;
@@ -191,8 +201,8 @@ public class WonderHoop : MobileEntity {
 				StartCoroutine (WaitForPlayerState());
 				return;
 			}
-			mover.mobile.gravityScale = 0;
-			mover.mobile.isKinematic = true;
+			mover.MoverTransform.gravityScale = 0;
+			mover.MoverTransform.isKinematic = true;
 			collider2D.isTrigger = true;
 			throwType = ThrowConfigurations.NotThrown;
 			transform.localScale = Vector3.one;
