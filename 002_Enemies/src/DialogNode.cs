@@ -36,6 +36,18 @@ public class DialogNode : ScriptableObject
   public int faceType = 1;
 
   public DialogNode next;
+  /// <summary>Voice clip played with the message, if any.</summary>
+  public string voiceClip;
+  /// <summary>Player flags the node is shown for; nodes sharing no bit with
+  ///          GameInfo.PlayerFlags are skipped.</summary>
+  public int flags;
+  /// <summary>Side the dialog bubble opens on: 1 or -1.</summary>
+  public int time = 1;
+
+  public DialogNode nextNode { get { return next; } }
+  public string dialog { get { return Text; } }
+  public Texture2D leftPortrait { get { return Portrait; } }
+  public Texture2D rightPortrait { get { return Intercom; } }
 
   /// <summary>
   /// Cached after first load; a null result is not cached, so missing portraits are looked up again

@@ -53,12 +53,6 @@ public class PlayerController : MobileEntity
 	public ProxyCollider baseCollider { get { return moverBase.baseCollider; } }
 	#endregion
 
-	protected override void Awake()
-	{
-		base.Awake();
-		baseCollider.entity = this;
-	}
-
 	protected override void Start()
 	{
 		base.Start();
