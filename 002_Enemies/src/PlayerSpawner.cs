@@ -449,12 +449,12 @@ public class PlayerSpawner : MonoBehaviour
     {
         switch (id)
         {
-            case Players.One: return WonderHoopTracker.hoop_P1;
-            case Players.Two: return WonderHoopTracker.hoop_P2;
+            case Players.One: return WonderHoopTracker.instance;
+            case Players.Two: return WonderHoopTracker.instance2;
                 
             default:
                 // Unknown ids fall back to player one's tracker.
-                return WonderHoopTracker.hoop_P1;
+                return WonderHoopTracker.instance;
         }
     }
 

@@ -210,6 +210,7 @@ namespace UnityEngine
 				}
 				return list;
 			}
+			if (type == typeof(LayerMask) && e.ValueKind == JsonValueKind.String) return (LayerMask)LayerMask.GetMask(e.GetString().Split('|'));
 			if (type == typeof(AnimationCurve))
 				return new AnimationCurve(e.EnumerateArray().Select(k => { var n = k.EnumerateArray().Select(x => x.GetSingle()).ToArray(); return n.Length >= 4 ? new Keyframe(n[0], n[1], n[2], n[3]) : new Keyframe(n[0], n[1]); }).ToArray());
 			object obj = Activator.CreateInstance(type, true);
