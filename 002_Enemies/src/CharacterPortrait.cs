@@ -37,10 +37,10 @@ public class CharacterPortrait : ScriptableObject
       if (Application.isPlaying && UIController.Instance.State != GameState.MomoCatcher)
       {
         // Each character's alternate portrait depends on the other player's Wonder form: Momo's on
-        // player two, Black's on player one.
+        // player two, Momoko's on player one.
         if (character == Character.Momo && PlayerSpawner.PlayerInWonderForm(Players.Two))
           return expression.altTex;
-        if (character == Character.Black && PlayerSpawner.PlayerInWonderForm(Players.One))
+        if (character == Character.Momoko && PlayerSpawner.PlayerInWonderForm(Players.One))
           return expression.altTex;
       }
 

@@ -117,7 +117,7 @@ public class GameOverWindow : UIWindow
 		{
 			SoundPlayer.PlaySound("Countdown_PressStart");
 			GameInfo.UseCredit();
-			TokenCounter.bgm.CheckTokens();
+			TokenCounter.instance.CheckTokens();
 			
 			insertTokens = true;
 			

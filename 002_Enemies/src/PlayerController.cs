@@ -108,10 +108,9 @@ public class PlayerController : MobileEntity
 		spawner.SetEvent(playerID, PlayerMessages.HealthChanged);
 	}
 
-	public void Heal(bool toFull)
+	public void Heal(float amount)
 	{
-		if (toFull)
-			SetHealth(baseStats.maxHealth);
+		SetHealth(baseStats.health + amount);
 	}
 
 	public void Energize(float amount)

@@ -166,12 +166,12 @@ public class PlayerSpawner : MonoBehaviour
     /// </summary>
     public void UpdateStats()
     {
-        _stats[0].health = Momoko.baseStats._health;
+        _stats[0].health = Momoko.baseStats.health;
         _stats[0].wonder = Momoko.wonder;
 
         if (GameInfo.HasMomom)
         {
-            _stats[1].health = MomoMom.baseStats._health;
+            _stats[1].health = MomoMom.baseStats.health;
             _stats[1].wonder = MomoMom.wonder;
         }
     }
@@ -283,12 +283,12 @@ public class PlayerSpawner : MonoBehaviour
         {
             if (who.isMomoko)
             {
-                PlayerInfo.Momoko.WonderIdle();
+                PlayerInfo.instance.WonderIdle();
                 who.SetPlayerForm (PlayerForms.WONDER_MOMO, true);
             }
             else       
             {
-                PlayerInfo.Mama.WonderIdle();
+                PlayerInfo.instance2.WonderIdle();
                 who.SetPlayerForm (PlayerForms.WONDER_MAMA, true);
             }
 
