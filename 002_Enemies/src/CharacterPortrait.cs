@@ -36,8 +36,8 @@ public class CharacterPortrait : ScriptableObject
       // In editor or the MomoCatcher state the normal texture is always returned.
       if (Application.isPlaying && UIController.Instance.State != GameState.MomoCatcher)
       {
-        // Each character's alternate portrait depends on the other player's Wonder form: Momo's on
-        // player two, Momoko's on player one.
+        // A player character's alternate portrait shows while her player is in Wonder form: Momo is
+        // player two, Momoko player one.
         if (character == Character.Momo && PlayerSpawner.PlayerInWonderForm(Players.Two))
           return expression.altTex;
         if (character == Character.Momoko && PlayerSpawner.PlayerInWonderForm(Players.One))
