@@ -34,7 +34,7 @@ public class CharacterPortrait : ScriptableObject
     if (expression != null)
     {
       // In editor or the MomoCatcher state the normal texture is always returned.
-      if (Application.isPlaying && UIController.Instance.State != GameState.MomoCatcher)
+      if (Application.isPlaying && UIController.current.state != GameState.MomoCatcher)
       {
         // A player character's alternate portrait shows while her player is in Wonder form: Momo is
         // player two, Momoko player one.

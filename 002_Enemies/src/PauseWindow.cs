@@ -56,14 +56,14 @@ public class PauseWindow : UIWindow
 	}
 
 	/// <summary>
-	/// The yes/no prompt is given this window's family as its parent, and the pause window closes
+	/// The yes/no prompt is given this window's name as its parent, and the pause window closes
 	/// while the prompt is showing.
 	/// </summary>
 	private void PromptMainMenu()
 	{
 		var window = PopupUtilities.OpenYesNoPrompt("$PromptMainMenu", ReturnToMain);
 		window.RegisterForConfirm(ReturnToMain);
-		window.RegisterParentWindow(windowFamily);
+		window.RegisterParentWindow(name);
 		CloseWindow();
 	}
 
