@@ -138,6 +138,8 @@ public class Entity : MonoBehaviour, IEntity {
 	public virtual GameObject GetOverrideHitPrefab() {
 		return overrideGetHitPrefab;
 	}
+
+	public bool isObject; // a breakable object rather than a foe: the wonder hoop bounces off it without counting a hit
 }
 
 [System.Serializable]

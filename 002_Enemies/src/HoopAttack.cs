@@ -8,7 +8,7 @@ public class HoopAttack : AttackBase {
 		// next line throws.
 		WonderHoop wonderHoop = AttackingEntity as WonderHoop;
 		if (!wonderHoop.isThrown) return;
-		if (!wonderHoop.bodyCollider.baseCollider.enableCollider) return;
+		if (!wonderHoop.bodyCollider.baseCollider.collider2D.enabled) return;
 
 		// Collection is checked before the attack gates, so the owner can pick the hoop up even
 		// when it is not attacking. A collector whose entity is not a PlayerController makes the
