@@ -144,8 +144,6 @@ public class PlayerController : MobileEntity
 			return;
 
 		base.TakeDamage(d, knockdown);
-		if (animatorBase)
-			StartCoroutine(Flicker(Color.white));
 		spawner.SetEvent(playerID, PlayerMessages.HealthChanged);
 
 		if (!Dead)
