@@ -151,5 +151,24 @@ namespace Game.Tests
 			Loop.Run(3);
 			Assert.False(hoop.isThrown);
 		}
+			[Fact]
+		public void TokenPickupIsCollectedOnTouch()
+		{
+			PlayerController player = Spawn();
+			int tokens = GameInfo.tokenCount, changes = 0;
+			PlayerSpawner.RegisterForEvent(Players.One, PlayerMessages.TokensChanged, () => changes++);
+			var token = new GameObject("Token");
+			token.transform.position = new Vector3(2.5f, 0.8f, 0f);
+			token.AddComponent<CircleCollider2D>();
+			token.AddComponent<TokenPickup>();
+
+			Loop.Run(40);
+			Assert.Equal(tokens, GameInfo.tokenCount);	// not yet reached
+			Press(KeyCode.RightArrow, 40);
+			Loop.Run(20);
+			Assert.Equal(tokens + 1, GameInfo.tokenCount);
+			Assert.Equal(1, changes);
+			Assert.True(token == null);
+		}
 	}
 }
