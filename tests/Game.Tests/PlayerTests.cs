@@ -151,7 +151,8 @@ namespace Game.Tests
 			Loop.Run(3);
 			Assert.False(hoop.isThrown);
 		}
-			[Fact]
+
+		[Fact]
 		public void TokenPickupIsCollectedOnTouch()
 		{
 			PlayerController player = Spawn();
