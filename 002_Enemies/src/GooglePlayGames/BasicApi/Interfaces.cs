@@ -41,7 +41,6 @@ public interface IButton : IComparable<IElement>, IElement, IHitZone {
 	Dictionary<string, IValue> extras { get; }
 	byte state { get; }
 	ButtonMap map { get; }
-	ButtonMap buttonData { get; }
 
     void SetValue(string id, object val);
 	object GetValue(string id);
