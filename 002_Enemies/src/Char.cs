@@ -77,7 +77,8 @@ public enum AttackType {
     Projectile,
     Swing,
     ProjectilePattern,
-    DelayedProjectile
+    DelayedProjectile,
+    None
 }
 
 public static class MenuSound

@@ -22,6 +22,7 @@ public class Entity : MonoBehaviour, IEntity {
 	
 	public bool Dead { get { return _dead; } protected set { _dead = value; } }
 	private bool _dead = false;
+	public bool isDying { get { return Dead; } protected set { Dead = value; } }
 
 	//Methods
 	protected virtual void Awake() {
@@ -144,6 +145,8 @@ public class Entity : MonoBehaviour, IEntity {
 public class EntityStats {
 	public float maxHealth;
 	public float health;
+	public float currentHealth { get { return health; } set { health = value; } }
+	public float currentHp { get { return health; } set { health = value; } }
 
 	//Action
 	public AttackBase attack;
@@ -166,6 +169,8 @@ public class Attack {
 	public float currentDistance;
 
 	public bool IsHarmful { get { return attackStats.IsHarmful; } }
+	// An attack lasts its cooldown: AttackBase ends it when the cooldown has run out.
+	public float duration { get { return attackStats.cooldown; } }
 }
 
 [System.Serializable]

@@ -13,6 +13,7 @@ public class LookerBase : MonoBehaviour, ILooker {
 	
 	//Accessors
 	public Rigidbody2D Rigidbody2D { get { return rigid; } }
+	public Rigidbody2D rigidybody2D { get { return rigid; } }
 	
 	///Methods
 	protected virtual void Awake() {

@@ -27,7 +27,7 @@ public class MoverBase : MonoBehaviour, IMover
 	public ProxyCollider baseCollider;
 	public LayerMask groundLayers;
 
-	protected Vector2 velocity;
+	public Vector2 velocity { get; protected set; }
 	protected Vector2 newVelocity;
 	protected Vector2 previousPosition;
 	protected Vector2 deltaPosition;
@@ -43,6 +43,8 @@ public class MoverBase : MonoBehaviour, IMover
 	{
 		get { return mover; }
 	}
+
+	public Rigidbody2D rigidybody2D { get { return mover; } }
 
 	public Vector2 MovementDelta
 	{

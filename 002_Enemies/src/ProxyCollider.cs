@@ -61,8 +61,7 @@ public class ProxyCollider : MonoBehaviour
 	{
 		System.Action<Collider2D> current;
 		triggerHandlers.TryGetValue(type, out current);
-		// Registered once only, so a repeated attack does not call its handler twice.
-		triggerHandlers[type] = (current - handler) + handler;
+		triggerHandlers[type] = current + handler;
 	}
 
 	public void DeregisterForTriggerEvent(TriggerEvent type, System.Action<Collider2D> handler)
@@ -76,7 +75,7 @@ public class ProxyCollider : MonoBehaviour
 	{
 		System.Action<Collision2D> current;
 		collisionHandlers.TryGetValue(type, out current);
-		collisionHandlers[type] = (current - handler) + handler;
+		collisionHandlers[type] = current + handler;
 	}
 
 	public void DeregisterForCollisionEvent(CollisionEvent type, System.Action<Collision2D> handler)

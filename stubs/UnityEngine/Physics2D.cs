@@ -252,5 +252,5 @@ namespace UnityEngine
 {
 	public enum RigidbodySleepMode2D { NeverSleep, StartAwake, StartAsleep }
 	public enum CollisionDetectionMode2D { None, Discrete = 0, Continuous = 1 }
-	[System.Flags] public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
+	[System.Flags] public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4, CollidedSides = 1, CollidedAbove = 2, CollidedBelow = 4 }
 }
