@@ -181,6 +181,16 @@ public class UIPopupWindow : UIWindow
         ClearButtonListeners("ConfirmButton", HitPhase.up);
     }
 
+    /// <summary>
+    /// Shows or hides the window's "CloseButton"; without it the prompt is answered only through
+    /// its confirm and cancel buttons.
+    /// </summary>
+    public bool hasClose
+    {
+        get { IHitZone close = GetButton("CloseButton"); return close != null && close.gameObject.activeSelf; }
+        set { IHitZone close = GetButton("CloseButton"); if (close != null) close.gameObject.SetActive(value); }
+    }
+
     public enum DismissType : byte
     {
         AnyKey,

@@ -253,6 +253,8 @@ public interface IWindow : IComparable<IElement>, IElement {
     bool isOpen { get; }
     bool isTransitioning { get; }
     bool isDefault { get; }
+    bool windowIsSetup { get; }
+    bool gameWindowIsOpen { get; set; }
     IButton main { get; }
     UIBase owner { get; }
 
