@@ -43,6 +43,20 @@ public class PlayerSpawner : MonoBehaviour
     public static PlayerController Momoko { get { return _instance._playerOne; } }
     public static PlayerController MomoMom { get { return _instance._playerTwo; } }
 
+    // Names the callers use for the same players and spawner.
+    public static PlayerController player { get { return Momoko; } }
+    public static PlayerController playerOne { get { return Momoko; } }
+    public static PlayerController PlayerOne { get { return Momoko; } }
+    public static PlayerController p1Controller { get { return Momoko; } }
+    public static PlayerController mainPlayer { get { return Momoko; } }
+    public static PlayerController primaryPlayer { get { return Momoko; } }
+    public static PlayerController player2 { get { return MomoMom; } }
+    public static PlayerController PlayerTwo { get { return MomoMom; } }
+    public static PlayerController p2Controller { get { return MomoMom; } }
+    public static PlayerSpawner instance { get { return _instance; } }
+    public static PlayerSpawner play { get { return _instance; } }
+    public static bool PlayerExists { get { return _instance != null; } }
+
     public static Renderer[] renderers { get { return _renderers.ToArray(); } }
 
     #endregion
@@ -152,12 +166,12 @@ public class PlayerSpawner : MonoBehaviour
     /// </summary>
     public void UpdateStats()
     {
-        _stats[0].health = Momoko.baseStats._health;
+        _stats[0].health = Momoko.baseStats.health;
         _stats[0].wonder = Momoko.wonder;
 
         if (GameInfo.HasMomom)
         {
-            _stats[1].health = MomoMom.baseStats._health;
+            _stats[1].health = MomoMom.baseStats.health;
             _stats[1].wonder = MomoMom.wonder;
         }
     }
@@ -269,12 +283,12 @@ public class PlayerSpawner : MonoBehaviour
         {
             if (who.isMomoko)
             {
-                PlayerInfo.Momoko.WonderIdle();
+                PlayerInfo.instance.WonderIdle();
                 who.SetPlayerForm (PlayerForms.WONDER_MOMO, true);
             }
             else       
             {
-                PlayerInfo.Mama.WonderIdle();
+                PlayerInfo.instance2.WonderIdle();
                 who.SetPlayerForm (PlayerForms.WONDER_MAMA, true);
             }
 
@@ -435,12 +449,12 @@ public class PlayerSpawner : MonoBehaviour
     {
         switch (id)
         {
-            case Players.One: return WonderHoopTracker.hoop_P1;
-            case Players.Two: return WonderHoopTracker.hoop_P2;
+            case Players.One: return WonderHoopTracker.instance;
+            case Players.Two: return WonderHoopTracker.instance2;
                 
             default:
                 // Unknown ids fall back to player one's tracker.
-                return WonderHoopTracker.hoop_P1;
+                return WonderHoopTracker.instance;
         }
     }
 

@@ -104,4 +104,5 @@ public class UIMusicCollectionsPanel : UICollectionsPanel
     }
 
     private UICollectionsPanel.collectionPanelStates ࡑ { get { return this.currentPanelState; } set { this.currentPanelState = value; } }
+    public GameObject lockedTab;
 }
