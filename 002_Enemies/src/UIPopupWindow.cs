@@ -202,5 +202,4 @@ public class UIPopupWindow : UIWindow
         None = 0xFF
     }
 
-    public bool hasClose = true;
 }

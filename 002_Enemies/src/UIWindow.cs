@@ -617,8 +617,6 @@ public class UIWindow : MonoBehaviour, IWindow
 		}
 	}
 
-	public bool gameWindowIsOpen { get { return isOpen; } set { isOpen = value; } }
-	public bool windowIsSetup { get { return buttonMap != null; } }
 	public string ID { get { return uuid; } set { uuid = value; } }
 	public int type { get; set; }
 	public bool isSelected { get; set; }

@@ -285,9 +285,6 @@ public interface IWindow : IComparable<IElement>, IElement {
     void OnOpen();
     void OnClose();
     bool HitTest(Vector3 worldPos, HitPhase phase);
-
-    bool gameWindowIsOpen { get; set; }
-    bool windowIsSetup { get; }
 }
 #region Platform Services
 
