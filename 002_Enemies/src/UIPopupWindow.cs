@@ -201,6 +201,4 @@ public class UIPopupWindow : UIWindow
         /// </summary>
         None = 0xFF
     }
-
-    public bool hasClose = true;
 }

@@ -628,6 +628,4 @@ public class UIWindow : MonoBehaviour, IWindow
 	public IButton main { get { return activeButton; } }
 	public bool isTransitioning { get { return visible != isOpen; } }
 	public bool isDefault { get { return startsActive; } }
-	public bool windowIsSetup { get { return buttonMap != null; } }
-	public bool gameWindowIsOpen { get { return isOpen; } set { isOpen = value; } }
 }

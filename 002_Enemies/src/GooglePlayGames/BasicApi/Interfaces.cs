@@ -41,7 +41,6 @@ public interface IButton : IComparable<IElement>, IElement, IHitZone {
 	Dictionary<string, IValue> extras { get; }
 	byte state { get; }
 	ButtonMap map { get; }
-	ButtonMap buttonData { get; }
 
     void SetValue(string id, object val);
 	object GetValue(string id);
@@ -265,8 +264,6 @@ public interface IWindow : IComparable<IElement>, IElement {
     bool isOpen { get; }
     bool isTransitioning { get; }
     bool isDefault { get; }
-    bool windowIsSetup { get; }
-    bool gameWindowIsOpen { get; set; }
     IButton main { get; }
     UIBase owner { get; }
 
