@@ -201,5 +201,4 @@ public class UIPopupWindow : UIWindow
         /// </summary>
         None = 0xFF
     }
-
 }
