@@ -339,4 +339,8 @@ public class GameUI : MonoBehaviour, IDisplay {
 	GameObject IDisplay.camera { get { return display.gameObject; } }
 	public Dictionary<string, IWindow> uiElements { get { return windows; } }
 	public bool hasButtonMapper { get { foreach (IWindow w in windows.Values) if (w.main != null) return true; return false; } }
+
+	// The window opened last, as a window opening reads it in its OnOpen: the one it came from.
+	public string activeWindowName { get { return lastWindowOpen; } }
+	public string previousWindowName { get { return lastWindowOpen; } }
 }
