@@ -1,0 +1,241 @@
+using System.Collections.Generic;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>Scripted events (EventList, EventRunner and the events) and the battle they start.</summary>
+	public class EventTests : EngineTest
+	{
+		/// <summary>The type byte that ScriptedEventType gives the event class T.</summary>
+		static byte TypeOf<T>()
+		{
+			for (int b = 0; b < 256; b++)
+				if (ScriptedEventType.GetTypeForEvent((byte)b) is T) return (byte)b;
+			throw new System.InvalidOperationException(typeof(T).Name);
+		}
+
+		static EventList Run(params EventList.ScriptedEvent[] events)
+		{
+			EventList list = new GameObject("Script").AddComponent<EventList>();
+			list.events = events;
+			return list;
+		}
+
+		[Fact]
+		public void EventListRunsItsEventsInOrderAndEnds()
+		{
+			GameObject crate = new GameObject("Crate");
+			CinematicMover mover = crate.AddComponent<CinematicMover>();
+			EventList list = Run(
+				new EventList.ScriptedEvent { eventType = TypeOf<WaitForTime>(), value = 0.5f },
+				new EventList.ScriptedEvent { eventType = TypeOf<SetEntityMove>(), conditionalTarget = "Crate", value = 4f, value2 = new Vector2(1f, 0f) },
+				new EventList.ScriptedEvent { eventType = TypeOf<EntityDelete>(), conditionalTarget = "Crate", wait = false },
+				new EventList.ScriptedEvent { eventType = TypeOf<WaitForTime>(), value = 0.25f });
+
+			Loop.Run(24);
+			Assert.Equal(0f, crate.transform.position.x);
+			Loop.Run(12);
+			Assert.True(crate.transform.position.x > 0f && crate.transform.position.x < 1f);
+			Loop.Run(19);
+			Assert.True(crate == null);
+			Assert.False(list.IsFinished);
+			Loop.Run(20);
+			Assert.True(list.IsFinished);
+		}
+
+		[Fact]
+		public void AnUnknownEventIsReportedAndABattleWithoutEntityIsSkipped()
+		{
+			var logs = new List<string>();
+			System.Action<string, string> log = (kind, text) => logs.Add(kind + " " + text);
+			Debug.Logged += log;
+			try
+			{
+				EventList list = Run(
+					new EventList.ScriptedEvent { eventType = 255 },
+					new EventList.ScriptedEvent { eventType = TypeOf<WorldStartBattle>() });
+				Loop.Run(2);
+				Assert.True(list.IsFinished);
+				Assert.Contains(logs, l => l.StartsWith("Warning") && l.Contains("255"));
+			}
+			finally { Debug.Logged -= log; }
+		}
+
+		[Fact]
+		public void ABattleEndsWhenItsEnemiesAreGone()
+		{
+			GameObject battle = new GameObject("Battle");
+			battle.AddComponent<BattleSequencer>();
+			GameObject foe = new GameObject("Foe");
+			foe.transform.parent = battle.transform;
+			foe.SetActive(false);
+			EventList list = Run(new EventList.ScriptedEvent { eventType = TypeOf<WorldStartBattle>(), objRef = battle });
+
+			Loop.Run(5);
+			Assert.True(foe.activeSelf);
+			Assert.False(list.IsFinished);
+			Object.Destroy(foe);
+			Loop.Run(3);
+			Assert.True(list.IsFinished);
+		}
+
+		[Fact]
+		public void WaitForInputWaitsForTheBoundButton()
+		{
+			MomoInput.Init();
+			EventList list = Run(new EventList.ScriptedEvent { eventType = TypeOf<WaitForInput>(), duration = (int)InputAction.Jump });
+			Loop.Run(2);
+			Input.SetKey(KeyCode.Z, true);
+			Loop.Run(2);
+			Input.SetKey(KeyCode.Z, false);
+			Assert.False(list.IsFinished);
+			Input.SetKey(KeyCode.X, true);
+			Loop.Run(2);
+			Assert.True(list.IsFinished);
+		}
+
+	}
+
+	/// <summary>Cameras, music and sound, the grayscale effect.</summary>
+	public class CameraAndSoundTests : EngineTest
+	{
+		static GameCamera MakeCamera(float left, float right)
+		{
+			GameObject level = new GameObject("Level");
+			level.SetActive(false);
+			WorldBoundaries bounds = level.AddComponent<WorldBoundaries>();
+			bounds.leftBounds = left; bounds.rightBounds = right;
+			level.AddComponent<LevelInfo>().levelBounds = bounds;
+			LevelInfo.instance = level.GetComponent<LevelInfo>();
+
+			GameObject cam = new GameObject("Main Camera");
+			Camera camera = cam.AddComponent<Camera>();
+			camera.orthographic = true;
+			camera.orthographicSize = 3f;
+			return cam.AddComponent<GameCamera>();
+		}
+
+		[Fact]
+		public void GameCameraFollowsItsTargetInsideTheLevelBounds()
+		{
+			GameCamera camera = MakeCamera(-10f, 30f);
+			Transform target = new GameObject("Target").transform;
+			camera.SetFollowTarget(target, null);
+
+			target.position = new Vector3(10f, 0f, 0f);
+			Loop.Run(30);
+			Assert.InRange(camera.transform.position.x, 10f, 11f);
+			Assert.Equal(camera.transform.position.x, camera.cameraPos.x, 3);
+
+			target.position = new Vector3(100f, 0f, 0f);
+			Loop.Run(60);
+			Assert.Equal(camera.maxX, camera.transform.position.x, 3);
+			Assert.Equal(30f - camera.cameraHalfWidth, camera.maxX, 3);
+		}
+
+		[Fact]
+		public void AShakeMovesTheViewForItsDurationThenSettles()
+		{
+			GameCamera camera = MakeCamera(-50f, 50f);
+			Loop.Run(2);
+			Vector3 rest = camera.transform.position;
+			bool done = false;
+			GameCamera.Instance.ShakeScreen(0.5f, 20f, () => done = true);
+			bool moved = false;
+			for (int i = 0; i < 25; i++) { Loop.Step(); moved |= camera.transform.position != rest; }
+			Assert.True(moved);
+			Assert.False(done);
+			Loop.Run(10);
+			Assert.True(done);
+			Assert.Equal(rest, camera.transform.position);
+		}
+
+		[Fact]
+		public void ParallaxLayerMovesAcrossTheLevelWithTheCamera()
+		{
+			GameCamera camera = MakeCamera(0f, 40f);
+			GameObject layer = new GameObject("Far");
+			GameObject sprite = new GameObject("Sprite");
+			sprite.transform.parent = layer.transform;
+			sprite.AddComponent<SpriteRenderer>().sprite = Sprite.Create(new Texture2D(1000, 100), new Rect(0, 0, 1000, 100), new Vector2(0.5f, 0.5f));
+			layer.AddComponent<ParallaxSet>();
+			Transform target = new GameObject("Target").transform;
+			camera.SetFollowTarget(target, null);
+			Loop.Run(2);
+			float atLeft = layer.transform.position.x;
+			target.position = new Vector3(40f, 0f, 0f);
+			Loop.Run(120);
+			float atRight = layer.transform.position.x;
+			// The 10 unit wide layer goes from the level's left edge to its right edge (0 to 40).
+			Assert.Equal(5f, atLeft, 3);
+			Assert.Equal(35f, atRight, 3);
+		}
+
+		[Fact]
+		public void MusicPlaysFadesBetweenTracksAndLoops()
+		{
+			MusicPlayer.volume = 0.5f;
+			MusicPlayer.PlayMusic("Comic1", 0f);
+			Loop.Step();
+			MusicFader first = MusicPlayer.GetMusic();
+			Assert.True(first.audio.isPlaying);
+			Assert.Equal(0.5f, first.audio.volume);
+
+			MusicPlayer.PlayMusic("momocatcher_momo", 1f);
+			Loop.Run(30);
+			Assert.InRange(first.audio.volume, 0.1f, 0.4f);
+			Loop.Run(35);
+			Assert.True(first == null);
+			AudioSource looping = MusicPlayer.GetMusic().audio;
+			Assert.True(looping.isPlaying);
+
+			// The looper's thread jumps back to the loop point (601 ms) once the 0.7 s clip has played.
+			float before = looping.time;
+			Thread.Sleep(900);
+			Assert.InRange(looping.time, 0.59f, 0.62f);
+			Assert.True(before < 0.59f || before > 0.62f);
+		}
+
+		[Fact]
+		public void SoundsQueuedInAFramePlayOnceAtTheSettingsVolume()
+		{
+			SoundPlayer.LoadShared();
+			SoundPlayer.LoadLevel();
+			Timer.AttachToLateUpdate(SoundPlayer.PlayBuffer, true);
+			SoundPlayer.playerSoundVolume = 0.5f;
+			CTSounds.PlaySound(CTSounds.Actions.Shoot);
+			CTSounds.PlaySound(CTSounds.Actions.Shoot, Vector3.right);
+			Assert.True(SoundPlayer.IsSoundQueued("Enemy_CrystalTower_shoot"));
+			Loop.Step();
+			Assert.False(SoundPlayer.IsSoundQueued("Enemy_CrystalTower_shoot"));
+			var sources = new List<AudioSource>();
+			foreach (GameObject go in Loop.Objects)
+				if (go.name == "Sound: Enemy_CrystalTower_shoot") sources.Add(go.GetComponent<AudioSource>());
+			Assert.Single(sources);
+			Assert.True(sources[0].isPlaying);
+			Assert.Equal(0.5f * Audio.volume, sources[0].volume);
+			Assert.Equal(-1f, SoundPlayer.PlaySound("NoSuchSound", false));
+		}
+
+		[Fact]
+		public void GrayscaleFadesInAndOutInAboutHalfASecond()
+		{
+			GameObject cam = new GameObject("Camera");
+			cam.AddComponent<Camera>();
+			GrayscaleEffect effect = cam.AddComponent<GrayscaleEffect>();
+			Assert.False(effect.enabled);
+			GrayscaleEffect.instance.FadeIn();
+			Loop.Run(15);
+			Assert.InRange(effect.Ratio, 0.2f, 0.8f);
+			Loop.Run(20);
+			Assert.Equal(1f, effect.Ratio);
+			Assert.True(effect.enabled);
+			GrayscaleEffect.instance.FadeOut();
+			Loop.Run(35);
+			Assert.Equal(0f, effect.Ratio);
+			Assert.False(effect.enabled);
+		}
+	}
+}
