@@ -56,6 +56,12 @@ public class BossEnemy : MobileEntity
         _bossMeter.SetOwner(this);
     }
 
+    /// <summary>Changes the boss state machine to the named state.</summary>
+    public void ChangeState(string fsmTargetStateName)
+    {
+        EnemyExtensions.ChangeState(this, fsmTargetStateName);
+    }
+
     public void FacePlayer(Players player = Players.One)
     {
         //Get the player

@@ -21,6 +21,7 @@ public class DarumaBossEnemy : BossEnemy
     public DarumaBossPhaseManager m_phaseManager { get { return darumaBossPhaseManager; } }
     public DarumaBossPhaseManager _phase { get { return darumaBossPhaseManager; } }
     public DarumaBossTowerManager m_tower { get { return darumaBossTowerManager; } }
+    public DarumaBossTowerManager _tower { get { return darumaBossTowerManager; } }
     public DarumaBossSpawner _spawner { get { return darumaBossSpawner; } }
     AnimatorBase _animComponent { get { return animatorBase; } }
     AnimatorBase visibleSpriteAnim { get { return animatorBase; } }

@@ -327,6 +327,7 @@ public class MoverBase : MonoBehaviour, IMover
 	public Rigidbody2D rigidbody2d { get { return mover; } }
 	public bool onGround { get { return TouchingGround; } }
 	public bool isGrounded { get { return TouchingGround; } }
+	public bool IsGrounded { get { return TouchingGround; } }
 	public bool m_Grounded { get { return TouchingGround; } }
 	public bool mOnGround { get { return TouchingGround; } }
 	public bool brc { get { return TouchingGround; } }

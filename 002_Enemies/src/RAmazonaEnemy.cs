@@ -42,6 +42,8 @@ public class RAmazonaEnemy : BossEnemy
   public GameObject currentAnchor { get { return destination; } set { destination = value; } }
   public GameObject pw { get { return destination; } set { destination = value; } }
   public GameObject px { get { return furtherDestination; } set { furtherDestination = value; } }
+  public bool py { get { return allowShot; } }
+  public GameObject pz { get { return swordAnchor; } }
   AnimatorBase aData { get { return animatorBase; } }
   AnimatorBase animEvents { get { return animatorBase; } }
 

@@ -37,6 +37,10 @@ public class TAmazonaEnemy : BossEnemy
     public GameObject mCenterAnchor { get { return anchorCenter; } }
     public GameObject faceCenter { get { return anchorCenter; } }
     public GameObject mDownAnchor { get { return anchorLeft; } }
+    // The sub-bosses come in at the side anchors (the two RAmazonas) and the centre one.
+    public GameObject subBossStart1 { get { return anchorLeft; } }
+    public GameObject subBossStart2 { get { return anchorRight; } }
+    public GameObject subBossStart3 { get { return anchorCenter; } }
     public Transform shootPoint { get { return projectileSpawnPoint; } }
     public Transform bubbleCenter { get { return projectileSpawnPoint; } }
     public Transform mMuzzleSocket { get { return projectileSpawnPoint; } }
