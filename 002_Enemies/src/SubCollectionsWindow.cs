@@ -82,8 +82,8 @@ public class SubCollectionsWindow : UIWindow
 		
 		AddButtonListener( "BackButton", Cancel, HitPhase.up );
 		
-		((base.GetButton("BackButton") as IButton)).currentMap.selectLeft = null;
-		((base.GetButton("BackButton") as IButton)).currentMap.selectRight = null;
+		((base.GetButton("BackButton") as IButton)).currentMap.BtnLeft = null;
+		((base.GetButton("BackButton") as IButton)).currentMap.BtnRight = null;
 	}
 	
 	protected override void OnSetActiveButton(IButton button)
@@ -98,8 +98,8 @@ public class SubCollectionsWindow : UIWindow
 		else
 		{
 			BuildButtonMap();
-			((base.GetButton("BackButton") as IButton)).currentMap.selectLeft = null;
-			((base.GetButton("BackButton") as IButton)).currentMap.selectRight = null;
+			((base.GetButton("BackButton") as IButton)).currentMap.BtnLeft = null;
+			((base.GetButton("BackButton") as IButton)).currentMap.BtnRight = null;
 			SetText("$MenuBack");
 		}
 	}
@@ -472,8 +472,8 @@ public class SubCollectionsWindow : UIWindow
 		IButton button = selectButton;
 		
 		BuildButtonMap();
-		((base.GetButton("BackButton") as IButton)).currentMap.selectLeft = null;
-		((base.GetButton("BackButton") as IButton)).currentMap.selectRight = null;
+		((base.GetButton("BackButton") as IButton)).currentMap.BtnLeft = null;
+		((base.GetButton("BackButton") as IButton)).currentMap.BtnRight = null;
 		
 		if( change == 0 )
 		{
@@ -499,4 +499,19 @@ public class SubCollectionsWindow : UIWindow
 		m_currentPageIdx = page;
 		desiredMasterPagePosition = new Vector3(deltaPage*-m_currentPageIdx, 0f, 0f);
 	}
+
+	// Names the collection windows use for the members above.
+	public static bool musicOpen;
+	public bool optionWindow;
+	protected bool checkAvailability = true;
+	protected MainMenu mainMenu { get { return menu; } }
+	protected GameCollection collectionsWindow { get { return masterCollection; } }
+	protected string[] m_collection { get { return collectionsInDataFiles; } set { collectionsInDataFiles = value; } }
+	protected string[] m_completeCollection { get { return collections; } set { collections = value; } }
+	protected List<GameObject> m_allPanels { get { return collectionObjs; } }
+	protected GameObject panelPrefab { get { return collectionsPanel; } }
+	protected Dictionary<string, IHitZone> m_uiButtonMap { get { return buttonMap; } }
+	protected IButton selectButton { get { return activeButton; } }
+	protected IButton currentButton { get { return activeButton; } }
+	protected void AddButtonListenerObject(string key, UIButton button) { buttonMap.Add(key, button); }
 }

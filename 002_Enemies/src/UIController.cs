@@ -30,6 +30,10 @@ public class UIController : UniqueAndPersistent
 			return _current;
 		}
 	}
+	public static UIController inst { get { return current; } }
+	public static UIController instance { get { return current; } }
+	public static UIController Instance { get { return current; } }
+
 	/// <summary>
 	/// Reports whether an instance exists without creating one, unlike current.
 	/// </summary>
@@ -131,7 +135,7 @@ public class UIController : UniqueAndPersistent
 			// Loader and MomoCatcher keep the current mode; every other non-game screen forces
 			// Story mode.
 			if (state != GameState.Loader && state != GameState.MomoCatcher)
-				GameInfo.SetCurrentMode(GameMode.Story);
+				GameInfo.SetCurrentMode(GameInfo.GameType.STORY);
 			stateName = state.ToString();
 			GoogleAnalytics.LogScreenTracking("Screen: " + state.ToString());
 			break;

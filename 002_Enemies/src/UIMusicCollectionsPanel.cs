@@ -102,4 +102,7 @@ public class UIMusicCollectionsPanel : UICollectionsPanel
             this.record.transform.Rotate(euler);
         }
     }
+
+    private UICollectionsPanel.collectionPanelStates ࡑ { get { return this.currentPanelState; } set { this.currentPanelState = value; } }
+    public GameObject lockedTab;
 }

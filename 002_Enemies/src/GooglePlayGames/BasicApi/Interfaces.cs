@@ -76,6 +76,7 @@ public interface IButtonList : IComparable<IElement>, IButton, IElement, IHitZon
 public interface IButtonState : IComparable<IElement>, IElement {
 	byte finalButtonState{ get; }
 	byte finalButtonMode{ get; }
+	bool isEnabled{ get; set; }
 }
 ///<summary>
 ///IDisplay
@@ -140,6 +141,7 @@ public interface IElement: IComparable<IElement> {
     string ID{ get; set; }
     int type{ get; }
     bool isSelected{ get; set; }
+    int depth { get; }
 
 
     void UpdateElementID(string newID);
@@ -172,6 +174,7 @@ public interface IEvent {
     Action<BaseEvent> finishCallback { get; }
     void StartEvent();
     void Finished();
+    bool IsFinished { get; }
 }
 
 ///<summary>
@@ -260,6 +263,9 @@ public interface IWindow : IComparable<IElement>, IElement {
     Dictionary<string, IValue> values { get; }
     bool isOpen { get; }
     bool isTransitioning { get; }
+    bool isDefault { get; }
+    bool windowIsSetup { get; }
+    bool gameWindowIsOpen { get; set; }
     IButton main { get; }
     UIBase owner { get; }
 
@@ -279,9 +285,6 @@ public interface IWindow : IComparable<IElement>, IElement {
     void OnOpen();
     void OnClose();
     bool HitTest(Vector3 worldPos, HitPhase phase);
-
-    bool gameWindowIsOpen { get; set; }
-    bool windowIsSetup { get; }
 }
 #region Platform Services
 
