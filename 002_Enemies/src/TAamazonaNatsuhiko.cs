@@ -24,6 +24,9 @@ public class TAamazonaNatsuhiko : MonoBehaviour
         }
     }
 
+    /// <summary>The camera turns to him while he takes the photo that ends the fight.</summary>
+    public bool fightFinished { get { return busy; } }
+
     void Awake()
     {
         anim = GetComponent<Animator>();

@@ -106,4 +106,8 @@ public class WorldBoundaries : MonoBehaviour
 							 new Vector3( rightBounds, deathHeight ) );
 		}
 	}
+
+	// Names the Daruma states use for the left and right bounds.
+	public float lowerX { get { return Left; } }
+	public float upperX { get { return Right; } }
 }
