@@ -264,8 +264,6 @@ public interface IWindow : IComparable<IElement>, IElement {
     bool isOpen { get; }
     bool isTransitioning { get; }
     bool isDefault { get; }
-    bool windowIsSetup { get; }
-    bool gameWindowIsOpen { get; set; }
     IButton main { get; }
     UIBase owner { get; }
 
@@ -285,6 +283,9 @@ public interface IWindow : IComparable<IElement>, IElement {
     void OnOpen();
     void OnClose();
     bool HitTest(Vector3 worldPos, HitPhase phase);
+
+    bool gameWindowIsOpen { get; set; }
+    bool windowIsSetup { get; }
 }
 #region Platform Services
 
