@@ -51,7 +51,7 @@ public class BossMeter : UIWindow
     public void FlashHit()
     {
         UISpriteMeter bar = GetValue("HealthDisplay") as UISpriteMeter;
-        Animator anim = bar._foreGround.transform.GetChild(0).GetComponent<Animator>();
+        Animator anim = bar.currentSprite.transform.GetChild(0).GetComponent<Animator>();
 
         anim.SetTrigger("hit");
     }

@@ -15,6 +15,7 @@ public class GameHUDBase : GameUI
 	protected const string TokenInfo = "TokenInfo";
 	protected const string PauseWindow = "PauseWindow";
 	protected const string PlayerMessagePrompt = "PlayerMessagePrompt";
+	protected const string YesNoPrompt = "YesNoPrompt";
 	public const string GameOverWindow = "GameOverWindow";
 	public const string GoIndicatorWindow = "GoIndicatorWindow";
 	#endregion

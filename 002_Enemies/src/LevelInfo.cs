@@ -34,8 +34,8 @@ public class LevelInfo : MonoBehaviour {
     // Use this for initialization
     void Start () {
         GameHUDBase hud = GameUI.instance as GameHUDBase;
-        GoIndicatorWindow.instance.enableIndicator = enableGoIndicator;
-        GoIndicatorWindow.instance.neverEnable = !enableGoIndicator;
+        GoIndicatorWindow.current.enableIndicator = enableGoIndicator;
+        GoIndicatorWindow.current.neverEnable = !enableGoIndicator;
         // Keeps the screen awake during play; the loader puts the system setting back.
         Screen.sleepTimeout = SleepTimeout.NeverSleep;
         RenderSettings.ambientLight = Color.black;

@@ -20,7 +20,7 @@ public class LowHPsFlash : MonoBehaviour
     void Start()
     {
         _mobileEntityComponent = gameObject.GetComponent<MobileEntity>();
-        _animComponent = _mobileEntityComponent.visibleSpriteAnim;
+        _animComponent = _mobileEntityComponent.AnimatorBase;
 
         _flashing = false;
 

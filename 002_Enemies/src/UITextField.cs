@@ -430,4 +430,5 @@ public class UITextField : MonoBehaviour, IValue
 	public string ID { get { return uuid; } set { uuid = value; } }
 	public int type { get; set; }
 	public bool isSelected { get; set; }
+	public bool textEnabled { get { return renderer.enabled; } set { renderer.enabled = value; } }
 }
