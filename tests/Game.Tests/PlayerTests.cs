@@ -10,8 +10,6 @@ namespace Game.Tests
 		static PlayerController Spawn()
 		{
 			MomoInput.Init();
-			// The project's physics settings: the hoop passes through its players.
-			Physics2D.IgnoreLayerCollision(LayerMask.NameToLayer("Player"), LayerMask.NameToLayer("Hoop"));
 			var ground = new GameObject("Ground");
 			ground.layer = LayerMask.NameToLayer("Ground");
 			ground.transform.position = new Vector3(0f, -0.5f, 0f);
