@@ -229,9 +229,11 @@ namespace UnityEngine
 	[Serializable]
 	public class AnimatorTransition
 	{
-		/// <summary>from: a state name, or "Any"; exitTime: seconds in the state, or -1 to wait on a parameter only.</summary>
-		public string from, to, trigger, boolName;
+		/// <summary>from: a state name, or "Any"; exitTime: seconds in the state, or -1 to wait on a parameter only;
+		/// intName: an integer parameter that must equal intValue.</summary>
+		public string from, to, trigger, boolName, intName;
 		public bool boolValue = true;
+		public int intValue;
 		public float exitTime = -1f;
 	}
 	public enum AnimatorCullingMode { AlwaysAnimate, CullUpdateTransforms, CullCompletely, BasedOnRenderers = 1 }
@@ -300,6 +302,7 @@ namespace UnityEngine
 				if (t.from != "Any" && Key(t.from) != state) continue;
 				bool ready = t.trigger != null ? IsParameterTrue(t.trigger)
 					: t.boolName != null ? GetBool(t.boolName) == t.boolValue
+					: t.intName != null ? GetInteger(t.intName) == t.intValue
 					: t.exitTime >= 0f && Time.time - stateStart >= t.exitTime;
 				if (!ready) continue;
 				if (t.trigger != null) ResetTrigger(t.trigger);

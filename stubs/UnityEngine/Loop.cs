@@ -85,7 +85,8 @@ namespace UnityEngine
 		static void Broadcast(string message)
 		{
 			StartPending();
-			foreach (MonoBehaviour mb in Running())
+			// As in Unity, a behaviour enabled or created during this pass gets its first call next frame.
+			foreach (MonoBehaviour mb in Running().ToList())
 				if (mb.started && Object.Alive(mb) && mb.enabledFlag && mb.gameObject.activeInHierarchy) Messages.Call(mb, message, null);
 		}
 
