@@ -84,7 +84,20 @@ namespace UnityEngine
 		public static int sleepTimeout = SleepTimeout.SystemSetting;
 		public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
 		public static Resolution[] resolutions = { new Resolution { width = 1280, height = 720, refreshRate = 60 }, new Resolution { width = 1920, height = 1080, refreshRate = 60 } };
-		public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
+		/// <summary>As the player does, the chosen size and mode are kept in PlayerPrefs and read back at the next start.</summary>
+		public static void SetResolution(int w, int h, bool full)
+		{
+			width = w; height = h; fullScreen = full;
+			PlayerPrefs.SetInt("Screenmanager Resolution Width", w);
+			PlayerPrefs.SetInt("Screenmanager Resolution Height", h);
+			PlayerPrefs.SetInt("Screenmanager Is Fullscreen mode", full ? 1 : 0);
+		}
+		internal static void Load()
+		{
+			width = PlayerPrefs.GetInt("Screenmanager Resolution Width", 1280);
+			height = PlayerPrefs.GetInt("Screenmanager Resolution Height", 720);
+			fullScreen = PlayerPrefs.GetInt("Screenmanager Is Fullscreen mode", 0) == 1;
+		}
 		public static void SetResolution(int w, int h, bool full, int preferredRefreshRate) { SetResolution(w, h, full); }
 	}
 
@@ -172,7 +185,7 @@ namespace UnityEngine
 				return values;
 			}
 		}
-		internal static void Reload() { values = null; }
+		internal static void Reload() { values = null; Screen.Load(); }
 		public static void Save()
 		{
 			Directory.CreateDirectory(Application.persistentDataPath);
