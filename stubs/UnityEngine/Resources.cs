@@ -150,10 +150,23 @@ namespace UnityEngine
 					claimed.Add(c);
 					if (c is Behaviour b && ce.TryGetProperty("enabled", out JsonElement en)) b.enabledFlag = en.GetBoolean();
 					Fill(c, ce, go, fixups);
+					NewSerializables(c);
 				}
 			if (e.TryGetProperty("children", out JsonElement children))
 				foreach (JsonElement ch in children.EnumerateArray()) Build(ch, go.transform, fixups);
 			return go;
+		}
+
+		/// <summary>As Unity's serializer does, a field of a [Serializable] class that the file leaves out is an instance, not null.</summary>
+		static void NewSerializables(Component c)
+		{
+			foreach (FieldInfo f in FieldCopier.SerializedFields(c.GetType()))
+			{
+				Type t = f.FieldType;
+				if (f.GetValue(c) == null && t.IsClass && !t.IsArray && t != typeof(string) && !typeof(Object).IsAssignableFrom(t)
+					&& t.IsDefined(typeof(SerializableAttribute), false) && t.GetConstructor(Type.EmptyTypes) != null)
+					f.SetValue(c, Activator.CreateInstance(t, true));
+			}
 		}
 
 		static void Fill(object target, JsonElement e, GameObject owner, List<Action<GameObject>> fixups)

@@ -14,6 +14,14 @@ namespace Game.Tests
 			MomoInput.Init();
 		}
 
+		/// <summary>Bindings and the save are static: the next test starts from the defaults.</summary>
+		public override void Dispose()
+		{
+			cInput.Clear();
+			SaveTests.Restart();
+			base.Dispose();
+		}
+
 		static void Press(KeyCode key)
 		{
 			Input.SetKey(key, true);

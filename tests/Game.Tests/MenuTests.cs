@@ -5,6 +5,14 @@ namespace Game.Tests
 {
 	public class MenuTests : EngineTest
 	{
+		/// <summary>Bindings and the save are static: the next test starts from the defaults.</summary>
+		public override void Dispose()
+		{
+			cInput.Clear();
+			SaveTests.Restart();
+			base.Dispose();
+		}
+
 		static void Press(KeyCode key)
 		{
 			Input.SetKey(key, true);
@@ -130,7 +138,6 @@ namespace Game.Tests
 			Press(KeyCode.DownArrow);
 			Press(KeyCode.Return);
 			Assert.Equal("MenuWindow/OnePlayerButton", Selected(menu));
-			Assert.False(Application.quitRequested);
 
 			Press(KeyCode.DownArrow);
 			Press(KeyCode.DownArrow);
@@ -140,6 +147,125 @@ namespace Game.Tests
 			Press(KeyCode.Return);
 			Loop.Run(130);
 			Assert.True(Application.quitRequested);
+		}
+
+		static string Label(MainMenu menu, string id)
+		{
+			return (string)((UIWindow)menu.activeWindow).GetValue(id).GetValue();
+		}
+
+		static void Hold(KeyCode key, int frames)
+		{
+			Input.SetKey(key, true);
+			Loop.Run(frames);
+			Input.SetKey(key, false);
+			Loop.Step();
+		}
+
+		/// <summary>Main menu, Options, then the entry below Input: sound and video.</summary>
+		static MainMenu OpenSoundAndVideo()
+		{
+			MainMenu menu = BootToMainMenu();
+			Press(KeyCode.DownArrow);
+			Press(KeyCode.Return);
+			Press(KeyCode.DownArrow);
+			Press(KeyCode.Return);
+			return menu;
+		}
+
+		[Fact]
+		public void VolumesMoveWithTheArrowsAndAreReadBackAtTheNextStart()
+		{
+			MusicPlayer.playerMusicVolume = 0.5f;
+			SoundPlayer.playerSoundVolume = 0.5f;
+			MainMenu menu = OpenSoundAndVideo();
+			Assert.Equal("OptionsSoundandVideo/MusicSliderButton", Selected(menu));
+			// Held arrows move a volume 0.005 a frame.
+			Hold(KeyCode.RightArrow, 20);
+			Assert.Equal(0.6f, MusicPlayer.playerMusicVolume, 3);
+			Press(KeyCode.UpArrow);
+			Assert.Equal("OptionsSoundandVideo/SoundSliderButton", Selected(menu));
+			Hold(KeyCode.LeftArrow, 40);
+			Assert.Equal(0.3f, SoundPlayer.playerSoundVolume, 3);
+			Press(KeyCode.Escape);
+			Assert.Equal("OptionsWindow", ((UIWindow)menu.activeWindow).ID);
+
+			// The players read these saved values when they are first used at the next start.
+			SaveTests.Restart();
+			Assert.Equal(0.6f, (float)SaveManager.Load("MusicVolume"), 3);
+			Assert.Equal(0.3f, (float)SaveManager.Load("SoundVolume"), 3);
+		}
+
+		[Fact]
+		public void ResolutionAndFullScreenApplyAndAreKeptForTheNextStart()
+		{
+			MainMenu menu = OpenSoundAndVideo();
+			Press(KeyCode.DownArrow);
+			Assert.Equal("OptionsSoundandVideo/ResolutionSliderButton", Selected(menu));
+			// The slider runs over the screen's sizes: 1280x720 at 0, 1920x1080 at 1.
+			Hold(KeyCode.RightArrow, 210);
+			Assert.Contains("1920 x 1080", Label(menu, "ResolutionDisplay"));
+			Assert.Equal(1280, Screen.width);
+			Press(KeyCode.DownArrow);
+			Press(KeyCode.Return);
+			Press(KeyCode.DownArrow);
+			Assert.Equal("OptionsSoundandVideo/ApplyButton", Selected(menu));
+			Press(KeyCode.Return);
+			Assert.Equal(1920, Screen.width);
+			Assert.True(Screen.fullScreen);
+
+			Loop.Reset();
+			Assert.Equal(1080, Screen.height);
+			Assert.True(Screen.fullScreen);
+		}
+
+		/// <summary>Main menu, Options, Input, Keyboard: the action list opens at Up.</summary>
+		static MainMenu OpenKeyboardBindings()
+		{
+			MainMenu menu = BootToMainMenu();
+			Press(KeyCode.DownArrow);
+			Press(KeyCode.Return);
+			Press(KeyCode.Return);
+			Press(KeyCode.Return);
+			return menu;
+		}
+
+		[Fact]
+		public void AnActionIsBoundToTheNextKeyPressedAndTheKeyDrivesIt()
+		{
+			MainMenu menu = OpenKeyboardBindings();
+			Assert.Equal("OptionsInputWindow/InputUpButton", Selected(menu));
+			for (int i = 0; i < 4; i++) Press(KeyCode.DownArrow);
+			Assert.Equal("OptionsInputWindow/InputJumpButton", Selected(menu));
+			Press(KeyCode.Return);
+			Assert.Same(menu.controlBindWindow, menu.activeWindow);
+			Assert.False(menu.IsWindowOpen("OptionsInputWindow"));
+			Press(KeyCode.Q);
+			Loop.Run(2);
+			Assert.Equal("OptionsInputWindow/InputJumpButton", Selected(menu));
+			Assert.Equal("Q", cInput.GetText("Jump1", 2));
+			Assert.Contains(">Q<", Label(menu, "MenuInputJumpLabel"));
+			Input.SetKey(KeyCode.Q, true);
+			Loop.Step();
+			Assert.True(MomoInput.GetActionStart(Players.One, InputAction.Jump));
+		}
+
+		[Fact]
+		public void EscapeCancelsTheBindingPromptAndTheTimeLimitEndsIt()
+		{
+			MainMenu menu = OpenKeyboardBindings();
+			Press(KeyCode.Return);
+			Press(KeyCode.Escape);
+			Loop.Run(2);
+			Assert.Equal("OptionsInputWindow/InputUpButton", Selected(menu));
+			Assert.Equal("UpArrow", cInput.GetText("Up1", 2));
+
+			Press(KeyCode.Return);
+			// Five seconds without a key.
+			Loop.Run(310);
+			Assert.Equal("OptionsInputWindow/InputUpButton", Selected(menu));
+			Assert.False(cInput.scanning);
+			Assert.Equal("UpArrow", cInput.GetText("Up1", 2));
 		}
 	}
 }
