@@ -330,10 +330,12 @@ public class GameUI : MonoBehaviour, IDisplay {
 	public static Camera			display{ get { return displayCamera;} private set { displayCamera = value; } }
 	private static Camera displayCamera;
 
-	public static GameUI current { get { return instance; } }
+	public static GameUI current { get { return instance; } set { instance = value; } }
 	public static GameUI UI { get { return instance; } }
 	public static GameUI singleton { get { return instance; } }
 	public static GameUI bbb { get { return instance; } }
+	public static GameUI hud { get { return instance; } }
+	public static GameUI MainHUD { get { return instance; } }
 	public static Camera UICamera { get { return display; } }
 	public static Camera _2DCamera { get { return display; } }
 	GameObject IDisplay.camera { get { return display.gameObject; } }
