@@ -76,5 +76,73 @@ namespace Game.Tests
 			Assert.True(PauseManager.IsPaused(PauseManager.EntityMask.everything));
 			Assert.True(PauseManager.IsPaused(PauseManager.EntityMask.Unpausable));
 		}
+
+		static Entity MakeEntity(string name, Vector3 position, float health)
+		{
+			GameObject go = new GameObject(name);
+			go.SetActive(false);
+			go.tag = "EnemyBase";
+			go.transform.position = position;
+			go.AddComponent<Rigidbody2D>().gravityScale = 0f;
+			go.AddComponent<BoxCollider2D>();
+			go.AddComponent<ProxyCollider>();
+			Entity e = go.AddComponent<Entity>();
+			e.baseStats = new EntityStats { maxHealth = health };
+			e.attacks = new Attack[0];
+			return e;
+		}
+
+		static Entity MakeAttacker()
+		{
+			Entity attacker = MakeEntity("Attacker", Vector3.zero, 5f);
+			attacker.tag = "PlayerBase";
+			GameObject hit = new GameObject("Kick");
+			hit.transform.parent = attacker.transform;
+			hit.transform.localPosition = new Vector3(1f, 0f, 0f);
+			hit.AddComponent<BoxCollider2D>().isTrigger = true;
+			ProxyCollider hitBox = hit.AddComponent<ProxyCollider>();
+			attacker.attacks = new[] { new Attack { attackName = "Kick", attackCollider = hitBox,
+				attackStats = new AttackStats { type = AttackType.Swing, damage = 1f, cooldown = 0.5f } } };
+			attacker.baseStats.attack = attacker.gameObject.AddComponent<AttackBase>();
+			attacker.gameObject.SetActive(true);
+			return attacker;
+		}
+
+		[Fact]
+		public void AttackColliderOverlappingAnEntityDealsItsDamageOncePerSwing()
+		{
+			Entity attacker = MakeAttacker();
+			Entity target = MakeEntity("Target", new Vector3(1.5f, 0f, 0f), 3f);
+			GameObject corpse = new GameObject("Corpse");
+			corpse.SetActive(false);
+			target.corpse = corpse;
+			target.gameObject.SetActive(true);
+			Loop.Run(2);
+			Assert.Equal(3f, target.baseStats.health);
+
+			attacker.TriggerAttack("Kick", null);
+			Loop.Run(3);
+			Assert.Equal(2f, target.baseStats.health);
+			// Leaving and re-entering during the same swing does not hit again.
+			target.transform.position = new Vector3(5f, 0f, 0f);
+			Loop.Run(2);
+			target.transform.position = new Vector3(1.5f, 0f, 0f);
+			Loop.Run(2);
+			Assert.Equal(2f, target.baseStats.health);
+			// A new attack is refused while one runs; the attacker is told when it ends.
+			attacker.TriggerAttack("Kick", null);
+			Assert.NotNull(attacker.CurrentAttack);
+			Loop.Run(30);
+			Assert.Null(attacker.CurrentAttack);
+			Assert.False(attacker.baseStats.attack.isAttacking);
+			Assert.Equal(2f, target.baseStats.health);
+
+			attacker.TriggerAttack("Kick", null);
+			Loop.Run(40);
+			attacker.TriggerAttack("Kick", null);
+			Loop.Run(3);
+			Assert.Equal(0f, target.baseStats.health);
+			Assert.Single(Loop.Objects, g => g.name == "Corpse(Clone)");
+		}
 	}
 }
