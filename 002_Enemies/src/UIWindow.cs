@@ -617,6 +617,8 @@ public class UIWindow : MonoBehaviour, IWindow
 		}
 	}
 
+	public bool gameWindowIsOpen { get { return isOpen; } set { isOpen = value; } }
+	public bool windowIsSetup { get { return buttonMap != null; } }
 	public string ID { get { return uuid; } set { uuid = value; } }
 	public int type { get; set; }
 	public bool isSelected { get; set; }
@@ -626,6 +628,4 @@ public class UIWindow : MonoBehaviour, IWindow
 	public IButton main { get { return activeButton; } }
 	public bool isTransitioning { get { return visible != isOpen; } }
 	public bool isDefault { get { return startsActive; } }
-	public bool windowIsSetup { get { return buttonMap != null; } }
-	public bool gameWindowIsOpen { get { return isOpen; } set { isOpen = value; } }
 }
