@@ -77,6 +77,36 @@ namespace Game.Tests
 			Assert.True(PauseManager.IsPaused(PauseManager.EntityMask.Unpausable));
 		}
 
+		[Fact]
+		public void PausingOneMaskFreezesThoseEntitiesWhileTheOthersGoOn()
+		{
+			GameObject body = new GameObject("Body");
+			body.AddComponent<Rigidbody2D>().gravityScale = 0f;
+			MoverBase mover = body.AddComponent<MoverBase>();
+			mover.useGravity = false;
+			mover.acceleration = float.PositiveInfinity;
+			GameObject sprite = new GameObject("Sprite");
+			sprite.AddComponent<Animator>();
+			AnimatorBase anim = sprite.AddComponent<AnimatorBase>();
+			Loop.Run(2);
+			mover.SetVelocity(new Vector2(1f, 0f));
+			Loop.Run(30);
+			float x = body.transform.position.x;
+			Assert.True(x > 0.4f);
+
+			PauseManager.PauseEntities(PauseManager.EntityMask.playerMover);
+			Loop.Run(30);
+			Assert.Equal(x, body.transform.position.x, 3);
+			Assert.True(anim.animator.enabled);
+			PauseManager.PauseEntities(PauseManager.EntityMask.Animations);
+			Assert.False(anim.animator.enabled);
+
+			PauseManager.UnpauseAll();
+			Loop.Run(30);
+			Assert.True(body.transform.position.x > x + 0.4f);
+			Assert.True(anim.animator.enabled);
+		}
+
 		static Entity MakeEntity(string name, Vector3 position, float health)
 		{
 			GameObject go = new GameObject(name);
