@@ -378,4 +378,5 @@ public class UIButton : UIHitZone, IButton {
 	public byte state { get { return buttonState; } }
 	public Dictionary<string, IValue> extras { get { return values; } }
 	public ButtonMap map { get { return buttonMap; } }
+	public ButtonMap buttonData { get { return buttonMap; } }
 }

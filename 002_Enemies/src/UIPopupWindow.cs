@@ -201,4 +201,5 @@ public class UIPopupWindow : UIWindow
         /// </summary>
         None = 0xFF
     }
+
 }
