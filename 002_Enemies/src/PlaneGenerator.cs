@@ -36,17 +36,18 @@ public static class PlaneGenerator
 	}
 
 	/// <summary>
-	/// A 4x4 grid of vertices. inside is the texture's inner rect (xMin, yMin, xMax, yMax in uv);
-	/// border is the world size of the left, top, right and bottom strips.
+	/// A 4x4 grid of vertices. inside is the share of the width and height that the left, top,
+	/// right and bottom strips take; border is how much of the texture (in uv) each strip shows,
+	/// from its edge.
 	/// </summary>
 	public static Mesh GenerateSlicedMesh(Vector4 inside, float width, float height, Vector3 offset, Vector4 border)
 	{
 		float w = width * 0.5f;
 		float h = height * 0.5f;
-		float[] xs = { -w, -w + border.x, w - border.z, w };
-		float[] ys = { h, h - border.y, -h + border.w, -h };
-		float[] us = { 0f, inside.x, inside.z, 1f };
-		float[] vs = { 1f, inside.w, inside.y, 0f };
+		float[] xs = { -w, -w + inside.x * width, w - inside.z * width, w };
+		float[] ys = { h, h - inside.y * height, -h + inside.w * height, -h };
+		float[] us = { 0f, border.x, 1f - border.z, 1f };
+		float[] vs = { 1f, 1f - border.y, border.w, 0f };
 
 		Vector3[] vertices = new Vector3[16];
 		Vector2[] uv = new Vector2[16];

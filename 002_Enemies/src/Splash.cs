@@ -51,7 +51,7 @@ public class Splash : GameUI
 		}
 		
 		SetSplash();
-		MusicPlayer.PlayMusic(null, 0f);
+		MusicPlayer.PlayMusic((GameObject)null, 0f);
 		
 		playing = true;
 	}

@@ -21,6 +21,8 @@ public class UISpriteMeter : MonoBehaviour, IComparable<IElement>, IElement, IVa
 
     public bool sortFromLeft = true;
 
+    public GameObject _foreGround;
+
     public string ࠊ
     {
         get
