@@ -334,9 +334,6 @@ public class GameUI : MonoBehaviour, IDisplay {
 	public static GameUI UI { get { return instance; } }
 	public static GameUI hud { get { return instance; } }
 	public static GameUI MainHUD { get { return instance; } }
-	// The window opened before the one now opening (read in OnOpen, before OpenWindow records it).
-	public string activeWindowName { get { return lastOpenWindow; } }
-	public string previousWindowName { get { return lastOpenWindow; } }
 	public static GameUI singleton { get { return instance; } }
 	public static GameUI bbb { get { return instance; } }
 	public static Camera UICamera { get { return display; } }

@@ -289,8 +289,6 @@ public class UIGraphic : MonoBehaviour , IElement
 	GameObject IElement.gameObject { get { return gameObject; } }
 
 	public string ID { get { return elementID; } set { elementID = value; } }
-	public bool hideGraphic { get { return !isEnabled; } set { isEnabled = !value; } }
-	public Vector4 uvs { get { return border; } set { border = value; } }
 	public int type { get; set; }
 	public bool isSelected { get; set; }
 }

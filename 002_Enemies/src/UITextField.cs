@@ -428,7 +428,6 @@ public class UITextField : MonoBehaviour, IValue
 	}
 
 	public string ID { get { return uuid; } set { uuid = value; } }
-	public bool textEnabled { get { return renderer.enabled; } set { renderer.enabled = value; } }
 	public int type { get; set; }
 	public bool isSelected { get; set; }
 }
