@@ -33,7 +33,7 @@ namespace UnityEngine
 		static string dataPath;
 		public static string persistentDataPath
 		{
-			get { return dataPath ?? (dataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Game")); }
+			get { if (dataPath == null) Directory.CreateDirectory(dataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Game")); return dataPath; }
 			set { dataPath = value; Directory.CreateDirectory(value); PlayerPrefs.Reload(); }
 		}
 		public static bool quitRequested { get; private set; }
