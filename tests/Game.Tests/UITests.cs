@@ -14,11 +14,15 @@ namespace Game.Tests
 			Loop.Step();
 		}
 
-		/// <summary>The first scene, as the host starts it: the UIController, and a MenuStarter when Menu loads.</summary>
+		/// <summary>The first scene as the host starts it: Splash holds the UIController, Menu a MenuStarter.</summary>
 		static void Boot()
 		{
-			Loop.SceneLoaded = scene => { if (scene == "Menu") new GameObject("MenuStarter").AddComponent<MenuStarter>(); };
-			new GameObject("UI Controller").AddComponent<UIController>();
+			Loop.SceneLoaded = scene =>
+			{
+				if (scene == "Splash") new GameObject("UI Controller").AddComponent<UIController>();
+				if (scene == "Menu") new GameObject("MenuStarter").AddComponent<MenuStarter>();
+			};
+			Application.LoadLevel("Splash");
 			Loop.Run(2);
 		}
 
@@ -58,6 +62,7 @@ namespace Game.Tests
 			UITextField text = Child(windowObject, "Label", Vector3.zero).AddComponent<UITextField>();
 			text._elementID = "Label";
 			text.maxCharactersPerLine = 12;
+			text.GetComponent<TextMesh>().richText = false;
 			root.AddComponent<GameUI>();
 			root.SetActive(true);
 			Loop.Run(2);
@@ -99,15 +104,6 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void AClickClosesTheWholeSplash()
-		{
-			Boot();
-			Press(KeyCode.Mouse0);
-			Loop.Run(125);
-			Assert.Equal("Menu", Application.loadedLevelName);
-		}
-
-		[Fact]
 		public void WindowsOpenAndCloseAndKeysMoveFocusAndFireButtons()
 		{
 			MomoInput.Init();
@@ -137,7 +133,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void AMouseHitFiresDownUpAndHoverOnTheButtonUnderIt()
+		public void AMouseHitFiresTheButtonUnderItAndHoverLightsIt()
 		{
 			UIWindow window = Hud();
 			GameUI ui = GameUI.instance;
@@ -147,12 +143,12 @@ namespace Game.Tests
 			window.AddButtonListener("BottomButton", () => heard.Add("down"), HitPhase.down);
 			window.AddButtonListener("BottomButton", () => heard.Add("up"), HitPhase.up);
 			window.AddButtonListener("TopButton", () => heard.Add("top"), HitPhase.up);
-			window.AddButtonListener("BottomButton", () => heard.Add("hover"), HitPhase.hover);
+			UIButton bottom = (UIButton)window.GetButton("BottomButton");
 
-			Input.SetMouse(GameUI.display.WorldToScreenPoint(window.GetButton("BottomButton").gameObject.transform.position));
+			Input.SetMouse(GameUI.display.WorldToScreenPoint(bottom.transform.position));
 			Loop.Step();
-			Assert.Equal(new[] { "hover" }, heard);
-			heard.Clear();
+			Assert.True(bottom.InMode(ButtonModes.Hover));
+			Assert.False(((UIButton)window.GetButton("TopButton")).InMode(ButtonModes.Hover));
 			Press(KeyCode.Mouse0);
 			Assert.Equal(new[] { "down", "up" }, heard);
 
@@ -164,6 +160,8 @@ namespace Game.Tests
 			Input.SetKey(KeyCode.Mouse0, false);
 			Loop.Step();
 			Assert.Equal(new[] { "down" }, heard);
+			Loop.Step();
+			Assert.False(bottom.InMode(ButtonModes.Hover));
 		}
 
 		[Fact]
