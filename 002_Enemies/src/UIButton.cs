@@ -378,5 +378,4 @@ public class UIButton : UIHitZone, IButton {
 	public byte state { get { return buttonState; } }
 	public Dictionary<string, IValue> extras { get { return values; } }
 	public ButtonMap map { get { return buttonMap; } }
-	public ButtonMap buttonData { get { return buttonMap; } }
 }
