@@ -332,6 +332,8 @@ public class GameUI : MonoBehaviour, IDisplay {
 
 	public static GameUI current { get { return instance; } set { instance = value; } }
 	public static GameUI UI { get { return instance; } }
+	public static GameUI hud { get { return instance; } }
+	public static GameUI MainHUD { get { return instance; } }
 	public static GameUI singleton { get { return instance; } }
 	public static GameUI bbb { get { return instance; } }
 	public static GameUI hud { get { return instance; } }
