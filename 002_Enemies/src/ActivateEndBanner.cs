@@ -7,7 +7,7 @@ public class ActivateEndBanner : BaseEvent
 {
 	public override void StartEvent ()
 	{
-		GameHUDBase hud = GameUI.hud as GameHUDBase;
+		GameHUDBase hud = GameUI.instance as GameHUDBase;
 		hud.EndLevel();
 	}
 }

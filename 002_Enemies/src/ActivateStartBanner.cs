@@ -7,7 +7,7 @@ public class ActivateStartBanner : BaseEvent
 {
 	public override void StartEvent ()
 	{
-		GameHUDBase hud = GameUI.hud as GameHUDBase;
+		GameHUDBase hud = GameUI.instance as GameHUDBase;
 		hud.BeginLevel();
 	}
 }

@@ -7,7 +7,7 @@ public class BGMEffect : BaseEvent {
 	
 	public override void StartEvent ()
 	{
-		MusicPlayer.PlayMusic (audioName, musicLoop);
+		MusicPlayer.PlayMusic (Resources.Load ("Prefabs/Music/" + audioName) as GameObject, musicLoop);
 		Timer.CreateTimer (musicLoop, Finished);
 	}
 }

@@ -38,10 +38,6 @@ public static class MusicPlayer {
 	/// <summary>
 	/// Passing a null loop only fades out the current track and keeps it as current.
 	/// </summary>
-	public static void PlayMusic( string name, float fadeTime ) {
-		PlayMusic( Resources.Load( "Prefabs/Music/" + name ) as GameObject, fadeTime );
-	}
-
 	public static void PlayMusic( GameObject loop, float fadeTime = 0f ) {
 		UniqueListener.CheckExistance( );
 

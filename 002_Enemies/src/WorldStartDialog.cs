@@ -21,7 +21,7 @@ public class WorldStartDialog : BaseEvent
 	void PlayDialog() {
 		// Nodes whose flags share no bit with the current player flags are skipped.
 		if(node && (node.flags & GameInfo.PlayerFlags) > 0) {
-			GameHUDBase gameHud = GameUI.hud as GameHUDBase;
+			GameHUDBase gameHud = GameUI.instance as GameHUDBase;
 			// The HUD calls AdvanceDialog after the node's time, moving the chain on.
 			gameHud.PlayDialog(node, node.time, AdvanceDialog);
 		}
@@ -47,7 +47,7 @@ public class WorldStartDialog : BaseEvent
 	{
 		// The dialog box is hidden after finishing, if a game HUD exists.
 		base.Finished ();
-		GameHUDBase gameHud = GameUI.hud as GameHUDBase;
+		GameHUDBase gameHud = GameUI.instance as GameHUDBase;
 		if(gameHud) {
 			gameHud.HideDialog();
 		}

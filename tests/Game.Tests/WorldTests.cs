@@ -177,13 +177,13 @@ namespace Game.Tests
 		public void MusicPlaysFadesBetweenTracksAndLoops()
 		{
 			MusicPlayer.volume = 0.5f;
-			MusicPlayer.PlayMusic("Comic1", 0f);
+			MusicPlayer.PlayMusic(Resources.Load("Prefabs/Music/Comic1") as GameObject, 0f);
 			Loop.Step();
 			MusicFader first = MusicPlayer.GetMusic();
 			Assert.True(first.audio.isPlaying);
 			Assert.Equal(0.5f, first.audio.volume);
 
-			MusicPlayer.PlayMusic("momocatcher_momo", 1f);
+			MusicPlayer.PlayMusic(Resources.Load("Prefabs/Music/momocatcher_momo") as GameObject, 1f);
 			Loop.Run(30);
 			Assert.InRange(first.audio.volume, 0.1f, 0.4f);
 			Loop.Run(35);
