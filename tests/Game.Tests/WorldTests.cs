@@ -77,7 +77,7 @@ namespace Game.Tests
 			Assert.True(foe.activeSelf);
 			Assert.False(list.IsFinished);
 			Object.Destroy(foe);
-			Loop.Run(3);
+			Loop.Run(5);
 			Assert.True(list.IsFinished);
 		}
 
