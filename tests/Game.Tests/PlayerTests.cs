@@ -6,10 +6,12 @@ namespace Game.Tests
 {
 	public class PlayerTests : EngineTest
 	{
-		/// <summary>A floor, the level's bounds and the spawner, which brings in the player prefab(s).</summary>
-		static PlayerController Spawn()
+		/// <summary>A level as the program starts one: a floor, the level's bounds (LevelInfo brings in the HUD and
+		/// the pause handler), the main camera and the spawner, which brings in the player(s).</summary>
+		static PlayerController Spawn(byte players = 1)
 		{
 			MomoInput.Init();
+			GameInfo.SetCurrentMode(players);
 			var ground = new GameObject("Ground");
 			ground.layer = LayerMask.NameToLayer("Ground");
 			ground.transform.position = new Vector3(0f, -0.5f, 0f);
@@ -21,6 +23,12 @@ namespace Game.Tests
 			bounds.leftBounds = -100f; bounds.rightBounds = 100f; bounds.deathHeight = -20f;
 			level.AddComponent<LevelInfo>().levelBounds = bounds;
 			level.SetActive(true);
+
+			var cam = new GameObject("Main Camera");
+			cam.tag = "MainCamera";
+			cam.AddComponent<Camera>();
+			cam.AddComponent<GameCamera>();
+			cam.AddComponent<GrayscaleEffect>();
 
 			new GameObject("Players").AddComponent<PlayerSpawner>();
 			Loop.Run(2);
@@ -58,8 +66,7 @@ namespace Game.Tests
 		[Fact]
 		public void CoopSpawnsBothPlayers()
 		{
-			GameInfo.SetCurrentMode(2);
-			Spawn();
+			Spawn(2);
 			Assert.NotNull(PlayerSpawner.player2);
 			Assert.False(PlayerSpawner.player2.isMomoko);
 			Assert.Equal(Players.Two, PlayerSpawner.player2.playerID);
@@ -119,7 +126,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void HenshinWaitsForTheWonderMeter()
+		public void HenshinWaitsForTheWonderMeterAndBringsTheHoop()
 		{
 			PlayerController player = Spawn();
 			Press(KeyCode.S);
@@ -128,7 +135,10 @@ namespace Game.Tests
 			player.Energize(40f);
 			Press(KeyCode.S);
 			Assert.Equal(PlayerForms.WONDER_MOMO, player.form);
-			Assert.True(PlayerSpawner.PlayerInWonderForm(Players.One));
+			Assert.True(PauseManager.IsPaused(PauseManager.EntityMask.Enemies));
+			Loop.Run(320);
+			Assert.NotNull(player.hoop);
+			Assert.False(PauseManager.IsPaused(PauseManager.EntityMask.Enemies));
 		}
 
 		[Fact]
@@ -152,24 +162,126 @@ namespace Game.Tests
 			Assert.False(hoop.isThrown);
 		}
 
+		static UIWindow Window(string name) { return (UIWindow)GameUI.instance.GetWindow(name); }
+
 		[Fact]
-		public void TokenPickupIsCollectedOnTouch()
+		public void PickupsAreCollectedOnTouchAndCountedOnTheHud()
 		{
 			PlayerController player = Spawn();
-			int tokens = GameInfo.tokenCount, changes = 0;
-			PlayerSpawner.RegisterForEvent(Players.One, PlayerMessages.TokensChanged, () => changes++);
-			var token = new GameObject("Token");
-			token.transform.position = new Vector3(2.5f, 0.8f, 0f);
-			token.AddComponent<CircleCollider2D>();
-			token.AddComponent<TokenPickup>();
-
+			int tokens = GameInfo.tokenCount;
+			PickupSpawner.SpawnPickups(new Vector3(2.5f, 0.5f, 0f), DropTypes.Tokens);
+			PickupSpawner.SpawnPickups(new Vector3(4f, 0.5f, 0f), DropTypes.WonderDrops);
 			Loop.Run(40);
 			Assert.Equal(tokens, GameInfo.tokenCount);	// not yet reached
-			Press(KeyCode.RightArrow, 40);
-			Loop.Run(20);
+
+			Press(KeyCode.RightArrow, 60);
+			Loop.Run(40);
 			Assert.Equal(tokens + 1, GameInfo.tokenCount);
-			Assert.Equal(1, changes);
-			Assert.True(token == null);
+			Assert.Equal((tokens + 1).ToString(), Window("TokenInfo").transform.Find("TokenText").GetComponent<TextMesh>().text);
+			Assert.Equal(10f, player.wonderMeter);
+			Assert.Equal(0.1f, (float)Window("PlayerInfo").GetValue("WonderDisplay").GetValue(), 3);
+			Assert.Null(Object.FindObjectOfType<PickupBase>());
+		}
+
+		[Fact]
+		public void HudMetersFlashAndGoIndicatorFollowTheirRules()
+		{
+			PlayerController player = Spawn();
+			player.HitByAttack(new Attack { attackStats = new AttackStats { damage = 4f } });
+			Loop.Run(3);
+			Assert.Equal(0.6f, (float)Window("PlayerInfo").GetValue("HealthDisplay").GetValue(), 3);
+			Assert.False(player.GetComponent<AnimatorBase>().IsFlashing());
+
+			Loop.Run(40);
+			player.HitByAttack(new Attack { attackStats = new AttackStats { damage = 3f } });
+			Loop.Run(3);
+			Assert.True(player.GetComponent<AnimatorBase>().IsFlashing());	// 30% health or less
+
+			Animator go = Window("GoIndicatorWindow").anim;
+			Loop.Run(60 * 14, 1f / 60f);
+			Assert.False(go.GetBool("active"));
+			Loop.Run(60);
+			Assert.True(go.GetBool("active"));	// after 15 idle seconds
+		}
+
+		[Fact]
+		public void PauseFreezesPlayResumeGoesOnAndQuitReturnsToTheMenu()
+		{
+			PlayerController player = Spawn();
+			Press(KeyCode.Escape);
+			Assert.True(GameUI.instance.IsWindowOpen("PauseWindow"));
+			float x = player.transform.position.x;
+			Press(KeyCode.RightArrow, 20);
+			Assert.Equal(x, player.transform.position.x);
+
+			Press(KeyCode.X);	// Resume, the first button
+			Loop.Run(5);
+			Assert.False(GameUI.instance.IsWindowOpen("PauseWindow"));
+			Press(KeyCode.RightArrow, 20);
+			Assert.True(player.transform.position.x > x);
+
+			Press(KeyCode.Escape);
+			Press(KeyCode.DownArrow);
+			Press(KeyCode.DownArrow);
+			Press(KeyCode.X);	// Main menu
+			Assert.True(GameUI.instance.IsWindowOpen("YesNoPrompt"));
+			Press(KeyCode.X);	// Yes
+			Loop.Run(90);
+			Assert.Equal("Menu", Application.loadedLevelName);
+		}
+
+		[Fact]
+		public void GameOverContinuesForACreditElseReturnsToTheMenu()
+		{
+			PlayerController player = Spawn();
+			MusicPlayer.PlayMusic("Comic1", 0f);
+			GameInfo.SetTokensAndCredits(0, 1);
+			var fatal = new Attack { attackStats = new AttackStats { damage = 20f } };
+			player.HitByAttack(fatal);
+			Loop.Run(70);
+			Assert.True(GameUI.instance.IsWindowOpen("GameOverWindow"));
+
+			Press(KeyCode.X);
+			Loop.Run(3);
+			Assert.False(player.isDead);
+			Assert.Equal(0, GameInfo.credits);
+			Assert.False(GameUI.instance.IsWindowOpen("GameOverWindow"));
+
+			player.HitByAttack(fatal);
+			Loop.Run(70);
+			Press(KeyCode.X);
+			Assert.True(player.isDead);	// no credit left
+			Loop.Run(300, 0.1f);
+			Assert.Equal("Menu", Application.loadedLevelName);
+		}
+
+		[Fact]
+		public void DialogShowsItsNodesAdvancesByKeyAndTimeAndEnds()
+		{
+			Spawn();
+			byte type = 0;
+			while (!(ScriptedEventType.GetTypeForEvent(type) is WorldStartDialog)) type++;
+			EventList list = new GameObject("Script").AddComponent<EventList>();
+			list.events = new[] { new EventList.ScriptedEvent { eventType = type, eventTarget = "Intro" } };
+			Loop.Run(60);
+			Assert.True(GameUI.instance.IsWindowOpen("DialogWindow"));
+			Assert.True(GameUI.instance.IsWindowOpen("PortraitLeft"));
+			Assert.False(GameUI.instance.IsWindowOpen("PortraitRight"));
+			TextMesh text = Window("DialogWindow").GetComponentInChildren<TextMesh>(true);
+			Assert.StartsWith("Another", text.text);
+			Assert.NotEqual("Another day at the theme park!", text.text);
+
+			Press(KeyCode.Z);
+			Assert.Equal("Another day at the theme park!", text.text);
+			Press(KeyCode.Z);
+			Press(KeyCode.Z);
+			Loop.Run(60);
+			Assert.True(GameUI.instance.IsWindowOpen("PortraitRight"));	// the next node, with the intercom
+			Assert.StartsWith("Momoko", text.text);
+
+			Loop.Run(60 * 12);
+			Assert.True(list.IsFinished);
+			Assert.False(GameUI.instance.IsWindowOpen("DialogWindow"));
 		}
 	}
 }
