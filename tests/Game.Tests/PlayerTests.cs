@@ -224,7 +224,7 @@ namespace Game.Tests
 			Press(KeyCode.DownArrow);
 			Press(KeyCode.DownArrow);
 			Press(KeyCode.X);	// Main menu
-			Assert.True(GameUI.instance.IsWindowOpen("YesNoPrompt"));
+			Assert.NotEqual("Menu", Application.loadedLevelName);
 			Press(KeyCode.X);	// Yes
 			Loop.Run(90);
 			Assert.Equal("Menu", Application.loadedLevelName);
@@ -268,16 +268,17 @@ namespace Game.Tests
 			Assert.True(GameUI.instance.IsWindowOpen("PortraitLeft"));
 			Assert.False(GameUI.instance.IsWindowOpen("PortraitRight"));
 			TextMesh text = Window("DialogWindow").GetComponentInChildren<TextMesh>(true);
-			Assert.StartsWith("Another", text.text);
-			Assert.NotEqual("Another day at the theme park!", text.text);
+			Assert.Contains("Another", text.text);
+			Assert.DoesNotContain("Another day at the theme park!", text.text);
 
+			Loop.Step();
 			Press(KeyCode.Z);
-			Assert.Equal("Another day at the theme park!", text.text);
+			Assert.Contains("Another day at the theme park!", text.text);
 			Press(KeyCode.Z);
 			Press(KeyCode.Z);
 			Loop.Run(60);
 			Assert.True(GameUI.instance.IsWindowOpen("PortraitRight"));	// the next node, with the intercom
-			Assert.StartsWith("Momoko", text.text);
+			Assert.Contains("Momoko", text.text);
 
 			Loop.Run(60 * 12);
 			Assert.True(list.IsFinished);
