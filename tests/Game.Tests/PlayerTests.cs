@@ -11,6 +11,7 @@ namespace Game.Tests
 		static PlayerController Spawn(byte players = 1)
 		{
 			MomoInput.Init();
+			GameInfo.SetCurrentMode(0);	// from the menu, as a new game starts
 			GameInfo.SetCurrentMode(players);
 			var ground = new GameObject("Ground");
 			ground.layer = LayerMask.NameToLayer("Ground");
