@@ -173,6 +173,10 @@ public class PlayerController : MobileEntity
 		if (PauseManager.IsPaused(PauseManager.EntityMask.Player))
 			return;
 
+		// A token can be inserted in any state, also dead on the game-over countdown.
+		if (MomoInput.GetActionStart(playerID, InputAction.Token) && GameInfo.UseToken())
+			spawner.SetEvent(playerID, PlayerMessages.TokensChanged);
+
 		stateTimer += Time.deltaTime;
 
 		switch (_playerState)
@@ -239,9 +243,6 @@ public class PlayerController : MobileEntity
 
 		if (MomoInput.GetActionStart(playerID, InputAction.Pose) && grounded)
 			Pose();
-
-		if (MomoInput.GetActionStart(playerID, InputAction.Token) && GameInfo.UseToken())
-			spawner.SetEvent(playerID, PlayerMessages.TokensChanged);
 
 		if (ducking && !InState(PlayerState.Duck))
 			ChangeState(PlayerState.Duck);

@@ -236,12 +236,16 @@ namespace Game.Tests
 		{
 			PlayerController player = Spawn();
 			MusicPlayer.PlayMusic("Comic1", 0f);
-			GameInfo.SetTokensAndCredits(0, 1);
+			GameInfo.SetTokensAndCredits(1, 0);
 			var fatal = new Attack { attackStats = new AttackStats { damage = 20f } };
 			player.HitByAttack(fatal);
 			Loop.Run(70);
 			Assert.True(GameUI.instance.IsWindowOpen("GameOverWindow"));
 
+			Press(KeyCode.X);
+			Assert.True(player.isDead);	// no credit yet
+			Press(KeyCode.Space);	// a token becomes a credit
+			Assert.Equal(1, GameInfo.credits);
 			Press(KeyCode.X);
 			Loop.Run(3);
 			Assert.False(player.isDead);
