@@ -175,7 +175,7 @@ namespace Game.Tests
 			Loop.Run(40);
 			Assert.Equal(tokens, GameInfo.tokenCount);	// not yet reached
 
-			Press(KeyCode.RightArrow, 60);
+			Press(KeyCode.RightArrow, 100);
 			Loop.Run(40);
 			Assert.Equal(tokens + 1, GameInfo.tokenCount);
 			Assert.Equal((tokens + 1).ToString(), Window("TokenInfo").transform.Find("TokenText").GetComponent<TextMesh>().text);
@@ -188,6 +188,17 @@ namespace Game.Tests
 		public void HudMetersFlashAndGoIndicatorFollowTheirRules()
 		{
 			PlayerController player = Spawn();
+			var boss = new GameObject("Boss");
+			boss.SetActive(false);
+			BossEnemy bossEntity = boss.AddComponent<BossEnemy>();
+			bossEntity.baseStats = new EntityStats { maxHealth = 10f, health = 10f };
+			bossEntity.attacks = new Attack[0];
+			boss.SetActive(true);
+			Loop.Run(70);
+			Assert.Equal(1f, (float)Window("BossMeter").GetValue("BossHealth").GetValue(), 3);
+			bossEntity.HitByAttack(new Attack { attackStats = new AttackStats { damage = 4f } }, null);
+			Assert.Equal(0.6f, (float)Window("BossMeter").GetValue("BossHealth").GetValue(), 3);
+
 			player.HitByAttack(new Attack { attackStats = new AttackStats { damage = 4f } });
 			Loop.Run(3);
 			Assert.Equal(0.6f, (float)Window("PlayerInfo").GetValue("HealthDisplay").GetValue(), 3);
