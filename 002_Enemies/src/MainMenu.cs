@@ -611,7 +611,7 @@ public class MainMenu : GameUI
         ((IElement)mainWindow).gameObject.SetActive(false);
         activeWindow = null;
         // Clearing GameUI.current leaves no UI handling input during the quit fade.
-        GameUI.instance = null;
+        GameUI.current = null;
 
         Color square = Color.black;
         square.a = 0f;
