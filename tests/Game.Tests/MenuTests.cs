@@ -154,6 +154,53 @@ namespace Game.Tests
 			return (string)((UIWindow)menu.activeWindow).GetValue(id).GetValue();
 		}
 
+		[Fact]
+		public void TheDeleteDataEntryWipesTheSaveAndRestartsAtTheSplash()
+		{
+			SaveTests.Restart();
+			SaveManager.Save("LevelSelectUnlocked", true);
+			SaveManager.Save("Tokens", 9);
+			SaveManager.WriteToDisk();
+			MainMenu menu = BootToMainMenu();
+			Assert.True(GameInfo.levelSelectUnlocked);
+			for (int i = 0; i < 3; i++) Press(KeyCode.DownArrow);
+			Assert.Equal("MenuWindow/CreditsButton", Selected(menu));
+			Press(KeyCode.Return);
+			Assert.Equal("YesNoPrompt/ConfirmButton", Selected(menu));
+			Press(KeyCode.Return);
+			Assert.False(GameInfo.levelSelectUnlocked);
+			Assert.Equal(4, GameInfo.tokenCount);
+			Assert.Equal("X", cInput.GetText("Jump1", 2));
+			// The explosion and fades take five seconds, then the game starts over.
+			Loop.Run(310);
+			Assert.Equal("Splash", Application.loadedLevelName);
+			SaveTests.Restart();
+			Assert.False((bool)SaveManager.Load("LevelSelectUnlocked"));
+		}
+
+		[Fact]
+		public void EachPlayerClaimsADeviceThenReadyStartsTheGame()
+		{
+			MainMenu menu = BootToMainMenu();
+			Input.joystickNames = new[] { "Controller (XBOX 360 For Windows)" };
+			menu.OpenWindow(MainMenu.INPUT_ASSIGN);
+			menu.activeWindow = menu.inputAssignWindow;
+			Loop.Step();
+			Press(KeyCode.Space);
+			Assert.Equal(ControllerType.Keyboard, MomoInput.battleControllers[0].controllerType);
+			// The keyboard is taken: another key does not make player two.
+			Press(KeyCode.M);
+			Assert.False(((InputAssignWindow)menu.inputAssignWindow).animators[1].GetBool("Ready"));
+			Press(KeyCode.Joystick1Button0);
+			Assert.True(((InputAssignWindow)menu.inputAssignWindow).animators[1].GetBool("Ready"));
+			Assert.Equal(ControllerType.Xbox360, MomoInput.battleControllers[1].controllerType);
+			Loop.Step();
+			Assert.Equal("InputAssignmentWindow/ReadyButton", Selected(menu));
+			Press(KeyCode.Return);
+			Loop.Run(130);
+			Assert.Equal("IntroComic", Application.loadedLevelName);
+		}
+
 		static void Hold(KeyCode key, int frames)
 		{
 			Input.SetKey(key, true);
