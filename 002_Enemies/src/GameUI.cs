@@ -336,8 +336,6 @@ public class GameUI : MonoBehaviour, IDisplay {
 	public static GameUI MainHUD { get { return instance; } }
 	public static GameUI singleton { get { return instance; } }
 	public static GameUI bbb { get { return instance; } }
-	public static GameUI hud { get { return instance; } }
-	public static GameUI MainHUD { get { return instance; } }
 	public static Camera UICamera { get { return display; } }
 	public static Camera _2DCamera { get { return display; } }
 	GameObject IDisplay.camera { get { return display.gameObject; } }
