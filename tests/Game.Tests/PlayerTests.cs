@@ -246,7 +246,7 @@ namespace Game.Tests
 		public void GameOverContinuesForACreditElseReturnsToTheMenu()
 		{
 			PlayerController player = Spawn();
-			MusicPlayer.PlayMusic("Comic1", 0f);
+			MusicPlayer.PlayMusic(Resources.Load("Prefabs/Music/Comic1") as GameObject, 0f);
 			GameInfo.SetTokensAndCredits(1, 0);
 			var fatal = new Attack { attackStats = new AttackStats { damage = 20f } };
 			player.HitByAttack(fatal);
