@@ -183,6 +183,8 @@ namespace Game.Tests
 		{
 			MainMenu menu = BootToMainMenu();
 			Input.joystickNames = new[] { "Controller (XBOX 360 For Windows)" };
+			// Opened as the menu's other windows are.
+			menu.menuState = 10;
 			menu.OpenWindow(MainMenu.INPUT_ASSIGN);
 			menu.activeWindow = menu.inputAssignWindow;
 			Loop.Step();
@@ -313,6 +315,36 @@ namespace Game.Tests
 			Assert.Equal("OptionsInputWindow/InputUpButton", Selected(menu));
 			Assert.False(cInput.scanning);
 			Assert.Equal("UpArrow", cInput.GetText("Up1", 2));
+		}
+
+		[Fact]
+		public void APadBindingWaitsForAPadButtonAndLeavesTheKeyboardKey()
+		{
+			MainMenu menu = BootToMainMenu();
+			Press(KeyCode.DownArrow);
+			Press(KeyCode.Return);
+			Press(KeyCode.Return);
+			Press(KeyCode.DownArrow);
+			Assert.Equal("OptionsInputWindow/GamepadButton", Selected(menu));
+			Press(KeyCode.Return);
+			for (int i = 0; i < 4; i++) Press(KeyCode.DownArrow);
+			Press(KeyCode.Return);
+			Press(KeyCode.Q);
+			Assert.Same(menu.controlBindWindow, menu.activeWindow);
+			Press(KeyCode.Joystick1Button3);
+			Loop.Run(2);
+			Assert.Equal("Joystick1Button3", cInput.GetText("Jump1", 1));
+			Assert.Equal("X", cInput.GetText("Jump1", 2));
+		}
+
+		[Fact]
+		public void BackFromTheActionListGoesToTheDeviceButtonsBeforeLeavingTheWindow()
+		{
+			MainMenu menu = OpenKeyboardBindings();
+			Press(KeyCode.Escape);
+			Assert.Equal("OptionsInputWindow/KeyboardButton", Selected(menu));
+			Press(KeyCode.Escape);
+			Assert.Equal("OptionsWindow", ((UIWindow)menu.activeWindow).ID);
 		}
 	}
 }
