@@ -294,10 +294,13 @@ namespace UnityEngine
 			foreach (Coroutine co in all.ToArray())
 			{
 				if (co.done || !Object.Alive(co.owner) || !co.owner.gameObject.activeInHierarchy) continue;
-				if (co.waitingOn == null && phase == Phase.Update && co.resumeTime > Time.frameCount) continue;
+				if (NextFrame(co.waitingOn) && phase == Phase.Update && co.resumeTime > Time.frameCount) continue;
 				if (Ready(co, phase)) Advance(co);
 			}
 		}
+
+		/// <summary>null, or any value that is no yield instruction (such as 0): the coroutine goes on next frame, as in Unity.</summary>
+		static bool NextFrame(object yielded) { return !(yielded is YieldInstruction) && !(yielded is CustomYieldInstruction); }
 
 		static void Advance(Coroutine co)
 		{
@@ -312,7 +315,7 @@ namespace UnityEngine
 				object yielded = top.Current;
 				if (yielded is IEnumerator nested) { co.stack.Push(nested); continue; }
 				co.waitingOn = yielded;
-				co.resumeTime = yielded is WaitForSeconds w ? Time.time + w.seconds : yielded == null ? Time.frameCount + 1 : 0f;
+				co.resumeTime = yielded is WaitForSeconds w ? Time.time + w.seconds : NextFrame(yielded) ? Time.frameCount + 1 : 0f;
 				return;
 			}
 			co.done = true;

@@ -346,5 +346,26 @@ namespace Game.Tests
 			Press(KeyCode.Escape);
 			Assert.Equal("OptionsWindow", ((UIWindow)menu.activeWindow).ID);
 		}
+
+		[Fact]
+		public void ThePCInputMenuBindsTheNextKeyToTheChosenDeviceAndSavesIt()
+		{
+			MainMenu menu = BootToMainMenu();
+			menu.menuState = 10;
+			menu.OpenWindow("InputPCWindow");
+			menu.activeWindow = menu.GetWindow("InputPCWindow");
+			Loop.Step();
+			Assert.Equal("InputPCWindow/KeyboardButton", Selected(menu));
+			Press(KeyCode.Return);
+			Assert.Equal("InputPCWindow/InputButton0", Selected(menu));
+			Press(KeyCode.Return);
+			Assert.False(menu.IsWindowOpen("InputPCWindow"));
+			Press(KeyCode.Q);
+			Loop.Run(2);
+			Assert.Equal("InputPCWindow/InputButton0", Selected(menu));
+			InputPCMenu window = (InputPCMenu)menu.activeWindow;
+			Assert.Equal("Q", window.activeSettings.GetBindingName(InputAction.Left));
+			Assert.Equal(window.activeSettings.GetExternal(), SaveManager.Load(window.activeSettings.GenerateKey()));
+		}
 	}
 }
