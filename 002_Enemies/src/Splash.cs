@@ -131,6 +131,8 @@ public class Splash : GameUI
 	
 	protected override void Update()
 	{
+		// GameUI's pass reads the mouse and calls the tap callback that Start registered.
+		base.Update();
 		//Skip Splash
 		if(playing && Input.GetKeyDown(KeyCode.Escape))
 			timeInSplash = 0;

@@ -104,6 +104,16 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AClickClosesTheSplash()
+		{
+			Boot();
+			Press(KeyCode.Mouse0);
+			Assert.Equal("Splash", Application.loadedLevelName);
+			Loop.Run(125);
+			Assert.Equal("Menu", Application.loadedLevelName);
+		}
+
+		[Fact]
 		public void WindowsOpenAndCloseAndKeysMoveFocusAndFireButtons()
 		{
 			MomoInput.Init();
@@ -251,7 +261,14 @@ namespace Game.Tests
 		[Fact]
 		public void ASlicedPlaneKeepsItsStripsWhenStretched()
 		{
-			Mesh mesh = PlaneGenerator.GenerateSlicedMesh(new Vector4(0.25f, 0f, 0.25f, 0f), 8f, 2f, new Vector4(0.5f, 0f, 0.5f, 0f));
+			// As the dialog bubble sets it: size and strips written, then the texture cut through uvs.
+			UIGraphic graphic = new GameObject("Bubble").AddComponent<UIGraphic>();
+			graphic._anchorPoint = TextAnchor.MiddleCenter;
+			graphic._width = 8f;
+			graphic._height = 2f;
+			graphic._inside = new Vector4(0.25f, 0f, 0.25f, 0f);
+			graphic.uvs = new Vector4(0.5f, 0f, 0.5f, 0f);
+			Mesh mesh = graphic.GetComponent<MeshFilter>().mesh;
 			Assert.Equal(16, mesh.vertices.Length);
 			Assert.Equal(54, mesh.triangles.Length);
 			// Top row: the left and right strips are a quarter of the 8 wide plane each.
