@@ -11,6 +11,7 @@ namespace Game.Tests
 		static PlayerController Spawn(byte players = 1)
 		{
 			MomoInput.Init();
+			MomoInput.isMenuOpen = false;	// a menu of an earlier test may have left input suspended
 			GameInfo.SetCurrentMode(0);	// from the menu, as a new game starts
 			GameInfo.SetCurrentMode(players);
 			var ground = new GameObject("Ground");
@@ -246,7 +247,7 @@ namespace Game.Tests
 		public void GameOverContinuesForACreditElseReturnsToTheMenu()
 		{
 			PlayerController player = Spawn();
-			MusicPlayer.PlayMusic("Comic1", 0f);
+			MusicPlayer.PlayMusic(Resources.Load("Prefabs/Music/Comic1") as GameObject);
 			GameInfo.SetTokensAndCredits(1, 0);
 			var fatal = new Attack { attackStats = new AttackStats { damage = 20f } };
 			player.HitByAttack(fatal);
