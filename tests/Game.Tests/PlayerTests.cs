@@ -74,13 +74,11 @@ namespace Game.Tests
 			Assert.Equal(Players.Two, PlayerSpawner.player2.playerID);
 		}
 
-		[Fact]
-		public void KickHitsAFoeInFront()
+		static Entity Foe(float x)
 		{
-			PlayerController player = Spawn();
 			var foe = new GameObject("Foe");
 			foe.SetActive(false);
-			foe.transform.position = new Vector3(0.8f, 1f, 0f);
+			foe.transform.position = new Vector3(x, 1f, 0f);
 			foe.tag = "EnemyBase";
 			foe.AddComponent<BoxCollider2D>();
 			Entity entity = foe.AddComponent<Entity>();
@@ -88,6 +86,14 @@ namespace Game.Tests
 			entity.attacks = new Attack[0];
 			foe.AddComponent<ProxyCollider>();
 			foe.SetActive(true);
+			return entity;
+		}
+
+		[Fact]
+		public void KickHitsAFoeInFront()
+		{
+			PlayerController player = Spawn();
+			Entity entity = Foe(0.8f);
 
 			Press(KeyCode.Z);
 			Loop.Run(5);
@@ -153,11 +159,13 @@ namespace Game.Tests
 			player.SetPlayerForm(PlayerForms.WONDER_MOMO, false);
 			Loop.Run(2);
 			Assert.False(hoop.isThrown);
+			Entity foe = Foe(2.5f);
 
 			Press(KeyCode.A);
 			Loop.Run(40);
 			Assert.True(hoop.isThrown);
-			Assert.True(hoop.transform.position.x > player.transform.position.x + 3f);
+			Assert.Equal(1f, foe.baseStats.health);
+			Assert.Equal(1, WonderCounter.instance.count);	// the HUD counts the hoop's hit
 
 			player.transform.position = hoop.transform.position - new Vector3(0f, 0.9f, 0f);
 			Loop.Run(3);
