@@ -100,9 +100,8 @@ public class ElevatorSequence : MonoBehaviour
 
 	public void StopElevator( bool playSFX = true )
 	{
-		// Finds the looping sound by its instantiated clone name, which relies on loopSFX matching
-		// the spawned object's name.
-		Destroy( GameObject.Find( loopSFX + "(Clone)" ) );
+		// Finds the looping sound by the name SoundPlayer gives its object.
+		Destroy( GameObject.Find( "Sound: " + loopSFX ) );
 		
 		if( playSFX )
 			SoundPlayer.PlaySound( stopSFX );

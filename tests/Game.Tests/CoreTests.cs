@@ -174,5 +174,59 @@ namespace Game.Tests
 			Assert.Equal(0f, target.baseStats.health);
 			Assert.Single(Loop.Objects, g => g.name == "Corpse(Clone)");
 		}
+
+		[Fact]
+		public void AnimationEventsReachTheAnimatorBaseAndAPauseDropsItsParameters()
+		{
+			GameObject body = new GameObject("Body");
+			GameObject sprite = new GameObject("Sprite");
+			sprite.transform.parent = body.transform;
+			Animator animator = sprite.AddComponent<Animator>();
+			AnimationEventListener listener = sprite.AddComponent<AnimationEventListener>();
+			AnimatorBase anim = body.AddComponent<AnimatorBase>();
+			int hits = 0;
+			anim.RegisterForAnimationEvent("Hit", () => hits++);
+			Loop.Run(2);
+			listener.PlayAnimationEvent("Hit");
+			listener.PlayAnimationEvent("Miss");
+			Assert.Equal(1, hits);
+
+			PauseManager.PauseEntities(PauseManager.EntityMask.Animations);
+			anim.SetTrigger("Jump");
+			Assert.False(animator.IsParameterTrue("Jump"));
+			PauseManager.UnpauseAll();
+			anim.SetTrigger("Jump");
+			Assert.True(animator.IsParameterTrue("Jump"));
+		}
+
+		[Fact]
+		public void MobileEntityMovesByItsMoverAndFlickersGreyWhenHit()
+		{
+			GameObject go = new GameObject("Walker");
+			go.SetActive(false);
+			go.AddComponent<Rigidbody2D>().gravityScale = 0f;
+			go.AddComponent<BoxCollider2D>();
+			go.AddComponent<SpriteRenderer>();
+			MobileEntity e = go.AddComponent<MobileEntity>();
+			e.baseStats = new EntityStats { maxHealth = 3f };
+			e.attacks = new Attack[0];
+			e.collision = new Attack();
+			go.SetActive(true);
+			MoverBase mover = go.GetComponent<MoverBase>();
+			mover.useGravity = false;
+			mover.acceleration = float.PositiveInfinity;
+			Loop.Run(2);
+			mover.SetVelocity(new Vector2(-1f, 0f));
+			Loop.Run(30);
+			Assert.True(go.transform.position.x < -0.4f);
+
+			e.HitByAttack(new Attack { attackStats = new AttackStats { damage = 1f } });
+			Assert.Equal(2f, e.baseStats.health);
+			Assert.Equal(Color.grey, e.visibleSpriteAnim.sprite.color);
+			Loop.Run(4);
+			Assert.NotEqual(Color.grey, e.visibleSpriteAnim.sprite.color);
+			Loop.Run(30);
+			Assert.Equal(Color.grey, e.visibleSpriteAnim.sprite.color);
+		}
 	}
 }

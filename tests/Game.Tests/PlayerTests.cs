@@ -8,7 +8,7 @@ namespace Game.Tests
 	{
 		/// <summary>A level as the program starts one: a floor, the level's bounds (LevelInfo brings in the HUD and
 		/// the pause handler), the main camera and the spawner, which brings in the player(s).</summary>
-		static PlayerController Spawn(byte players = 1)
+		internal static PlayerController Spawn(byte players = 1)
 		{
 			MomoInput.Init();
 			GameInfo.SetCurrentMode(0);	// from the menu, as a new game starts

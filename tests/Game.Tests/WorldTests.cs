@@ -96,6 +96,61 @@ namespace Game.Tests
 			Assert.True(list.IsFinished);
 		}
 
+		[Fact]
+		public void PlayerEventsMoveTurnHideHealAndRestrictThePlayer()
+		{
+			PlayerController player = PlayerTests.Spawn();
+			player.SetHealth(1f);
+			LevelInfo.instance.levelBounds.rightBounds = 2f;
+			EventList list = Run(
+				new EventList.ScriptedEvent { eventType = TypeOf<PlayerRestrictLevelBounds>(), conditional = true },
+				new EventList.ScriptedEvent { eventType = TypeOf<SetPlayerMove>(), value2 = new Vector2(4f, 0f) },
+				new EventList.ScriptedEvent { eventType = TypeOf<PlayerFaceDirection>(), duration = -1 },
+				new EventList.ScriptedEvent { eventType = TypeOf<PlayerHide>(), conditional = false, wait = false },
+				new EventList.ScriptedEvent { eventType = TypeOf<PlayerSetHealth>(), value = 1.5f, wait = false });
+			Loop.Run(240);
+			Assert.True(list.IsFinished);
+			Assert.Equal(2f, player.transform.position.x, 2);
+			Assert.Equal(-1, player.Looker.GetLookDirection());
+			Assert.False(player.transform.GetChild(0).renderer.enabled);
+			Assert.Equal(2.5f, player.baseStats.health);
+		}
+
+		[Fact]
+		public void WorldEventsSetBoundsAndCheckpointRunTheElevatorAndEndTheLevel()
+		{
+			PlayerController player = PlayerTests.Spawn();
+			SoundPlayer.LoadShared();
+			Timer.AttachToLateUpdate(SoundPlayer.PlayBuffer, true);
+			GameObject lift = new GameObject("Elevator");
+			lift.AddComponent<Rigidbody2D>().gravityScale = 0f;
+			ElevatorSequence elevator = lift.AddComponent<ElevatorSequence>();
+			elevator.startSFX = "Enemy_CrystalTower_shoot";
+			elevator.loopSFX = "Enemy_CrystalTower_Rise";
+			elevator.stopSFX = "Enemy_CrystalTower_destroy";
+			elevator.backgrounds = new ElevatorSequence.ScrollingBackgroundInfo[0];
+			LevelInfo.instance.elevator = elevator;
+			EventList list = Run(
+				new EventList.ScriptedEvent { eventType = TypeOf<WorldSetBoundaries>(), value2 = new Vector2(5f, 20f) },
+				new EventList.ScriptedEvent { eventType = TypeOf<WorldCheckpoint>(), value2 = new Vector2(7f, 1f) },
+				new EventList.ScriptedEvent { eventType = TypeOf<WorldStartDialog>(), eventTarget = "NoSuchDialog" },
+				new EventList.ScriptedEvent { eventType = TypeOf<WorldStartElevator>() },
+				new EventList.ScriptedEvent { eventType = TypeOf<WaitForTime>(), value = 1f },
+				new EventList.ScriptedEvent { eventType = TypeOf<WorldStopElevator>() },
+				new EventList.ScriptedEvent { eventType = TypeOf<WaitForTime>(), value = 1f },
+				new EventList.ScriptedEvent { eventType = TypeOf<WorldEndLevel>(), eventTarget = "2-1" });
+			Loop.Run(30);
+			Assert.Equal(new Vector2(5f, 20f), LevelInfo.instance.levelBounds.Bounds);
+			Assert.Equal(new Vector2(7f, 1f), player.checkpoint);
+			Assert.NotNull(GameObject.Find("Sound: Enemy_CrystalTower_Rise"));
+			Loop.Run(60);
+			Assert.True(lift.transform.position.y < -0.5f);
+			Assert.Null(GameObject.Find("Sound: Enemy_CrystalTower_Rise"));
+			Loop.Run(60);
+			Assert.Equal("Loader", Application.loadedLevelName);
+			Assert.False(GameInfo.ShoudLoadComic());
+		}
+
 	}
 
 	/// <summary>Cameras, music and sound, the grayscale effect.</summary>
