@@ -384,5 +384,25 @@ namespace Game.Tests
 			Assert.Equal("PauseWindow", ((UIWindow)ui.activeWindow).ID);
 			Assert.False(ui.IsWindowOpen("InGameOptions"));
 		}
+
+		[Fact]
+		public void CollectionsPanTheCameraAcrossAndBackReturnsToTheMainMenu()
+		{
+			MainMenu menu = BootToMainMenu();
+			Animator background = ((UIWindow)menu.backgroundWindow).GetComponent<Animator>();
+			Press(KeyCode.DownArrow);
+			Press(KeyCode.DownArrow);
+			Press(KeyCode.Return);
+			Assert.Null(menu.activeWindow);
+			// 13.5 units across and 7 down at two units a second.
+			Loop.Run(630);
+			Assert.Equal(4, menu.menuState);
+			Assert.Equal("Collections", background.currentState);
+			Assert.Equal("CollectionsWindow/CollectionsArt", Selected(menu));
+			Press(KeyCode.Escape);
+			Loop.Run(630);
+			Assert.Equal("MenuWindow/OnePlayerButton", Selected(menu));
+			Assert.Equal("Main", background.currentState);
+		}
 	}
 }
