@@ -1,0 +1,194 @@
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>The main menu as the host starts it, past the splash; the collections and the staff roll are reached from it.</summary>
+	public abstract class MenuTest : EngineTest
+	{
+		protected MainMenu menu;
+
+		protected MenuTest()
+		{
+			SaveTests.Restart();
+			SaveManager.Clear();
+		}
+
+		public override void Dispose()
+		{
+			cInput.Clear();
+			SaveTests.Restart();
+			base.Dispose();
+		}
+
+		protected void BootToMainMenu()
+		{
+			Loop.SceneLoaded = scene =>
+			{
+				if (scene == "Menu") new GameObject("MenuStarter").AddComponent<MenuStarter>();
+			};
+			new GameObject("UI Controller").AddComponent<UIController>();
+			Application.LoadLevel("Menu");
+			Loop.Run(2);
+			menu = (MainMenu)GameUI.instance;
+			Loop.Run(100);
+			Press(KeyCode.Return);
+			Loop.Run(600);
+		}
+
+		protected static void Press(KeyCode key)
+		{
+			Input.SetKey(key, true);
+			Loop.Step();
+			Input.SetKey(key, false);
+			Loop.Step();
+		}
+
+		protected string Selected()
+		{
+			UIWindow window = menu.activeWindow as UIWindow;
+			return window.ID + "/" + (window.activeButton == null ? "" : window.activeButton.ID);
+		}
+	}
+
+	public class CollectionsTests : MenuTest
+	{
+		[Fact]
+		public void UnlockedArtOpensInTheViewerLockedArtStaysShutAndAnUnlockedTrackPlays()
+		{
+			GameCollection.AddCollection(GameCollection.CollectionType.Art, "C21_COMIC001");
+			GameCollection.AddCollection(GameCollection.CollectionType.Music, "M21");
+			BootToMainMenu();
+			Press(KeyCode.DownArrow);
+			Press(KeyCode.DownArrow);
+			Press(KeyCode.Return);
+			// The camera pans down to the collections, which count what is unlocked of the master list.
+			Loop.Run(700);
+			Assert.Equal("CollectionsWindow/CollectionsArt", Selected());
+			Assert.Equal("1/8", ((CollectionsWindow)menu.collectionsWindow).artTextMesh.text);
+
+			Press(KeyCode.X);
+			Assert.Equal("CollectionsArtWindow/kC21_COMIC001", Selected());
+			Press(KeyCode.X);
+			ArtViewerWindow viewer = (ArtViewerWindow)menu.artViewerWindow;
+			Assert.Same(viewer, menu.activeWindow);
+			Assert.Equal("C21_COMIC001", viewer.image.name);
+			Input.SetKey(KeyCode.RightArrow, true);
+			Loop.Run(30);
+			Input.SetKey(KeyCode.RightArrow, false);
+			Assert.True(viewer.sprite.transform.localPosition.x < 0f);
+			Press(KeyCode.Z);
+			Assert.Equal("CollectionsArtWindow/kC21_COMIC001", Selected());
+
+			Press(KeyCode.RightArrow);
+			Assert.Equal("CollectionsArtWindow/KC22_COMIC002", Selected());
+			Press(KeyCode.X);
+			Assert.Equal("CollectionsArtWindow/KC22_COMIC002", Selected());
+			Assert.False(menu.IsWindowOpen("ArtViewerWindow"));
+
+			Press(KeyCode.Escape);
+			Press(KeyCode.DownArrow);
+			Press(KeyCode.X);
+			Assert.Equal("CollectionsMusicWindow/kM21", Selected());
+			Press(KeyCode.X);
+			Assert.Equal("M21(Clone)", MusicPlayer.GetMusic().name);
+			Press(KeyCode.RightArrow);
+			Press(KeyCode.X);
+			Assert.Equal("M21(Clone)", MusicPlayer.GetMusic().name);
+		}
+	}
+
+	public class CreditsTests : MenuTest
+	{
+		Credits OpenStaffRoll()
+		{
+			BootToMainMenu();
+			Press(KeyCode.DownArrow);
+			Press(KeyCode.DownArrow);
+			Press(KeyCode.DownArrow);
+			Press(KeyCode.LeftArrow);
+			Press(KeyCode.Return);
+			Press(KeyCode.DownArrow);
+			Press(KeyCode.Return);
+			Assert.Same(menu.creditsWindow, menu.activeWindow);
+			return ((CreditsWindow)menu.creditsWindow).credits;
+		}
+
+		[Fact]
+		public void TheStaffRollScrollsTheCreditsTextThenReturnsToTheExtras()
+		{
+			Credits credits = OpenStaffRoll();
+			Assert.Contains("STAFF ROLL", credits.GetComponent<TextMesh>().text);
+			float start = credits.transform.localPosition.y;
+			Loop.Run(600);
+			Assert.True(credits.transform.localPosition.y > start + 9f);
+			Assert.Same(menu.creditsWindow, menu.activeWindow);
+			// It stops once the whole text has passed, fades out and hands back to the extras.
+			Loop.Run(1200);
+			Assert.Equal("ExtrasWindow/StaffRollButton", Selected());
+			Assert.False(menu.IsWindowOpen("CreditsWindow"));
+		}
+
+		[Fact]
+		public void AKeyLeavesTheStaffRollAndTheNextVisitStartsItOver()
+		{
+			Credits credits = OpenStaffRoll();
+			Loop.Run(300);
+			Press(KeyCode.Escape);
+			Assert.Equal("ExtrasWindow/StaffRollButton", Selected());
+			Press(KeyCode.Return);
+			Loop.Step();
+			Assert.True(credits.transform.localPosition.y < -5f);
+		}
+	}
+
+	public class LoaderTests : EngineTest
+	{
+		static void StartLoader(string nextLevel)
+		{
+			SaveTests.Restart();
+			MomoInput.InitDefaults();
+			GameInfo.SetNextLevel(nextLevel);
+			Application.LoadLevel("Loader");
+			Loop.Step();
+			GameObject loader = new GameObject("Loader");
+			loader.tag = "MainCamera";
+			loader.AddComponent<Camera>().orthographic = true;
+			loader.AddComponent<ComicSpawner>();
+			loader.AddComponent<Loader>();
+			Loop.Run(30);
+		}
+
+		static bool Showing(int page)
+		{
+			return GameObject.Find("Comic " + page) != null;
+		}
+
+		[Fact]
+		public void TheLoaderShowsTheComicPageByPageThenActivatesTheLevel()
+		{
+			StartLoader("1-1");
+			Assert.True(Showing(0));
+			ComicTests.PressAction("ConfirmA");
+			Assert.True(Showing(1));
+			Assert.False(Showing(0));
+			ComicTests.Press(KeyCode.Escape);
+			Assert.True(Showing(0));
+			for (int page = 1; page < 4; page++)
+				ComicTests.PressAction("ConfirmA");
+			Assert.True(Showing(3));
+			Assert.Equal("Loader", Application.loadedLevelName);
+			ComicTests.PressAction("ConfirmA");
+			Assert.Equal("1-1", Application.loadedLevelName);
+			Assert.Contains("C22_COMIC002", GameCollection.GetCollection(GameCollection.CollectionType.Art));
+		}
+
+		[Fact]
+		public void ALevelWithNoComicGoesStraightOn()
+		{
+			StartLoader("2-1");
+			Assert.Equal("2-1", Application.loadedLevelName);
+			Assert.False(Showing(0));
+		}
+	}
+}
