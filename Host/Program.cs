@@ -62,12 +62,15 @@ static class Program
 				new GameObject("MenuStarter").AddComponent<MenuStarter>();
 				break;
 			case "Loader":
-				GameObject loader = new GameObject("Loader");
+				GameObject loader = new GameObject("Loader") { tag = "MainCamera" };
+				loader.AddComponent<Camera>();
 				loader.AddComponent<ComicSpawner>();
 				loader.AddComponent<Loader>();
 				break;
 			case "IntroComic":
-				new GameObject("Comic").AddComponent<DefaultComic>();
+				GameObject comic = new GameObject("Comic") { tag = "MainCamera" };
+				comic.AddComponent<Camera>();
+				comic.AddComponent<DefaultComic>();
 				break;
 			default:
 				new GameObject("LevelInfo").AddComponent<LevelInfo>();
