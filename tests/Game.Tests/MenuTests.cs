@@ -5,10 +5,11 @@ namespace Game.Tests
 {
 	public class MenuTests : EngineTest
 	{
-		/// <summary>Bindings and the save are static: the next test starts from the defaults.</summary>
+		/// <summary>Bindings, the save and the language are static: the next test starts from the defaults.</summary>
 		public override void Dispose()
 		{
 			cInput.Clear();
+			Localizer.currentLanguage = SystemLanguage.English;
 			SaveTests.Restart();
 			base.Dispose();
 		}
@@ -403,6 +404,28 @@ namespace Game.Tests
 			Loop.Run(630);
 			Assert.Equal("MenuWindow/OnePlayerButton", Selected(menu));
 			Assert.Equal("Main", background.currentState);
+		}
+
+		[Fact]
+		public void ALanguageChosenAndAppliedIsSavedAndReadAtTheNextStart()
+		{
+			MainMenu menu = OpenSoundAndVideo();
+			Press(KeyCode.DownArrow);
+			Press(KeyCode.DownArrow);
+			Press(KeyCode.RightArrow);
+			Assert.Equal("OptionsSoundandVideo/ToggleLanguageButton", Selected(menu));
+			Press(KeyCode.Return);
+			// Only Apply makes the choice the game's language.
+			Assert.Equal(SystemLanguage.English, Localizer.currentLanguage);
+			Press(KeyCode.DownArrow);
+			Press(KeyCode.Return);
+			Assert.Equal(SystemLanguage.Japanese, Localizer.currentLanguage);
+			Press(KeyCode.Escape);
+
+			Localizer.currentLanguage = SystemLanguage.English;
+			SaveTests.Restart();
+			GameInfo.Load();
+			Assert.Equal(SystemLanguage.Japanese, Localizer.currentLanguage);
 		}
 	}
 }
