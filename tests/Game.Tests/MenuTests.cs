@@ -52,6 +52,19 @@ namespace Game.Tests
 			return window.ID + "/" + window.activeButton.ID;
 		}
 
+		static string Label(MainMenu menu, string id)
+		{
+			return (string)((UIWindow)menu.activeWindow).GetValue(id).GetValue();
+		}
+
+		static void Hold(KeyCode key, int frames)
+		{
+			Input.SetKey(key, true);
+			Loop.Run(frames);
+			Input.SetKey(key, false);
+			Loop.Step();
+		}
+
 		[Fact]
 		public void SplashWaitsForMomoThenAKeyLeadsToTheMainMenuWhereArrowsMove()
 		{
@@ -150,11 +163,6 @@ namespace Game.Tests
 			Assert.True(Application.quitRequested);
 		}
 
-		static string Label(MainMenu menu, string id)
-		{
-			return (string)((UIWindow)menu.activeWindow).GetValue(id).GetValue();
-		}
-
 		[Fact]
 		public void TheDeleteDataEntryWipesTheSaveAndRestartsAtTheSplash()
 		{
@@ -202,14 +210,6 @@ namespace Game.Tests
 			Press(KeyCode.Return);
 			Loop.Run(130);
 			Assert.Equal("IntroComic", Application.loadedLevelName);
-		}
-
-		static void Hold(KeyCode key, int frames)
-		{
-			Input.SetKey(key, true);
-			Loop.Run(frames);
-			Input.SetKey(key, false);
-			Loop.Step();
 		}
 
 		/// <summary>Main menu, Options, then the entry below Input: sound and video.</summary>
