@@ -243,6 +243,13 @@ namespace Game.Tests
 
 			Press(KeyCode.Escape);
 			Press(KeyCode.DownArrow);
+			Press(KeyCode.X);	// Options
+			Loop.Run(2);
+			Assert.True(GameUI.instance.IsWindowOpen("InGameOptions"));
+			Press(KeyCode.Z);	// back
+			Loop.Run(2);
+			Assert.True(GameUI.instance.IsWindowOpen("PauseWindow"));
+			Press(KeyCode.DownArrow);
 			Press(KeyCode.DownArrow);
 			Press(KeyCode.X);	// Main menu
 			Assert.NotEqual("Menu", Application.loadedLevelName);
