@@ -73,7 +73,16 @@ static class Program
 				comic.AddComponent<DefaultComic>();
 				break;
 			default:
-				new GameObject("LevelInfo").AddComponent<LevelInfo>();
+				// a level: its camera, its bounds and info (which bring in the HUD), and the players' spawner
+				GameObject cam = new GameObject("Main Camera") { tag = "MainCamera" };
+				cam.AddComponent<Camera>();
+				cam.AddComponent<GameCamera>();
+				cam.AddComponent<GrayscaleEffect>();
+				GameObject level = new GameObject("LevelInfo");
+				level.SetActive(false);
+				level.AddComponent<LevelInfo>().levelBounds = level.AddComponent<WorldBoundaries>();
+				level.SetActive(true);
+				new GameObject("Players").AddComponent<PlayerSpawner>();
 				break;
 		}
 	}

@@ -14,6 +14,8 @@ namespace Game.Tests
 			Loop.Reset();
 			Debug.Errors.Clear();
 			Application.persistentDataPath = dataDir;
+			MomoInput.isMenuOpen = false;	// game statics that an earlier test may have left set
+			PauseManager.UnpauseAll();
 		}
 
 		public virtual void Dispose()
