@@ -150,5 +150,85 @@ namespace Game.Tests
 			Assert.Equal(-10f, tirano.transform.position.y);
 			Assert.NotNull(UnityEngine.Object.FindObjectOfType<EventList>());
 		}
+
+		// ---- Daruma ----
+
+		static DarumaBossEnemy Daruma()
+		{
+			var manager = new GameObject("DarumaBossManager");
+			manager.SetActive(false);
+			var phases = manager.AddComponent<DarumaBossPhaseManager>();
+			phases.bossHPsPerPhase = new[] { 0.7f, 0.35f };
+			manager.AddComponent<DarumaBossTowerManager>();
+			var spawner = manager.AddComponent<DarumaBossSpawner>();
+			spawner.enabled = false;
+			spawner.leftSpawn = Child(manager, "Left").transform;
+			spawner.leftSpawn.position = new Vector3(-8f, 1f, 0f);
+			spawner.rightSpawn = Child(manager, "Right").transform;
+			spawner.rightSpawn.position = new Vector3(12f, 1f, 0f);
+			spawner.maxSpawned = new[] { 0, 3, 3 };
+			spawner.maxAtOnce = new[] { 0, 0, 0 };	// its minions are not in this test
+			var path = LevelInfo.instance.pathData = manager.AddComponent<EnemyPath>();
+			path.points.Add(new EnemyPathNode(Vector2.zero));
+			path.points.Add(new EnemyPathNode(Vector2.zero));
+			manager.AddComponent<DarumaBigBossSpawn>().enabled = false;
+			manager.SetActive(true);
+
+			GameObject boss = Boss("Daruma", new Vector3(5f, 6f, 0f), 9f, typeof(DarumaBossStateIntro), typeof(DarumaBossStateIdle),
+				typeof(DarumaBossStateAttackJump), typeof(DarumaBossStateAttackJumpSpin), typeof(DarumaBossStateAttackCharge),
+				typeof(DarumaBossStateJumpOut), typeof(DarumaBossStateDeath));
+			var body = boss.GetComponent<Rigidbody2D>();
+			body.isKinematic = false;
+			body.gravityScale = 0f;	// the mover adds gravity itself
+			var mover = boss.GetComponent<MoverBase>();
+			mover.baseCollider = boss.GetComponent<ProxyCollider>();
+			mover.groundLayers = LayerMask.GetMask("Ground");
+			var vfx = boss.AddComponent<DarumaBossVfx>();
+			vfx.chargingUp = vfx.dashTrail = vfx.ground = vfx.deathCircle = vfx.landing = vfx.dustKickUp = vfx.woodShards = new GameObject("Vfx");
+			Child(boss, "DarumaFinale").SetActive(false);
+			var daruma = boss.AddComponent<DarumaBossEnemy>();
+			Stats(daruma, 9f);
+			boss.SetActive(true);
+			return daruma;
+		}
+
+		[Fact]
+		public void DarumaFallsInAttacksAndJumpsOutAtItsPhaseThreshold()
+		{
+			Level();
+			DarumaBossEnemy daruma = Daruma();
+			Loop.Run(2);
+			Assert.Equal("DarumaBossStateIntro", State(daruma.gameObject));
+			bool landed = false;
+			for (int i = 0; i < 60 * 3; i++) { Loop.Step(1f / 60f); landed |= daruma.GetComponent<MoverBase>().onGround; }
+			Assert.True(landed);
+			Loop.Run(60 * 2 + 20, 1f / 60f);
+			Assert.Contains(State(daruma.gameObject), new[] { "DarumaBossStateAttackJump", "DarumaBossStateAttackCharge" });	// the player is near
+
+			daruma.HitByAttack(Hit(5f), null);
+			daruma.HitByAttack(Hit(5f), null);
+			daruma.HitByAttack(Hit(5f), null);
+			Assert.Equal(6f, daruma.baseStats.health);	// a point a hit
+			daruma.ChangeState(DarumaBossStates.idle);
+			Loop.Run(30, 1f / 60f);
+			Assert.Equal("DarumaBossStateJumpOut", State(daruma.gameObject));
+			Loop.Run(60 * 5, 1f / 60f);
+			Assert.Equal(1, daruma.m_phaseManager.phase);
+			Assert.True(daruma.darumaBossSpawner.enabled);
+		}
+
+		[Fact]
+		public void DarumaDiesIntoItsFinale()
+		{
+			Level();
+			DarumaBossEnemy daruma = Daruma();
+			Loop.Run(60 * 6, 1f / 60f);
+			daruma.baseStats.health = 1f;
+			daruma.HitByAttack(Hit(1f), null);
+			Loop.Run(2);
+			Assert.False(daruma.fsm.gameObject.activeSelf);
+			Assert.True(GameObject.Find("DarumaFinale").activeSelf);
+			Assert.False(daruma.darumaBossSpawner.enabled);
+		}
 	}
 }
