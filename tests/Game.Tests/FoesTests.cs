@@ -230,5 +230,52 @@ namespace Game.Tests
 			Assert.True(GameObject.Find("DarumaFinale").activeSelf);
 			Assert.False(daruma.darumaBossSpawner.enabled);
 		}
+
+		// ---- Amazona ----
+
+		static void Anchors()
+		{
+			new GameObject("AnchorLeft").transform.position = new Vector3(-6f, 0.5f, 0f);
+			new GameObject("AnchorCenter").transform.position = new Vector3(0f, 0.5f, 0f);
+			new GameObject("AnchorRight").transform.position = new Vector3(6f, 0.5f, 0f);
+		}
+
+		static AmazonaEnemy Amazona()
+		{
+			Anchors();
+			GameObject boss = Boss("Amazona", new Vector3(6f, 0.5f, 0f), 3f, typeof(AmazonaStateIntro), typeof(AmazonaStateIdle),
+				typeof(AmazonaStateChargeShoot), typeof(AmazonaStateJumpAttack), typeof(AmazonaStateJumpCharge), typeof(AmazonaStateShootJump),
+				typeof(AmazonaStateSliceCharge), typeof(AmazonaStateDefeated));
+			boss.GetComponent<MoverBase>().baseCollider = boss.GetComponent<ProxyCollider>();
+			boss.transform.Find("FSM").GetComponent<AmazonaStateDefeated>().crystals = Child(boss, "Crystals");
+			var vfx = boss.AddComponent<AmazonaVfx>();
+			vfx.shootEffect = vfx.dashSkidEffect = vfx.dashAnticEffect = vfx.dashTrailEffect = vfx.jumpEffects = vfx.jumpLandEffect = vfx.deathEffect = vfx.swordSwipeEffect = new GameObject("Vfx");
+			vfx.swordSwipeAnchor = boss.transform;
+			var amazona = boss.AddComponent<AmazonaEnemy>();
+			amazona.projectileSpawnPoint = Child(boss, "FirePoint").transform;
+			Stats(amazona, 3f);
+			boss.SetActive(true);
+			return amazona;
+		}
+
+		[Fact]
+		public void AmazonaIntroThenAttacksInHerCycleTakesHitsAndIsDefeated()
+		{
+			Level();
+			AmazonaEnemy amazona = Amazona();
+			Loop.Run(2);
+			Assert.Equal("AmazonaStateIntro", State(amazona.gameObject));
+			Loop.Run(60 * 2 + 20, 1f / 60f);
+			Assert.Equal("AmazonaStateJumpAttack", State(amazona.gameObject));	// the first of her cycle
+
+			amazona.HitByAttack(Hit(3f), null);
+			Assert.Equal(2f, amazona.baseStats.health);	// a point a hit
+			amazona.HitByAttack(Hit(1f), null);
+			amazona.HitByAttack(Hit(1f), null);
+			Assert.Equal("AmazonaStateDefeated", State(amazona.gameObject));
+			Assert.True(amazona.isDying);
+			amazona.HitByAttack(Hit(1f), null);
+			Assert.Equal(0f, amazona.baseStats.health);	// no damage once defeated
+		}
 	}
 }
