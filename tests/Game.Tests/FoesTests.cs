@@ -277,5 +277,55 @@ namespace Game.Tests
 			amazona.HitByAttack(Hit(1f), null);
 			Assert.Equal(0f, amazona.baseStats.health);	// no damage once defeated
 		}
+
+		static RAmazonaEnemy RAmazona()
+		{
+			Anchors();
+			GameObject boss = Boss("RAmazona", new Vector3(6f, 0.5f, 0f), 2f, typeof(RAmazonaStateIntro), typeof(RAmazonaStateIdle),
+				typeof(RAmazonaStateChargeShoot), typeof(RAmazonaStateJumpCharge), typeof(RAmazonaStateShootJump), typeof(RAmazonaStateSliceCharge),
+				typeof(RAmazonaStateSliceJumpShoot), typeof(RAmazonaStateDefeated));
+			boss.GetComponent<MoverBase>().baseCollider = boss.GetComponent<ProxyCollider>();
+			boss.transform.Find("FSM").GetComponent<RAmazonaStateDefeated>().aVulnerable = Child(boss, "Vulnerable");
+			var vfx = boss.AddComponent<AmazonaVfx>();
+			vfx.shootEffect = vfx.dashSkidEffect = vfx.dashAnticEffect = vfx.dashTrailEffect = vfx.jumpEffects = vfx.jumpLandEffect = vfx.deathEffect = vfx.swordSwipeEffect = new GameObject("Vfx");
+			vfx.swordSwipeAnchor = boss.transform;
+			var amazona = boss.AddComponent<RAmazonaEnemy>();
+			amazona.projectileSpawnPoint = Child(boss, "FirePoint").transform;
+			amazona.swordAnchor = Child(boss, "Sword");
+			amazona.SliceShotPrefab = new GameObject("SliceShot");
+			Stats(amazona, 2f);
+			boss.SetActive(true);
+			return amazona;
+		}
+
+		[Fact]
+		public void RAmazonaOpensWithSliceJumpShootAndOnlyFallsOnHardMode()
+		{
+			Level();
+			RAmazonaEnemy amazona = RAmazona();
+			Loop.Run(60 * 2 + 20, 1f / 60f);
+			Assert.Equal("RAmazonaStateSliceJumpShoot", State(amazona.gameObject));
+			amazona.HitByAttack(Hit(1f), null);
+			amazona.HitByAttack(Hit(1f), null);
+			Assert.Equal(1f, amazona.baseStats.health);	// normal mode: she holds at one point
+			Assert.False(amazona.visitedTeleport);
+		}
+
+		[Fact]
+		public void RAmazonaOnHardModeHasDoubleHealthAndIsDefeated()
+		{
+			GameInfo.hardEnemies = true;
+			try
+			{
+				Level();
+				RAmazonaEnemy amazona = RAmazona();
+				Loop.Run(60 * 2 + 20, 1f / 60f);
+				Assert.Equal(4f, amazona.baseStats.health);
+				for (int i = 0; i < 4; i++) amazona.HitByAttack(Hit(1f), null);
+				Assert.Equal("RAmazonaStateDefeated", State(amazona.gameObject));
+				Assert.True(amazona.visitedTeleport);
+			}
+			finally { GameInfo.hardEnemies = false; }
+		}
 	}
 }
