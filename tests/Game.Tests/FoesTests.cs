@@ -42,7 +42,10 @@ namespace Game.Tests
 		}
 
 		/// <summary>A boss object as its scene holds one: body with mover, looker, animator, attack, and the FSM child with the states.</summary>
-		static GameObject Boss(string name, Vector3 at, float health, params Type[] states)
+		static GameObject Boss(string name, Vector3 at, float health, params Type[] states) { return Boss(name, at, false, states); }
+
+		/// <param name="fsmOnBoss">the states sit on the boss object itself, as TAmazona's read the looker from their own object</param>
+		static GameObject Boss(string name, Vector3 at, bool fsmOnBoss, params Type[] states)
 		{
 			var boss = new GameObject(name);
 			boss.SetActive(false);
@@ -57,7 +60,7 @@ namespace Game.Tests
 			boss.AddComponent<LookerBase>();
 			boss.AddComponent<AnimatorBase>();
 			boss.AddComponent<ProxyCollider>();
-			var fsm = Child(boss, "FSM").AddComponent<BossFSM>();
+			var fsm = (fsmOnBoss ? boss : Child(boss, "FSM")).AddComponent<BossFSM>();
 			fsm.bossObject = boss;
 			foreach (Type t in states) fsm.gameObject.AddComponent(t);
 			return boss;
@@ -327,5 +330,51 @@ namespace Game.Tests
 			}
 			finally { GameInfo.hardEnemies = false; }
 		}
+
+		static TAmazonaEnemy TAmazona()
+		{
+			Anchors();
+			GameObject boss = Boss("TAmazona", new Vector3(6f, 0.5f, 0f), true, typeof(TAmazonaStateIntro), typeof(TAmazonaStateIdle),
+				typeof(TAmazonaStateChargeShoot), typeof(TAmazonaStateSliceJumpHell), typeof(TAmazonaStateJumpCharge), typeof(TAmazonaStateShootJump),
+				typeof(TAmazonaStateSliceJump), typeof(TAmazonaStateDefeated), typeof(TAmazonaStateChargeScreen), typeof(TAmazonaStateLaugh),
+				typeof(TAmazonaStateStunned), typeof(TAmazonaStateStandShoot), typeof(TAmazonaStateSubBoss), typeof(TAmazonaStateGroundStab));
+			boss.GetComponent<MoverBase>().baseCollider = boss.GetComponent<ProxyCollider>();
+			var vfx = boss.AddComponent<TAmazonaVfx>();
+			vfx.shootEffect = vfx.dashSkidEffect = vfx.dashAnticEffect = vfx.dashTrailEffect = vfx.jumpEffects = vfx.jumpLandEffect = vfx.deathEffect
+				= vfx.swordSwipeEffect = vfx.deathVfxPhase2 = vfx.swordSlamFx = new GameObject("Vfx");
+			vfx.swordSwipeAnchor = boss.transform;
+			var shieldVfx = new GameObject("ShieldVfx");
+			shieldVfx.AddComponent<Particles2D>();
+			boss.AddComponent<TAmazonaShield>().shieldVfx = shieldVfx;
+			var amazona = boss.AddComponent<TAmazonaEnemy>();
+			amazona.projectileSpawnPoint = Child(boss, "FirePoint").transform;
+			amazona.slicePrefab = amazona.sparkPrefab = new GameObject("Slice");
+			Stats(amazona, 3f);
+			boss.SetActive(true);
+			return amazona;
+		}
+
+		[Fact]
+		public void TAmazonaIsShieldedUntilAPoseDuringHerLaughStunsHer()
+		{
+			PlayerController player = Level();
+			TAmazonaEnemy amazona = TAmazona();
+			Loop.Run(60 * 2 + 20, 1f / 60f);
+			Assert.Equal("TAmazonaStateSliceJump", State(amazona.gameObject));
+			amazona.HitByAttack(Hit(1f), null);
+			Assert.Equal(3f, amazona.baseStats.health);	// the shield takes it
+
+			amazona.ChangeState(TAmazonaStates.Attack3);
+			Loop.Run(30, 1f / 60f);
+			player.Pose();
+			Loop.Run(2);
+			Assert.Equal("TAmazonaStateStunned", State(amazona.gameObject));
+			amazona.HitByAttack(Hit(1f), null);
+			Assert.Equal(2f, amazona.baseStats.health);
+			Loop.Run(60 * 5 + 10, 1f / 60f);
+			Assert.True(amazona.IsShieldActive());
+			Assert.Equal("TAmazonaStateIdle", State(amazona.gameObject));
+		}
+
 	}
 }
