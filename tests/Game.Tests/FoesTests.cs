@@ -376,5 +376,41 @@ namespace Game.Tests
 			Assert.Equal("TAmazonaStateIdle", State(amazona.gameObject));
 		}
 
+
+		// ---- Projectiles ----
+
+		[Fact]
+		public void PatternSpawnerFiresAShotThatHitsThePlayer()
+		{
+			PlayerController player = Level();
+			var turret = new GameObject("Turret");
+			turret.transform.position = new Vector3(5f, 1f, 0f);
+			var muzzle = Child(turret, "Muzzle");
+			muzzle.transform.rotation = Quaternion.Euler(0f, 0f, 90f);	// up points left, at the player
+			var spawner = turret.AddComponent<ProjectilePatternSpawner>();
+			spawner.isAttacking = false;
+			spawner.spawnPattern = new[] { new ProjectilePatternSpawner.ProjectilePattern {
+				spawners = new[] { new ProjectilePatternSpawner.ProjectileSpawner {
+					projectile = Resources.Load<GameObject>("Prefabs/Enemies/Projectile"), transform = muzzle.transform } } } };
+			Loop.Step();
+
+			spawner.Attack();
+			Assert.True(Debug.Errors.Count == 0, string.Join("\n", Debug.Errors));
+			Projectile shot = UnityEngine.Object.FindObjectOfType<Projectile>();
+			Assert.NotNull(shot);
+			Loop.Run(20, 1f / 60f);
+			Assert.True(shot.transform.position.x < 4.5f);
+			Loop.Run(60, 1f / 60f);
+			Assert.Equal(9f, player.baseStats.health);
+			Assert.True(shot == null);
+
+			muzzle.transform.rotation = Quaternion.Euler(0f, 0f, -90f);	// away from the player
+			spawner.Attack();
+			shot = UnityEngine.Object.FindObjectOfType<Projectile>();
+			Loop.Run(60, 1f / 60f);
+			Assert.False(shot == null);
+			Loop.Run(60 * 3, 1f / 60f);
+			Assert.True(shot == null);	// gone offscreen
+		}
 	}
 }
