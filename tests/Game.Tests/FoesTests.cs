@@ -412,5 +412,43 @@ namespace Game.Tests
 			Loop.Run(60 * 3, 1f / 60f);
 			Assert.True(shot == null);	// gone offscreen
 		}
+
+		// ---- Hazards ----
+
+		[Fact]
+		public void LaserGateSwitchesOnAndOffAtItsTimerFrames()
+		{
+			Level();
+			var timer = new GameObject("LaserTimer").AddComponent<LaserGateTimer>();
+			var go = new GameObject("LaserGate");
+			go.SetActive(false);
+			go.transform.position = new Vector3(3f, 0.5f, 0f);
+			go.AddComponent<Animator>();
+			go.AddComponent<MoverBase>();
+			go.AddComponent<LookerBase>();
+			go.AddComponent<AnimatorBase>();
+			var gate = go.AddComponent<LaserGate>();
+			Stats(gate, 1f);
+			gate.timer = timer;
+			gate.src = Child(go, "Src").transform;
+			gate.dest = Child(go, "Dest").transform;
+			gate.laser = Child(go, "Laser").AddComponent<BoxCollider2D>();
+			gate.laserHot = Child(go, "LaserHot").AddComponent<BoxCollider2D>();
+			gate.beamSprite = Child(go, "Beam").AddComponent<SpriteRenderer>();
+			gate.useHotBeam = true;
+			gate.onFrame = 2;
+			gate.offFrame = 6;
+			gate.beamLength = 10f;
+			go.SetActive(true);
+			Assert.False(gate.on);
+
+			Loop.Run(60 + 5, 1f / 60f);	// two ticks of half a second
+			Assert.True(gate.on);
+			Assert.True(gate.laser.enabled && gate.laserHot.enabled && gate.beamSprite.enabled);
+			Assert.Equal(10.5f, gate.dest.position.y, 3);	// the beam runs up its length: nothing above stops it
+			Loop.Run(60 * 2 + 10, 1f / 60f);
+			Assert.False(gate.on);
+			Assert.False(gate.laser.enabled);
+		}
 	}
 }
