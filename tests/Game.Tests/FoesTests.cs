@@ -450,5 +450,53 @@ namespace Game.Tests
 			Assert.False(gate.on);
 			Assert.False(gate.laser.enabled);
 		}
+
+		// ---- Enemies ----
+
+		static Enemies.Enemy Foe(Enemies.Enemy.MotionType motion, Vector3 at)
+		{
+			var go = new GameObject("Foe");
+			go.SetActive(false);
+			go.tag = "EnemyBase";
+			go.transform.position = at;
+			go.AddComponent<Rigidbody2D>();
+			go.AddComponent<BoxCollider2D>();
+			go.AddComponent<ProxyCollider>();
+			Child(go, "Sprite").AddComponent<Animator>();
+			go.AddComponent<MoverBase>().baseCollider = go.GetComponent<ProxyCollider>();
+			go.AddComponent<LookerBase>();
+			go.AddComponent<AnimatorBase>();
+			var foe = go.AddComponent<Enemies.Enemy>();
+			Stats(foe, 2f);
+			go.GetComponent<ProxyCollider>().entity = foe;
+			foe.m_motionType = motion;
+			foe.moveSpeed = 2f;
+			foe.patrolDistance = 2f;
+			foe.m_floatCurve = new AnimationCurve();
+			foe.m_entitySounds = new EntitySounds();
+			foe.m_voiceSet = new VoiceSet();
+			foe.stateTransitions = new[] { new Enemies.Enemy.EnemyStateNode { _state = MobileEntity.EntityState.Move, minTime = float.PositiveInfinity } };
+			go.SetActive(true);
+			return foe;
+		}
+
+		[Fact]
+		public void HoverEnemyFliesItsRouteReelsFromAHitAndDiesDroppingPickups()
+		{
+			Level();
+			Enemies.Enemy foe = Foe(Enemies.Enemy.MotionType.Hover, new Vector3(4f, 2f, 0f));
+			Loop.Run(2);
+			Assert.Equal(2f, foe.transform.position.x, 1);	// starts at its left point
+			Loop.Run(60, 1f / 60f);
+			Assert.True(foe.transform.position.x > 3f);
+
+			foe.HitByAttack(Hit(1f), null);
+			Assert.Equal(1f, foe.baseStats.health);
+			Assert.Equal("Enemies.EnemyHit", foe.currentState);
+			foe.HitByAttack(Hit(1f), null);
+			Loop.Step();
+			Assert.True(foe == null);
+			Assert.NotNull(UnityEngine.Object.FindObjectOfType<PickupBase>());
+		}
 	}
 }
