@@ -498,5 +498,58 @@ namespace Game.Tests
 			Assert.True(foe == null);
 			Assert.NotNull(UnityEngine.Object.FindObjectOfType<PickupBase>());
 		}
+
+		[Fact]
+		public void SpawnerBringsItsEnemyInAndKillAllEnemiesClearsIt()
+		{
+			Level();
+			var go = new GameObject("Spawner");
+			go.transform.position = new Vector3(3f, 2f, 0f);
+			var spawner = go.AddComponent<Enemies.EnemySpawner>();
+			spawner.enemy = Resources.Load<GameObject>("Prefabs/Enemies/Foe");
+			spawner.motion = new Vector3(-2f, 0f, 0f);
+			Loop.Run(5, 1f / 60f);
+			Assert.True(Debug.Errors.Count == 0, string.Join("\n", Debug.Errors));
+			Assert.True(spawner == null);	// it spawns once, then goes
+			Enemies.Enemy foe = UnityEngine.Object.FindObjectOfType<Enemies.Enemy>();
+			Assert.NotNull(foe);
+			Assert.Equal(new Vector3(1f, 2f, 0f), foe.controlPoint);
+
+			var killAll = new Enemies.KillAllEnemies();
+			killAll.StartEvent();
+			Loop.Step();
+			Assert.True(foe == null);
+		}
+
+		[Fact]
+		public void BattleSpawnerSendsTheNextFoeOnlyOnceTheLastIsBeaten()
+		{
+			Level();
+			var go = new GameObject("Battle");
+			go.SetActive(false);
+			var battle = go.AddComponent<BattleSpawner>();
+			battle.firstSpawn = 1f;
+			battle.waveTime = 1f;
+			battle.waitForDeath = true;
+			battle.pointOne = Child(go, "One").transform;
+			battle.pointTwo = Child(go, "Two").transform;
+			battle.pointTwo.position = new Vector3(4f, 3f, 0f);
+			battle.entryAngles = new[] { new Vector2(-1f, 0f) };
+			battle.enemies = new[] { new BattleSpawner.SpawnChance { enemy = Resources.Load<GameObject>("Prefabs/Enemies/Foe") } };
+			go.SetActive(true);
+
+			Loop.Run(30, 1f / 60f);
+			Assert.Empty(UnityEngine.Object.FindObjectsOfType<Enemies.Enemy>());
+			Loop.Run(40, 1f / 60f);
+			Assert.True(Debug.Errors.Count == 0, string.Join("\n", Debug.Errors));
+			Enemies.Enemy[] foes = UnityEngine.Object.FindObjectsOfType<Enemies.Enemy>();
+			Assert.Single(foes);
+			Loop.Run(60 * 3, 1f / 60f);
+			Assert.Single(UnityEngine.Object.FindObjectsOfType<Enemies.Enemy>());	// waits for its death
+			foes[0].Kill();
+			Loop.Run(70, 1f / 60f);
+			Assert.Single(UnityEngine.Object.FindObjectsOfType<Enemies.Enemy>());
+			Assert.True(foes[0] == null);
+		}
 	}
 }
