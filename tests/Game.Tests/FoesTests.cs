@@ -453,7 +453,9 @@ namespace Game.Tests
 
 		// ---- Enemies ----
 
-		static Enemies.Enemy Foe(Enemies.Enemy.MotionType motion, Vector3 at)
+		static Enemies.Enemy Foe(Enemies.Enemy.MotionType motion, Vector3 at) { return Foe<Enemies.Enemy>(motion, at); }
+
+		static T Foe<T>(Enemies.Enemy.MotionType motion, Vector3 at) where T : Enemies.Enemy
 		{
 			var go = new GameObject("Foe");
 			go.SetActive(false);
@@ -466,7 +468,7 @@ namespace Game.Tests
 			go.AddComponent<MoverBase>().baseCollider = go.GetComponent<ProxyCollider>();
 			go.AddComponent<LookerBase>();
 			go.AddComponent<AnimatorBase>();
-			var foe = go.AddComponent<Enemies.Enemy>();
+			var foe = go.AddComponent<T>();
 			Stats(foe, 2f);
 			go.GetComponent<ProxyCollider>().entity = foe;
 			foe.m_motionType = motion;
@@ -474,7 +476,7 @@ namespace Game.Tests
 			foe.patrolDistance = 2f;
 			foe.m_floatCurve = new AnimationCurve();
 			foe.m_entitySounds = new EntitySounds();
-			foe.m_voiceSet = new VoiceSet();
+			foe.m_voiceSet = new VoiceSet { attackSounds = new string[0], hitSounds = new string[0], deathSounds = new string[0], jumpSounds = new string[0], miscSounds = new string[0] };
 			foe.stateTransitions = new[] { new Enemies.Enemy.EnemyStateNode { _state = MobileEntity.EntityState.Move, minTime = float.PositiveInfinity } };
 			go.SetActive(true);
 			return foe;
@@ -550,6 +552,22 @@ namespace Game.Tests
 			Loop.Run(70, 1f / 60f);
 			Assert.Single(UnityEngine.Object.FindObjectsOfType<Enemies.Enemy>());
 			Assert.True(foes[0] == null);
+		}
+
+		[Fact]
+		public void SpikeBallBurstsOnTouchAndItsBlastHurtsThePlayer()
+		{
+			PlayerController player = Level();
+			var ball = Foe<SpikeBallEnemy>(Enemies.Enemy.MotionType.Static, new Vector3(2.5f, 1f, 0f));
+			ball.corpse = Resources.Load<GameObject>("Prefabs/Enemies/SpikeBallExplosion");
+			Loop.Run(2);
+			Input.SetKey(KeyCode.RightArrow, true);
+			Loop.Run(60, 1f / 60f);
+			Input.SetKey(KeyCode.RightArrow, false);
+			Loop.Run(5, 1f / 60f);
+			Assert.True(Debug.Errors.Count == 0, string.Join("\n", Debug.Errors));
+			Assert.True(ball == null);
+			Assert.Equal(9f, player.baseStats.health);
 		}
 	}
 }
