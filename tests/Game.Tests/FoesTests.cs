@@ -455,7 +455,7 @@ namespace Game.Tests
 
 		static Enemies.Enemy Foe(Enemies.Enemy.MotionType motion, Vector3 at) { return Foe<Enemies.Enemy>(motion, at); }
 
-		static T Foe<T>(Enemies.Enemy.MotionType motion, Vector3 at) where T : Enemies.Enemy
+		static T Foe<T>(Enemies.Enemy.MotionType motion, Vector3 at, Action<T> setup = null) where T : Enemies.Enemy
 		{
 			var go = new GameObject("Foe");
 			go.SetActive(false);
@@ -475,9 +475,10 @@ namespace Game.Tests
 			foe.moveSpeed = 2f;
 			foe.patrolDistance = 2f;
 			foe.m_floatCurve = new AnimationCurve();
-			foe.m_entitySounds = new EntitySounds();
+			foe.m_entitySounds = new EntitySounds { deathSound = "", damageSound = "", jumpSound = "", landSound = "", appearSound = "" };
 			foe.m_voiceSet = new VoiceSet { attackSounds = new string[0], hitSounds = new string[0], deathSounds = new string[0], jumpSounds = new string[0], miscSounds = new string[0] };
 			foe.stateTransitions = new[] { new Enemies.Enemy.EnemyStateNode { _state = MobileEntity.EntityState.Move, minTime = float.PositiveInfinity } };
+			if (setup != null) setup(foe);
 			go.SetActive(true);
 			return foe;
 		}
@@ -487,10 +488,10 @@ namespace Game.Tests
 		{
 			Level();
 			Enemies.Enemy foe = Foe(Enemies.Enemy.MotionType.Hover, new Vector3(4f, 2f, 0f));
-			Loop.Run(2);
-			Assert.Equal(2f, foe.transform.position.x, 1);	// starts at its left point
 			Loop.Run(60, 1f / 60f);
-			Assert.True(foe.transform.position.x > 3f);
+			Assert.InRange(foe.transform.position.x, 5f, 6f);	// its first leg runs right, to 2 past its start
+			Loop.Run(60 * 3, 1f / 60f);
+			Assert.InRange(foe.transform.position.x, 2f, 5f);	// and back
 
 			foe.HitByAttack(Hit(1f), null);
 			Assert.Equal(1f, foe.baseStats.health);
@@ -568,6 +569,43 @@ namespace Game.Tests
 			Assert.True(Debug.Errors.Count == 0, string.Join("\n", Debug.Errors));
 			Assert.True(ball == null);
 			Assert.Equal(9f, player.baseStats.health);
+		}
+
+		[Fact]
+		public void CrabManBlocksAKickAndRipostesThenTakesAHitAndSwitchesGuard()
+		{
+			PlayerController player = Level();
+			GameObject guard = null;
+			var crab = Foe<Enemies.CrabMan>(Enemies.Enemy.MotionType.Static, new Vector3(0.8f, 0.5f, 0f), c => {
+				c.attacks = new[] { new Attack { attackName = "Pinch", attackSound = "", attackStats = new AttackStats { type = AttackType.Swing, damage = 1f, cooldown = 0.5f } } };
+				guard = Child(c.gameObject, "Guard");
+				guard.layer = LayerMask.NameToLayer("EnemyGuard");
+				guard.AddComponent<BoxCollider2D>().isTrigger = true;
+				c.blockCollider = guard.AddComponent<ProxyCollider>();
+				c.riposte = true;
+				c.GetComponent<MoverBase>().groundLayers = LayerMask.GetMask("Ground");	// it stands on the floor
+			});
+			Loop.Run(2);
+
+			Input.SetKey(KeyCode.Z, true);
+			Loop.Step();
+			Input.SetKey(KeyCode.Z, false);
+			Loop.Run(5);
+			Assert.True(Debug.Errors.Count == 0, string.Join("\n", Debug.Errors));
+			Assert.Equal(2f, crab.baseStats.health);	// blocked
+			Loop.Run(30, 1f / 60f);
+			Assert.True(Debug.Errors.Count == 0, string.Join("\n", Debug.Errors));
+			Assert.Equal("Pinch", crab.CurrentAttack.attackName);	// its riposte
+
+			guard.SetActive(false);
+			Loop.Run(60, 1f / 60f);
+			Input.SetKey(KeyCode.Z, true);
+			Loop.Step();
+			Input.SetKey(KeyCode.Z, false);
+			Loop.Run(5);
+			Assert.True(Debug.Errors.Count == 0, string.Join("\n", Debug.Errors));
+			Assert.Equal(1f, crab.baseStats.health);
+			Assert.True(crab.GetComponentInChildren<Animator>().GetBool("High"));	// guards high next
 		}
 	}
 }
