@@ -8,9 +8,10 @@ namespace Game.Tests
 	{
 		/// <summary>A level as the program starts one: a floor, the level's bounds (LevelInfo brings in the HUD and
 		/// the pause handler), the main camera and the spawner, which brings in the player(s).</summary>
-		static PlayerController Spawn(byte players = 1)
+		internal static PlayerController Spawn(byte players = 1)
 		{
 			MomoInput.Init();
+			MomoInput.isMenuOpen = false;	// a menu of an earlier test may have left input suspended
 			GameInfo.SetCurrentMode(0);	// from the menu, as a new game starts
 			GameInfo.SetCurrentMode(players);
 			var ground = new GameObject("Ground");
@@ -73,13 +74,11 @@ namespace Game.Tests
 			Assert.Equal(Players.Two, PlayerSpawner.player2.playerID);
 		}
 
-		[Fact]
-		public void KickHitsAFoeInFront()
+		static Entity Foe(float x)
 		{
-			PlayerController player = Spawn();
 			var foe = new GameObject("Foe");
 			foe.SetActive(false);
-			foe.transform.position = new Vector3(0.8f, 1f, 0f);
+			foe.transform.position = new Vector3(x, 1f, 0f);
 			foe.tag = "EnemyBase";
 			foe.AddComponent<BoxCollider2D>();
 			Entity entity = foe.AddComponent<Entity>();
@@ -87,6 +86,14 @@ namespace Game.Tests
 			entity.attacks = new Attack[0];
 			foe.AddComponent<ProxyCollider>();
 			foe.SetActive(true);
+			return entity;
+		}
+
+		[Fact]
+		public void KickHitsAFoeInFront()
+		{
+			PlayerController player = Spawn();
+			Entity entity = Foe(0.8f);
 
 			Press(KeyCode.Z);
 			Loop.Run(5);
@@ -152,11 +159,13 @@ namespace Game.Tests
 			player.SetPlayerForm(PlayerForms.WONDER_MOMO, false);
 			Loop.Run(2);
 			Assert.False(hoop.isThrown);
+			Entity foe = Foe(2.5f);
 
 			Press(KeyCode.A);
 			Loop.Run(40);
 			Assert.True(hoop.isThrown);
-			Assert.True(hoop.transform.position.x > player.transform.position.x + 3f);
+			Assert.Equal(1f, foe.baseStats.health);
+			Assert.Equal(1, WonderCounter.instance.count);	// the HUD counts the hoop's hit
 
 			player.transform.position = hoop.transform.position - new Vector3(0f, 0.9f, 0f);
 			Loop.Run(3);
@@ -234,6 +243,13 @@ namespace Game.Tests
 
 			Press(KeyCode.Escape);
 			Press(KeyCode.DownArrow);
+			Press(KeyCode.X);	// Options
+			Loop.Run(2);
+			Assert.True(GameUI.instance.IsWindowOpen("InGameOptions"));
+			Press(KeyCode.Z);	// back
+			Loop.Run(2);
+			Assert.True(GameUI.instance.IsWindowOpen("PauseWindow"));
+			Press(KeyCode.DownArrow);
 			Press(KeyCode.DownArrow);
 			Press(KeyCode.X);	// Main menu
 			Assert.NotEqual("Menu", Application.loadedLevelName);
@@ -246,7 +262,7 @@ namespace Game.Tests
 		public void GameOverContinuesForACreditElseReturnsToTheMenu()
 		{
 			PlayerController player = Spawn();
-			MusicPlayer.PlayMusic(Resources.Load("Prefabs/Music/Comic1") as GameObject, 0f);
+			MusicPlayer.PlayMusic(Resources.Load("Prefabs/Music/Comic1") as GameObject);
 			GameInfo.SetTokensAndCredits(1, 0);
 			var fatal = new Attack { attackStats = new AttackStats { damage = 20f } };
 			player.HitByAttack(fatal);
