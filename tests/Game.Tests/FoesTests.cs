@@ -607,5 +607,16 @@ namespace Game.Tests
 			Assert.Equal(1f, crab.baseStats.health);
 			Assert.True(crab.GetComponentInChildren<Animator>().GetBool("High"));	// guards high next
 		}
+
+		[Fact]
+		public void GoldDarumaAppearsOnlyByItsChance()
+		{
+			Level();
+			var rare = Foe<GoldDaruma>(Enemies.Enemy.MotionType.Static, new Vector3(3f, 1f, 0f), g => g.ࣅ = 0f);
+			var sure = Foe<GoldDaruma>(Enemies.Enemy.MotionType.Static, new Vector3(4f, 1f, 0f), g => g.ࣅ = 1f);
+			Loop.Step();
+			Assert.True(rare == null);
+			Assert.False(sure == null);
+		}
 	}
 }
