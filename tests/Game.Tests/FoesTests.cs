@@ -42,7 +42,10 @@ namespace Game.Tests
 		}
 
 		/// <summary>A boss object as its scene holds one: body with mover, looker, animator, attack, and the FSM child with the states.</summary>
-		static GameObject Boss(string name, Vector3 at, float health, params Type[] states)
+		static GameObject Boss(string name, Vector3 at, float health, params Type[] states) { return Boss(name, at, false, states); }
+
+		/// <param name="fsmOnBoss">the states sit on the boss object itself, as TAmazona's read the looker from their own object</param>
+		static GameObject Boss(string name, Vector3 at, bool fsmOnBoss, params Type[] states)
 		{
 			var boss = new GameObject(name);
 			boss.SetActive(false);
@@ -57,7 +60,7 @@ namespace Game.Tests
 			boss.AddComponent<LookerBase>();
 			boss.AddComponent<AnimatorBase>();
 			boss.AddComponent<ProxyCollider>();
-			var fsm = Child(boss, "FSM").AddComponent<BossFSM>();
+			var fsm = (fsmOnBoss ? boss : Child(boss, "FSM")).AddComponent<BossFSM>();
 			fsm.bossObject = boss;
 			foreach (Type t in states) fsm.gameObject.AddComponent(t);
 			return boss;
@@ -149,6 +152,471 @@ namespace Game.Tests
 			Loop.Run(60 * 16, 1f / 60f);
 			Assert.Equal(-10f, tirano.transform.position.y);
 			Assert.NotNull(UnityEngine.Object.FindObjectOfType<EventList>());
+		}
+
+		// ---- Daruma ----
+
+		static DarumaBossEnemy Daruma()
+		{
+			var manager = new GameObject("DarumaBossManager");
+			manager.SetActive(false);
+			var phases = manager.AddComponent<DarumaBossPhaseManager>();
+			phases.bossHPsPerPhase = new[] { 0.7f, 0.35f };
+			manager.AddComponent<DarumaBossTowerManager>();
+			var spawner = manager.AddComponent<DarumaBossSpawner>();
+			spawner.enabled = false;
+			spawner.leftSpawn = Child(manager, "Left").transform;
+			spawner.leftSpawn.position = new Vector3(-8f, 1f, 0f);
+			spawner.rightSpawn = Child(manager, "Right").transform;
+			spawner.rightSpawn.position = new Vector3(12f, 1f, 0f);
+			spawner.maxSpawned = new[] { 0, 3, 3 };
+			spawner.maxAtOnce = new[] { 0, 0, 0 };	// its minions are not in this test
+			var path = LevelInfo.instance.pathData = manager.AddComponent<EnemyPath>();
+			path.points.Add(new EnemyPathNode(Vector2.zero));
+			path.points.Add(new EnemyPathNode(Vector2.zero));
+			manager.AddComponent<DarumaBigBossSpawn>().enabled = false;
+			manager.SetActive(true);
+
+			GameObject boss = Boss("Daruma", new Vector3(5f, 6f, 0f), 9f, typeof(DarumaBossStateIntro), typeof(DarumaBossStateIdle),
+				typeof(DarumaBossStateAttackJump), typeof(DarumaBossStateAttackJumpSpin), typeof(DarumaBossStateAttackCharge),
+				typeof(DarumaBossStateJumpOut), typeof(DarumaBossStateDeath));
+			var body = boss.GetComponent<Rigidbody2D>();
+			body.isKinematic = false;
+			body.gravityScale = 0f;	// the mover adds gravity itself
+			var mover = boss.GetComponent<MoverBase>();
+			mover.baseCollider = boss.GetComponent<ProxyCollider>();
+			mover.groundLayers = LayerMask.GetMask("Ground");
+			var vfx = boss.AddComponent<DarumaBossVfx>();
+			vfx.chargingUp = vfx.dashTrail = vfx.ground = vfx.deathCircle = vfx.landing = vfx.dustKickUp = vfx.woodShards = new GameObject("Vfx");
+			Child(boss, "DarumaFinale").SetActive(false);
+			var daruma = boss.AddComponent<DarumaBossEnemy>();
+			Stats(daruma, 9f);
+			boss.SetActive(true);
+			return daruma;
+		}
+
+		[Fact]
+		public void DarumaFallsInAttacksAndJumpsOutAtItsPhaseThreshold()
+		{
+			Level();
+			DarumaBossEnemy daruma = Daruma();
+			Loop.Run(2);
+			Assert.Equal("DarumaBossStateIntro", State(daruma.gameObject));
+			bool landed = false;
+			for (int i = 0; i < 60 * 3; i++) { Loop.Step(1f / 60f); landed |= daruma.GetComponent<MoverBase>().onGround; }
+			Assert.True(landed);
+			Loop.Run(60 * 2 + 20, 1f / 60f);
+			Assert.Contains(State(daruma.gameObject), new[] { "DarumaBossStateAttackJump", "DarumaBossStateAttackCharge" });	// the player is near
+
+			daruma.HitByAttack(Hit(5f), null);
+			daruma.HitByAttack(Hit(5f), null);
+			daruma.HitByAttack(Hit(5f), null);
+			Assert.Equal(6f, daruma.baseStats.health);	// a point a hit
+			daruma.ChangeState(DarumaBossStates.idle);
+			Loop.Run(30, 1f / 60f);
+			Assert.Equal("DarumaBossStateJumpOut", State(daruma.gameObject));
+			Loop.Run(60 * 5, 1f / 60f);
+			Assert.Equal(1, daruma.m_phaseManager.phase);
+			Assert.True(daruma.darumaBossSpawner.enabled);
+		}
+
+		[Fact]
+		public void DarumaDiesIntoItsFinale()
+		{
+			Level();
+			DarumaBossEnemy daruma = Daruma();
+			Loop.Run(60 * 6, 1f / 60f);
+			daruma.baseStats.health = 1f;
+			daruma.HitByAttack(Hit(1f), null);
+			Loop.Run(2);
+			Assert.False(daruma.fsm.gameObject.activeSelf);
+			Assert.True(GameObject.Find("DarumaFinale").activeSelf);
+			Assert.False(daruma.darumaBossSpawner.enabled);
+		}
+
+		// ---- Amazona ----
+
+		static void Anchors()
+		{
+			new GameObject("AnchorLeft").transform.position = new Vector3(-6f, 0.5f, 0f);
+			new GameObject("AnchorCenter").transform.position = new Vector3(0f, 0.5f, 0f);
+			new GameObject("AnchorRight").transform.position = new Vector3(6f, 0.5f, 0f);
+		}
+
+		static AmazonaEnemy Amazona()
+		{
+			Anchors();
+			GameObject boss = Boss("Amazona", new Vector3(6f, 0.5f, 0f), 3f, typeof(AmazonaStateIntro), typeof(AmazonaStateIdle),
+				typeof(AmazonaStateChargeShoot), typeof(AmazonaStateJumpAttack), typeof(AmazonaStateJumpCharge), typeof(AmazonaStateShootJump),
+				typeof(AmazonaStateSliceCharge), typeof(AmazonaStateDefeated));
+			boss.GetComponent<MoverBase>().baseCollider = boss.GetComponent<ProxyCollider>();
+			boss.transform.Find("FSM").GetComponent<AmazonaStateDefeated>().crystals = Child(boss, "Crystals");
+			var vfx = boss.AddComponent<AmazonaVfx>();
+			vfx.shootEffect = vfx.dashSkidEffect = vfx.dashAnticEffect = vfx.dashTrailEffect = vfx.jumpEffects = vfx.jumpLandEffect = vfx.deathEffect = vfx.swordSwipeEffect = new GameObject("Vfx");
+			vfx.swordSwipeAnchor = boss.transform;
+			var amazona = boss.AddComponent<AmazonaEnemy>();
+			amazona.projectileSpawnPoint = Child(boss, "FirePoint").transform;
+			Stats(amazona, 3f);
+			boss.SetActive(true);
+			return amazona;
+		}
+
+		[Fact]
+		public void AmazonaIntroThenAttacksInHerCycleTakesHitsAndIsDefeated()
+		{
+			Level();
+			AmazonaEnemy amazona = Amazona();
+			Loop.Run(2);
+			Assert.Equal("AmazonaStateIntro", State(amazona.gameObject));
+			Loop.Run(60 * 2 + 20, 1f / 60f);
+			Assert.Equal("AmazonaStateJumpAttack", State(amazona.gameObject));	// the first of her cycle
+
+			amazona.HitByAttack(Hit(3f), null);
+			Assert.Equal(2f, amazona.baseStats.health);	// a point a hit
+			amazona.HitByAttack(Hit(1f), null);
+			amazona.HitByAttack(Hit(1f), null);
+			Assert.Equal("AmazonaStateDefeated", State(amazona.gameObject));
+			Assert.True(amazona.isDying);
+			amazona.HitByAttack(Hit(1f), null);
+			Assert.Equal(0f, amazona.baseStats.health);	// no damage once defeated
+		}
+
+		static RAmazonaEnemy RAmazona()
+		{
+			Anchors();
+			GameObject boss = Boss("RAmazona", new Vector3(6f, 0.5f, 0f), 2f, typeof(RAmazonaStateIntro), typeof(RAmazonaStateIdle),
+				typeof(RAmazonaStateChargeShoot), typeof(RAmazonaStateJumpCharge), typeof(RAmazonaStateShootJump), typeof(RAmazonaStateSliceCharge),
+				typeof(RAmazonaStateSliceJumpShoot), typeof(RAmazonaStateDefeated));
+			boss.GetComponent<MoverBase>().baseCollider = boss.GetComponent<ProxyCollider>();
+			boss.transform.Find("FSM").GetComponent<RAmazonaStateDefeated>().aVulnerable = Child(boss, "Vulnerable");
+			var vfx = boss.AddComponent<AmazonaVfx>();
+			vfx.shootEffect = vfx.dashSkidEffect = vfx.dashAnticEffect = vfx.dashTrailEffect = vfx.jumpEffects = vfx.jumpLandEffect = vfx.deathEffect = vfx.swordSwipeEffect = new GameObject("Vfx");
+			vfx.swordSwipeAnchor = boss.transform;
+			var amazona = boss.AddComponent<RAmazonaEnemy>();
+			amazona.projectileSpawnPoint = Child(boss, "FirePoint").transform;
+			amazona.swordAnchor = Child(boss, "Sword");
+			amazona.SliceShotPrefab = new GameObject("SliceShot");
+			Stats(amazona, 2f);
+			boss.SetActive(true);
+			return amazona;
+		}
+
+		[Fact]
+		public void RAmazonaOpensWithSliceJumpShootAndOnlyFallsOnHardMode()
+		{
+			Level();
+			RAmazonaEnemy amazona = RAmazona();
+			Loop.Run(60 * 2 + 20, 1f / 60f);
+			Assert.Equal("RAmazonaStateSliceJumpShoot", State(amazona.gameObject));
+			amazona.HitByAttack(Hit(1f), null);
+			amazona.HitByAttack(Hit(1f), null);
+			Assert.Equal(1f, amazona.baseStats.health);	// normal mode: she holds at one point
+			Assert.False(amazona.visitedTeleport);
+		}
+
+		[Fact]
+		public void RAmazonaOnHardModeHasDoubleHealthAndIsDefeated()
+		{
+			GameInfo.hardEnemies = true;
+			try
+			{
+				Level();
+				RAmazonaEnemy amazona = RAmazona();
+				Loop.Run(60 * 2 + 20, 1f / 60f);
+				Assert.Equal(4f, amazona.baseStats.health);
+				for (int i = 0; i < 4; i++) amazona.HitByAttack(Hit(1f), null);
+				Assert.Equal("RAmazonaStateDefeated", State(amazona.gameObject));
+				Assert.True(amazona.visitedTeleport);
+			}
+			finally { GameInfo.hardEnemies = false; }
+		}
+
+		static TAmazonaEnemy TAmazona()
+		{
+			Anchors();
+			GameObject boss = Boss("TAmazona", new Vector3(6f, 0.5f, 0f), true, typeof(TAmazonaStateIntro), typeof(TAmazonaStateIdle),
+				typeof(TAmazonaStateChargeShoot), typeof(TAmazonaStateSliceJumpHell), typeof(TAmazonaStateJumpCharge), typeof(TAmazonaStateShootJump),
+				typeof(TAmazonaStateSliceJump), typeof(TAmazonaStateDefeated), typeof(TAmazonaStateChargeScreen), typeof(TAmazonaStateLaugh),
+				typeof(TAmazonaStateStunned), typeof(TAmazonaStateStandShoot), typeof(TAmazonaStateSubBoss), typeof(TAmazonaStateGroundStab));
+			boss.GetComponent<MoverBase>().baseCollider = boss.GetComponent<ProxyCollider>();
+			var vfx = boss.AddComponent<TAmazonaVfx>();
+			vfx.shootEffect = vfx.dashSkidEffect = vfx.dashAnticEffect = vfx.dashTrailEffect = vfx.jumpEffects = vfx.jumpLandEffect = vfx.deathEffect
+				= vfx.swordSwipeEffect = vfx.deathVfxPhase2 = vfx.swordSlamFx = new GameObject("Vfx");
+			vfx.swordSwipeAnchor = boss.transform;
+			var shieldVfx = new GameObject("ShieldVfx");
+			shieldVfx.AddComponent<Particles2D>();
+			boss.AddComponent<TAmazonaShield>().shieldVfx = shieldVfx;
+			var amazona = boss.AddComponent<TAmazonaEnemy>();
+			amazona.projectileSpawnPoint = Child(boss, "FirePoint").transform;
+			amazona.slicePrefab = amazona.sparkPrefab = new GameObject("Slice");
+			Stats(amazona, 3f);
+			boss.SetActive(true);
+			return amazona;
+		}
+
+		[Fact]
+		public void TAmazonaIsShieldedUntilAPoseDuringHerLaughStunsHer()
+		{
+			PlayerController player = Level();
+			TAmazonaEnemy amazona = TAmazona();
+			Loop.Run(60 * 2 + 20, 1f / 60f);
+			Assert.Equal("TAmazonaStateSliceJump", State(amazona.gameObject));
+			amazona.HitByAttack(Hit(1f), null);
+			Assert.Equal(3f, amazona.baseStats.health);	// the shield takes it
+
+			amazona.ChangeState(TAmazonaStates.Attack3);
+			Loop.Run(30, 1f / 60f);
+			player.Pose();
+			Loop.Run(2);
+			Assert.Equal("TAmazonaStateStunned", State(amazona.gameObject));
+			amazona.HitByAttack(Hit(1f), null);
+			Assert.Equal(2f, amazona.baseStats.health);
+			Loop.Run(60 * 5 + 10, 1f / 60f);
+			Assert.True(amazona.IsShieldActive());
+			Assert.Equal("TAmazonaStateIdle", State(amazona.gameObject));
+		}
+
+
+		// ---- Projectiles ----
+
+		[Fact]
+		public void PatternSpawnerFiresAShotThatHitsThePlayer()
+		{
+			PlayerController player = Level();
+			var turret = new GameObject("Turret");
+			turret.transform.position = new Vector3(5f, 1f, 0f);
+			var muzzle = Child(turret, "Muzzle");
+			muzzle.transform.rotation = Quaternion.Euler(0f, 0f, 90f);	// up points left, at the player
+			var spawner = turret.AddComponent<ProjectilePatternSpawner>();
+			spawner.isAttacking = false;
+			spawner.spawnPattern = new[] { new ProjectilePatternSpawner.ProjectilePattern {
+				spawners = new[] { new ProjectilePatternSpawner.ProjectileSpawner {
+					projectile = Resources.Load<GameObject>("Prefabs/Enemies/Projectile"), transform = muzzle.transform } } } };
+			Loop.Step();
+
+			spawner.Attack();
+			Assert.True(Debug.Errors.Count == 0, string.Join("\n", Debug.Errors));
+			Projectile shot = UnityEngine.Object.FindObjectOfType<Projectile>();
+			Assert.NotNull(shot);
+			Loop.Run(20, 1f / 60f);
+			Assert.True(shot.transform.position.x < 4.5f);
+			Loop.Run(60, 1f / 60f);
+			Assert.Equal(9f, player.baseStats.health);
+			Assert.True(shot == null);
+
+			muzzle.transform.rotation = Quaternion.Euler(0f, 0f, -90f);	// away from the player
+			spawner.Attack();
+			shot = UnityEngine.Object.FindObjectOfType<Projectile>();
+			Loop.Run(60, 1f / 60f);
+			Assert.False(shot == null);
+			Loop.Run(60 * 3, 1f / 60f);
+			Assert.True(shot == null);	// gone offscreen
+		}
+
+		// ---- Hazards ----
+
+		[Fact]
+		public void LaserGateSwitchesOnAndOffAtItsTimerFrames()
+		{
+			Level();
+			var timer = new GameObject("LaserTimer").AddComponent<LaserGateTimer>();
+			var go = new GameObject("LaserGate");
+			go.SetActive(false);
+			go.transform.position = new Vector3(3f, 0.5f, 0f);
+			go.AddComponent<Animator>();
+			go.AddComponent<MoverBase>();
+			go.AddComponent<LookerBase>();
+			go.AddComponent<AnimatorBase>();
+			var gate = go.AddComponent<LaserGate>();
+			Stats(gate, 1f);
+			gate.timer = timer;
+			gate.src = Child(go, "Src").transform;
+			gate.dest = Child(go, "Dest").transform;
+			gate.laser = Child(go, "Laser").AddComponent<BoxCollider2D>();
+			gate.laserHot = Child(go, "LaserHot").AddComponent<BoxCollider2D>();
+			gate.beamSprite = Child(go, "Beam").AddComponent<SpriteRenderer>();
+			gate.useHotBeam = true;
+			gate.onFrame = 2;
+			gate.offFrame = 6;
+			gate.beamLength = 10f;
+			go.SetActive(true);
+			Assert.False(gate.on);
+
+			Loop.Run(60 + 5, 1f / 60f);	// two ticks of half a second
+			Assert.True(gate.on);
+			Assert.True(gate.laser.enabled && gate.laserHot.enabled && gate.beamSprite.enabled);
+			Assert.Equal(10.5f, gate.dest.position.y, 3);	// the beam runs up its length: nothing above stops it
+			Loop.Run(60 * 2 + 10, 1f / 60f);
+			Assert.False(gate.on);
+			Assert.False(gate.laser.enabled);
+		}
+
+		// ---- Enemies ----
+
+		static Enemies.Enemy Foe(Enemies.Enemy.MotionType motion, Vector3 at) { return Foe<Enemies.Enemy>(motion, at); }
+
+		static T Foe<T>(Enemies.Enemy.MotionType motion, Vector3 at, Action<T> setup = null) where T : Enemies.Enemy
+		{
+			var go = new GameObject("Foe");
+			go.SetActive(false);
+			go.tag = "EnemyBase";
+			go.transform.position = at;
+			go.AddComponent<Rigidbody2D>();
+			go.AddComponent<BoxCollider2D>();
+			go.AddComponent<ProxyCollider>();
+			Child(go, "Sprite").AddComponent<Animator>();
+			go.AddComponent<MoverBase>().baseCollider = go.GetComponent<ProxyCollider>();
+			go.AddComponent<LookerBase>();
+			go.AddComponent<AnimatorBase>();
+			var foe = go.AddComponent<T>();
+			Stats(foe, 2f);
+			go.GetComponent<ProxyCollider>().entity = foe;
+			foe.m_motionType = motion;
+			foe.moveSpeed = 2f;
+			foe.patrolDistance = 2f;
+			foe.m_floatCurve = new AnimationCurve();
+			foe.m_entitySounds = new EntitySounds { deathSound = "", damageSound = "", jumpSound = "", landSound = "", appearSound = "" };
+			foe.m_voiceSet = new VoiceSet { attackSounds = new string[0], hitSounds = new string[0], deathSounds = new string[0], jumpSounds = new string[0], miscSounds = new string[0] };
+			foe.stateTransitions = new[] { new Enemies.Enemy.EnemyStateNode { _state = MobileEntity.EntityState.Move, minTime = float.PositiveInfinity } };
+			if (setup != null) setup(foe);
+			go.SetActive(true);
+			return foe;
+		}
+
+		[Fact]
+		public void HoverEnemyFliesItsRouteReelsFromAHitAndDiesDroppingPickups()
+		{
+			Level();
+			Enemies.Enemy foe = Foe(Enemies.Enemy.MotionType.Hover, new Vector3(4f, 2f, 0f));
+			Loop.Run(60, 1f / 60f);
+			Assert.InRange(foe.transform.position.x, 5f, 6f);	// its first leg runs right, to 2 past its start
+			Loop.Run(60 * 3, 1f / 60f);
+			Assert.InRange(foe.transform.position.x, 2f, 5f);	// and back
+
+			foe.HitByAttack(Hit(1f), null);
+			Assert.Equal(1f, foe.baseStats.health);
+			Assert.Equal("Enemies.EnemyHit", foe.currentState);
+			foe.HitByAttack(Hit(1f), null);
+			Loop.Step();
+			Assert.True(foe == null);
+			Assert.NotNull(UnityEngine.Object.FindObjectOfType<PickupBase>());
+		}
+
+		[Fact]
+		public void SpawnerBringsItsEnemyInAndKillAllEnemiesClearsIt()
+		{
+			Level();
+			var go = new GameObject("Spawner");
+			go.transform.position = new Vector3(3f, 2f, 0f);
+			var spawner = go.AddComponent<Enemies.EnemySpawner>();
+			spawner.enemy = Resources.Load<GameObject>("Prefabs/Enemies/Foe");
+			spawner.motion = new Vector3(-2f, 0f, 0f);
+			Loop.Run(5, 1f / 60f);
+			Assert.True(Debug.Errors.Count == 0, string.Join("\n", Debug.Errors));
+			Assert.True(spawner == null);	// it spawns once, then goes
+			Enemies.Enemy foe = UnityEngine.Object.FindObjectOfType<Enemies.Enemy>();
+			Assert.NotNull(foe);
+			Assert.Equal(new Vector3(1f, 2f, 0f), foe.controlPoint);
+
+			var killAll = new Enemies.KillAllEnemies();
+			killAll.StartEvent();
+			Loop.Step();
+			Assert.True(foe == null);
+		}
+
+		[Fact]
+		public void BattleSpawnerSendsTheNextFoeOnlyOnceTheLastIsBeaten()
+		{
+			Level();
+			var go = new GameObject("Battle");
+			go.SetActive(false);
+			var battle = go.AddComponent<BattleSpawner>();
+			battle.firstSpawn = 1f;
+			battle.waveTime = 1f;
+			battle.waitForDeath = true;
+			battle.pointOne = Child(go, "One").transform;
+			battle.pointTwo = Child(go, "Two").transform;
+			battle.pointTwo.position = new Vector3(4f, 3f, 0f);
+			battle.entryAngles = new[] { new Vector2(-1f, 0f) };
+			battle.enemies = new[] { new BattleSpawner.SpawnChance { enemy = Resources.Load<GameObject>("Prefabs/Enemies/Foe") } };
+			go.SetActive(true);
+
+			Loop.Run(30, 1f / 60f);
+			Assert.Empty(UnityEngine.Object.FindObjectsOfType<Enemies.Enemy>());
+			Loop.Run(40, 1f / 60f);
+			Assert.True(Debug.Errors.Count == 0, string.Join("\n", Debug.Errors));
+			Enemies.Enemy[] foes = UnityEngine.Object.FindObjectsOfType<Enemies.Enemy>();
+			Assert.Single(foes);
+			Loop.Run(60 * 3, 1f / 60f);
+			Assert.Single(UnityEngine.Object.FindObjectsOfType<Enemies.Enemy>());	// waits for its death
+			foes[0].Kill();
+			Loop.Run(70, 1f / 60f);
+			Assert.Single(UnityEngine.Object.FindObjectsOfType<Enemies.Enemy>());
+			Assert.True(foes[0] == null);
+		}
+
+		[Fact]
+		public void SpikeBallBurstsOnTouchAndItsBlastHurtsThePlayer()
+		{
+			PlayerController player = Level();
+			var ball = Foe<SpikeBallEnemy>(Enemies.Enemy.MotionType.Static, new Vector3(2.5f, 1f, 0f));
+			ball.corpse = Resources.Load<GameObject>("Prefabs/Enemies/SpikeBallExplosion");
+			Loop.Run(2);
+			Input.SetKey(KeyCode.RightArrow, true);
+			Loop.Run(60, 1f / 60f);
+			Input.SetKey(KeyCode.RightArrow, false);
+			Loop.Run(5, 1f / 60f);
+			Assert.True(Debug.Errors.Count == 0, string.Join("\n", Debug.Errors));
+			Assert.True(ball == null);
+			Assert.Equal(9f, player.baseStats.health);
+		}
+
+		[Fact]
+		public void CrabManBlocksAKickAndRipostesThenTakesAHitAndSwitchesGuard()
+		{
+			PlayerController player = Level();
+			GameObject guard = null;
+			var crab = Foe<Enemies.CrabMan>(Enemies.Enemy.MotionType.Static, new Vector3(0.8f, 0.5f, 0f), c => {
+				c.attacks = new[] { new Attack { attackName = "Pinch", attackSound = "", attackStats = new AttackStats { type = AttackType.Swing, damage = 1f, cooldown = 0.5f } } };
+				guard = Child(c.gameObject, "Guard");
+				guard.layer = LayerMask.NameToLayer("EnemyGuard");
+				guard.AddComponent<BoxCollider2D>().isTrigger = true;
+				c.blockCollider = guard.AddComponent<ProxyCollider>();
+				c.riposte = true;
+				c.GetComponent<MoverBase>().groundLayers = LayerMask.GetMask("Ground");	// it stands on the floor
+			});
+			Loop.Run(2);
+
+			Input.SetKey(KeyCode.Z, true);
+			Loop.Step();
+			Input.SetKey(KeyCode.Z, false);
+			Loop.Run(5);
+			Assert.True(Debug.Errors.Count == 0, string.Join("\n", Debug.Errors));
+			Assert.Equal(2f, crab.baseStats.health);	// blocked
+			Loop.Run(30, 1f / 60f);
+			Assert.True(Debug.Errors.Count == 0, string.Join("\n", Debug.Errors));
+			Assert.Equal("Pinch", crab.CurrentAttack.attackName);	// its riposte
+
+			guard.SetActive(false);
+			Loop.Run(60, 1f / 60f);
+			Input.SetKey(KeyCode.Z, true);
+			Loop.Step();
+			Input.SetKey(KeyCode.Z, false);
+			Loop.Run(5);
+			Assert.True(Debug.Errors.Count == 0, string.Join("\n", Debug.Errors));
+			Assert.Equal(1f, crab.baseStats.health);
+			Assert.True(crab.GetComponentInChildren<Animator>().GetBool("High"));	// guards high next
+		}
+
+		[Fact]
+		public void GoldDarumaAppearsOnlyByItsChance()
+		{
+			Level();
+			var rare = Foe<GoldDaruma>(Enemies.Enemy.MotionType.Static, new Vector3(3f, 1f, 0f), g => g.ࣅ = 0f);
+			var sure = Foe<GoldDaruma>(Enemies.Enemy.MotionType.Static, new Vector3(4f, 1f, 0f), g => g.ࣅ = 1f);
+			Loop.Step();
+			Assert.True(rare == null);
+			Assert.False(sure == null);
 		}
 	}
 }
