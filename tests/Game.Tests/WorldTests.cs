@@ -275,6 +275,97 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void StageCameraFollowsPlayerOneAndCutsToPlayerTwoWhenItTransforms()
+		{
+			PlayerTests.Spawn(2);
+			PlayerController one = PlayerSpawner.PlayerOne, two = PlayerSpawner.PlayerTwo;
+			one.transform.position = new Vector3(-3f, 0f, 0f);
+			two.transform.position = new Vector3(4f, 0f, 0f);
+			GameObject go = new GameObject("Stage Camera");
+			go.SetActive(false);
+			go.AddComponent<Camera>().orthographicSize = 6f;
+			go.AddComponent<StageCamera>().bossLevel = false;
+			go.SetActive(true);
+			Loop.Run(60);
+			Assert.Equal(-3f + 0.25f * one.Looker.GetLookDirection(), go.transform.position.x, 2);
+			Assert.Equal(-1f, go.transform.position.z, 2);
+
+			PlayerSpawner.play.SetEvent(Players.Two, PlayerMessages.Transformed);
+			Loop.Run(3);
+			Assert.InRange(go.transform.position.x, -2.9f, 3f);
+			Loop.Run(60);
+			Assert.Equal(4f + 0.25f * two.Looker.GetLookDirection(), go.transform.position.x, 2);
+		}
+
+		[Fact]
+		public void CatcherTokenPressSpendsOnlyWithControlAndNoPromptAndAGainRefreshes()
+		{
+			MomoInput.Init();
+			GameInfo.SetTokensAndCredits(3, 0);
+			GameObject cam = new GameObject("Main Camera");
+			cam.tag = "MainCamera";
+			cam.AddComponent<Camera>();
+			CatcherController catcher = new GameObject("_CatcherController").AddComponent<CatcherController>();
+			GameObject hud = new GameObject("HUD");
+			hud.SetActive(false);
+			hud.AddComponent<CatcherHUD>();
+			GameObject info = new GameObject("TokenInfo");
+			info.transform.parent = hud.transform;
+			Animator anim = info.AddComponent<Animator>();
+			foreach (string text in new[] { "TokenText", "CreditsText" })
+			{
+				GameObject t = new GameObject(text);
+				t.transform.parent = info.transform;
+				t.AddComponent<TextMesh>();
+			}
+			TokenCounter_Catcher counter = info.AddComponent<TokenCounter_Catcher>();
+			counter.uuid = "TokenInfo";
+			counter.startsActive = true;
+			for (int i = 0; i < 8; i++)
+			{
+				GameObject token = new GameObject("Token" + i);
+				token.transform.parent = info.transform;
+				token.AddComponent<SpriteRenderer>();
+				token.AddComponent<Animator>();
+				counter.tokenObjs[i] = token.transform;
+			}
+			GameObject prompt = new GameObject("YesNoPrompt");
+			prompt.transform.parent = hud.transform;
+			prompt.AddComponent<UIWindow>().uuid = "YesNoPrompt";
+			hud.SetActive(true);
+			Loop.Run(2);
+			Assert.True(counter.tokenObjs[2].renderer.enabled);
+			Assert.False(counter.tokenObjs[3].renderer.enabled);
+
+			catcher.canControl = false;
+			PressSpace();
+			Assert.False(anim.IsParameterTrue("UseToken"));
+			catcher.canControl = true;
+			GameUI.instance.OpenWindow("YesNoPrompt");
+			PressSpace();
+			Assert.False(anim.IsParameterTrue("UseToken"));
+			GameUI.instance.HideWindow("YesNoPrompt");
+			PressSpace();
+			Assert.True(anim.IsParameterTrue("UseToken"));
+			Assert.False(counter.tokenObjs[0].renderer.enabled);
+			Loop.Run(30);
+			Assert.True(counter.tokenObjs[0].renderer.enabled);
+
+			GameInfo.SetTokensAndCredits(5, 0);
+			Loop.Step();
+			Assert.True(counter.tokenObjs[4].renderer.enabled);
+			Assert.Equal("5", info.transform.Find("TokenText").GetComponent<TextMesh>().text);
+		}
+
+		static void PressSpace()
+		{
+			Input.SetKey(KeyCode.Space, true);
+			Loop.Step();
+			Input.SetKey(KeyCode.Space, false);
+			Loop.Step();
+		}
+
+		[Fact]
 		public void GrayscaleFadesInAndOutInAboutHalfASecond()
 		{
 			GameObject cam = new GameObject("Camera");
