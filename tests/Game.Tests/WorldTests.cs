@@ -156,6 +156,13 @@ namespace Game.Tests
 	/// <summary>Cameras, music and sound, the grayscale effect.</summary>
 	public class CameraAndSoundTests : EngineTest
 	{
+		public CameraAndSoundTests()
+		{
+			// A henshin leaves the game paused until its hoop comes.
+			PauseManager.UnpauseAll();
+			PauseManager.ClearHandlers();
+		}
+
 		static GameCamera MakeCamera(float left, float right)
 		{
 			GameObject level = new GameObject("Level");
@@ -458,6 +465,39 @@ namespace Game.Tests
 				Assert.InRange(shots[n] / 3 - shots[n - 1] / 3, shots[n] % 3 == 0 ? 175 : 29, shots[n] % 3 == 0 ? 190 : 33);
 			}
 			Assert.True(pool.TrueForAll(g => g != null));
+		}
+
+		[Fact]
+		public void MusicFaderCrossfadesToTheWonderTrackWhenThePlayerTransforms()
+		{
+			PlayerController player = PlayerTests.Spawn();
+			MusicPlayer.volume = 0.5f;
+			GameObject music = new GameObject("Music");
+			music.SetActive(false);
+			music.AddComponent<AudioSource>();
+			MusicFader fader = music.AddComponent<MusicFader>();
+			fader.useTransformAudio = true;
+			fader.transformation = new MusicFader.TransformAlternates {
+				momokoMusic = Resources.Load("Audio/Music/m_level1_NORMAL") as AudioClip,
+				wonderMomoMusic = Resources.Load("Audio/Music/m_level1_WONDER") as AudioClip };
+			music.SetActive(true);
+			Loop.Run(60);
+			AudioSource momoko = fader.transformation.momokoSource, wonder = fader.transformation.wonderMomoSource;
+			Assert.Equal(0.5f, momoko.volume);
+			Assert.Equal(0f, wonder.volume);
+
+			player.Energize(40f);
+			Input.SetKey(KeyCode.S, true);
+			Loop.Step();
+			Input.SetKey(KeyCode.S, false);
+			Loop.Run(60);
+			Assert.Equal(PlayerForms.WONDER_MOMO, player.form);
+			Assert.Equal(0.5f, momoko.volume);
+			Loop.Run(90);
+			Assert.Equal(0f, momoko.volume);
+			Assert.Equal(0.5f, wonder.volume);
+			Assert.False(fader.transformation.transitioning);
+			Assert.Empty(Debug.Errors);
 		}
 
 		[Fact]
