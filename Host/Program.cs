@@ -62,15 +62,27 @@ static class Program
 				new GameObject("MenuStarter").AddComponent<MenuStarter>();
 				break;
 			case "Loader":
-				GameObject loader = new GameObject("Loader");
+				GameObject loader = new GameObject("Loader") { tag = "MainCamera" };
+				loader.AddComponent<Camera>();
 				loader.AddComponent<ComicSpawner>();
 				loader.AddComponent<Loader>();
 				break;
 			case "IntroComic":
-				new GameObject("Comic").AddComponent<DefaultComic>();
+				GameObject comic = new GameObject("Comic") { tag = "MainCamera" };
+				comic.AddComponent<Camera>();
+				comic.AddComponent<DefaultComic>();
 				break;
 			default:
-				new GameObject("LevelInfo").AddComponent<LevelInfo>();
+				// a level: its camera, its bounds and info (which bring in the HUD), and the players' spawner
+				GameObject cam = new GameObject("Main Camera") { tag = "MainCamera" };
+				cam.AddComponent<Camera>();
+				cam.AddComponent<GameCamera>();
+				cam.AddComponent<GrayscaleEffect>();
+				GameObject level = new GameObject("LevelInfo");
+				level.SetActive(false);
+				level.AddComponent<LevelInfo>().levelBounds = level.AddComponent<WorldBoundaries>();
+				level.SetActive(true);
+				new GameObject("Players").AddComponent<PlayerSpawner>();
 				break;
 		}
 	}
