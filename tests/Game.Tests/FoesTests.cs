@@ -618,5 +618,32 @@ namespace Game.Tests
 			Assert.True(rare == null);
 			Assert.False(sure == null);
 		}
+
+		[Fact]
+		public void WarudemonModokiComesThroughItsPortalAndDissolvesInItsDeathPose()
+		{
+			Level();
+			LevelInfo.instance.pathData = LevelInfo.instance.gameObject.AddComponent<EnemyPath>();	// traced along the floor
+			var modoki = Foe<WarudemonModoki>(Enemies.Enemy.MotionType.Static, new Vector3(3f, 2f, 0f), m => {
+				m.m_entityEffects = new EntityEffects { spawn = Resources.Load<GameObject>("Prefabs/Enemies/ModokiPortal") };
+				m.corpse = Resources.Load<GameObject>("Prefabs/Enemies/ModokiCorpse");
+				Child(m.gameObject, "Shadow").AddComponent<SpriteShadow>();
+				m.transform.Find("Sprite").gameObject.AddComponent<SpriteRenderer>();
+			});
+			Loop.Run(2);
+			Assert.True(Debug.Errors.Count == 0, string.Join("\n", Debug.Errors));
+			var portal = UnityEngine.Object.FindObjectOfType<ModokiPortal>();
+			Assert.Equal(0f, modoki.transform.position.y);	// set on the path
+			Assert.True(portal.GetComponentInChildren<Animator>().GetCurrentAnimatorStateInfo(0).IsName("floor"));
+			Assert.False(modoki.gameObject.activeSelf);	// hidden until the portal opens
+			Loop.Run(65, 1f / 60f);
+			Assert.True(modoki.gameObject.activeSelf);
+
+			modoki.Kill();
+			Loop.Run(20, 1f / 60f);
+			var corpse = UnityEngine.Object.FindObjectOfType<ModokiDissolveController>();
+			Assert.True(Debug.Errors.Count == 0, string.Join("\n", Debug.Errors));
+			Assert.True(corpse.GetComponentInChildren<Animator>().GetCurrentAnimatorStateInfo(0).IsName("GetHit"));
+		}
 	}
 }
