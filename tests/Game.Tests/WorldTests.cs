@@ -156,13 +156,6 @@ namespace Game.Tests
 	/// <summary>Cameras, music and sound, the grayscale effect.</summary>
 	public class CameraAndSoundTests : EngineTest
 	{
-		public CameraAndSoundTests()
-		{
-			// A henshin leaves the game paused until its hoop comes.
-			PauseManager.UnpauseAll();
-			PauseManager.ClearHandlers();
-		}
-
 		static GameCamera MakeCamera(float left, float right)
 		{
 			GameObject level = new GameObject("Level");
