@@ -5,10 +5,11 @@ namespace Game.Tests
 {
 	public class MenuTests : EngineTest
 	{
-		/// <summary>Bindings and the save are static: the next test starts from the defaults.</summary>
+		/// <summary>Bindings, the save and the language are static: the next test starts from the defaults.</summary>
 		public override void Dispose()
 		{
 			cInput.Clear();
+			Localizer.currentLanguage = SystemLanguage.English;
 			SaveTests.Restart();
 			base.Dispose();
 		}
@@ -49,6 +50,19 @@ namespace Game.Tests
 		{
 			UIWindow window = menu.activeWindow as UIWindow;
 			return window.ID + "/" + window.activeButton.ID;
+		}
+
+		static string Label(MainMenu menu, string id)
+		{
+			return (string)((UIWindow)menu.activeWindow).GetValue(id).GetValue();
+		}
+
+		static void Hold(KeyCode key, int frames)
+		{
+			Input.SetKey(key, true);
+			Loop.Run(frames);
+			Input.SetKey(key, false);
+			Loop.Step();
 		}
 
 		[Fact]
@@ -149,11 +163,6 @@ namespace Game.Tests
 			Assert.True(Application.quitRequested);
 		}
 
-		static string Label(MainMenu menu, string id)
-		{
-			return (string)((UIWindow)menu.activeWindow).GetValue(id).GetValue();
-		}
-
 		[Fact]
 		public void TheDeleteDataEntryWipesTheSaveAndRestartsAtTheSplash()
 		{
@@ -201,14 +210,6 @@ namespace Game.Tests
 			Press(KeyCode.Return);
 			Loop.Run(130);
 			Assert.Equal("IntroComic", Application.loadedLevelName);
-		}
-
-		static void Hold(KeyCode key, int frames)
-		{
-			Input.SetKey(key, true);
-			Loop.Run(frames);
-			Input.SetKey(key, false);
-			Loop.Step();
 		}
 
 		/// <summary>Main menu, Options, then the entry below Input: sound and video.</summary>
@@ -345,6 +346,86 @@ namespace Game.Tests
 			Assert.Equal("OptionsInputWindow/KeyboardButton", Selected(menu));
 			Press(KeyCode.Escape);
 			Assert.Equal("OptionsWindow", ((UIWindow)menu.activeWindow).ID);
+		}
+
+		[Fact]
+		public void ThePCInputMenuBindsTheNextKeyToTheChosenDeviceAndSavesIt()
+		{
+			MainMenu menu = BootToMainMenu();
+			menu.menuState = 10;
+			menu.OpenWindow("InputPCWindow");
+			menu.activeWindow = menu.GetWindow("InputPCWindow");
+			Loop.Step();
+			Assert.Equal("InputPCWindow/KeyboardButton", Selected(menu));
+			Press(KeyCode.Return);
+			Assert.Equal("InputPCWindow/InputButton0", Selected(menu));
+			Press(KeyCode.Return);
+			Assert.False(menu.IsWindowOpen("InputPCWindow"));
+			Press(KeyCode.Q);
+			Loop.Run(2);
+			Assert.Equal("InputPCWindow/InputButton0", Selected(menu));
+			InputPCMenu window = (InputPCMenu)menu.activeWindow;
+			Assert.Equal("Q", window.activeSettings.GetBindingName(InputAction.Left));
+			Assert.Equal(window.activeSettings.GetExternal(), SaveManager.Load(window.activeSettings.GenerateKey()));
+		}
+
+		[Fact]
+		public void InGameTheOptionsOpenFromThePauseMenuAndGoBackToIt()
+		{
+			PlayerTests.Spawn();
+			MusicPlayer.playerMusicVolume = 0.5f;
+			Press(KeyCode.Escape);
+			Press(KeyCode.DownArrow);
+			Press(KeyCode.X);
+			GameUI ui = GameUI.instance;
+			Assert.Equal("InGameOptions/MusicSliderButton", ((UIWindow)ui.activeWindow).ID + "/" + ((UIWindow)ui.activeWindow).activeButton.ID);
+			Hold(KeyCode.RightArrow, 20);
+			Assert.Equal(0.6f, MusicPlayer.playerMusicVolume, 3);
+			Press(KeyCode.Escape);
+			Assert.Equal("PauseWindow", ((UIWindow)ui.activeWindow).ID);
+			Assert.False(ui.IsWindowOpen("InGameOptions"));
+		}
+
+		[Fact]
+		public void CollectionsPanTheCameraAcrossAndBackReturnsToTheMainMenu()
+		{
+			MainMenu menu = BootToMainMenu();
+			Animator background = ((UIWindow)menu.backgroundWindow).GetComponent<Animator>();
+			Press(KeyCode.DownArrow);
+			Press(KeyCode.DownArrow);
+			Press(KeyCode.Return);
+			Assert.Null(menu.activeWindow);
+			// 13.5 units across and 7 down at two units a second.
+			Loop.Run(630);
+			Assert.Equal(4, menu.menuState);
+			Assert.Equal("Collections", background.currentState);
+			Assert.Equal("CollectionsWindow/CollectionsArt", Selected(menu));
+			Press(KeyCode.Escape);
+			Loop.Run(630);
+			Assert.Equal("MenuWindow/OnePlayerButton", Selected(menu));
+			Assert.Equal("Main", background.currentState);
+		}
+
+		[Fact]
+		public void ALanguageChosenAndAppliedIsSavedAndReadAtTheNextStart()
+		{
+			MainMenu menu = OpenSoundAndVideo();
+			Press(KeyCode.DownArrow);
+			Press(KeyCode.DownArrow);
+			Press(KeyCode.RightArrow);
+			Assert.Equal("OptionsSoundandVideo/ToggleLanguageButton", Selected(menu));
+			Press(KeyCode.Return);
+			// Only Apply makes the choice the game's language.
+			Assert.Equal(SystemLanguage.English, Localizer.currentLanguage);
+			Press(KeyCode.DownArrow);
+			Press(KeyCode.Return);
+			Assert.Equal(SystemLanguage.Japanese, Localizer.currentLanguage);
+			Press(KeyCode.Escape);
+
+			Localizer.currentLanguage = SystemLanguage.English;
+			SaveTests.Restart();
+			GameInfo.Load();
+			Assert.Equal(SystemLanguage.Japanese, Localizer.currentLanguage);
 		}
 	}
 }
