@@ -170,7 +170,9 @@ public class AutoWalker {
 			return StartJump(outputPosition, outputPosition + Vector2.right * GetDirection() * MaxJumpDistance);
 		}
 
-		if(JumpAnimationTime >= 1) {
+		// The landing hold runs out first: EndJump then fires the jump-end callbacks, JumpFinished
+		// among them, before the path ends.
+		if(JumpAnimationTime >= 1 + JumpAnticipation + LandTime) {
 			outputPosition = RunJump();
 			EndPath();
 			return outputPosition;

@@ -645,5 +645,19 @@ namespace Game.Tests
 			Assert.True(Debug.Errors.Count == 0, string.Join("\n", Debug.Errors));
 			Assert.True(corpse.GetComponentInChildren<Animator>().GetCurrentAnimatorStateInfo(0).IsName("GetHit"));
 		}
+	
+		[Fact]
+		public void SuikaTurnsBackAfterEveryLanding()
+		{
+			Level();
+			LevelInfo.instance.pathData = LevelInfo.instance.gameObject.AddComponent<EnemyPath>();
+			var suika = Foe<Enemies.Suika>(Enemies.Enemy.MotionType.Jumper, new Vector3(3f, 0f, 0f), s => { s.sf = true; s.jumpHeight = 1f; s.m_entityEffects = new EntityEffects { jump = new EntityEffect(), land = new EntityEffect() }; });
+			Loop.Run(91, 1f / 60f);
+			Assert.True(Debug.Errors.Count == 0, string.Join("\n", Debug.Errors));
+			Assert.InRange(suika.transform.position.x, 4.5f, 5f);	// one hop of moveSpeed right, landed
+			Assert.Equal(-2f, suika.moveSpeed);	// and turned back
+			Loop.Run(80, 1f / 60f);
+			Assert.InRange(suika.transform.position.x, 3f, 3.3f);
+		}
 	}
 }
