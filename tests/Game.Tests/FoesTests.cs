@@ -415,14 +415,14 @@ namespace Game.Tests
 
 		// ---- Hazards ----
 
-		[Fact]
-		public void LaserGateSwitchesOnAndOffAtItsTimerFrames()
+		/// <summary>A gate on its own timer, inactive until the caller has set it up.</summary>
+		static LaserGate Gate(float x)
 		{
-			Level();
 			var timer = new GameObject("LaserTimer").AddComponent<LaserGateTimer>();
 			var go = new GameObject("LaserGate");
 			go.SetActive(false);
-			go.transform.position = new Vector3(3f, 0.5f, 0f);
+			go.transform.position = new Vector3(x, 0.5f, 0f);
+			go.AddComponent<Rigidbody2D>().isKinematic = true;
 			go.AddComponent<Animator>();
 			go.AddComponent<MoverBase>();
 			go.AddComponent<LookerBase>();
@@ -435,6 +435,15 @@ namespace Game.Tests
 			gate.laser = Child(go, "Laser").AddComponent<BoxCollider2D>();
 			gate.laserHot = Child(go, "LaserHot").AddComponent<BoxCollider2D>();
 			gate.beamSprite = Child(go, "Beam").AddComponent<SpriteRenderer>();
+			return gate;
+		}
+
+		[Fact]
+		public void LaserGateSwitchesOnAndOffAtItsTimerFrames()
+		{
+			Level();
+			var gate = Gate(3f);
+			var go = gate.gameObject;
 			gate.useHotBeam = true;
 			gate.onFrame = 2;
 			gate.offFrame = 6;
@@ -449,6 +458,32 @@ namespace Game.Tests
 			Loop.Run(60 * 2 + 10, 1f / 60f);
 			Assert.False(gate.on);
 			Assert.False(gate.laser.enabled);
+		}
+
+		[Fact]
+		public void LaserGateBeamHurtsThePlayerWhoWalksIntoIt()
+		{
+			PlayerController player = Level();
+			var gate = Gate(1.5f);
+			gate.onFrame = 6;
+			gate.offFrame = 2;	// on from the timer's first frame
+			gate.beamLength = 10f;
+			gate.gameObject.AddComponent<LaserGateEnabler>();
+			gate.laser.isTrigger = gate.laserHot.isTrigger = true;
+			var touch = gate.laser.gameObject.AddComponent<AttackTrigger>();
+			touch.entity = gate;
+			touch.attackName = "Laser";
+			gate.attacks = new[] { new Attack { attackName = "Laser", attackSound = "", attackCollider = gate.laserHot.gameObject.AddComponent<ProxyCollider>(),
+				attackStats = new AttackStats { type = AttackType.Swing, damage = 1f, cooldown = 0.5f } } };
+			gate.gameObject.SetActive(true);
+			Loop.Run(2);
+			Assert.True(gate.on && gate.enabled);
+			Input.SetKey(KeyCode.RightArrow, true);
+			Loop.Run(60, 1f / 60f);
+			Input.SetKey(KeyCode.RightArrow, false);
+			Loop.Run(5, 1f / 60f);
+			Assert.True(Debug.Errors.Count == 0, string.Join("\n", Debug.Errors));
+			Assert.Equal(9f, player.baseStats.health);
 		}
 
 		// ---- Enemies ----
