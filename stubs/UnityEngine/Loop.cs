@@ -46,13 +46,16 @@ namespace UnityEngine
 			Input.NextFrame();
 			StartPending();
 			fixedAccumulator += Time.deltaTime;
+			float frameDelta = Time.deltaTime;
 			while (fixedAccumulator >= Time.fixedDeltaTime && Time.fixedDeltaTime > 0f)
 			{
 				fixedAccumulator -= Time.fixedDeltaTime;
+				Time.deltaTime = Time.fixedDeltaTime;	// as in Unity, deltaTime reads the fixed step inside FixedUpdate
 				Broadcast("FixedUpdate");
 				Physics2D.Step(Time.fixedDeltaTime);
 				Coroutines.Resume(Coroutines.Phase.FixedUpdate);
 			}
+			Time.deltaTime = frameDelta;
 			Broadcast("Update");
 			foreach (Animator a in sceneObjects.Where(g => Object.Alive(g) && g.activeInHierarchy).SelectMany(g => g.GetComponents<Animator>()).ToList())
 				if (a.enabled) a.Advance();
@@ -183,7 +186,7 @@ namespace UnityEngine
 
 	public static class Time
 	{
-		public static float deltaTime { get; private set; }
+		public static float deltaTime { get; internal set; }
 		public static float unscaledDeltaTime { get; private set; }
 		public static float smoothDeltaTime { get { return deltaTime; } }
 		public static float time { get; private set; }

@@ -687,12 +687,44 @@ namespace Game.Tests
 			Level();
 			LevelInfo.instance.pathData = LevelInfo.instance.gameObject.AddComponent<EnemyPath>();
 			var suika = Foe<Enemies.Suika>(Enemies.Enemy.MotionType.Jumper, new Vector3(3f, 0f, 0f), s => { s.sf = true; s.jumpHeight = 1f; s.m_entityEffects = new EntityEffects { jump = new EntityEffect(), land = new EntityEffect() }; });
-			Loop.Run(91, 1f / 60f);
+			Loop.Run(76, 1f / 60f);
 			Assert.True(Debug.Errors.Count == 0, string.Join("\n", Debug.Errors));
 			Assert.InRange(suika.transform.position.x, 4.5f, 5f);	// one hop of moveSpeed right, landed
 			Assert.Equal(-2f, suika.moveSpeed);	// and turned back
-			Loop.Run(80, 1f / 60f);
+			Loop.Run(70, 1f / 60f);
 			Assert.InRange(suika.transform.position.x, 3f, 3.3f);
 		}
-	}
+	
+		[Fact]
+		public void CycloneBotReAimsAtThePlayerEveryHalfSecond()
+		{
+			Level();
+			var bot = Foe<Enemies.CycloneBot>(Enemies.Enemy.MotionType.Static, new Vector3(4f, 0.5f, 0f), c => c.projectileSpawnPoint = c.transform);
+			var anim = bot.GetComponentInChildren<Animator>();
+			Loop.Run(20, 1f / 60f);
+			Assert.True(Debug.Errors.Count == 0, string.Join("\n", Debug.Errors));
+			Assert.False(anim.GetBool("Homing"));
+			Loop.Run(15, 1f / 60f);
+			Assert.True(anim.GetBool("Homing"));
+			Assert.Equal(-2, anim.GetInteger("Horizontal"));	// the player is level with it
+			Assert.Equal(-1, bot.ahk.GetLookDirection());	// to its left
+		}
+
+		[Fact]
+		public void KyuketsuMozuSlowsAlongItsCurveAsItSwoopsAtThePlayer()
+		{
+			PlayerController player = Level();
+			var mozu = Foe<Enemies.KyuketsuMozu>(Enemies.Enemy.MotionType.Kamikaze, new Vector3(4f, 3f, 0f), k => {
+				k.moveSpeed = 4f;
+				k.ࡻ = 1f;
+				k.m_floatCurve = AnimationCurve.Linear(0f, 0f, 1f, 1f);
+				k.stateTransitions = new[] { new Enemies.Enemy.EnemyStateNode { _state = MobileEntity.EntityState.Move, minTime = 1f } };
+			});
+			Loop.Run(20, 1f / 60f);
+			Assert.True(Debug.Errors.Count == 0, string.Join("\n", Debug.Errors));
+			Assert.InRange(mozu.moveSpeed, 1f, 3.9f);
+			Assert.True(mozu.transform.position.x < 4f);	// swooping toward the player
+			Assert.Equal(-1, mozu.ahk.GetLookDirection());
+		}
+}
 }
