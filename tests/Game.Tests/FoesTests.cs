@@ -726,5 +726,55 @@ namespace Game.Tests
 			Assert.True(mozu.transform.position.x < 4f);	// swooping toward the player
 			Assert.Equal(-1, mozu.ahk.GetLookDirection());
 		}
-}
+
+		[Fact]
+		public void DarumaSpawnerSendsItsMinionsThenBringsTheBigBossIn()
+		{
+			Level();
+			var minion = Resources.Load<GameObject>("Prefabs/Enemies/Foe");
+			minion.GetComponent<Enemies.Enemy>().attacks = new[] { new Attack { attackName = "Bump", attackStats = new AttackStats { damage = 1f, cooldown = 1f } } };
+			var manager = new GameObject("DarumaBossManager");
+			manager.SetActive(false);
+			manager.AddComponent<DarumaBossPhaseManager>();
+			var spawner = manager.AddComponent<DarumaBossSpawner>();
+			spawner.darumaPrefab = minion;
+			spawner.leftSpawn = Child(manager, "Left").transform;
+			spawner.leftSpawn.position = new Vector3(2f, 1f, 0f);
+			spawner.rightSpawn = Child(manager, "Right").transform;
+			spawner.rightSpawn.position = new Vector3(6f, 1f, 0f);
+			spawner.maxSpawned = new[] { 2 };
+			spawner.maxAtOnce = new[] { 1 };
+			spawner.probabilityTable = new DarumaBossSpawner.DarumaSpawnVars { floorSpawnProb = 0f, ceilingSpawnProb = 0f };	// from the background
+			spawner.vfxPortal_Background = new GameObject("Portal");
+			spawner.vfxPortal_Background.AddComponent<Particles2D>();
+			var path = LevelInfo.instance.pathData = manager.AddComponent<EnemyPath>();
+			path.points.Add(new EnemyPathNode(Vector2.zero));
+			path.points.Add(new EnemyPathNode(Vector2.zero));
+			var big = manager.AddComponent<DarumaBigBossSpawn>();
+			big.enabled = false;
+			big.vfxPrefab = new GameObject("Vfx");
+			big.bossPrefab = new GameObject("BigDaruma");
+			big.bossPrefab.SetActive(false);	// a stand-in for the boss: only its spawn is tested here
+			big.bossPrefab.AddComponent<DarumaBossEnemy>();
+			Child(Child(big.bossPrefab, "sprite"), "BaseCollider");
+			manager.SetActive(true);
+
+			Loop.Run(90, 1f / 60f);
+			Assert.True(Debug.Errors.Count == 0, string.Join("\n", Debug.Errors));
+			var first = UnityEngine.Object.FindObjectsOfType<Enemies.Enemy>();
+			Assert.Single(first);	// one at once
+			Loop.Run(60, 1f / 60f);
+			Assert.Equal(Enemies.Enemy.MotionType.Jumper, first[0].motion);	// hopping after its entry
+			first[0].HitByAttack(Hit(5f), null);
+			Loop.Run(90, 1f / 60f);
+			var second = UnityEngine.Object.FindObjectsOfType<Enemies.Enemy>();
+			Assert.Single(second);	// the second and last
+			Assert.False(big.enabled);
+			second[0].HitByAttack(Hit(5f), null);
+			Loop.Run(5, 1f / 60f);
+			Assert.True(Debug.Errors.Count == 0, string.Join("\n", Debug.Errors));
+			Assert.True(big.enabled);
+			Assert.Equal(new Vector3(7f, 11f, 0f), GameObject.Find("Vfx(Clone)").transform.position);	// the boss comes in above the arena
+		}
+	}
 }
