@@ -776,5 +776,32 @@ namespace Game.Tests
 			Assert.True(big.enabled);
 			Assert.Equal(new Vector3(7f, 11f, 0f), GameObject.Find("Vfx(Clone)").transform.position);	// the boss comes in above the arena
 		}
-	}
+	
+		[Fact]
+		public void DarumaTowerManagerRaisesOneTowerOppositeThePlayer()
+		{
+			Level();
+			var manager = new GameObject("DarumaBossManager").AddComponent<DarumaBossTowerManager>();
+			manager.towerPreFab = new GameObject("Tower");
+			manager.towerPreFab.SetActive(false);
+			manager.towerPreFab.transform.position = new Vector3(0f, -50f, 0f);
+			manager.towerPreFab.AddComponent<Rigidbody2D>().isKinematic = true;
+			Child(manager.towerPreFab, "sprite").AddComponent<SpriteRenderer>();
+			manager.towerPreFab.AddComponent<MoverBase>().useGravity = false;
+			manager.towerPreFab.AddComponent<CT_Type>();
+			var ct = manager.towerPreFab.AddComponent<CT_Entity>();
+			Stats(ct, 3f);
+			manager.towerPreFab.SetActive(true);
+			Loop.Step();
+			manager.StartTower();
+			manager.StartTower();
+			Assert.True(Debug.Errors.Count == 0, string.Join("\n", Debug.Errors));
+			Assert.NotNull(manager._right);
+			Assert.Null(manager._left);	// the player stands left of the middle
+			Assert.InRange(manager._right.transform.position.x, 11f, 14.75f);
+			var tower = manager._right.GetComponent<CT_Entity>();
+			Assert.Equal(45f, tower.baseStats.health);
+			Assert.True(tower.collision.knockdown);
+		}
+}
 }
