@@ -803,5 +803,29 @@ namespace Game.Tests
 			Assert.Equal(45f, tower.baseStats.health);
 			Assert.True(tower.collision.knockdown);
 		}
+
+		[Fact]
+		public void AmazonaIdlePicksHerNextAttacksByHerCycle()
+		{
+			Level();
+			UnityEngine.Random.InitState(1);	// her slice and charge-shoot picks: shoot-jump and jump-charge wait on a clip's AllowShot event
+			AmazonaEnemy amazona = Amazona();
+			amazona.GetComponent<Rigidbody2D>().isKinematic = false;
+			amazona.GetComponent<Rigidbody2D>().gravityScale = 0f;
+			amazona.GetComponent<MoverBase>().groundLayers = LayerMask.GetMask("Ground");	// she lands on the floor
+			Child(amazona.GetComponent<AmazonaVfx>().dashAnticEffect, "ChargeUp Glow").AddComponent<ParticleSystem>();
+			var seen = new System.Collections.Generic.List<string>();
+			for (int i = 0; i < 60 * 20; i++)
+			{
+				Loop.Step(1f / 60f);
+				string state = State(amazona.gameObject);
+				if (state != "AmazonaStateIdle" && (seen.Count == 0 || seen[seen.Count - 1] != state)) seen.Add(state);
+			}
+			Assert.True(seen.Count >= 5, string.Join(" ", seen));	// each attack ran out and handed back to her idle
+			Assert.Equal("AmazonaStateJumpAttack", seen[1]);
+			Assert.Contains(seen[2], new[] { "AmazonaStateSliceCharge", "AmazonaStateShootJump" });
+			Assert.Contains(seen[3], new[] { "AmazonaStateChargeShoot", "AmazonaStateJumpCharge" });
+			Assert.Equal("AmazonaStateJumpAttack", seen[4]);	// and round again
+		}
 }
 }
