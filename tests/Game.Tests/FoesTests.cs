@@ -827,5 +827,21 @@ namespace Game.Tests
 			Assert.Contains(seen[3], new[] { "AmazonaStateChargeShoot", "AmazonaStateJumpCharge" });
 			Assert.Equal("AmazonaStateJumpAttack", seen[4]);	// and round again
 		}
-}
+
+		[Fact]
+		public void AmazonaShootsAtThePlayerWhenHerJumpClipAllowsTheShot()
+		{
+			Level();
+			AmazonaEnemy amazona = Amazona();
+			amazona.GetComponentInChildren<AmazonaStateJumpAttack>().bullet = Resources.Load<GameObject>("Prefabs/Enemies/Projectile");
+			Loop.Run(60 * 2 + 50, 1f / 60f);
+			Assert.Equal("AmazonaStateJumpAttack", State(amazona.gameObject));
+			Assert.Null(UnityEngine.Object.FindObjectOfType<Projectile>());	// no shot before the clip allows it
+			amazona.GetComponent<AnimatorBase>().PlayAnimationEvent("AllowShot");	// as her jump clip's event does
+			Loop.Step(1f / 60f);
+			var shot = UnityEngine.Object.FindObjectOfType<Projectile>();
+			Assert.NotNull(shot);
+			Assert.True(shot.GetComponent<Rigidbody2D>().velocity.x < 0f);	// toward the player
+		}
+	}
 }
