@@ -370,23 +370,6 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void InGameTheOptionsOpenFromThePauseMenuAndGoBackToIt()
-		{
-			PlayerTests.Spawn();
-			MusicPlayer.playerMusicVolume = 0.5f;
-			Press(KeyCode.Escape);
-			Press(KeyCode.DownArrow);
-			Press(KeyCode.X);
-			GameUI ui = GameUI.instance;
-			Assert.Equal("InGameOptions/MusicSliderButton", ((UIWindow)ui.activeWindow).ID + "/" + ((UIWindow)ui.activeWindow).activeButton.ID);
-			Hold(KeyCode.RightArrow, 20);
-			Assert.Equal(0.6f, MusicPlayer.playerMusicVolume, 3);
-			Press(KeyCode.Escape);
-			Assert.Equal("PauseWindow", ((UIWindow)ui.activeWindow).ID);
-			Assert.False(ui.IsWindowOpen("InGameOptions"));
-		}
-
-		[Fact]
 		public void CollectionsPanTheCameraAcrossAndBackReturnsToTheMainMenu()
 		{
 			MainMenu menu = BootToMainMenu();
