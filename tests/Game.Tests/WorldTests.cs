@@ -275,6 +275,225 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void StageCameraFollowsPlayerOneAndCutsToPlayerTwoWhenItTransforms()
+		{
+			PlayerTests.Spawn(2);
+			PlayerController one = PlayerSpawner.PlayerOne, two = PlayerSpawner.PlayerTwo;
+			one.transform.position = new Vector3(-3f, 0f, 0f);
+			two.transform.position = new Vector3(4f, 0f, 0f);
+			GameObject go = new GameObject("Stage Camera");
+			go.SetActive(false);
+			go.AddComponent<Camera>().orthographicSize = 6f;
+			go.AddComponent<StageCamera>().bossLevel = false;
+			go.SetActive(true);
+			Loop.Run(60);
+			Assert.Equal(-3f + 0.25f * one.Looker.GetLookDirection(), go.transform.position.x, 2);
+			Assert.Equal(-1f, go.transform.position.z, 2);
+
+			PlayerSpawner.play.SetEvent(Players.Two, PlayerMessages.Transformed);
+			Loop.Run(3);
+			Assert.InRange(go.transform.position.x, -2.9f, 3f);
+			Loop.Run(60);
+			Assert.Equal(4f + 0.25f * two.Looker.GetLookDirection(), go.transform.position.x, 2);
+		}
+
+		[Fact]
+		public void CatcherTokenPressSpendsOnlyWithControlAndNoPromptAndAGainRefreshes()
+		{
+			MomoInput.Init();
+			GameInfo.SetTokensAndCredits(3, 0);
+			GameObject cam = new GameObject("Main Camera");
+			cam.tag = "MainCamera";
+			cam.AddComponent<Camera>();
+			CatcherController catcher = new GameObject("_CatcherController").AddComponent<CatcherController>();
+			GameObject hud = new GameObject("HUD");
+			hud.SetActive(false);
+			hud.AddComponent<CatcherHUD>();
+			GameObject info = new GameObject("TokenInfo");
+			info.transform.parent = hud.transform;
+			Animator anim = info.AddComponent<Animator>();
+			foreach (string text in new[] { "TokenText", "CreditsText" })
+			{
+				GameObject t = new GameObject(text);
+				t.transform.parent = info.transform;
+				t.AddComponent<TextMesh>();
+			}
+			TokenCounter_Catcher counter = info.AddComponent<TokenCounter_Catcher>();
+			counter.uuid = "TokenInfo";
+			counter.startsActive = true;
+			for (int i = 0; i < 8; i++)
+			{
+				GameObject token = new GameObject("Token" + i);
+				token.transform.parent = info.transform;
+				token.AddComponent<SpriteRenderer>();
+				token.AddComponent<Animator>();
+				counter.tokenObjs[i] = token.transform;
+			}
+			GameObject prompt = new GameObject("YesNoPrompt");
+			prompt.transform.parent = hud.transform;
+			prompt.AddComponent<UIWindow>().uuid = "YesNoPrompt";
+			hud.SetActive(true);
+			Loop.Run(2);
+			Assert.True(counter.tokenObjs[2].renderer.enabled);
+			Assert.False(counter.tokenObjs[3].renderer.enabled);
+
+			catcher.canControl = false;
+			PressSpace();
+			Assert.False(anim.IsParameterTrue("UseToken"));
+			catcher.canControl = true;
+			GameUI.instance.OpenWindow("YesNoPrompt");
+			PressSpace();
+			Assert.False(anim.IsParameterTrue("UseToken"));
+			GameUI.instance.HideWindow("YesNoPrompt");
+			PressSpace();
+			Assert.True(anim.IsParameterTrue("UseToken"));
+			Assert.False(counter.tokenObjs[0].renderer.enabled);
+			Loop.Run(30);
+			Assert.True(counter.tokenObjs[0].renderer.enabled);
+
+			GameInfo.SetTokensAndCredits(5, 0);
+			Loop.Step();
+			Assert.True(counter.tokenObjs[4].renderer.enabled);
+			Assert.Equal("5", info.transform.Find("TokenText").GetComponent<TextMesh>().text);
+		}
+
+		static void PressSpace()
+		{
+			Input.SetKey(KeyCode.Space, true);
+			Loop.Step();
+			Input.SetKey(KeyCode.Space, false);
+			Loop.Step();
+		}
+
+		[Fact]
+		public void CrystalTowerRisesWhenThePlayerEntersAndSpraysItsPooledShardsInBursts()
+		{
+			PlayerController player = PlayerTests.Spawn();
+			SoundPlayer.LoadShared();
+			Timer.AttachToLateUpdate(SoundPlayer.PlayBuffer, true);
+			GameObject.Find("Ground").tag = "Ground";
+			GameObject shard = new GameObject("Shard");
+			shard.SetActive(false);
+			shard.AddComponent<Rigidbody2D>();
+			shard.AddComponent<BoxCollider2D>().isTrigger = true;
+			ProxyCollider box = shard.AddComponent<ProxyCollider>();
+			CTP_Projectile projectile = shard.AddComponent<CTP_Projectile>();
+			projectile.autoDestroy = false;
+			projectile.sounds = new Projectile.ProjectileSounds { hit = "Enemy_CrystalTower_gethit" };
+			projectile.baseStats = new EntityStats { maxHealth = 1f, attack = shard.AddComponent<CTP_Attack>() };
+			projectile.attacks = new[] { new Attack { attackName = "Shard", attackCollider = box,
+				attackStats = new AttackStats { damage = 1f, cooldown = 10f } } };
+
+			GameObject tower = new GameObject("Tower");
+			tower.SetActive(false);
+			tower.transform.position = new Vector3(4f, 0f, 0f);
+			tower.AddComponent<Rigidbody2D>().gravityScale = 0f;
+			tower.AddComponent<BoxCollider2D>();
+			CircleCollider2D zone = tower.AddComponent<CircleCollider2D>();
+			zone.isTrigger = true;
+			zone.radius = 2f;
+			zone.offset = new Vector2(0f, 7f);
+			GameObject sprite = new GameObject("sprite");
+			sprite.transform.parent = tower.transform;
+			sprite.AddComponent<SpriteRenderer>();
+			sprite.AddComponent<CT_Shake>();
+			GameObject spawn = new GameObject("spawnpoint");
+			spawn.transform.parent = tower.transform;
+			spawn.transform.localPosition = new Vector3(0f, 2f, 0f);
+			GameObject rise = new GameObject("Rise");
+			rise.SetActive(false);
+			rise.AddComponent<Particles2D>();
+			tower.AddComponent<CT_Vfx>().riseVfxObject = rise;
+			CT_Type type = tower.AddComponent<CT_Type>();
+			CT_ProjectileAttack spray = tower.AddComponent<CT_ProjectileAttack>();
+			spray.projectileObject = shard;
+			spray.projectileCount = 3;
+			CT_Entity ct = tower.AddComponent<CT_Entity>();
+			ct.baseStats = new EntityStats { maxHealth = 3f };
+			ct.attacks = new Attack[0];
+			ct.collision = new Attack();
+			tower.SetActive(true);
+			tower.GetComponent<MoverBase>().useGravity = false;
+			Loop.Run(2);
+			type.lowProtect = false;
+			Assert.Equal(-7f, tower.transform.position.y, 3);
+
+			Loop.Run(60);
+			Assert.Equal(-7f, tower.transform.position.y, 3);
+			player.transform.position = new Vector3(2.5f, 0f, 0f);
+			Loop.Run(10);
+			Assert.True(ct.moveState);
+			Assert.True(sprite.GetComponent<CT_Shake>().enabled);
+			Loop.Run(600);
+			Assert.Equal(0f, tower.transform.position.y, 3);
+			Assert.False(ct.moveState);
+			Assert.True(spray.enabled);
+
+			List<GameObject> pool = System.Linq.Enumerable.ToList(System.Linq.Enumerable.Where(Loop.Objects, g => g.name == "Shard(Clone)"));
+			Assert.Equal(3, pool.Count);
+			// Each shard leaves the spawn point in turn, half a second apart; a burst of the whole pool is
+			// followed by a pause of three seconds. A shard that hits the ground or the player is put away until its next turn.
+			var shots = new List<int>();
+			bool[] seen = pool.ConvertAll(g => g.activeSelf).ToArray();
+			for (int frame = 0; frame < 60 * 8; frame++)
+			{
+				Loop.Step();
+				for (int k = 0; k < 3; k++)
+				{
+					if (pool[k].activeSelf && !seen[k])
+					{
+						shots.Add(frame * 3 + k);
+						Assert.Equal(new Vector3(4f, 2f, 0f), pool[k].transform.position);
+					}
+					else if (!pool[k].activeSelf && seen[k])
+						Assert.InRange(pool[k].transform.position.y, -0.1f, 2.5f);
+					seen[k] = pool[k].activeSelf;
+				}
+			}
+			Assert.True(shots.Count >= 5);
+			int first = shots.FindIndex(s => s % 3 == 0);
+			for (int n = first + 1; n < shots.Count; n++)
+			{
+				Assert.Equal((shots[n - 1] + 1) % 3, shots[n] % 3);
+				Assert.InRange(shots[n] / 3 - shots[n - 1] / 3, shots[n] % 3 == 0 ? 175 : 29, shots[n] % 3 == 0 ? 190 : 33);
+			}
+			Assert.True(pool.TrueForAll(g => g != null));
+		}
+
+		[Fact]
+		public void MusicFaderCrossfadesToTheWonderTrackWhenThePlayerTransforms()
+		{
+			PlayerController player = PlayerTests.Spawn();
+			MusicPlayer.volume = 0.5f;
+			GameObject music = new GameObject("Music");
+			music.SetActive(false);
+			music.AddComponent<AudioSource>();
+			MusicFader fader = music.AddComponent<MusicFader>();
+			fader.useTransformAudio = true;
+			fader.transformation = new MusicFader.TransformAlternates {
+				momokoMusic = Resources.Load("Audio/Music/m_level1_NORMAL") as AudioClip,
+				wonderMomoMusic = Resources.Load("Audio/Music/m_level1_WONDER") as AudioClip };
+			music.SetActive(true);
+			Loop.Run(60);
+			AudioSource momoko = fader.transformation.momokoSource, wonder = fader.transformation.wonderMomoSource;
+			Assert.Equal(0.5f, momoko.volume);
+			Assert.Equal(0f, wonder.volume);
+
+			player.Energize(40f);
+			Input.SetKey(KeyCode.S, true);
+			Loop.Step();
+			Input.SetKey(KeyCode.S, false);
+			Loop.Run(60);
+			Assert.Equal(PlayerForms.WONDER_MOMO, player.form);
+			Assert.Equal(0.5f, momoko.volume);
+			Loop.Run(90);
+			Assert.Equal(0f, momoko.volume);
+			Assert.Equal(0.5f, wonder.volume);
+			Assert.False(fader.transformation.transitioning);
+			Assert.Empty(Debug.Errors);
+		}
+
+		[Fact]
 		public void GrayscaleFadesInAndOutInAboutHalfASecond()
 		{
 			GameObject cam = new GameObject("Camera");
