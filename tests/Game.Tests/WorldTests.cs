@@ -151,6 +151,53 @@ namespace Game.Tests
 			Assert.False(GameInfo.ShoudLoadComic());
 		}
 
+		[Fact]
+		public void FadeEventsFadeTheScreenAndTheMusicAndDropTheCurtain()
+		{
+			MusicPlayer.PlayMusic(Resources.Load("Prefabs/Music/Comic1") as GameObject, 0f);
+			Loop.Step();
+			MusicFader music = MusicPlayer.GetMusic();
+			EventList list = Run(
+				new EventList.ScriptedEvent { eventType = TypeOf<FadeBGM>(), value = 0.5f, wait = false },
+				new EventList.ScriptedEvent { eventType = TypeOf<FadeEffect>(), value = 1f, duration = unchecked((int)0xFF0000FF) },
+				new EventList.ScriptedEvent { eventType = TypeOf<CurtainFallEffect>(), value = 1f, value2 = new Vector2(0f, 5f) });
+			Loop.Run(30);
+			ScreenFader fader = GameObject.Find("ScreenFader").GetComponent<ScreenFader>();
+			Assert.Equal(1f, fader.color.r);
+			Assert.InRange(fader.color.a, 0.4f, 0.6f);
+			Loop.Run(40);
+			Assert.True(music == null);
+			float top = fader.transform.position.y;
+			Loop.Run(30);
+			Assert.True(fader.transform.position.y < top);
+			Loop.Run(40);
+			Assert.True(list.IsFinished);
+			Assert.Equal(Color.black, fader.color);
+		}
+
+		[Fact]
+		public void EntityEventsTurnRotateAnimateAndJumpTheNamedEntity()
+		{
+			GameObject actor = new GameObject("Actor");
+			Animator anim = actor.AddComponent<Animator>();
+			actor.AddComponent<CinematicMover>();
+			EventList list = Run(
+				new EventList.ScriptedEvent { eventType = TypeOf<SetEntityTurn>(), conditionalTarget = "Actor", value = -1f },
+				new EventList.ScriptedEvent { eventType = TypeOf<SetEntityRotate>(), conditionalTarget = "Actor", value = 90f, wait = false },
+				new EventList.ScriptedEvent { eventType = TypeOf<SetEntityAnim>(), conditionalTarget = "Actor", eventTarget = "Wave", wait = false },
+				new EventList.ScriptedEvent { eventType = TypeOf<SetEntityJump>(), conditionalTarget = "Actor", value = 4.9f, duration = 2, value2 = new Vector2(1f, 5f), wait = false });
+			Loop.Run(31);
+			Assert.True(list.IsFinished);
+			Assert.Equal(-1f, actor.transform.localScale.x);
+			Assert.InRange(actor.transform.eulerAngles.z, 40f, 50f);
+			Assert.True(anim.GetBool("Wave") && anim.GetBool("ToJump"));
+			Assert.InRange(actor.transform.position.x, 0.3f, 1f);
+			Assert.InRange(actor.transform.position.y, 1f, 1.3f);
+			Loop.Run(40);
+			Assert.Equal(new Vector3(1f, 0f, 0f), actor.transform.position);
+			Assert.True(anim.GetBool("ToLand"));
+		}
+
 	}
 
 	/// <summary>Cameras, music and sound, the grayscale effect.</summary>
