@@ -198,6 +198,27 @@ namespace Game.Tests
 			Assert.True(anim.GetBool("ToLand"));
 		}
 
+		[Fact]
+		public void SoundEventsPlayTheirSoundsAndKillFXRemovesTheEffect()
+		{
+			SoundPlayer.LoadShared();
+			Timer.AttachToLateUpdate(SoundPlayer.PlayBuffer, true);
+			GameObject fx = new GameObject("Sparkles");
+			EventList list = Run(
+				new EventList.ScriptedEvent { eventType = TypeOf<SFXEffect>(), eventTarget = "Enemy_CrystalTower_shoot" },
+				new EventList.ScriptedEvent { eventType = TypeOf<BGMEffect>(), eventTarget = "Comic1", value = 0.5f },
+				new EventList.ScriptedEvent { eventType = TypeOf<PlayVoice>(), eventTarget = "Akiho/Akiho_002_T1", wait = false },
+				new EventList.ScriptedEvent { eventType = TypeOf<KillFX>(), conditionalTarget = "Sparkles", wait = false });
+			Loop.Run(2);
+			Assert.NotNull(GameObject.Find("Sound: Enemy_CrystalTower_shoot"));
+			Loop.Run(100);
+			Assert.True(list.IsFinished);
+			Assert.Null(GameObject.Find("Sound: Enemy_CrystalTower_shoot"));
+			Assert.True(MusicPlayer.GetMusic().audio.isPlaying);
+			Assert.True(GameObject.Find("Voice Player").GetComponent<AudioSource>().isPlaying);
+			Assert.True(fx == null);
+		}
+
 	}
 
 	/// <summary>Cameras, music and sound, the grayscale effect.</summary>
