@@ -219,6 +219,29 @@ namespace Game.Tests
 			Assert.True(fx == null);
 		}
 
+		[Fact]
+		public void BannerEventsShowTheStartAndEndBannersOnTheHUD()
+		{
+			PlayerTests.Spawn();
+			GameHUDBase hud = GameUI.instance as GameHUDBase;
+			UIPopupWindow banner = (UIPopupWindow)hud.GetWindow("PlayerMessagePrompt");
+			EventList list = Run(
+				new EventList.ScriptedEvent { eventType = TypeOf<ActivateStartBanner>(), wait = false },
+				new EventList.ScriptedEvent { eventType = TypeOf<WaitForTime>(), value = 5f },
+				new EventList.ScriptedEvent { eventType = TypeOf<ActivateEndBanner>(), wait = false });
+			Loop.Run(30);
+			Assert.True(banner.visible && hud.displayingMessage);
+			Assert.Equal("$s" + Application.loadedLevelName, banner.text.localizationKey);
+			Loop.Run(150);
+			Assert.Equal("$BeginLevel1", banner.text.localizationKey);
+			Loop.Run(140);
+			Assert.True(list.IsFinished);
+			Assert.Equal("$EndLevel", banner.text.localizationKey);
+			Assert.True(hud.displayingMessage);
+			Loop.Run(100);
+			Assert.False(hud.displayingMessage);
+		}
+
 	}
 
 	/// <summary>Cameras, music and sound, the grayscale effect.</summary>
