@@ -242,6 +242,32 @@ namespace Game.Tests
 			Assert.False(hud.displayingMessage);
 		}
 
+		[Fact]
+		public void SequenceCounterEndsTheLevelOnceSeventyFiveSpawnedEnemiesAreGone()
+		{
+			PlayerTests.Spawn();
+			SequenceCounter.ResetEnemies();
+			var foes = new List<GameObject>();
+			while (SequenceCounter.canSpawn)
+			{
+				SequenceCounter.SpawnEnemy();
+				GameObject foe = new GameObject("Foe");
+				foe.AddComponent<SequenceCounter>();
+				foes.Add(foe);
+			}
+			Assert.Equal(75, foes.Count);
+			for (int i = 1; i < foes.Count; i++) Object.Destroy(foes[i]);
+			Loop.Run(2);
+			Assert.False(SequenceCounter.allDefeated);
+			Object.Destroy(foes[0]);
+			Loop.Run(2);
+			Assert.True(SequenceCounter.allDefeated);
+			Assert.Equal("CinemaTrueAmazona", GameInfo.GetNextLevel());
+			Assert.NotEqual("Loader", Application.loadedLevelName);
+			Loop.Run(125);
+			Assert.Equal("Loader", Application.loadedLevelName);
+		}
+
 	}
 
 	/// <summary>Cameras, music and sound, the grayscale effect.</summary>
