@@ -151,6 +151,123 @@ namespace Game.Tests
 			Assert.False(GameInfo.ShoudLoadComic());
 		}
 
+		[Fact]
+		public void FadeEventsFadeTheScreenAndTheMusicAndDropTheCurtain()
+		{
+			MusicPlayer.PlayMusic(Resources.Load("Prefabs/Music/Comic1") as GameObject, 0f);
+			Loop.Step();
+			MusicFader music = MusicPlayer.GetMusic();
+			EventList list = Run(
+				new EventList.ScriptedEvent { eventType = TypeOf<FadeBGM>(), value = 0.5f, wait = false },
+				new EventList.ScriptedEvent { eventType = TypeOf<FadeEffect>(), value = 1f, duration = unchecked((int)0xFF0000FF) },
+				new EventList.ScriptedEvent { eventType = TypeOf<CurtainFallEffect>(), value = 1f, value2 = new Vector2(0f, 5f) });
+			Loop.Run(30);
+			ScreenFader fader = GameObject.Find("ScreenFader").GetComponent<ScreenFader>();
+			Assert.Equal(1f, fader.color.r);
+			Assert.InRange(fader.color.a, 0.4f, 0.6f);
+			Loop.Run(40);
+			Assert.True(music == null);
+			float top = fader.transform.position.y;
+			Loop.Run(30);
+			Assert.True(fader.transform.position.y < top);
+			Loop.Run(40);
+			Assert.True(list.IsFinished);
+			Assert.Equal(Color.black, fader.color);
+		}
+
+		[Fact]
+		public void EntityEventsTurnRotateAnimateAndJumpTheNamedEntity()
+		{
+			GameObject actor = new GameObject("Actor");
+			Animator anim = actor.AddComponent<Animator>();
+			actor.AddComponent<CinematicMover>();
+			EventList list = Run(
+				new EventList.ScriptedEvent { eventType = TypeOf<SetEntityTurn>(), conditionalTarget = "Actor", value = -1f },
+				new EventList.ScriptedEvent { eventType = TypeOf<SetEntityRotate>(), conditionalTarget = "Actor", value = 90f, wait = false },
+				new EventList.ScriptedEvent { eventType = TypeOf<SetEntityAnim>(), conditionalTarget = "Actor", eventTarget = "Wave", wait = false },
+				new EventList.ScriptedEvent { eventType = TypeOf<SetEntityJump>(), conditionalTarget = "Actor", value = 4.9f, duration = 2, value2 = new Vector2(1f, 5f), wait = false });
+			Loop.Run(31);
+			Assert.True(list.IsFinished);
+			Assert.Equal(-1f, actor.transform.localScale.x);
+			Assert.InRange(actor.transform.eulerAngles.z, 40f, 50f);
+			Assert.True(anim.GetBool("Wave") && anim.GetBool("ToJump"));
+			Assert.InRange(actor.transform.position.x, 0.3f, 1f);
+			Assert.InRange(actor.transform.position.y, 1f, 1.3f);
+			Loop.Run(40);
+			Assert.Equal(new Vector3(1f, 0f, 0f), actor.transform.position);
+			Assert.True(anim.GetBool("ToLand"));
+		}
+
+		[Fact]
+		public void SoundEventsPlayTheirSoundsAndKillFXRemovesTheEffect()
+		{
+			SoundPlayer.LoadShared();
+			Timer.AttachToLateUpdate(SoundPlayer.PlayBuffer, true);
+			GameObject fx = new GameObject("Sparkles");
+			EventList list = Run(
+				new EventList.ScriptedEvent { eventType = TypeOf<SFXEffect>(), eventTarget = "Enemy_CrystalTower_shoot" },
+				new EventList.ScriptedEvent { eventType = TypeOf<BGMEffect>(), eventTarget = "Comic1", value = 0.5f },
+				new EventList.ScriptedEvent { eventType = TypeOf<PlayVoice>(), eventTarget = "Akiho/Akiho_002_T1", wait = false },
+				new EventList.ScriptedEvent { eventType = TypeOf<KillFX>(), conditionalTarget = "Sparkles", wait = false });
+			Loop.Run(2);
+			Assert.NotNull(GameObject.Find("Sound: Enemy_CrystalTower_shoot"));
+			Loop.Run(100);
+			Assert.True(list.IsFinished);
+			Assert.Null(GameObject.Find("Sound: Enemy_CrystalTower_shoot"));
+			Assert.True(MusicPlayer.GetMusic().audio.isPlaying);
+			Assert.True(GameObject.Find("Voice Player").GetComponent<AudioSource>().isPlaying);
+			Assert.True(fx == null);
+		}
+
+		[Fact]
+		public void BannerEventsShowTheStartAndEndBannersOnTheHUD()
+		{
+			PlayerTests.Spawn();
+			GameHUDBase hud = GameUI.instance as GameHUDBase;
+			UIPopupWindow banner = (UIPopupWindow)hud.GetWindow("PlayerMessagePrompt");
+			EventList list = Run(
+				new EventList.ScriptedEvent { eventType = TypeOf<ActivateStartBanner>(), wait = false },
+				new EventList.ScriptedEvent { eventType = TypeOf<WaitForTime>(), value = 5f },
+				new EventList.ScriptedEvent { eventType = TypeOf<ActivateEndBanner>(), wait = false });
+			Loop.Run(30);
+			Assert.True(banner.visible && hud.displayingMessage);
+			Assert.Equal("$s" + Application.loadedLevelName, banner.text.localizationKey);
+			Loop.Run(150);
+			Assert.Equal("$BeginLevel1", banner.text.localizationKey);
+			Loop.Run(140);
+			Assert.True(list.IsFinished);
+			Assert.Equal("$EndLevel", banner.text.localizationKey);
+			Assert.True(hud.displayingMessage);
+			Loop.Run(100);
+			Assert.False(hud.displayingMessage);
+		}
+
+		[Fact]
+		public void SequenceCounterEndsTheLevelOnceSeventyFiveSpawnedEnemiesAreGone()
+		{
+			PlayerTests.Spawn();
+			SequenceCounter.ResetEnemies();
+			var foes = new List<GameObject>();
+			while (SequenceCounter.canSpawn)
+			{
+				SequenceCounter.SpawnEnemy();
+				GameObject foe = new GameObject("Foe");
+				foe.AddComponent<SequenceCounter>();
+				foes.Add(foe);
+			}
+			Assert.Equal(75, foes.Count);
+			for (int i = 1; i < foes.Count; i++) Object.Destroy(foes[i]);
+			Loop.Run(2);
+			Assert.False(SequenceCounter.allDefeated);
+			Object.Destroy(foes[0]);
+			Loop.Run(2);
+			Assert.True(SequenceCounter.allDefeated);
+			Assert.Equal("CinemaTrueAmazona", GameInfo.GetNextLevel());
+			Assert.NotEqual("Loader", Application.loadedLevelName);
+			Loop.Run(125);
+			Assert.Equal("Loader", Application.loadedLevelName);
+		}
+
 	}
 
 	/// <summary>Cameras, music and sound, the grayscale effect.</summary>
