@@ -74,7 +74,7 @@ static class Program
 				break;
 			default:
 				// a level: its camera, its bounds and info (which bring in the HUD), and the players' spawner
-				GameObject cam = new GameObject("Main Camera") { tag = "MainCamera" };
+				GameObject cam = new GameObject("Game Camera") { tag = "MainCamera" };
 				cam.AddComponent<Camera>();
 				cam.AddComponent<GameCamera>();
 				cam.AddComponent<GrayscaleEffect>();

@@ -9,28 +9,9 @@ namespace Game.Tests
 		/// <summary>A level with its floor, bounds, HUD, camera and the player, as PlayerTests starts one.</summary>
 		static PlayerController Level()
 		{
-			MomoInput.Init();
-			GameInfo.SetCurrentMode(0);
-			GameInfo.SetCurrentMode(1);
-			var ground = new GameObject("Ground");
-			ground.layer = LayerMask.NameToLayer("Ground");
-			ground.transform.position = new Vector3(0f, -0.5f, 0f);
-			ground.AddComponent<BoxCollider2D>().size = new Vector2(200f, 1f);
-			var level = new GameObject("Level");
-			level.SetActive(false);
-			var bounds = level.AddComponent<WorldBoundaries>();
-			bounds.leftBounds = -100f; bounds.rightBounds = 100f; bounds.deathHeight = -20f;
-			level.AddComponent<LevelInfo>().levelBounds = bounds;
-			level.SetActive(true);
-			var cam = new GameObject("Game Camera");
-			cam.tag = "MainCamera";
-			cam.AddComponent<Camera>();
-			cam.AddComponent<GameCamera>();
-			cam.AddComponent<GrayscaleEffect>();
-			cam.AddComponent<TiranoCamera>();
-			new GameObject("Players").AddComponent<PlayerSpawner>();
-			Loop.Run(2);
-			return PlayerSpawner.player;
+			PlayerController player = PlayerTests.Spawn();
+			Camera.main.gameObject.AddComponent<TiranoCamera>();
+			return player;
 		}
 
 		static GameObject Child(GameObject parent, string name)

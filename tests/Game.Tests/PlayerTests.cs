@@ -26,7 +26,7 @@ namespace Game.Tests
 			level.AddComponent<LevelInfo>().levelBounds = bounds;
 			level.SetActive(true);
 
-			var cam = new GameObject("Main Camera");
+			var cam = new GameObject("Game Camera");	// the name the game finds it by
 			cam.tag = "MainCamera";
 			cam.AddComponent<Camera>();
 			cam.AddComponent<GameCamera>();
