@@ -323,6 +323,8 @@ namespace Game.Tests
 			var vfx = boss.AddComponent<TAmazonaVfx>();
 			vfx.shootEffect = vfx.dashSkidEffect = vfx.dashAnticEffect = vfx.dashTrailEffect = vfx.jumpEffects = vfx.jumpLandEffect = vfx.deathEffect
 				= vfx.swordSwipeEffect = vfx.deathVfxPhase2 = vfx.swordSlamFx = new GameObject("Vfx");
+			vfx.dashAnticEffect = new GameObject("DashAntic");
+			Child(vfx.dashAnticEffect, "ChargeUp Glow").AddComponent<ParticleSystem>();
 			vfx.swordSwipeAnchor = boss.transform;
 			var shieldVfx = new GameObject("ShieldVfx");
 			shieldVfx.AddComponent<Particles2D>();
@@ -330,6 +332,7 @@ namespace Game.Tests
 			var amazona = boss.AddComponent<TAmazonaEnemy>();
 			amazona.projectileSpawnPoint = Child(boss, "FirePoint").transform;
 			amazona.slicePrefab = amazona.sparkPrefab = new GameObject("Slice");
+			amazona.GetComponent<MoverBase>().groundLayers = LayerMask.GetMask("Ground");	// she lands on the floor
 			Stats(amazona, 3f);
 			boss.SetActive(true);
 			return amazona;
@@ -357,6 +360,22 @@ namespace Game.Tests
 			Assert.Equal("TAmazonaStateIdle", State(amazona.gameObject));
 		}
 
+
+		[Fact]
+		public void TAmazonaGroundStabChargeScreenAndSliceJumpHellEachHandBackToIdle()
+		{
+			Level();
+			TAmazonaEnemy amazona = TAmazona();
+			Loop.Run(60 * 2 + 20, 1f / 60f);
+			foreach (string attack in new[] { TAmazonaStates.Attack2, TAmazonaStates.Attack4, TAmazonaStates.Attack5 })
+			{
+				amazona.ChangeState(attack);
+				Loop.Run(2);
+				Assert.Equal(attack, State(amazona.gameObject));
+				for (int i = 0; i < 60 * 15 && State(amazona.gameObject) != "TAmazonaStateIdle"; i++) Loop.Step(1f / 60f);
+				Assert.Equal("TAmazonaStateIdle", State(amazona.gameObject));
+			}
+		}
 
 		// ---- Projectiles ----
 
