@@ -833,7 +833,7 @@ namespace Game.Tests
 		{
 			Level();
 			AmazonaEnemy amazona = Amazona();
-			amazona.GetComponentInChildren<AmazonaStateJumpAttack>().bullet = Resources.Load<GameObject>("Prefabs/Enemies/Projectile");
+			amazona.GetComponentInChildren<AmazonaStateJumpAttack>().bullet = Resources.Load<GameObject>("Prefabs/Enemies/AmazonaShot");
 			Loop.Run(60 * 2 + 50, 1f / 60f);
 			Assert.Equal("AmazonaStateJumpAttack", State(amazona.gameObject));
 			Assert.Null(UnityEngine.Object.FindObjectOfType<Projectile>());	// no shot before the clip allows it
@@ -842,6 +842,12 @@ namespace Game.Tests
 			var shot = UnityEngine.Object.FindObjectOfType<Projectile>();
 			Assert.NotNull(shot);
 			Assert.True(shot.GetComponent<Rigidbody2D>().velocity.x < 0f);	// toward the player
+			float x = shot.transform.position.x;
+			Loop.Run(10, 1f / 60f);
+			Assert.True(shot.transform.position.x < x - 0.5f);	// her velocity carries it: the shot's mover does not steer it
+			Loop.Run(60, 1f / 60f);
+			Assert.True(shot == null);
+			Assert.Equal(9f, PlayerSpawner.player.baseStats.health);
 		}
 	}
 }
