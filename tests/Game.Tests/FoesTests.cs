@@ -75,6 +75,7 @@ namespace Game.Tests
 			head.AddComponent<SpriteRenderer>();
 			head.AddComponent<Animator>();
 			head.AddComponent<AnimatorBase>();
+			boss.transform.Find("Sprite").gameObject.AddComponent<AnimationEventListener>();	// its clips' events reach the boss through it
 			var vfx = boss.AddComponent<TiranoVfx>();
 			vfx.introVfx = vfx.deathVfx = vfx.chompVfx = vfx.chompSurgeVfx = vfx.fireSpitVfx = vfx.fireBreathVfx = vfx.splash = new GameObject("Vfx");
 			vfx.damagedLayers = Child(boss, "Damaged");
@@ -118,6 +119,30 @@ namespace Game.Tests
 			Loop.Run(60 * 4 + 5, 1f / 60f);
 			Assert.True(tirano.vfx.damagedLayers.activeSelf);
 			Assert.Equal("TiranoStateIdle", State(tirano.gameObject));
+		}
+
+		[Fact]
+		public void TiranoSpitClipFiresFireballsThatFallOnThePlayer()
+		{
+			Level();
+			TiranoEnemy tirano = Tirano();
+			tirano.gameObject.AddComponent<TiranoFireSpit>().projectile = Resources.Load<GameObject>("Prefabs/Enemies/TiranoProjectile");
+			tirano.bodyCenter = Child(tirano.gameObject, "BodyCenter").transform;
+			tirano.bodyCenter.localPosition = new Vector3(0f, 3f, 0f);	// its mouth, above the ground
+			Loop.Run(60 * 10, 1f / 60f);
+			Loop.Run(60 * 2 + 5, 1f / 60f);
+			Assert.Equal("TiranoStateFireSpit", State(tirano.gameObject));
+			Assert.Null(UnityEngine.Object.FindObjectOfType<TiranoProjectile>());
+			tirano.transform.Find("Sprite").GetComponent<AnimationEventListener>().PlayAnimationEvent("StartSpitProjectile");	// as the spit clip's event does
+			Loop.Step(1f / 60f);
+			var spit = UnityEngine.Object.FindObjectOfType<TiranoProjectile>();
+			Assert.NotNull(spit);
+			float y = spit.transform.position.y;
+			Loop.Run(10, 1f / 60f);
+			Assert.True(spit.transform.position.y > y + 1f);	// the spit flies up
+			PlayerSpawner.player.transform.position = new Vector3(1.5f, 0f, 0f);	// under a column
+			Loop.Run(60 * 6, 1f / 60f);	// then six fireballs drop across the six columns, one on the player
+			Assert.Equal(9f, PlayerSpawner.player.baseStats.health);
 		}
 
 		[Fact]
