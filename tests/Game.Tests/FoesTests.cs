@@ -227,6 +227,26 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void DarumaJumpSpinArcsOntoThePlayerLandsAndIdles()
+		{
+			Level();
+			DarumaBossEnemy daruma = Daruma();
+			for (int i = 0; i < 60 * 6 && !daruma.GetComponent<MoverBase>().onGround; i++) Loop.Step(1f / 60f);	// fallen in onto the ground
+			daruma.GetComponent<MoverBase>().SetPosition(new Vector2(5f, 0.5f));	// standing on it: the stand-in's bodies do not stop one another as the engine's contacts do
+			daruma.ChangeState(DarumaBossStates.jump_spin);
+			Vector3 start = daruma.transform.position;
+			float top = start.y;
+			for (int i = 0; i < 60 * 4 && State(daruma.gameObject) == "DarumaBossStateAttackJumpSpin"; i++)
+			{
+				Loop.Step(1f / 60f);
+				top = Mathf.Max(top, daruma.transform.position.y);
+			}
+			Assert.Equal("DarumaBossStateIdle", State(daruma.gameObject));
+			Assert.True(top > start.y + 1.2f, "top " + top + " start " + start);	// 5 units at 6 a second: 0.83 s in the air at gravity 15, a 1.3 high arc
+			Assert.True(Mathf.Abs(daruma.transform.position.x - PlayerSpawner.player.transform.position.x) < 0.5f, "x " + daruma.transform.position.x);
+		}
+
+		[Fact]
 		public void DarumaDiesIntoItsFinale()
 		{
 			Level();
