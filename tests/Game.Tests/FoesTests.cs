@@ -78,6 +78,8 @@ namespace Game.Tests
 			boss.transform.Find("Sprite").gameObject.AddComponent<AnimationEventListener>();	// its clips' events reach the boss through it
 			var vfx = boss.AddComponent<TiranoVfx>();
 			vfx.introVfx = vfx.deathVfx = vfx.chompVfx = vfx.chompSurgeVfx = vfx.fireSpitVfx = vfx.fireBreathVfx = vfx.splash = new GameObject("Vfx");
+			vfx.fireBreathVfx = new GameObject("Breath Vfx");
+			vfx.fireBreathVfx.AddComponent<Particles2D>();
 			vfx.damagedLayers = Child(boss, "Damaged");
 			vfx.damagedLayers.SetActive(false);
 			vfx.jawUpper = vfx.jawLower = boss.transform;
@@ -85,6 +87,11 @@ namespace Game.Tests
 			tirano.bodyCenter = boss.transform;
 			tirano.attacks = new[] { new Attack { attackName = "Chomp", attackStats = new AttackStats { damage = 1f } } };
 			Stats(tirano, 20f);
+			boss.GetComponent<Rigidbody2D>().isKinematic = false;	// its chomp walks by the body's velocity
+			boss.GetComponent<Rigidbody2D>().gravityScale = 0f;
+			Child(boss, "Breath").AddComponent<BoxCollider2D>().isTrigger = true;	// its breath, where embers drop from
+			tirano.collision.attackCollider = boss.transform.Find("Breath").gameObject.AddComponent<ProxyCollider>();
+			vfx.targetOfBreath = tirano.collision.attackCollider.gameObject;
 			boss.AddComponent<BoxCollider2D>();
 			boss.SetActive(true);
 			return tirano;
@@ -160,6 +167,78 @@ namespace Game.Tests
 			Assert.NotNull(UnityEngine.Object.FindObjectOfType<EventList>());
 		}
 
+		[Fact]
+		public void TiranoChompWalksToThePlayerBitesAndGoesBackToIdle()
+		{
+			Level();
+			TiranoEnemy tirano = Tirano();
+			Loop.Run(60 * 10, 1f / 60f);
+			tirano.ChangeState(TiranoStates.Chomp);
+			Loop.Run(60, 1f / 60f);
+			Assert.InRange(tirano.transform.position.x, 2.8f, 3.2f);	// 3 a second toward the player
+			Loop.Run(60 * 5, 1f / 60f);
+			Assert.Equal("TiranoStateChomp", State(tirano.gameObject));
+			Assert.InRange(tirano.transform.position.x, -1.5f, 0f);	// its mover brakes the walk
+			Loop.Run(30, 1f / 60f);
+			Assert.Equal("TiranoStateIdle", State(tirano.gameObject));	// five seconds after it came within reach, not after its four second limit
+		}
+
+		[Fact]
+		public void TiranoFireBreathSweepsPastThePlayerEachWayDroppingEmbers()
+		{
+			Level();
+			TiranoEnemy tirano = Tirano();
+			tirano.GetComponentInChildren<TiranoStateFireBreath>().emberPrefab = Resources.Load<GameObject>("Prefabs/Enemies/TiranoEmber");
+			Loop.Run(60 * 10, 1f / 60f);
+			PlayerSpawner.player.transform.position = new Vector3(10f, 0f, 0f);
+			UnityEngine.Random.InitState(8);
+			tirano.ChangeState(TiranoStates.FireBreath);
+			float left = 99f, right = -99f;
+			bool burnt = false;
+			for (int i = 0; i < 60 * 15; i++)
+			{
+				Loop.Step(1f / 60f);
+				if (i > 60 * 4) { left = Mathf.Min(left, tirano.transform.position.x); right = Mathf.Max(right, tirano.transform.position.x); }
+				var ember = UnityEngine.Object.FindObjectOfType<TiranoEmber>();
+				if (ember != null && !burnt)
+				{
+					Assert.Equal(1f, ember.transform.position.y);
+					burnt = ember.HitByAttack(Hit(1f), null);	// kicked out, it drops wonder pickups
+				}
+			}
+			Assert.True(left < 8.5f && right > 11.5f, left + " " + right);	// it turns once it is two past the player
+			Assert.True(burnt);
+			Assert.NotNull(UnityEngine.Object.FindObjectOfType<PickupBase>());
+			Loop.Run(60 * 2, 1f / 60f);
+			Assert.Equal("TiranoStateIdle", State(tirano.gameObject));
+			Assert.Equal(0f, tirano.transform.position.y);
+		}
+
+		[Fact]
+		public void TiranoFireTraceRunsEdgeToEdgeDroppingEmbersThenGoesHome()
+		{
+			Level();
+			TiranoEnemy tirano = Tirano();
+			tirano.GetComponentInChildren<TiranoStateFireTrace>().emberPrefab = Resources.Load<GameObject>("Prefabs/Enemies/TiranoEmber");
+			Loop.Run(60 * 10, 1f / 60f);
+			UnityEngine.Random.InitState(3);
+			tirano.ChangeState(TiranoStates.FireTrace);
+			float left = 99f, right = -99f;
+			int embers = 0;
+			for (int i = 0; i < 60 * 60 && State(tirano.gameObject) == "TiranoStateFireTrace"; i++)
+			{
+				Loop.Step(1f / 60f);
+				left = Mathf.Min(left, tirano.transform.position.x);
+				right = Mathf.Max(right, tirano.transform.position.x);
+				embers = Mathf.Max(embers, UnityEngine.Object.FindObjectsOfType<TiranoEmber>().Length);
+			}
+			Assert.Equal("TiranoStateIdle", State(tirano.gameObject));
+			Assert.True(left < -9.8f && right > 23.8f, left + " " + right);
+			Assert.True(embers > 0);
+			Assert.True(Mathf.Abs(tirano.transform.position.x - 6f) <= 0.3f);	// home, within its 0.3 tolerance
+			Assert.Equal(0f, tirano.transform.position.y);
+		}
+
 		// ---- Daruma ----
 
 		static DarumaBossEnemy Daruma()
@@ -188,10 +267,12 @@ namespace Game.Tests
 				typeof(DarumaBossStateJumpOut), typeof(DarumaBossStateDeath));
 			var body = boss.GetComponent<Rigidbody2D>();
 			body.isKinematic = false;
-			body.gravityScale = 0f;	// the mover adds gravity itself
+			body.gravityScale = 0f;
 			var mover = boss.GetComponent<MoverBase>();
 			mover.baseCollider = boss.GetComponent<ProxyCollider>();
 			mover.groundLayers = LayerMask.GetMask("Ground");
+			mover.acceleration = float.PositiveInfinity;	// its jumps set the velocity of each frame, gravity and all
+			mover.useGravity = false;
 			var vfx = boss.AddComponent<DarumaBossVfx>();
 			vfx.chargingUp = vfx.dashTrail = vfx.ground = vfx.deathCircle = vfx.landing = vfx.dustKickUp = vfx.woodShards = new GameObject("Vfx");
 			Child(boss, "DarumaFinale").SetActive(false);
@@ -230,10 +311,7 @@ namespace Game.Tests
 		public void DarumaJumpSpinArcsOntoThePlayerLandsAndIdles()
 		{
 			Level();
-			DarumaBossEnemy daruma = Daruma();
-			for (int i = 0; i < 60 * 6 && !daruma.GetComponent<MoverBase>().onGround; i++) Loop.Step(1f / 60f);	// fallen in onto the ground
-			daruma.GetComponent<MoverBase>().SetPosition(new Vector2(5f, 0.5f));	// standing on it: the stand-in's bodies do not stop one another as the engine's contacts do
-			daruma.ChangeState(DarumaBossStates.jump_spin);
+			DarumaBossEnemy daruma = DarumaOnGroundIn(DarumaBossStates.jump_spin);
 			Vector3 start = daruma.transform.position;
 			float top = start.y;
 			for (int i = 0; i < 60 * 4 && State(daruma.gameObject) == "DarumaBossStateAttackJumpSpin"; i++)
@@ -244,6 +322,46 @@ namespace Game.Tests
 			Assert.Equal("DarumaBossStateIdle", State(daruma.gameObject));
 			Assert.True(top > start.y + 1.2f, "top " + top + " start " + start);	// 5 units at 6 a second: 0.83 s in the air at gravity 15, a 1.3 high arc
 			Assert.True(Mathf.Abs(daruma.transform.position.x - PlayerSpawner.player.transform.position.x) < 0.5f, "x " + daruma.transform.position.x);
+		}
+
+		/// <summary>Daruma fallen in and standing on the ground at x 5, put into the given state.</summary>
+		static DarumaBossEnemy DarumaOnGroundIn(string state)
+		{
+			DarumaBossEnemy daruma = Daruma();
+			for (int i = 0; i < 60 * 6 && !daruma.GetComponent<MoverBase>().onGround; i++) Loop.Step(1f / 60f);
+			daruma.GetComponent<MoverBase>().SetPosition(new Vector2(5f, 0.5f));	// standing, as the engine's contacts would stop it: the stand-in's bodies do not stop one another
+			daruma.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
+			daruma.ChangeState(state);
+			return daruma;
+		}
+
+		[Fact]
+		public void DarumaChargesTwoUnitsThroughThePlayerAndStops()
+		{
+			Level();
+			DarumaBossEnemy daruma = DarumaOnGroundIn(DarumaBossStates.charge);
+			Loop.Run(60, 1f / 60f);
+			Assert.Equal(5f, daruma.transform.position.x);	// winding up
+			for (int i = 0; i < 60 * 4 && State(daruma.gameObject) == "DarumaBossStateAttackCharge"; i++) Loop.Step(1f / 60f);
+			Assert.Equal("DarumaBossStateIdle", State(daruma.gameObject));
+			Assert.Equal(-2f, daruma.transform.position.x);
+		}
+
+		[Fact]
+		public void DarumaHopsTowardThePlayerLandsAndIdles()
+		{
+			Level();
+			DarumaBossEnemy daruma = DarumaOnGroundIn(DarumaBossStates.jump);
+			float top = 0f, landedX = 0f;
+			for (int i = 0; i < 60 * 4 && State(daruma.gameObject) == "DarumaBossStateAttackJump"; i++)
+			{
+				Loop.Step(1f / 60f);
+				top = Mathf.Max(top, daruma.transform.position.y);
+				if (top > 1f && landedX == 0f && daruma.GetComponent<MoverBase>().onGround) landedX = daruma.transform.position.x;
+			}
+			Assert.Equal("DarumaBossStateIdle", State(daruma.gameObject));
+			Assert.InRange(top, 4f, 5f);	// 9 up, falling by 10 a second
+			Assert.InRange(landedX, 1f, 2f);	// 2 a second toward the player for its 1.8 s in the air
 		}
 
 		[Fact]
