@@ -92,7 +92,7 @@ namespace Game.Tests
 			Child(boss, "Breath").AddComponent<BoxCollider2D>().isTrigger = true;	// its breath, where embers drop from
 			tirano.collision.attackCollider = boss.transform.Find("Breath").gameObject.AddComponent<ProxyCollider>();
 			vfx.targetOfBreath = tirano.collision.attackCollider.gameObject;
-			boss.AddComponent<BoxCollider2D>();
+			boss.GetComponent<BoxCollider2D>().offset = new Vector2(0f, 3f);	// its body stands above the embers its breath drops
 			boss.SetActive(true);
 			return tirano;
 		}
@@ -167,6 +167,18 @@ namespace Game.Tests
 			Assert.NotNull(UnityEngine.Object.FindObjectOfType<EventList>());
 		}
 
+		/// <summary>The states Tirano goes through from its idle until it reaches the given one.</summary>
+		static string Picks(TiranoEnemy tirano, string last)
+		{
+			string picks = "", state = "";
+			for (int i = 0; i < 60 * 60 && state != last; i++)
+			{
+				Loop.Step(1f / 60f);
+				if (State(tirano.gameObject) != state && (state = State(tirano.gameObject)) != TiranoStates.Idle) picks += " " + state;
+			}
+			return picks.Trim();
+		}
+
 		[Fact]
 		public void TiranoChompWalksToThePlayerBitesAndGoesBackToIdle()
 		{
@@ -191,8 +203,8 @@ namespace Game.Tests
 			tirano.GetComponentInChildren<TiranoStateFireBreath>().emberPrefab = Resources.Load<GameObject>("Prefabs/Enemies/TiranoEmber");
 			Loop.Run(60 * 10, 1f / 60f);
 			PlayerSpawner.player.transform.position = new Vector3(10f, 0f, 0f);
-			UnityEngine.Random.InitState(8);
-			tirano.ChangeState(TiranoStates.FireBreath);
+			UnityEngine.Random.InitState(7);
+			Assert.Equal("TiranoStateFireSpit TiranoStateChomp TiranoStateFireSpit TiranoStateFireBreath", Picks(tirano, TiranoStates.FireBreath));
 			float left = 99f, right = -99f;
 			bool burnt = false;
 			for (int i = 0; i < 60 * 15; i++)
@@ -221,8 +233,10 @@ namespace Game.Tests
 			TiranoEnemy tirano = Tirano();
 			tirano.GetComponentInChildren<TiranoStateFireTrace>().emberPrefab = Resources.Load<GameObject>("Prefabs/Enemies/TiranoEmber");
 			Loop.Run(60 * 10, 1f / 60f);
-			UnityEngine.Random.InitState(3);
-			tirano.ChangeState(TiranoStates.FireTrace);
+			tirano.baseStats.health = 5f;	// low health: the fourth pick is the trace
+			UnityEngine.Random.InitState(7);
+			Assert.Equal("TiranoStateFireSpit TiranoStateChomp TiranoStatePhase2Start TiranoStateFireSpit TiranoStateFireTrace", Picks(tirano, TiranoStates.FireTrace));
+			Vector3 home = tirano.transform.position;
 			float left = 99f, right = -99f;
 			int embers = 0;
 			for (int i = 0; i < 60 * 60 && State(tirano.gameObject) == "TiranoStateFireTrace"; i++)
@@ -235,7 +249,7 @@ namespace Game.Tests
 			Assert.Equal("TiranoStateIdle", State(tirano.gameObject));
 			Assert.True(left < -9.8f && right > 23.8f, left + " " + right);
 			Assert.True(embers > 0);
-			Assert.True(Mathf.Abs(tirano.transform.position.x - 6f) <= 0.3f);	// home, within its 0.3 tolerance
+			Assert.True(Mathf.Abs(tirano.transform.position.x - home.x) <= 0.3f);	// home, within its 0.3 tolerance
 			Assert.Equal(0f, tirano.transform.position.y);
 		}
 
