@@ -22,7 +22,7 @@ namespace Game.Tests
 			return go;
 		}
 
-		/// <summary>A boss object as its scene holds one: body with mover, looker, animator, attack, and the FSM child with the states.</summary>
+		/// <summary>A boss object as its scene holds one: body with mover, looker, animator, attack, and the BossFSM child with the states.</summary>
 		static GameObject Boss(string name, Vector3 at, float health, params Type[] states) { return Boss(name, at, false, states); }
 
 		/// <param name="fsmOnBoss">the states sit on the boss object itself, as TAmazona's read the looker from their own object</param>
@@ -41,7 +41,7 @@ namespace Game.Tests
 			boss.AddComponent<LookerBase>();
 			boss.AddComponent<AnimatorBase>();
 			boss.AddComponent<ProxyCollider>();
-			var fsm = (fsmOnBoss ? boss : Child(boss, "FSM")).AddComponent<BossFSM>();
+			var fsm = (fsmOnBoss ? boss : Child(boss, "BossFSM")).AddComponent<BossFSM>();
 			fsm.bossObject = boss;
 			foreach (Type t in states) fsm.gameObject.AddComponent(t);
 			return boss;
@@ -276,7 +276,7 @@ namespace Game.Tests
 				typeof(AmazonaStateChargeShoot), typeof(AmazonaStateJumpAttack), typeof(AmazonaStateJumpCharge), typeof(AmazonaStateShootJump),
 				typeof(AmazonaStateSliceCharge), typeof(AmazonaStateDefeated));
 			boss.GetComponent<MoverBase>().baseCollider = boss.GetComponent<ProxyCollider>();
-			boss.transform.Find("FSM").GetComponent<AmazonaStateDefeated>().crystals = Child(boss, "Crystals");
+			boss.transform.Find("BossFSM").GetComponent<AmazonaStateDefeated>().crystals = Child(boss, "Crystals");
 			var vfx = boss.AddComponent<AmazonaVfx>();
 			vfx.shootEffect = vfx.dashSkidEffect = vfx.dashAnticEffect = vfx.dashTrailEffect = vfx.jumpEffects = vfx.jumpLandEffect = vfx.deathEffect = vfx.swordSwipeEffect = new GameObject("Vfx");
 			vfx.swordSwipeAnchor = boss.transform;
@@ -314,7 +314,7 @@ namespace Game.Tests
 				typeof(RAmazonaStateChargeShoot), typeof(RAmazonaStateJumpCharge), typeof(RAmazonaStateShootJump), typeof(RAmazonaStateSliceCharge),
 				typeof(RAmazonaStateSliceJumpShoot), typeof(RAmazonaStateDefeated));
 			boss.GetComponent<MoverBase>().baseCollider = boss.GetComponent<ProxyCollider>();
-			boss.transform.Find("FSM").GetComponent<RAmazonaStateDefeated>().aVulnerable = Child(boss, "Vulnerable");
+			boss.transform.Find("BossFSM").GetComponent<RAmazonaStateDefeated>().aVulnerable = Child(boss, "Vulnerable");
 			var vfx = boss.AddComponent<AmazonaVfx>();
 			vfx.shootEffect = vfx.dashSkidEffect = vfx.dashAnticEffect = vfx.dashTrailEffect = vfx.jumpEffects = vfx.jumpLandEffect = vfx.deathEffect = vfx.swordSwipeEffect = new GameObject("Vfx");
 			vfx.swordSwipeAnchor = boss.transform;
@@ -420,6 +420,173 @@ namespace Game.Tests
 				for (int i = 0; i < 60 * 15 && State(amazona.gameObject) != "TAmazonaStateIdle"; i++) Loop.Step(1f / 60f);
 				Assert.Equal("TAmazonaStateIdle", State(amazona.gameObject));
 			}
+		}
+
+		[Fact]
+		public void TAmazonaStandShootStreamsShotsAtThePlayerAndItAndHerOtherJumpsHandBackToIdle()
+		{
+			PlayerController player = Level();
+			TAmazonaEnemy amazona = TAmazona();
+			amazona.GetComponent<TAmazonaStateStandShoot>().projectile = amazona.GetComponent<TAmazonaStateShootJump>().mFireball
+				= Resources.Load<GameObject>("Prefabs/Enemies/AmazonaShot");
+			Loop.Run(60 * 2 + 20, 1f / 60f);
+			// no file picks the stand shoot (TAmazonaStates names no attack for it): entered by its name
+			foreach (string attack in new[] { TAmazonaStates.TAmazonaStateStandShoot, TAmazonaStates.Attack1A, TAmazonaStates.Attack1B, TAmazonaStates.Attack0 })
+			{
+				amazona.ChangeState(attack);
+				Loop.Run(30, 1f / 60f);
+				Assert.Equal(attack, State(amazona.gameObject));
+				if (attack == TAmazonaStates.TAmazonaStateStandShoot || attack == TAmazonaStates.Attack1A)
+					amazona.GetComponent<AnimatorBase>().PlayAnimationEvent("AllowShot");	// as her shooting clips' event does
+				if (attack == TAmazonaStates.TAmazonaStateStandShoot)
+				{
+					Loop.Run(60, 1f / 60f);
+					Assert.Equal(9f, player.baseStats.health);	// her stream reached the player
+				}
+				for (int i = 0; i < 60 * 15 && State(amazona.gameObject) != "TAmazonaStateIdle"; i++) Loop.Step(1f / 60f);
+				Assert.Equal("TAmazonaStateIdle", State(amazona.gameObject));
+			}
+		}
+
+		/// <summary>A prefab as a scene field holds it: the boss its helper builds, on an inactive shelf, so it does not run and its copies do.</summary>
+		static GameObject Prefab(Component boss)
+		{
+			var shelf = new GameObject("Prefabs");
+			shelf.SetActive(false);
+			boss.gameObject.SetActive(false);
+			boss.transform.parent = shelf.transform;
+			boss.gameObject.SetActive(true);
+			return boss.gameObject;
+		}
+
+		[Fact]
+		public void TAmazonaPhaseTwoDropsHerShieldForGoodAndHerLaughLeadsToHerSubBossAndLongerCycle()
+		{
+			Level();
+			TAmazonaEnemy amazona = TAmazona();
+			amazona.GetComponent<TAmazonaStateShootJump>().mFireball = Resources.Load<GameObject>("Prefabs/Enemies/AmazonaShot");
+			var subBoss = amazona.GetComponent<TAmazonaStateSubBoss>();
+			subBoss.subBosses = new[] { Prefab(RAmazona()) };
+			subBoss.subBossDurations = new[] { 1f };
+			Loop.Run(2);
+			amazona.SetPhase2();	// no game file calls it
+			Assert.False(amazona.IsShieldActive());
+			amazona.HitByAttack(Hit(1f), null);
+			Assert.Equal(2f, amazona.baseStats.health);	// unshielded, a hit tells
+			var seen = new System.Collections.Generic.List<string>();
+			for (int i = 0; i < 60 * 60 && !seen.Contains("TAmazonaStateSliceJumpHell"); i++)
+			{
+				Loop.Step(1f / 60f);
+				string state = State(amazona.gameObject);
+				if (state == "TAmazonaStateShootJump") amazona.GetComponent<AnimatorBase>().PlayAnimationEvent("AllowShot");	// as her shoot clip's event does
+				if (state != "TAmazonaStateIdle" && (seen.Count == 0 || seen[seen.Count - 1] != state)) seen.Add(state);
+			}
+			Assert.Equal(new[] { "TAmazonaStateIntro", "TAmazonaStateSliceJump", seen[2], "TAmazonaStateGroundStab", "TAmazonaStateLaugh",
+				"TAmazonaStateSubBoss", "TAmazonaStateChargeScreen", "TAmazonaStateSliceJumpHell" }, seen);
+			Assert.Contains(seen[2], new[] { "TAmazonaStateShootJump", "TAmazonaStateJumpCharge" });
+			Assert.False(amazona.IsShieldActive());	// for good: no pose stuns her in this phase's laugh
+		}
+
+		[Fact]
+		public void TAmazonaSubBossHidesHerAndBringsInHerEarlierBossesInTurn()
+		{
+			Level();
+			TAmazonaEnemy amazona = TAmazona();
+			var subBoss = amazona.GetComponent<TAmazonaStateSubBoss>();
+			subBoss.subBosses = new[] { Prefab(RAmazona()), Prefab(Tirano()), Prefab(Daruma()) };
+			subBoss.subBossDurations = new[] { 2f, 2f, 2f };
+			Loop.Run(60 * 2 + 20, 1f / 60f);
+			GameObject sprite = amazona.transform.Find("Sprite").gameObject;
+			Vector3 at = amazona.transform.position;
+
+			amazona.ChangeState(TAmazonaStates.Phase2);
+			Assert.False(sprite.activeSelf);
+			RAmazonaEnemy[] twins = UnityEngine.Object.FindObjectsOfType<RAmazonaEnemy>();
+			Assert.Equal(2, twins.Length);
+			Assert.Equal(new[] { -6f, 6f }, new[] { twins[0].transform.position.x, twins[1].transform.position.x });	// at the side anchors
+			Assert.Equal(1000f, twins[1].baseStats.health);
+			Loop.Run(60 * 2 + 5, 1f / 60f);
+			Assert.Equal("TAmazonaStateIdle", State(amazona.gameObject));
+			Assert.True(sprite.activeSelf);
+			Assert.Equal(at, amazona.transform.position);	// back where she vanished
+			Assert.True(twins[0] == null && twins[1] == null);
+
+			amazona.ChangeState(TAmazonaStates.Phase2);
+			TiranoEnemy tirano = UnityEngine.Object.FindObjectOfType<TiranoEnemy>();
+			Assert.Equal("TiranoStateChomp", State(tirano.gameObject));
+			Assert.Equal(240f, tirano.baseStats.health);
+			Loop.Run(60 * 2 + 5, 1f / 60f);
+			Assert.Equal("TAmazonaStateIdle", State(amazona.gameObject));
+			Assert.True(tirano == null);
+
+			amazona.ChangeState(TAmazonaStates.Phase2);
+			DarumaBossEnemy daruma = UnityEngine.Object.FindObjectOfType<DarumaBossEnemy>();
+			Assert.Equal("DarumaBossStateIntro", State(daruma.gameObject));
+			Assert.Equal(6.7f, daruma.transform.position.y, 3);	// dropping in from 6.2 above the centre anchor
+			Loop.Run(60 * 2 + 5, 1f / 60f);
+			Assert.Equal("TAmazonaStateIdle", State(amazona.gameObject));
+			Assert.True(daruma == null);
+		}
+
+		[Fact]
+		public void TAmazonaSwordSlamSendsSparksThatHurtThePlayerAndDropPickupsWhenHit()
+		{
+			PlayerController player = Level();
+			TAmazonaEnemy amazona = TAmazona();
+			amazona.sparkPrefab = Resources.Load<GameObject>("Prefabs/Enemies/TAmazonaSpark");
+			Loop.Run(60 * 2 + 20, 1f / 60f);
+			player.transform.position = new Vector3(-4f, 0f, 0f);
+			amazona.ChangeState(TAmazonaStates.Attack2);	// her ground stab: its sparks go out from the slam on
+			Loop.Run(60 * 3, 1f / 60f);
+			Assert.Null(UnityEngine.Object.FindObjectOfType<TAmazonaSpark>());
+			amazona.GetComponent<AnimatorBase>().PlayAnimationEvent("PlaySwordSlam");	// as her stab clip's event does
+			Loop.Step(1f / 60f);
+			TAmazonaSpark[] sparks = UnityEngine.Object.FindObjectsOfType<TAmazonaSpark>();
+			Assert.Equal(2, sparks.Length);
+			int r = sparks[0].GetComponent<Rigidbody2D>().velocity.x > 0f ? 0 : 1;
+			TAmazonaSpark right = sparks[r], left = sparks[1 - r];
+			float x = right.transform.position.x;
+			Loop.Run(40, 1f / 60f);
+			Assert.InRange(right.transform.position.x - x, 5f, 5.5f);	// 8 a second
+			Assert.True(left == null);
+			Assert.Equal(9f, player.baseStats.health);	// the left one ran into the player
+			right.HitByAttack(Hit(1f), null);
+			Loop.Step();
+			Assert.True(right == null);
+			Assert.NotNull(UnityEngine.Object.FindObjectOfType<PickupBase>());
+		}
+
+		[Fact]
+		public void NatsuhikoPhotographsAPoseTheStageCameraTurnsToHimAndHisFlashWhitensTheScreen()
+		{
+			PlayerController player = Level();
+			TAmazona();
+			var natsuhiko = new GameObject("Natsuhiko");
+			natsuhiko.SetActive(false);
+			natsuhiko.transform.position = new Vector3(-8f, 0.5f, 0f);
+			natsuhiko.AddComponent<Animator>();
+			Child(natsuhiko, "Sprite").AddComponent<SpriteRenderer>();
+			var akiho = natsuhiko.AddComponent<TAamazonaNatsuhiko>();
+			akiho.FXPrefab = new GameObject("Photo");
+			natsuhiko.SetActive(true);
+			var view = new GameObject("Stage Camera");
+			view.AddComponent<Camera>();
+			view.AddComponent<StageCamera>();	// a boss level's
+			Loop.Run(60 * 2, 1f / 60f);
+			Assert.False(akiho.busy);
+
+			player.Pose();
+			Loop.Run(2);
+			Assert.True(akiho.busy && akiho.fightFinished);
+			Loop.Run(60, 1f / 60f);
+			Assert.Equal(-7.75f, view.transform.position.x, 3);	// on him
+			akiho.DoFlash();	// as his camera clip's event does
+			ScreenFader fader = UnityEngine.Object.FindObjectOfType<ScreenFader>();
+			Assert.Equal(Color.white, fader.color);
+			Loop.Run(30, 1f / 60f);
+			Assert.True(akiho.busy);
+			Loop.Run(40, 1f / 60f);
+			Assert.False(akiho.busy);
 		}
 
 		// ---- Projectiles ----
