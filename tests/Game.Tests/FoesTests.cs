@@ -318,10 +318,18 @@ namespace Game.Tests
 			var vfx = boss.AddComponent<AmazonaVfx>();
 			vfx.shootEffect = vfx.dashSkidEffect = vfx.dashAnticEffect = vfx.dashTrailEffect = vfx.jumpEffects = vfx.jumpLandEffect = vfx.deathEffect = vfx.swordSwipeEffect = new GameObject("Vfx");
 			vfx.swordSwipeAnchor = boss.transform;
+			Child(vfx.dashAnticEffect, "ChargeUp Glow").AddComponent<ParticleSystem>();
+			var fsm = boss.transform.Find("FSM");
+			fsm.GetComponent<RAmazonaStateChargeShoot>().shotPrefab = fsm.GetComponent<RAmazonaStateShootJump>().shotPrefab
+				= fsm.GetComponent<RAmazonaStateSliceJumpShoot>().ࣇ = Resources.Load<GameObject>("Prefabs/Enemies/AmazonaShot");
+			boss.GetComponent<Rigidbody2D>().isKinematic = false;
+			boss.GetComponent<Rigidbody2D>().gravityScale = 0f;
+			boss.GetComponent<MoverBase>().groundLayers = LayerMask.GetMask("Ground");	// she stands on the floor
 			var amazona = boss.AddComponent<RAmazonaEnemy>();
 			amazona.projectileSpawnPoint = Child(boss, "FirePoint").transform;
 			amazona.swordAnchor = Child(boss, "Sword");
-			amazona.SliceShotPrefab = new GameObject("SliceShot");
+			amazona.swordAnchor.transform.localPosition = new Vector3(1f, 0f, 0f);	// ahead of her body, so her shots do not start on her own base
+			amazona.SliceShotPrefab = Resources.Load<GameObject>("Prefabs/Enemies/RAmazonaSliceShot");
 			Stats(amazona, 2f);
 			boss.SetActive(true);
 			return amazona;
@@ -355,6 +363,106 @@ namespace Game.Tests
 				Assert.True(amazona.visitedTeleport);
 			}
 			finally { GameInfo.hardEnemies = false; }
+		}
+
+		[Fact]
+		public void RAmazonaIdlePicksHerAttacksByHerCycleFacingAcrossTheArena()
+		{
+			Level();
+			UnityEngine.Random.InitState(1);	// one fixed run of her picks
+			RAmazonaEnemy amazona = RAmazona();
+			var seen = new System.Collections.Generic.List<string>();
+			for (int i = 0; i < 60 * 40 && seen.Count < 4; i++)
+			{
+				Loop.Step(1f / 60f);
+				string state = State(amazona.gameObject);
+				if (state == "RAmazonaStateIdle" || state == "RAmazonaStateIntro" || (seen.Count > 0 && seen[seen.Count - 1] == state)) continue;
+				seen.Add(state);
+				Assert.Equal(amazona.destination == amazona.anchorL ? 1 : -1, amazona.GetComponent<LookerBase>().GetLookDirection());	// idle turned her toward the far side
+				Assert.False(amazona.allowShot);	// idle cleared the last clip's shot
+				if (state.Contains("Shoot")) amazona.GetComponent<AnimatorBase>().PlayAnimationEvent("AllowShot");	// as her shoot clip's event does
+			}
+			Assert.Equal("RAmazonaStateSliceJumpShoot", seen[0]);
+			Assert.Contains(seen[1], new[] { "RAmazonaStateSliceCharge", "RAmazonaStateShootJump" });
+			Assert.Contains(seen[2], new[] { "RAmazonaStateChargeShoot", "RAmazonaStateJumpCharge" });
+			Assert.Equal("RAmazonaStateSliceJumpShoot", seen[3]);	// and round again
+		}
+
+		[Fact]
+		public void RAmazonaAttacksCarryHerBetweenHerAnchorsAndHandBackToIdle()
+		{
+			Level();
+			UnityEngine.Random.InitState(4);	// her slice jump shoot's even-odds hover comes up
+			RAmazonaEnemy amazona = RAmazona();
+			Loop.Run(2);
+			var moves = new[] {	// from her right anchor on, each from where the last ended: the state, where she ends, whether she stops at the centre on the way
+				("RAmazonaStateSliceJumpShoot", "AnchorLeft", false),	// shoots from her jump, hovers, air-dashes across
+				("RAmazonaStateChargeShoot", "AnchorLeft", true),	// dashes to the centre, jumps back
+				("RAmazonaStateJumpCharge", "AnchorRight", true),	// jumps to the centre, dashes on across
+				("RAmazonaStateShootJump", "AnchorLeft", false),	// shoots, then jumps across
+				("RAmazonaStateSliceCharge", "AnchorRight", false) };	// slices, then dashes across
+			foreach (var move in moves)
+			{
+				amazona.ChangeState(move.Item1);
+				float health = PlayerSpawner.player.baseStats.health;
+				int atCentre = 0;
+				for (int i = 0; i < 60 * 10 && State(amazona.gameObject) == move.Item1; i++)
+				{
+					if (i == 90 && (move.Item1 == RAmazonaStates.ShootJump || move.Item1 == RAmazonaStates.SliceJumpShoot))
+						amazona.GetComponent<AnimatorBase>().PlayAnimationEvent("AllowShot");	// as her shoot clip's event does: the shot she waits for
+					Loop.Step(1f / 60f);
+					if (Mathf.Abs(amazona.transform.position.x) < 0.05f) atCentre++;
+				}
+				Assert.Equal("RAmazonaStateIdle", State(amazona.gameObject));
+				Assert.Equal(move.Item1 + " to " + move.Item2, move.Item1 + " to " + amazona.destination.name);
+				Assert.Equal(amazona.destination.transform.position.x, amazona.transform.position.x);
+				Assert.True(move.Item3 == (atCentre > 30), move.Item1 + " at the centre " + atCentre);
+				if (move.Item1 == RAmazonaStates.ShootJump) Assert.Equal(health - 1f, PlayerSpawner.player.baseStats.health);	// her level shot met the player at the centre
+			}
+		}
+
+		[Fact]
+		public void RAmazonaChargeShootFiresThreeShotsTwentyDegreesApartAtThePlayer()
+		{
+			Level();
+			RAmazonaEnemy amazona = RAmazona();
+			PlayerSpawner.player.transform.position = new Vector3(-4f, 0f, 0f);	// ahead of her, away from the centre she jumps from
+			Loop.Run(2);
+			amazona.ChangeState(RAmazonaStates.ChargeShoot);
+			for (int i = 0; i < 60 * 4 && amazona.transform.position.y < 0.55f; i++) Loop.Step(1f / 60f);	// her dash, skid and jump load, up to her leap
+			Assert.Null(UnityEngine.Object.FindObjectOfType<Projectile>());
+			amazona.GetComponent<AnimatorBase>().PlayAnimationEvent("AllowShot");	// as her shoot clip's event does
+			Loop.Step(1f / 60f);
+			Projectile[] shots = UnityEngine.Object.FindObjectsOfType<Projectile>();
+			Assert.Equal(3, shots.Length);
+			Vector3 from = amazona.swordAnchor.transform.position;
+			Vector2 aim = ((Vector2)(PlayerSpawner.player.transform.position + new Vector3(0f, 1.5f, 0f) - from)).normalized;	// 1.5 above the player
+			float[] angles = Array.ConvertAll(shots, s => Vector2.Angle(aim, s.GetComponent<Rigidbody2D>().velocity));
+			Array.Sort(angles);
+			Assert.Equal(new[] { 0f, 20f, 20f }, Array.ConvertAll(angles, a => Mathf.Round(a)));
+			Assert.All(shots, s => Assert.Equal(10f, s.GetComponent<Rigidbody2D>().velocity.magnitude, 3));
+			Loop.Run(10, 1f / 60f);
+			Assert.Equal(from, amazona.swordAnchor.transform.position);	// her jump holds for 0.2 s after the shot
+			Loop.Run(60, 1f / 60f);
+			Assert.Equal(9f, PlayerSpawner.player.baseStats.health);
+		}
+
+		[Fact]
+		public void RAmazonaSwordSwipeSendsASliceAlongTheGroundIntoThePlayer()
+		{
+			Level();
+			RAmazonaEnemy amazona = RAmazona();
+			Loop.Run(2);
+			amazona.ChangeState(RAmazonaStates.SliceCharge);
+			Loop.Step(1f / 60f);
+			amazona.GetComponent<AnimatorBase>().PlayAnimationEvent("PlaySwordSwipe");	// as her slice clip's event does
+			Loop.Step(1f / 60f);
+			var slice = UnityEngine.Object.FindObjectOfType<AmazonaSlice>();
+			Assert.NotNull(slice);
+			Assert.Equal(new Vector2(-4f, 0f), slice.GetComponent<Rigidbody2D>().velocity);	// the way she faces, at the right anchor
+			Assert.True(slice.flip);
+			Loop.Run(60 + 30, 1f / 60f);
+			Assert.Equal(9f, PlayerSpawner.player.baseStats.health);
 		}
 
 		static TAmazonaEnemy TAmazona()
