@@ -451,7 +451,7 @@ namespace Game.Tests
 			vfx.shootEffect = vfx.dashSkidEffect = vfx.dashAnticEffect = vfx.dashTrailEffect = vfx.jumpEffects = vfx.jumpLandEffect = vfx.deathEffect = vfx.swordSwipeEffect = new GameObject("Vfx");
 			vfx.swordSwipeAnchor = boss.transform;
 			Child(vfx.dashAnticEffect, "ChargeUp Glow").AddComponent<ParticleSystem>();
-			var fsm = boss.transform.Find("FSM");
+			var fsm = boss.transform.Find("BossFSM");
 			fsm.GetComponent<RAmazonaStateChargeShoot>().shotPrefab = fsm.GetComponent<RAmazonaStateShootJump>().shotPrefab
 				= fsm.GetComponent<RAmazonaStateSliceJumpShoot>().ࣇ = Resources.Load<GameObject>("Prefabs/Enemies/AmazonaShot");
 			boss.GetComponent<Rigidbody2D>().isKinematic = false;
