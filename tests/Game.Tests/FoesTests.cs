@@ -261,7 +261,7 @@ namespace Game.Tests
 			manager.SetActive(false);
 			var phases = manager.AddComponent<DarumaBossPhaseManager>();
 			phases.bossHPsPerPhase = new[] { 0.7f, 0.35f };
-			manager.AddComponent<DarumaBossTowerManager>();
+			manager.AddComponent<DarumaBossTowerManager>().towerPreFab = Tower();
 			var spawner = manager.AddComponent<DarumaBossSpawner>();
 			spawner.enabled = false;
 			spawner.leftSpawn = Child(manager, "Left").transform;
@@ -362,7 +362,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void DarumaHopsTowardThePlayerLandsAndIdles()
+		public void DarumaHopsTowardThePlayerLandsAndIdlesAndFromPhaseOneOnRaisesATower()
 		{
 			Level();
 			DarumaBossEnemy daruma = DarumaOnGroundIn(DarumaBossStates.jump);
@@ -376,6 +376,13 @@ namespace Game.Tests
 			Assert.Equal("DarumaBossStateIdle", State(daruma.gameObject));
 			Assert.InRange(top, 4f, 5f);	// 9 up, falling by 10 a second
 			Assert.InRange(landedX, 1f, 2f);	// 2 a second toward the player for its 1.8 s in the air
+			Assert.Null(daruma._tower._right);
+
+			daruma.m_phaseManager.NextPhase();	// as its jump-out does: from phase one on, its landings raise a tower
+			daruma.GetComponent<MoverBase>().SetPosition(new Vector2(5f, 0.5f));
+			daruma.ChangeState(DarumaBossStates.jump);
+			for (int i = 0; i < 60 * 4 && State(daruma.gameObject) == "DarumaBossStateAttackJump"; i++) Loop.Step(1f / 60f);
+			Assert.NotNull(daruma._tower._right);
 		}
 
 		[Fact]
@@ -1229,21 +1236,27 @@ namespace Game.Tests
 			Assert.Equal(new Vector3(7f, 11f, 0f), GameObject.Find("Vfx(Clone)").transform.position);	// the boss comes in above the arena
 		}
 	
+		/// <summary>A crystal tower as the tower manager's prefab field holds one, out of sight below the level.</summary>
+		static GameObject Tower()
+		{
+			var tower = new GameObject("Tower");
+			tower.SetActive(false);
+			tower.transform.position = new Vector3(0f, -50f, 0f);
+			tower.AddComponent<Rigidbody2D>().isKinematic = true;
+			Child(tower, "sprite").AddComponent<SpriteRenderer>();
+			tower.AddComponent<MoverBase>().useGravity = false;
+			tower.AddComponent<CT_Type>();
+			Stats(tower.AddComponent<CT_Entity>(), 3f);
+			tower.SetActive(true);
+			return tower;
+		}
+
 		[Fact]
 		public void DarumaTowerManagerRaisesOneTowerOppositeThePlayer()
 		{
 			Level();
 			var manager = new GameObject("DarumaBossManager").AddComponent<DarumaBossTowerManager>();
-			manager.towerPreFab = new GameObject("Tower");
-			manager.towerPreFab.SetActive(false);
-			manager.towerPreFab.transform.position = new Vector3(0f, -50f, 0f);
-			manager.towerPreFab.AddComponent<Rigidbody2D>().isKinematic = true;
-			Child(manager.towerPreFab, "sprite").AddComponent<SpriteRenderer>();
-			manager.towerPreFab.AddComponent<MoverBase>().useGravity = false;
-			manager.towerPreFab.AddComponent<CT_Type>();
-			var ct = manager.towerPreFab.AddComponent<CT_Entity>();
-			Stats(ct, 3f);
-			manager.towerPreFab.SetActive(true);
+			manager.towerPreFab = Tower();
 			Loop.Step();
 			manager.StartTower();
 			manager.StartTower();
