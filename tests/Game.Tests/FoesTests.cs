@@ -412,6 +412,14 @@ namespace Game.Tests
 			var vfx = boss.AddComponent<AmazonaVfx>();
 			vfx.shootEffect = vfx.dashSkidEffect = vfx.dashAnticEffect = vfx.dashTrailEffect = vfx.jumpEffects = vfx.jumpLandEffect = vfx.deathEffect = vfx.swordSwipeEffect = new GameObject("Vfx");
 			vfx.swordSwipeAnchor = boss.transform;
+			Child(vfx.dashAnticEffect, "ChargeUp Glow").AddComponent<ParticleSystem>();
+			var fsm = boss.transform.Find("BossFSM");
+			fsm.GetComponent<AmazonaStateJumpAttack>().bullet = fsm.GetComponent<AmazonaStateChargeShoot>().bullet
+				= Resources.Load<GameObject>("Prefabs/Enemies/AmazonaShot");
+			fsm.GetComponent<AmazonaStateShootJump>().missilePrefab = Resources.Load<GameObject>("Prefabs/Enemies/AmazonaMissile");
+			boss.GetComponent<Rigidbody2D>().isKinematic = false;
+			boss.GetComponent<Rigidbody2D>().gravityScale = 0f;
+			boss.GetComponent<MoverBase>().groundLayers = LayerMask.GetMask("Ground");	// she lands on the floor
 			var amazona = boss.AddComponent<AmazonaEnemy>();
 			amazona.projectileSpawnPoint = Child(boss, "FirePoint").transform;
 			Stats(amazona, 3f);
@@ -1260,12 +1268,8 @@ namespace Game.Tests
 		public void AmazonaIdlePicksHerNextAttacksByHerCycle()
 		{
 			Level();
-			UnityEngine.Random.InitState(1);	// her slice and charge-shoot picks: shoot-jump and jump-charge wait on a clip's AllowShot event
+			UnityEngine.Random.InitState(1);	// her slice and charge-shoot picks: the shoot-jump waits on a clip's AllowShot event
 			AmazonaEnemy amazona = Amazona();
-			amazona.GetComponent<Rigidbody2D>().isKinematic = false;
-			amazona.GetComponent<Rigidbody2D>().gravityScale = 0f;
-			amazona.GetComponent<MoverBase>().groundLayers = LayerMask.GetMask("Ground");	// she lands on the floor
-			Child(amazona.GetComponent<AmazonaVfx>().dashAnticEffect, "ChargeUp Glow").AddComponent<ParticleSystem>();
 			var seen = new System.Collections.Generic.List<string>();
 			for (int i = 0; i < 60 * 20; i++)
 			{
@@ -1285,7 +1289,6 @@ namespace Game.Tests
 		{
 			Level();
 			AmazonaEnemy amazona = Amazona();
-			amazona.GetComponentInChildren<AmazonaStateJumpAttack>().bullet = Resources.Load<GameObject>("Prefabs/Enemies/AmazonaShot");
 			Loop.Run(60 * 2 + 50, 1f / 60f);
 			Assert.Equal("AmazonaStateJumpAttack", State(amazona.gameObject));
 			Assert.Null(UnityEngine.Object.FindObjectOfType<Projectile>());	// no shot before the clip allows it
@@ -1299,6 +1302,79 @@ namespace Game.Tests
 			Assert.True(shot.transform.position.x < x - 0.5f);	// her velocity carries it: the shot's mover does not steer it
 			Loop.Run(60, 1f / 60f);
 			Assert.True(shot == null);
+			Assert.Equal(9f, PlayerSpawner.player.baseStats.health);
+		}
+
+		[Fact]
+		public void AmazonaAttacksCarryHerBetweenHerAnchorsAndHandBackToIdle()
+		{
+			Level();
+			AmazonaEnemy amazona = Amazona();
+			Loop.Run(2);
+			var moves = new[] {	// from her right anchor on, each from where the last ended: the state, where she ends, whether she stops at the centre on the way
+				("AmazonaStateShootJump", "AnchorLeft", false),	// shoots, then jumps across
+				("AmazonaStateChargeShoot", "AnchorLeft", true),	// dashes to the centre, jumps back
+				("AmazonaStateJumpCharge", "AnchorRight", true),	// jumps to the centre, dashes on across
+				("AmazonaStateSliceCharge", "AnchorLeft", false) };	// slices, then dashes across
+			foreach (var move in moves)
+			{
+				amazona.ChangeState(move.Item1);
+				int atCentre = 0;
+				for (int i = 0; i < 60 * 10 && State(amazona.gameObject) == move.Item1; i++)
+				{
+					if (i == 30 && move.Item1 == AmazonaStates.ShootJump)
+						amazona.GetComponent<AnimatorBase>().PlayAnimationEvent("AllowShot");	// as her shoot clip's event does: the shot she waits for
+					if (i == 30 && move.Item1 == AmazonaStates.SliceCharge)
+						amazona.GetComponent<AnimatorBase>().PlayAnimationEvent("PlaySwordSwipe");	// as her slice clip's event does: the swipe's effect
+					Loop.Step(1f / 60f);
+					if (Mathf.Abs(amazona.transform.position.x) < 0.05f) atCentre++;
+				}
+				Assert.Equal("AmazonaStateIdle", State(amazona.gameObject));
+				Assert.Equal(move.Item1 + " to " + move.Item2, move.Item1 + " to " + amazona.currentAnchor.name);
+				Assert.Equal(amazona.currentAnchor.transform.position.x, amazona.transform.position.x);
+				Assert.True(move.Item3 == (atCentre > 30), move.Item1 + " at the centre " + atCentre);
+			}
+		}
+
+		[Fact]
+		public void AmazonaChargeShootFiresFromHerJumpBackAtThePlayer()
+		{
+			Level();
+			AmazonaEnemy amazona = Amazona();
+			PlayerSpawner.player.transform.position = new Vector3(-4f, 0f, 0f);	// ahead of her, away from the centre she jumps from
+			Loop.Run(2);
+			amazona.ChangeState(AmazonaStates.ChargeShoot);
+			for (int i = 0; i < 60 * 4 && amazona.transform.position.y < 0.55f; i++) Loop.Step(1f / 60f);	// her dash, skid and jump load, up to her leap
+			Assert.Null(UnityEngine.Object.FindObjectOfType<Projectile>());
+			amazona.GetComponent<AnimatorBase>().PlayAnimationEvent("AllowShot");	// as her shoot clip's event does
+			Loop.Step(1f / 60f);
+			Projectile shot = UnityEngine.Object.FindObjectOfType<Projectile>();
+			Vector3 from = amazona.firePoint.position;
+			Vector2 aim = ((Vector2)(PlayerSpawner.player.transform.position + new Vector3(0f, 1.5f, 0f) - from)).normalized;	// 1.5 above the player
+			Assert.Equal(0f, Vector2.Angle(aim, shot.GetComponent<Rigidbody2D>().velocity), 1);
+			Assert.Equal(10f, shot.GetComponent<Rigidbody2D>().velocity.magnitude, 3);
+			Loop.Run(10, 1f / 60f);
+			Assert.Equal(from, amazona.firePoint.position);	// her jump holds for 0.2 s after the shot
+			Loop.Run(60, 1f / 60f);
+			Assert.True(shot == null);
+			Assert.Equal(9f, PlayerSpawner.player.baseStats.health);
+		}
+
+		[Fact]
+		public void AmazonaShootJumpMissileFliesLevelTheWaySheFacesIntoThePlayer()
+		{
+			Level();
+			AmazonaEnemy amazona = Amazona();
+			Loop.Run(2);
+			amazona.ChangeState(AmazonaStates.ShootJump);
+			Loop.Run(20, 1f / 60f);
+			Assert.Null(UnityEngine.Object.FindObjectOfType<Projectile>());	// no missile before the clip allows it
+			amazona.GetComponent<AnimatorBase>().PlayAnimationEvent("AllowShot");	// as her shoot clip's event does
+			Loop.Step(1f / 60f);
+			var missile = UnityEngine.Object.FindObjectOfType<AmazonaProjectile>();
+			Assert.Equal(new Vector2(-10f, 0f), missile.GetComponent<Rigidbody2D>().velocity);	// she faces left at the right anchor
+			Loop.Run(60, 1f / 60f);
+			Assert.True(missile == null);
 			Assert.Equal(9f, PlayerSpawner.player.baseStats.health);
 		}
 	}
