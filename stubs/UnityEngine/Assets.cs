@@ -7,7 +7,6 @@ using System.Text;
 namespace UnityEngine
 {
 	public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-	public enum FilterMode { Point, Bilinear, Trilinear }
 	public enum TextureWrapMode { Repeat, Clamp }
 	public enum RenderTextureFormat { ARGB32, Depth, Default = 7 }
 	public enum RenderTextureReadWrite { Default, Linear, sRGB }
@@ -31,9 +30,7 @@ namespace UnityEngine
 	{
 		public virtual int width { get; set; } = 64;
 		public virtual int height { get; set; } = 64;
-		public FilterMode filterMode;
 		public TextureWrapMode wrapMode;
-		public int anisoLevel;
 		public float mipMapBias;
 	}
 
@@ -44,15 +41,9 @@ namespace UnityEngine
 		public Texture2D(int width, int height) { this.width = width; this.height = height; }
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { this.format = format; }
 		Color[] Pixels { get { return pixels ?? (pixels = new Color[Math.Max(1, width * height)]); } }
-		public Color GetPixel(int x, int y) { return Pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)]; }
-		public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) Pixels[y * width + x] = c; }
-		public Color[] GetPixels() { return (Color[])Pixels.Clone(); }
-		public void SetPixels(Color[] colors) { pixels = (Color[])colors.Clone(); }
 		public void Apply() { }
 		public void Apply(bool updateMipmaps) { }
 		public void Resize(int w, int h) { width = w; height = h; pixels = null; }
-		public static Texture2D whiteTexture { get { return new Texture2D(4, 4); } }
-		public static Texture2D blackTexture { get { return new Texture2D(4, 4); } }
 
 		/// <summary>A blank texture for an image file; its size comes from a PNG header where there is one.</summary>
 		internal static Texture2D Placeholder(string file, string name)
@@ -80,8 +71,6 @@ namespace UnityEngine
 		public bool Create() { return true; }
 		public void Release() { }
 		public bool IsCreated() { return true; }
-		public static RenderTexture GetTemporary(int width, int height) { return new RenderTexture(width, height, 0); }
-		public static void ReleaseTemporary(RenderTexture temp) { }
 	}
 
 	/// <summary>A movie: nothing plays here, so it only keeps whether it was asked to.</summary>
@@ -104,7 +93,6 @@ namespace UnityEngine
 		public float pixelsPerUnit = 100f;
 		internal Sprite(Texture2D texture) { this.texture = texture; rect = new Rect(0, 0, texture.width, texture.height); pivot = new Vector2(texture.width / 2f, texture.height / 2f); }
 		public Bounds bounds { get { return new Bounds(Vector3.zero, new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0f)); } }
-		public Rect textureRect { get { return rect; } }
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return Create(texture, rect, pivot, 100f); }
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
 		{
@@ -118,7 +106,6 @@ namespace UnityEngine
 		public int frequency { get; internal set; } = 44100;
 		public int channels { get; internal set; } = 2;
 		public int samples { get { return (int)(length * frequency); } }
-		public bool isReadyToPlay { get { return true; } }
 
 		/// <summary>A clip for a sound file: the length comes from a WAV header where there is one, else 1 second.</summary>
 		internal static AudioClip Placeholder(string file, string name)
@@ -139,7 +126,6 @@ namespace UnityEngine
 	{
 		public Material material = new Material((Shader)null);
 		public int fontSize = 16;
-		public bool dynamic = true;
 		public void RequestCharactersInTexture(string characters) { }
 		public void RequestCharactersInTexture(string characters, int size) { }
 	}
@@ -157,7 +143,6 @@ namespace UnityEngine
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
 		public Vector2 mainTextureOffset, mainTextureScale = Vector2.one;
-		public int renderQueue;
 		public Material(Shader shader) { this.shader = shader; color = Color.white; }
 		public Material(Material source) { shader = source.shader; props = new System.Collections.Generic.Dictionary<string, object>(source.props); mainTextureOffset = source.mainTextureOffset; mainTextureScale = source.mainTextureScale; }
 		T Get<T>(string n) { return props.TryGetValue(n, out object v) ? (T)v : default(T); }
@@ -167,10 +152,7 @@ namespace UnityEngine
 		public float GetFloat(string n) { return Get<float>(n); }
 		public void SetTexture(string n, Texture t) { props[n] = t; }
 		public Texture GetTexture(string n) { return Get<Texture>(n); }
-		public void SetVector(string n, Vector4 v) { props[n] = v; }
-		public bool HasProperty(string n) { return props.ContainsKey(n); }
 		public void SetTextureOffset(string n, Vector2 o) { if (n == "_MainTex") mainTextureOffset = o; props[n + "_ST_offset"] = o; }
-		public void SetTextureScale(string n, Vector2 s) { if (n == "_MainTex") mainTextureScale = s; props[n + "_ST_scale"] = s; }
 		public Vector2 GetTextureOffset(string n) { return n == "_MainTex" ? mainTextureOffset : Get<Vector2>(n + "_ST_offset"); }
 	}
 
@@ -179,12 +161,9 @@ namespace UnityEngine
 		public Vector3[] vertices = new Vector3[0];
 		public Vector3[] normals = new Vector3[0];
 		public Vector2[] uv = new Vector2[0];
-		public Vector2[] uv2 = new Vector2[0];
 		public Color[] colors = new Color[0];
-		public Color32[] colors32 = new Color32[0];
 		public int[] triangles = new int[0];
 		public Bounds bounds;
-		public int vertexCount { get { return vertices.Length; } }
 		public void Clear() { vertices = new Vector3[0]; normals = new Vector3[0]; uv = new Vector2[0]; colors = new Color[0]; triangles = new int[0]; }
 		public void RecalculateNormals() { normals = new Vector3[vertices.Length]; for (int i = 0; i < normals.Length; i++) normals[i] = Vector3.back; }
 		public void RecalculateBounds()
@@ -194,7 +173,5 @@ namespace UnityEngine
 			foreach (Vector3 v in vertices) b.Encapsulate(v);
 			bounds = b;
 		}
-		public void Optimize() { }
-		public void MarkDynamic() { }
 	}
 }

@@ -13,7 +13,6 @@ namespace UnityEngine
 	{
 		public bool orthographic = true;
 		public float orthographicSize = 5f;
-		public float fieldOfView = 60f;
 		public float nearClipPlane = 0.3f, farClipPlane = 1000f;
 		public float depth;
 		public int cullingMask = -1;
@@ -26,7 +25,6 @@ namespace UnityEngine
 		public static Camera main { get { return allCameras.FirstOrDefault(c => c.CompareTag("MainCamera")) ?? allCameras.FirstOrDefault(); } }
 		public static Camera current { get { return main; } }
 		public static Camera[] allCameras { get { return Loop.Objects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Camera>()).Where(c => c.enabled).ToArray(); } }
-		public static int allCamerasCount { get { return allCameras.Length; } }
 
 		public float aspect
 		{
@@ -58,11 +56,9 @@ namespace UnityEngine
 		public Vector3 ViewportToScreenPoint(Vector3 v) { Rect r = pixelRect; return new Vector3(r.x + v.x * r.width, r.y + v.y * r.height, v.z); }
 		public Vector3 ScreenToWorldPoint(Vector3 s) { return ViewportToWorldPoint(ScreenToViewportPoint(s)); }
 		public Vector3 WorldToScreenPoint(Vector3 p) { return ViewportToScreenPoint(WorldToViewportPoint(p)); }
-		public Ray ScreenPointToRay(Vector3 s) { return new Ray(ScreenToWorldPoint(s), transform.forward); }
 		public void Render() { }
 		public Shader replacementShader;
 		public void SetReplacementShader(Shader shader, string replacementTag) { replacementShader = shader; }
-		public void ResetReplacementShader() { replacementShader = null; }
 		internal override void CopyEngineState(Component source) { aspectOverride = ((Camera)source).aspectOverride; }
 	}
 
@@ -73,9 +69,7 @@ namespace UnityEngine
 		public Material sharedMaterial { get { return mats[0]; } set { mats[0] = value; } }
 		public Material material { get { return mats[0]; } set { mats[0] = value; } }
 		public Material[] materials { get { return mats; } set { mats = value; } }
-		public Material[] sharedMaterials { get { return mats; } set { mats = value; } }
 		public int sortingOrder, sortingLayerID;
-		public string sortingLayerName = "Default";
 		public bool castShadows, receiveShadows;
 		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
 		public virtual Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
@@ -117,17 +111,11 @@ namespace UnityEngine
 
 	public class LineRenderer : Renderer
 	{
-		public int positionCount;
 		readonly Dictionary<int, Vector3> points = new Dictionary<int, Vector3>();
-		public void SetVertexCount(int count) { positionCount = count; }
 		public void SetPosition(int index, Vector3 position) { points[index] = position; }
-		public void SetWidth(float start, float end) { }
-		public void SetColors(Color start, Color end) { }
 	}
 
 	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-	public enum TextAlignment { Left, Center, Right }
-	public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
 
 	public class TextMesh : Component
 	{
@@ -136,22 +124,16 @@ namespace UnityEngine
 		public int fontSize;
 		public float characterSize = 1f;
 		public float lineSpacing = 1f;
-		public float offsetZ;
-		public float tabSize = 4f;
 		public bool richText = true;
 		public Color color = Color.white;
 		public TextAnchor anchor;
-		public TextAlignment alignment;
-		public FontStyle fontStyle;
 	}
 
 	public class ParticleSystem : Component
 	{
 		public bool isPlaying { get; private set; }
-		public bool isStopped { get { return !isPlaying; } }
 		public bool loop = true, playOnAwake = true;
 		public float duration = 1f, startLifetime = 1f, startSpeed = 1f, startSize = 1f, emissionRate = 10f, playbackSpeed = 1f, time;
-		public Color startColor = Color.white;
 		public bool enableEmission = true;
 		public int particleCount { get; private set; }
 		public void Play() { Play(true); }
@@ -161,13 +143,11 @@ namespace UnityEngine
 		public void Pause() { isPlaying = false; }
 		public void Clear() { particleCount = 0; }
 		public void Emit(int count) { particleCount += count; }
-		public bool IsAlive() { return isPlaying; }
-		public void Simulate(float t) { time += t; }
 	}
 
 	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
 
-	public class AnimationClip : Object { public float length = 1f; public float frameRate = 30f; public bool legacy; }
+	public class AnimationClip : Object { public float length = 1f; }
 
 	public class AnimationState
 	{
@@ -184,7 +164,6 @@ namespace UnityEngine
 	{
 		readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 		public AnimationClip clip;
-		public bool playAutomatically = true;
 		public WrapMode wrapMode;
 		string playing;
 		public AnimationState this[string name] { get { return states.TryGetValue(name, out var s) ? s : null; } }
@@ -199,7 +178,6 @@ namespace UnityEngine
 		public void CrossFade(string name, float fadeLength) { Play(name); }
 		public void Stop() { playing = null; }
 		public void Stop(string name) { if (playing == name) playing = null; }
-		public bool IsPlaying(string name) { return playing == name; }
 		public bool isPlaying { get { return playing != null; } }
 		public System.Collections.IEnumerator GetEnumerator() { return states.Values.GetEnumerator(); }
 	}
@@ -209,13 +187,9 @@ namespace UnityEngine
 		internal int hash;
 		internal float normalized;
 		public bool IsName(string name) { return Animator.StringToHash(name) == hash || hash == Animator.StringToHash("Base Layer." + name); }
-		public int nameHash { get { return hash; } }
-		public int fullPathHash { get { return hash; } }
-		public int shortNameHash { get { return hash; } }
 		public float normalizedTime { get { return normalized; } }
 		public float length { get { return 1f; } }
 		public bool loop { get { return false; } }
-		public bool IsTag(string tag) { return false; }
 	}
 
 	/// <summary>The state graph of an Animator, loaded as a Resources asset: its first state and the transitions
@@ -247,7 +221,6 @@ namespace UnityEngine
 		float stateStart;
 		public float speed = 1f;
 		public RuntimeAnimatorController runtimeAnimatorController;
-		public bool applyRootMotion;
 		public AnimatorCullingMode cullingMode;
 		public string currentState { get { return names.TryGetValue(state, out var n) ? n : null; } }
 
@@ -287,10 +260,7 @@ namespace UnityEngine
 		public void CrossFade(string stateName, float transitionDuration, int layer) { Play(stateName); }
 		public void CrossFade(int stateNameHash, float transitionDuration) { Play(stateNameHash); }
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { hash = state, normalized = (Time.time - stateStart) * speed }; }
-		public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(); }
-		public bool IsInTransition(int layerIndex) { return false; }
 		public void Update(float deltaTime) { }
-		public void Rebind() { parameters.Clear(); state = 0; }
 
 		/// <summary>Once a frame after Update: enters the controller's first state, then takes the first transition whose condition holds.</summary>
 		internal void Advance()
@@ -310,11 +280,8 @@ namespace UnityEngine
 				return;
 			}
 		}
-		public int layerCount { get { return 1; } }
 		internal override void CopyEngineState(Component source) { foreach (var p in ((Animator)source).parameters) parameters[p.Key] = p.Value; }
 	}
-
-	public enum AudioRolloffMode { Logarithmic, Linear, Custom }
 
 	/// <summary>Keeps clip, volume and pitch; time advances while it plays and it stops at the clip's end unless it loops.</summary>
 	public class AudioSource : Behaviour
@@ -322,7 +289,6 @@ namespace UnityEngine
 		public AudioClip clip;
 		public float volume = 1f, pitch = 1f, pan, panStereo, spatialBlend, priority = 128, minDistance = 1f, maxDistance = 500f, dopplerLevel = 1f;
 		public bool loop, mute, playOnAwake = true, bypassEffects, ignoreListenerVolume, ignoreListenerPause;
-		public AudioRolloffMode rolloffMode;
 		bool playing, paused;
 		float startedAt, offset;
 		/// <summary>The clips PlayOneShot was asked to play, most recent last.</summary>
@@ -349,10 +315,8 @@ namespace UnityEngine
 		public int timeSamples { get { return clip == null ? 0 : (int)(time * clip.frequency); } set { time = clip == null ? 0 : value / (float)clip.frequency; } }
 		public void Play() { playing = true; paused = false; offset = 0f; startedAt = Time.time; }
 		public void Play(ulong delay) { Play(); }
-		public void PlayDelayed(float delay) { Play(); }
 		public void Stop() { playing = false; paused = false; offset = 0f; }
 		public void Pause() { if (playing && !paused) { offset = time; paused = true; } }
-		public void UnPause() { if (paused) { paused = false; startedAt = Time.time; } }
 		public double scheduledEnd = double.MaxValue;
 		public void PlayScheduled(double dspTime) { Play(); }
 		public void SetScheduledEndTime(double dspTime) { scheduledEnd = dspTime; }
@@ -362,7 +326,7 @@ namespace UnityEngine
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { }
 	}
 
-	public static class AudioSettings { public static double dspTime { get { return Time.unscaledTime; } } public static int outputSampleRate = 44100; }
+	public static class AudioSettings { public static double dspTime { get { return Time.unscaledTime; } } }
 
 	public class AudioListener : Behaviour
 	{
@@ -380,9 +344,6 @@ namespace UnityEngine
 		public static void InvalidateState() { }
 		public static void Clear(bool clearDepth, bool clearColor, Color backgroundColor) { }
 		public static void Clear(bool clearDepth, bool clearColor, Color backgroundColor, float depth) { }
-		public static void PushMatrix() { }
-		public static void PopMatrix() { }
-		public static void LoadOrtho() { }
 	}
 
 	public static class Graphics
@@ -390,7 +351,6 @@ namespace UnityEngine
 		public static void Blit(Texture source, RenderTexture dest) { }
 		public static void Blit(Texture source, RenderTexture dest, Material mat) { }
 		public static void Blit(Texture source, RenderTexture dest, Material mat, int pass) { }
-		public static void DrawTexture(Rect screenRect, Texture texture) { }
 	}
 
 	public static class Gizmos
@@ -401,8 +361,6 @@ namespace UnityEngine
 		public static void DrawWireSphere(Vector3 center, float radius) { }
 		public static void DrawSphere(Vector3 center, float radius) { }
 		public static void DrawWireCube(Vector3 center, Vector3 size) { }
-		public static void DrawCube(Vector3 center, Vector3 size) { }
-		public static void DrawIcon(Vector3 center, string name) { }
 		public static void DrawRay(Vector3 from, Vector3 direction) { }
 	}
 
@@ -415,21 +373,17 @@ namespace UnityEngine
 		public static int GetQualityLevel() { return currentLevel; }
 		public static void SetQualityLevel(int index) { currentLevel = index; }
 		public static void SetQualityLevel(int index, bool applyExpensiveChanges) { currentLevel = index; }
-		public static int vSyncCount;
-		public static int antiAliasing;
 	}
 
 	public struct Ray
 	{
 		public Vector3 origin, direction;
 		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
-		public Vector3 GetPoint(float distance) { return origin + direction * distance; }
 	}
 
 	public struct Matrix4x4
 	{
 		public static Matrix4x4 identity { get { return new Matrix4x4(); } }
-		public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s) { return new Matrix4x4(); }
 	}
 }
 

@@ -194,7 +194,6 @@ namespace UnityEngine
 		public static float realtimeSinceStartup { get { return unscaledTime; } }
 		public static float timeSinceLevelLoad { get { return time - levelLoadTime; } }
 		public static float fixedDeltaTime = 0.02f;
-		public static float fixedTime { get { return time; } }
 		public static float timeScale = 1f;
 		public static int frameCount { get; private set; }
 		internal static float levelLoadTime;
@@ -235,7 +234,6 @@ namespace UnityEngine
 		public static void DrawRay(Vector3 start, Vector3 dir) { }
 		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
 		public static void Break() { }
-		public static bool isDebugBuild { get { return false; } }
 	}
 
 	public class YieldInstruction { }

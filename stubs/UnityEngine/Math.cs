@@ -142,8 +142,6 @@ namespace UnityEngine
 			return new Vector2(factor * inNormal.x + inDirection.x, factor * inNormal.y + inDirection.y);
 		}
 
-		public static Vector2 Perpendicular(Vector2 inDirection) => new Vector2(-inDirection.y, inDirection.x);
-
 		public static Vector2 SmoothDamp(Vector2 current, Vector2 target, ref Vector2 currentVelocity, float smoothTime)
 		{
 			return SmoothDamp(current, target, ref currentVelocity, smoothTime, Mathf.Infinity, Time.deltaTime);
@@ -247,9 +245,6 @@ namespace UnityEngine
 		public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
 		public float sqrMagnitude => x * x + y * y + z * z;
 		public Vector3 normalized => Normalize(this);
-
-		public static float Magnitude(Vector3 vector) => vector.magnitude;
-		public static float SqrMagnitude(Vector3 vector) => vector.sqrMagnitude;
 
 		public static Vector3 Normalize(Vector3 value)
 		{
@@ -382,19 +377,6 @@ namespace UnityEngine
 				return vector / mag * maxLength;
 			}
 			return vector;
-		}
-
-		public static Vector3 Project(Vector3 vector, Vector3 onNormal)
-		{
-			float sqrMag = Dot(onNormal, onNormal);
-			if (sqrMag < Mathf.Epsilon)
-				return zero;
-			return onNormal * (Dot(vector, onNormal) / sqrMag);
-		}
-
-		public static Vector3 ProjectOnPlane(Vector3 vector, Vector3 planeNormal)
-		{
-			return vector - Project(vector, planeNormal);
 		}
 
 		public static Vector3 Reflect(Vector3 inDirection, Vector3 inNormal)
@@ -685,18 +667,6 @@ namespace UnityEngine
 			return new Quaternion((float)(axis.x * s), (float)(axis.y * s), (float)(axis.z * s), (float)Math.Cos(half));
 		}
 
-		public void ToAngleAxis(out float angle, out Vector3 axis)
-		{
-			Quaternion q = Normalize(this);
-			if (q.w < 0f) q = new Quaternion(-q.x, -q.y, -q.z, -q.w);
-			angle = (float)(2.0 * Math.Acos(Math.Min(1.0, q.w))) * Mathf.Rad2Deg;
-			float s = (float)Math.Sqrt(Math.Max(0.0, 1.0 - (double)q.w * q.w));
-			if (s < 0.0001f)
-				axis = Vector3.right;
-			else
-				axis = new Vector3(q.x / s, q.y / s, q.z / s);
-		}
-
 		public static Quaternion LookRotation(Vector3 forward) => LookRotation(forward, Vector3.up);
 
 		/// <summary>Rotation whose local Z axis points along forward and whose Y axis is as close to upwards as possible.</summary>
@@ -835,14 +805,6 @@ namespace UnityEngine
 			return Normalize(q);
 		}
 
-		public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegreesDelta)
-		{
-			float angle = Angle(from, to);
-			if (angle == 0f)
-				return to;
-			return SlerpUnclamped(from, to, Mathf.Min(1f, maxDegreesDelta / angle));
-		}
-
 		public static Quaternion operator *(Quaternion lhs, Quaternion rhs)
 		{
 			return new Quaternion(
@@ -930,18 +892,14 @@ namespace UnityEngine
 
 		public static Color red => new Color(1f, 0f, 0f, 1f);
 		public static Color green => new Color(0f, 1f, 0f, 1f);
-		public static Color blue => new Color(0f, 0f, 1f, 1f);
 		public static Color white => new Color(1f, 1f, 1f, 1f);
 		public static Color black => new Color(0f, 0f, 0f, 1f);
-		public static Color yellow => new Color(1f, 0.92156863f, 0.015686275f, 1f);
 		public static Color cyan => new Color(0f, 1f, 1f, 1f);
-		public static Color magenta => new Color(1f, 0f, 1f, 1f);
 		public static Color gray => new Color(0.5f, 0.5f, 0.5f, 1f);
 		public static Color grey => new Color(0.5f, 0.5f, 0.5f, 1f);
 		public static Color clear => new Color(0f, 0f, 0f, 0f);
 
 		public float grayscale => 0.299f * r + 0.587f * g + 0.114f * b;
-		public float maxColorComponent => Mathf.Max(Mathf.Max(r, g), b);
 
 		public static Color Lerp(Color a, Color b, float t)
 		{
@@ -1080,11 +1038,6 @@ namespace UnityEngine
 		}
 
 		public static Rect zero => new Rect(0f, 0f, 0f, 0f);
-
-		public static Rect MinMaxRect(float xmin, float ymin, float xmax, float ymax)
-		{
-			return new Rect(xmin, ymin, xmax - xmin, ymax - ymin);
-		}
 
 		public void Set(float x, float y, float width, float height)
 		{
@@ -1294,21 +1247,11 @@ namespace UnityEngine
 				&& point.z >= lo.z && point.z <= hi.z;
 		}
 
-		public bool Intersects(Bounds bounds)
-		{
-			Vector3 lo = min, hi = max, otherLo = bounds.min, otherHi = bounds.max;
-			return lo.x <= otherHi.x && hi.x >= otherLo.x
-				&& lo.y <= otherHi.y && hi.y >= otherLo.y
-				&& lo.z <= otherHi.z && hi.z >= otherLo.z;
-		}
-
 		public Vector3 ClosestPoint(Vector3 point)
 		{
 			Vector3 lo = min, hi = max;
 			return new Vector3(Mathf.Clamp(point.x, lo.x, hi.x), Mathf.Clamp(point.y, lo.y, hi.y), Mathf.Clamp(point.z, lo.z, hi.z));
 		}
-
-		public float SqrDistance(Vector3 point) => (ClosestPoint(point) - point).sqrMagnitude;
 
 		public static bool operator ==(Bounds lhs, Bounds rhs) => lhs.center == rhs.center && lhs.extents == rhs.extents;
 		public static bool operator !=(Bounds lhs, Bounds rhs) => !(lhs == rhs);
@@ -1395,7 +1338,6 @@ namespace UnityEngine
 		public static float Sign(float f) => f >= 0f ? 1f : -1f;
 
 		public static float Floor(float f) => (float)Math.Floor(f);
-		public static float Ceil(float f) => (float)Math.Ceiling(f);
 		/// <summary>Rounds to the nearest integer; halves go to the even one (System.Math.Round, as Unity).</summary>
 		public static float Round(float f) => (float)Math.Round(f);
 		public static int FloorToInt(float f) => (int)Math.Floor(f);
@@ -1428,36 +1370,11 @@ namespace UnityEngine
 
 		public static float LerpUnclamped(float a, float b, float t) => a + (b - a) * t;
 
-		/// <summary>Like Lerp, but goes the short way round when the angles wrap at 360 degrees.</summary>
-		public static float LerpAngle(float a, float b, float t)
-		{
-			float delta = Repeat(b - a, 360f);
-			if (delta > 180f) delta -= 360f;
-			return a + delta * Clamp01(t);
-		}
-
-		/// <summary>Where value lies between a and b, as 0..1 (0 if a equals b).</summary>
-		public static float InverseLerp(float a, float b, float value)
-		{
-			if (a != b)
-				return Clamp01((value - a) / (b - a));
-			return 0f;
-		}
-
 		public static float MoveTowards(float current, float target, float maxDelta)
 		{
 			if (Math.Abs(target - current) <= maxDelta)
 				return target;
 			return current + Sign(target - current) * maxDelta;
-		}
-
-		public static float MoveTowardsAngle(float current, float target, float maxDelta)
-		{
-			float deltaAngle = DeltaAngle(current, target);
-			if (-maxDelta < deltaAngle && deltaAngle < maxDelta)
-				return target;
-			target = current + deltaAngle;
-			return MoveTowards(current, target, maxDelta);
 		}
 
 		/// <summary>Hermite interpolation between from and to, with t clamped to 0..1.</summary>
@@ -1721,23 +1638,6 @@ namespace UnityEngine
 			return index;
 		}
 
-		public int MoveKey(int index, Keyframe key)
-		{
-			RemoveKey(index);
-			int added = AddKey(key);
-			return added;
-		}
-
-		public void RemoveKey(int index)
-		{
-			if (index < 0 || index >= m_Keys.Length)
-				throw new ArgumentOutOfRangeException(nameof(index));
-			Keyframe[] next = new Keyframe[m_Keys.Length - 1];
-			Array.Copy(m_Keys, 0, next, 0, index);
-			Array.Copy(m_Keys, index + 1, next, index, m_Keys.Length - index - 1);
-			m_Keys = next;
-		}
-
 		/// <summary>Sets both tangents of the key to the slope between its neighbours (weight unused).</summary>
 		public void SmoothTangents(int index, float weight)
 		{
@@ -1928,15 +1828,6 @@ namespace UnityEngine
 					}
 			}
 			return -1;
-		}
-
-		/// <summary>The name of the layer, or "" if it has none.</summary>
-		public static string LayerToName(int layer)
-		{
-			if (layer < 0 || layer > 31)
-				return "";
-			lock (layerNames)
-				return layerNames[layer] ?? "";
 		}
 
 		/// <summary>The mask with the bits of the named layers set; unknown names are skipped.</summary>

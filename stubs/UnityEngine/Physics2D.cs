@@ -22,11 +22,8 @@ namespace UnityEngine
 		public CollisionDetectionMode2D collisionDetectionMode;
 		public void AddTorque(float torque) { angularVelocity += torque / mass * Mathf.Rad2Deg * Time.fixedDeltaTime; }
 		bool sleeping;
-		public bool freezeRotation { get { return fixedAngle; } set { fixedAngle = value; } }
 		public Vector2 position { get { return transform.position; } set { transform.position = new Vector3(value.x, value.y, transform.position.z); } }
 		public float rotation { get { return transform.eulerAngles.z; } set { transform.eulerAngles = new Vector3(0f, 0f, value); } }
-		public void MovePosition(Vector2 p) { position = p; }
-		public void MoveRotation(float angle) { rotation = angle; }
 		public void AddForce(Vector2 force) { AddForce(force, ForceMode2D.Force); }
 		public void AddForce(Vector2 force, ForceMode2D mode) { velocity += mode == ForceMode2D.Impulse ? force / mass : force / mass * Time.fixedDeltaTime; sleeping = false; }
 		public void Sleep() { sleeping = true; }
@@ -67,7 +64,6 @@ namespace UnityEngine
 			}
 		}
 		public bool OverlapPoint(Vector2 point) { Bounds b = bounds; return point.x >= b.min.x && point.x <= b.max.x && point.y >= b.min.y && point.y <= b.max.y; }
-		public bool IsTouching(Collider2D other) { return Physics2D.Overlaps(this, other); }
 	}
 
 	public class BoxCollider2D : Collider2D { public Vector2 size = Vector2.one; protected override Vector2 LocalSize { get { return size; } } }
@@ -75,9 +71,6 @@ namespace UnityEngine
 	public class PolygonCollider2D : Collider2D
 	{
 		public Vector2[] points = { new Vector2(-0.5f, -0.5f), new Vector2(0.5f, -0.5f), new Vector2(0.5f, 0.5f), new Vector2(-0.5f, 0.5f) };
-		public int pathCount { get { return 1; } }
-		public void SetPath(int index, Vector2[] path) { points = path; }
-		public Vector2[] GetPath(int index) { return points; }
 		protected override Vector2 LocalSize
 		{
 			get
@@ -123,7 +116,6 @@ namespace UnityEngine
 
 		public static void IgnoreLayerCollision(int a, int b) { IgnoreLayerCollision(a, b, true); }
 		public static void IgnoreLayerCollision(int a, int b, bool ignore) { if (ignore) { ignoredLayers.Add((a, b)); ignoredLayers.Add((b, a)); } else { ignoredLayers.Remove((a, b)); ignoredLayers.Remove((b, a)); } }
-		public static bool GetIgnoreLayerCollision(int a, int b) { return ignoredLayers.Contains((a, b)); }
 
 		static IEnumerable<Collider2D> Colliders(int layerMask, bool triggers)
 		{
@@ -231,7 +223,6 @@ namespace UnityEngine
 			Vector2 min = Vector2.Min(a, b), max = Vector2.Max(a, b);
 			return Colliders(layerMask, raycastsHitTriggers).Where(c => { Bounds x = c.bounds; return x.min.x <= max.x && x.max.x >= min.x && x.min.y <= max.y && x.max.y >= min.y; }).ToArray();
 		}
-		public static Collider2D OverlapArea(Vector2 a, Vector2 b, int layerMask = DefaultRaycastLayers) { return OverlapAreaAll(a, b, layerMask).FirstOrDefault(); }
 		public static int OverlapAreaNonAlloc(Vector2 a, Vector2 b, Collider2D[] results, int layerMask = DefaultRaycastLayers)
 		{
 			Collider2D[] found = OverlapAreaAll(a, b, layerMask);
@@ -239,11 +230,6 @@ namespace UnityEngine
 			Array.Copy(found, results, n);
 			return n;
 		}
-		public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = DefaultRaycastLayers)
-		{
-			return Colliders(layerMask, raycastsHitTriggers).Where(c => ((Vector2)c.bounds.ClosestPoint(point) - point).sqrMagnitude <= radius * radius).ToArray();
-		}
-		public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask = DefaultRaycastLayers) { return OverlapCircleAll(point, radius, layerMask).FirstOrDefault(); }
 		public static Collider2D OverlapPoint(Vector2 point, int layerMask = DefaultRaycastLayers) { return Colliders(layerMask, raycastsHitTriggers).FirstOrDefault(c => c.OverlapPoint(point)); }
 	}
 }

@@ -24,7 +24,6 @@ namespace UnityEngine
 	{
 		public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
 		public static bool isPlaying = true;
-		public static bool isEditor { get { return false; } }
 		public static SystemLanguage systemLanguage = SystemLanguage.English;
 		public static string loadedLevelName { get; internal set; } = "";
 		public static int loadedLevel { get { return Array.IndexOf(levels, loadedLevelName); } }
@@ -64,13 +63,10 @@ namespace UnityEngine
 
 	namespace SceneManagement
 	{
-		public struct Scene { public string name; public int buildIndex; }
 		public static class SceneManager
 		{
 			public static void LoadScene(string name) { Application.LoadLevel(name); }
 			public static void LoadScene(int index) { Application.LoadLevel(index); }
-			public static AsyncOperation LoadSceneAsync(string name) { return Application.LoadLevelAsync(name); }
-			public static Scene GetActiveScene() { return new Scene { name = Application.loadedLevelName, buildIndex = Application.loadedLevel }; }
 		}
 	}
 
@@ -82,7 +78,6 @@ namespace UnityEngine
 		public static bool fullScreen;
 		public static bool showCursor = true;
 		public static int sleepTimeout = SleepTimeout.SystemSetting;
-		public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
 		public static Resolution[] resolutions = { new Resolution { width = 1280, height = 720, refreshRate = 60 }, new Resolution { width = 1920, height = 1080, refreshRate = 60 } };
 		/// <summary>As the player does, the chosen size and mode are kept in PlayerPrefs and read back at the next start.</summary>
 		public static void SetResolution(int w, int h, bool full)
@@ -101,8 +96,7 @@ namespace UnityEngine
 		public static void SetResolution(int w, int h, bool full, int preferredRefreshRate) { SetResolution(w, h, full); }
 	}
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-	public struct Touch { public int fingerId; public Vector2 position, deltaPosition; public TouchPhase phase; public int tapCount; }
+	public struct Touch { public Vector2 position, deltaPosition; }
 
 	public static class Input
 	{
@@ -116,8 +110,6 @@ namespace UnityEngine
 		};
 		public static string[] joystickNames = new string[0];
 		public static Vector3 mousePosition;
-		public static int touchCount { get { return 0; } }
-		public static bool multiTouchEnabled;
 
 		// --- the host's and tests' side ---
 		/// <summary>Holds or releases a key (or mouse button, as KeyCode.Mouse0..6) from the next frame on.</summary>
@@ -157,7 +149,6 @@ namespace UnityEngine
 			if (axisName == "Vertical") return (GetKey(KeyCode.UpArrow) || GetKey(KeyCode.W) ? 1f : 0f) - (GetKey(KeyCode.DownArrow) || GetKey(KeyCode.S) ? 1f : 0f);
 			return 0f;
 		}
-		public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
 		/// <summary>An axis's value as set in the frame before this one (cInput reads pad axes bound as buttons).</summary>
 		internal static float GetAxisBefore(string axisName) { return axesBefore.TryGetValue(axisName, out float v) ? v : 0f; }
 		public static string[] GetJoystickNames() { return joystickNames; }
@@ -194,21 +185,15 @@ namespace UnityEngine
 		static void Set(string key, string value) { Values[key] = value; Save(); }
 		public static void SetInt(string key, int value) { Set(key, value.ToString()); }
 		public static void SetFloat(string key, float value) { Set(key, value.ToString("R", System.Globalization.CultureInfo.InvariantCulture)); }
-		public static void SetString(string key, string value) { Set(key, value); }
 		public static int GetInt(string key, int defaultValue = 0) { return Values.TryGetValue(key, out var v) && int.TryParse(v, out int i) ? i : defaultValue; }
 		public static float GetFloat(string key, float defaultValue = 0f) { return Values.TryGetValue(key, out var v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float f) ? f : defaultValue; }
 		public static string GetString(string key, string defaultValue = "") { return Values.TryGetValue(key, out var v) ? v : defaultValue; }
-		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-		public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
-		public static void DeleteAll() { Values.Clear(); Save(); }
 	}
 
 	public static class SystemInfo
 	{
 		public static string deviceModel = "PC";
 		public static bool supportsImageEffects = true;
-		public static string deviceUniqueIdentifier = "stand-in";
-		public static string operatingSystem = "Linux";
 	}
 
 	public interface ILocalUser { void Authenticate(Action<bool> callback); bool authenticated { get; } string userName { get; } }
@@ -225,7 +210,6 @@ namespace UnityEngine
 		/// <summary>No one signs in here; a test may put a signed-in user in its place (as Unity's Social.Active may be replaced).</summary>
 		public static ILocalUser localUser { get; set; } = new NoUser();
 		public static void ReportProgress(string achievementID, double progress, Action<bool> callback) { if (callback != null) callback(false); }
-		public static void ShowAchievementsUI() { }
 	}
 
 	namespace SocialPlatforms.GameCenter
@@ -241,7 +225,5 @@ namespace UnityEngine
 	/// <summary>Handheld devices: not available here.</summary>
 	public static class Handheld
 	{
-		public static void Vibrate() { }
-		public static void PlayFullScreenMovie(string path) { }
 	}
 }
