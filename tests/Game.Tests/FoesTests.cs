@@ -23,8 +23,6 @@ namespace Game.Tests
 		}
 
 		/// <summary>A boss object as its scene holds one: body with mover, looker, animator, attack, and the BossFSM child with the states.</summary>
-		static GameObject Boss(string name, Vector3 at, float health, params Type[] states) { return Boss(name, at, false, states); }
-
 		/// <param name="fsmOnBoss">the states sit on the boss object itself, as TAmazona's read the looker from their own object</param>
 		static GameObject Boss(string name, Vector3 at, bool fsmOnBoss, params Type[] states)
 		{
@@ -68,7 +66,7 @@ namespace Game.Tests
 
 		static TiranoEnemy Tirano()
 		{
-			GameObject boss = Boss("Tirano", new Vector3(6f, 0f, 0f), 20f, typeof(TiranoStateIntro), typeof(TiranoStateIdle),
+			GameObject boss = Boss("Tirano", new Vector3(6f, 0f, 0f), false, typeof(TiranoStateIntro), typeof(TiranoStateIdle),
 				typeof(TiranoStateFireBreath), typeof(TiranoStateChomp), typeof(TiranoStateFireSpit), typeof(TiranoStateFireTrace),
 				typeof(TiranoStatePhase2Start), typeof(TiranoStateDeath));
 			var head = Child(boss.transform.Find("Sprite").gameObject, "Head");
@@ -276,7 +274,7 @@ namespace Game.Tests
 			manager.AddComponent<DarumaBigBossSpawn>().enabled = false;
 			manager.SetActive(true);
 
-			GameObject boss = Boss("Daruma", new Vector3(5f, 6f, 0f), 9f, typeof(DarumaBossStateIntro), typeof(DarumaBossStateIdle),
+			GameObject boss = Boss("Daruma", new Vector3(5f, 6f, 0f), false, typeof(DarumaBossStateIntro), typeof(DarumaBossStateIdle),
 				typeof(DarumaBossStateAttackJump), typeof(DarumaBossStateAttackJumpSpin), typeof(DarumaBossStateAttackCharge),
 				typeof(DarumaBossStateJumpOut), typeof(DarumaBossStateDeath));
 			var body = boss.GetComponent<Rigidbody2D>();
@@ -408,25 +406,32 @@ namespace Game.Tests
 			new GameObject("AnchorRight").transform.position = new Vector3(6f, 0.5f, 0f);
 		}
 
-		static AmazonaEnemy Amazona()
+		/// <summary>Amazona's or RAmazona's body at the right anchor: her effects, and a body that stands on the floor.</summary>
+		static GameObject AmazonaBody(string name, params Type[] states)
 		{
 			Anchors();
-			GameObject boss = Boss("Amazona", new Vector3(6f, 0.5f, 0f), 3f, typeof(AmazonaStateIntro), typeof(AmazonaStateIdle),
-				typeof(AmazonaStateChargeShoot), typeof(AmazonaStateJumpAttack), typeof(AmazonaStateJumpCharge), typeof(AmazonaStateShootJump),
-				typeof(AmazonaStateSliceCharge), typeof(AmazonaStateDefeated));
+			GameObject boss = Boss(name, new Vector3(6f, 0.5f, 0f), false, states);
 			boss.GetComponent<MoverBase>().baseCollider = boss.GetComponent<ProxyCollider>();
-			boss.transform.Find("BossFSM").GetComponent<AmazonaStateDefeated>().crystals = Child(boss, "Crystals");
 			var vfx = boss.AddComponent<AmazonaVfx>();
 			vfx.shootEffect = vfx.dashSkidEffect = vfx.dashAnticEffect = vfx.dashTrailEffect = vfx.jumpEffects = vfx.jumpLandEffect = vfx.deathEffect = vfx.swordSwipeEffect = new GameObject("Vfx");
 			vfx.swordSwipeAnchor = boss.transform;
 			Child(vfx.dashAnticEffect, "ChargeUp Glow").AddComponent<ParticleSystem>();
-			var fsm = boss.transform.Find("BossFSM");
-			fsm.GetComponent<AmazonaStateJumpAttack>().bullet = fsm.GetComponent<AmazonaStateChargeShoot>().bullet
-				= Resources.Load<GameObject>("Prefabs/Enemies/AmazonaShot");
-			fsm.GetComponent<AmazonaStateShootJump>().missilePrefab = Resources.Load<GameObject>("Prefabs/Enemies/AmazonaMissile");
 			boss.GetComponent<Rigidbody2D>().isKinematic = false;
 			boss.GetComponent<Rigidbody2D>().gravityScale = 0f;
 			boss.GetComponent<MoverBase>().groundLayers = LayerMask.GetMask("Ground");	// she lands on the floor
+			return boss;
+		}
+
+		static AmazonaEnemy Amazona()
+		{
+			GameObject boss = AmazonaBody("Amazona", typeof(AmazonaStateIntro), typeof(AmazonaStateIdle),
+				typeof(AmazonaStateChargeShoot), typeof(AmazonaStateJumpAttack), typeof(AmazonaStateJumpCharge), typeof(AmazonaStateShootJump),
+				typeof(AmazonaStateSliceCharge), typeof(AmazonaStateDefeated));
+			var fsm = boss.transform.Find("BossFSM");
+			fsm.GetComponent<AmazonaStateDefeated>().crystals = Child(boss, "Crystals");
+			fsm.GetComponent<AmazonaStateJumpAttack>().bullet = fsm.GetComponent<AmazonaStateChargeShoot>().bullet
+				= Resources.Load<GameObject>("Prefabs/Enemies/AmazonaShot");
+			fsm.GetComponent<AmazonaStateShootJump>().missilePrefab = Resources.Load<GameObject>("Prefabs/Enemies/AmazonaMissile");
 			var amazona = boss.AddComponent<AmazonaEnemy>();
 			amazona.projectileSpawnPoint = Child(boss, "FirePoint").transform;
 			Stats(amazona, 3f);
@@ -456,22 +461,13 @@ namespace Game.Tests
 
 		static RAmazonaEnemy RAmazona()
 		{
-			Anchors();
-			GameObject boss = Boss("RAmazona", new Vector3(6f, 0.5f, 0f), 2f, typeof(RAmazonaStateIntro), typeof(RAmazonaStateIdle),
+			GameObject boss = AmazonaBody("RAmazona", typeof(RAmazonaStateIntro), typeof(RAmazonaStateIdle),
 				typeof(RAmazonaStateChargeShoot), typeof(RAmazonaStateJumpCharge), typeof(RAmazonaStateShootJump), typeof(RAmazonaStateSliceCharge),
 				typeof(RAmazonaStateSliceJumpShoot), typeof(RAmazonaStateDefeated));
-			boss.GetComponent<MoverBase>().baseCollider = boss.GetComponent<ProxyCollider>();
-			boss.transform.Find("BossFSM").GetComponent<RAmazonaStateDefeated>().aVulnerable = Child(boss, "Vulnerable");
-			var vfx = boss.AddComponent<AmazonaVfx>();
-			vfx.shootEffect = vfx.dashSkidEffect = vfx.dashAnticEffect = vfx.dashTrailEffect = vfx.jumpEffects = vfx.jumpLandEffect = vfx.deathEffect = vfx.swordSwipeEffect = new GameObject("Vfx");
-			vfx.swordSwipeAnchor = boss.transform;
-			Child(vfx.dashAnticEffect, "ChargeUp Glow").AddComponent<ParticleSystem>();
 			var fsm = boss.transform.Find("BossFSM");
+			fsm.GetComponent<RAmazonaStateDefeated>().aVulnerable = Child(boss, "Vulnerable");
 			fsm.GetComponent<RAmazonaStateChargeShoot>().shotPrefab = fsm.GetComponent<RAmazonaStateShootJump>().shotPrefab
 				= fsm.GetComponent<RAmazonaStateSliceJumpShoot>().ࣇ = Resources.Load<GameObject>("Prefabs/Enemies/AmazonaShot");
-			boss.GetComponent<Rigidbody2D>().isKinematic = false;
-			boss.GetComponent<Rigidbody2D>().gravityScale = 0f;
-			boss.GetComponent<MoverBase>().groundLayers = LayerMask.GetMask("Ground");	// she stands on the floor
 			var amazona = boss.AddComponent<RAmazonaEnemy>();
 			amazona.projectileSpawnPoint = Child(boss, "FirePoint").transform;
 			amazona.swordAnchor = Child(boss, "Sword");
