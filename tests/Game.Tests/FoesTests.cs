@@ -165,16 +165,18 @@ namespace Game.Tests
 			Assert.NotNull(UnityEngine.Object.FindObjectOfType<EventList>());
 		}
 
-		/// <summary>The states Tirano goes through from its idle until it reaches the given one.</summary>
-		static string Picks(TiranoEnemy tirano, string last)
+		/// <summary>The states a boss goes into from its idle, a frame at a time, until it reaches the last one or the frames run out; each frame's state is handed to each.</summary>
+		static System.Collections.Generic.List<string> Picks(GameObject boss, string idle, string last, int frames = 60 * 60, Action<string> each = null)
 		{
-			string picks = "", state = "";
-			for (int i = 0; i < 60 * 60 && state != last; i++)
+			var picks = new System.Collections.Generic.List<string>();
+			string state = "";
+			for (int i = 0; i < frames && state != last; i++)
 			{
 				Loop.Step(1f / 60f);
-				if (State(tirano.gameObject) != state && (state = State(tirano.gameObject)) != TiranoStates.Idle) picks += " " + state;
+				if (State(boss) != state && (state = State(boss)) != idle) picks.Add(state);
+				if (each != null) each(state);
 			}
-			return picks.Trim();
+			return picks;
 		}
 
 		[Fact]
@@ -202,7 +204,7 @@ namespace Game.Tests
 			Loop.Run(60 * 10, 1f / 60f);
 			PlayerSpawner.player.transform.position = new Vector3(10f, 0f, 0f);
 			UnityEngine.Random.InitState(7);
-			Assert.Equal("TiranoStateFireSpit TiranoStateChomp TiranoStateFireSpit TiranoStateFireBreath", Picks(tirano, TiranoStates.FireBreath));
+			Assert.Equal("TiranoStateFireSpit TiranoStateChomp TiranoStateFireSpit TiranoStateFireBreath", string.Join(" ", Picks(tirano.gameObject, TiranoStates.Idle, TiranoStates.FireBreath)));
 			float left = 99f, right = -99f;
 			bool burnt = false;
 			for (int i = 0; i < 60 * 15; i++)
@@ -233,7 +235,7 @@ namespace Game.Tests
 			Loop.Run(60 * 10, 1f / 60f);
 			tirano.baseStats.health = 5f;	// low health: the fourth pick is the trace
 			UnityEngine.Random.InitState(7);
-			Assert.Equal("TiranoStateFireSpit TiranoStateChomp TiranoStatePhase2Start TiranoStateFireSpit TiranoStateFireTrace", Picks(tirano, TiranoStates.FireTrace));
+			Assert.Equal("TiranoStateFireSpit TiranoStateChomp TiranoStatePhase2Start TiranoStateFireSpit TiranoStateFireTrace", string.Join(" ", Picks(tirano.gameObject, TiranoStates.Idle, TiranoStates.FireTrace)));
 			Vector3 home = tirano.transform.position;
 			float left = 99f, right = -99f;
 			int embers = 0;
@@ -724,14 +726,10 @@ namespace Game.Tests
 			Assert.False(amazona.IsShieldActive());
 			amazona.HitByAttack(Hit(1f), null);
 			Assert.Equal(2f, amazona.baseStats.health);	// unshielded, a hit tells
-			var seen = new System.Collections.Generic.List<string>();
-			for (int i = 0; i < 60 * 60 && !seen.Contains("TAmazonaStateSliceJumpHell"); i++)
+			var seen = Picks(amazona.gameObject, "TAmazonaStateIdle", "TAmazonaStateSliceJumpHell", 60 * 60, state =>
 			{
-				Loop.Step(1f / 60f);
-				string state = State(amazona.gameObject);
 				if (state == "TAmazonaStateShootJump") amazona.GetComponent<AnimatorBase>().PlayAnimationEvent("AllowShot");	// as her shoot clip's event does
-				if (state != "TAmazonaStateIdle" && (seen.Count == 0 || seen[seen.Count - 1] != state)) seen.Add(state);
-			}
+			});
 			Assert.Equal(new[] { "TAmazonaStateIntro", "TAmazonaStateSliceJump", seen[2], "TAmazonaStateGroundStab", "TAmazonaStateLaugh",
 				"TAmazonaStateSubBoss", "TAmazonaStateChargeScreen", "TAmazonaStateSliceJumpHell" }, seen);
 			Assert.Contains(seen[2], new[] { "TAmazonaStateShootJump", "TAmazonaStateJumpCharge" });
@@ -1279,13 +1277,7 @@ namespace Game.Tests
 			Level();
 			UnityEngine.Random.InitState(1);	// her slice and charge-shoot picks: the shoot-jump waits on a clip's AllowShot event
 			AmazonaEnemy amazona = Amazona();
-			var seen = new System.Collections.Generic.List<string>();
-			for (int i = 0; i < 60 * 20; i++)
-			{
-				Loop.Step(1f / 60f);
-				string state = State(amazona.gameObject);
-				if (state != "AmazonaStateIdle" && (seen.Count == 0 || seen[seen.Count - 1] != state)) seen.Add(state);
-			}
+			var seen = Picks(amazona.gameObject, "AmazonaStateIdle", null, 60 * 20);
 			Assert.True(seen.Count >= 5, string.Join(" ", seen));	// each attack ran out and handed back to her idle
 			Assert.Equal("AmazonaStateJumpAttack", seen[1]);
 			Assert.Contains(seen[2], new[] { "AmazonaStateSliceCharge", "AmazonaStateShootJump" });
