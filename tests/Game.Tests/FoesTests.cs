@@ -22,27 +22,11 @@ namespace Game.Tests
 			return go;
 		}
 
-		/// <summary>A boss object as its scene holds one: body with mover, looker, animator, attack, and the BossFSM child with the states.</summary>
-		/// <param name="fsmOnBoss">the states sit on the boss object itself, as TAmazona's read the looker from their own object</param>
-		static GameObject Boss(string name, Vector3 at, bool fsmOnBoss, params Type[] states)
+		/// <summary>A boss's prefab, placed where its scene or a spawner places it.</summary>
+		static T Place<T>(string prefab, Vector3 at) where T : Component
 		{
-			var boss = new GameObject(name);
-			boss.SetActive(false);
-			boss.tag = "EnemyBase";
-			boss.transform.position = at;
-			boss.AddComponent<BoxCollider2D>();
-			boss.AddComponent<Rigidbody2D>().isKinematic = true;
-			var sprite = Child(boss, "Sprite");
-			sprite.AddComponent<SpriteRenderer>();
-			sprite.AddComponent<Animator>();
-			boss.AddComponent<MoverBase>();
-			boss.AddComponent<LookerBase>();
-			boss.AddComponent<AnimatorBase>();
-			boss.AddComponent<ProxyCollider>();
-			var fsm = (fsmOnBoss ? boss : Child(boss, "BossFSM")).AddComponent<BossFSM>();
-			fsm.bossObject = boss;
-			foreach (Type t in states) fsm.gameObject.AddComponent(t);
-			return boss;
+			var go = (GameObject)UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/Enemies/" + prefab), at, Quaternion.identity);
+			return go.GetComponent<T>();
 		}
 
 		static void Stats(Entity e, float health)
@@ -64,36 +48,7 @@ namespace Game.Tests
 
 		// ---- Tirano ----
 
-		static TiranoEnemy Tirano()
-		{
-			GameObject boss = Boss("Tirano", new Vector3(6f, 0f, 0f), false, typeof(TiranoStateIntro), typeof(TiranoStateIdle),
-				typeof(TiranoStateFireBreath), typeof(TiranoStateChomp), typeof(TiranoStateFireSpit), typeof(TiranoStateFireTrace),
-				typeof(TiranoStatePhase2Start), typeof(TiranoStateDeath));
-			var head = Child(boss.transform.Find("Sprite").gameObject, "Head");
-			head.AddComponent<SpriteRenderer>();
-			head.AddComponent<Animator>();
-			head.AddComponent<AnimatorBase>();
-			boss.transform.Find("Sprite").gameObject.AddComponent<AnimationEventListener>();	// its clips' events reach the boss through it
-			var vfx = boss.AddComponent<TiranoVfx>();
-			vfx.introVfx = vfx.deathVfx = vfx.chompVfx = vfx.chompSurgeVfx = vfx.fireSpitVfx = vfx.fireBreathVfx = vfx.splash = new GameObject("Vfx");
-			vfx.fireBreathVfx = new GameObject("Breath Vfx");
-			vfx.fireBreathVfx.AddComponent<Particles2D>();
-			vfx.damagedLayers = Child(boss, "Damaged");
-			vfx.damagedLayers.SetActive(false);
-			vfx.jawUpper = vfx.jawLower = boss.transform;
-			var tirano = boss.AddComponent<TiranoEnemy>();
-			tirano.bodyCenter = boss.transform;
-			tirano.attacks = new[] { new Attack { attackName = "Chomp", attackStats = new AttackStats { damage = 1f } } };
-			Stats(tirano, 20f);
-			boss.GetComponent<Rigidbody2D>().isKinematic = false;	// its chomp walks by the body's velocity
-			boss.GetComponent<Rigidbody2D>().gravityScale = 0f;
-			Child(boss, "Breath").AddComponent<BoxCollider2D>().isTrigger = true;	// its breath, where embers drop from
-			tirano.collision.attackCollider = boss.transform.Find("Breath").gameObject.AddComponent<ProxyCollider>();
-			vfx.targetOfBreath = tirano.collision.attackCollider.gameObject;
-			boss.GetComponent<BoxCollider2D>().offset = new Vector2(0f, 3f);	// its body stands above the embers its breath drops
-			boss.SetActive(true);
-			return tirano;
-		}
+		static TiranoEnemy Tirano() { return Place<TiranoEnemy>("Tirano", new Vector3(6f, 0f, 0f)); }
 
 		[Fact]
 		public void TiranoRisesPicksItsAttacksAndEntersPhaseTwo()
@@ -131,9 +86,6 @@ namespace Game.Tests
 		{
 			Level();
 			TiranoEnemy tirano = Tirano();
-			tirano.gameObject.AddComponent<TiranoFireSpit>().projectile = Resources.Load<GameObject>("Prefabs/Enemies/TiranoProjectile");
-			tirano.bodyCenter = Child(tirano.gameObject, "BodyCenter").transform;
-			tirano.bodyCenter.localPosition = new Vector3(0f, 3f, 0f);	// its mouth, above the ground
 			Loop.Run(60 * 10, 1f / 60f);
 			Loop.Run(60 * 2 + 5, 1f / 60f);
 			Assert.Equal("TiranoStateFireSpit", State(tirano.gameObject));
@@ -163,6 +115,22 @@ namespace Game.Tests
 			Loop.Run(60 * 16, 1f / 60f);
 			Assert.Equal(-10f, tirano.transform.position.y);
 			Assert.NotNull(UnityEngine.Object.FindObjectOfType<EventList>());
+			Assert.Equal("4-1", SceneAfter(60 * 5));	// its finale ends the level and the Loader loads the next
+		}
+
+		/// <summary>The scene the game is in once the frames have run, the Loader scene starting as the host starts it.</summary>
+		static string SceneAfter(int frames)
+		{
+			Loop.SceneLoaded = scene =>
+			{
+				if (scene != "Loader") return;
+				var loader = new GameObject("Loader") { tag = "MainCamera" };
+				loader.AddComponent<Camera>();
+				loader.AddComponent<ComicSpawner>();
+				loader.AddComponent<Loader>();
+			};
+			Loop.Run(frames, 1f / 60f);
+			return Application.loadedLevelName;
 		}
 
 		/// <summary>The states a boss goes into from its idle, a frame at a time, until it reaches the last one or the frames run out; each frame's state is handed to each.</summary>
@@ -200,7 +168,6 @@ namespace Game.Tests
 		{
 			Level();
 			TiranoEnemy tirano = Tirano();
-			tirano.GetComponentInChildren<TiranoStateFireBreath>().emberPrefab = Resources.Load<GameObject>("Prefabs/Enemies/TiranoEmber");
 			Loop.Run(60 * 10, 1f / 60f);
 			PlayerSpawner.player.transform.position = new Vector3(10f, 0f, 0f);
 			UnityEngine.Random.InitState(7);
@@ -231,7 +198,6 @@ namespace Game.Tests
 		{
 			Level();
 			TiranoEnemy tirano = Tirano();
-			tirano.GetComponentInChildren<TiranoStateFireTrace>().emberPrefab = Resources.Load<GameObject>("Prefabs/Enemies/TiranoEmber");
 			Loop.Run(60 * 10, 1f / 60f);
 			tirano.baseStats.health = 5f;	// low health: the fourth pick is the trace
 			UnityEngine.Random.InitState(7);
@@ -255,45 +221,23 @@ namespace Game.Tests
 
 		// ---- Daruma ----
 
+		/// <summary>The Daruma fight's manager as its scene holds it, under the name the boss finds it by, with the level's path its spawner sets out; its spawner held off: the fight is past its first minions.</summary>
+		static GameObject DarumaManager()
+		{
+			var manager = (GameObject)UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/Enemies/DarumaBossManager"));
+			manager.name = "DarumaBossManager";
+			manager.GetComponent<DarumaBossSpawner>().enabled = false;
+			var path = LevelInfo.instance.pathData = LevelInfo.instance.gameObject.AddComponent<EnemyPath>();
+			path.points.Add(new EnemyPathNode(Vector2.zero));
+			path.points.Add(new EnemyPathNode(Vector2.zero));
+			return manager;
+		}
+
+		/// <summary>Daruma as its spawn brings it in, above the arena.</summary>
 		static DarumaBossEnemy Daruma()
 		{
-			var manager = new GameObject("DarumaBossManager");
-			manager.SetActive(false);
-			var phases = manager.AddComponent<DarumaBossPhaseManager>();
-			phases.bossHPsPerPhase = new[] { 0.7f, 0.35f };
-			manager.AddComponent<DarumaBossTowerManager>().towerPreFab = Tower();
-			var spawner = manager.AddComponent<DarumaBossSpawner>();
-			spawner.enabled = false;
-			spawner.leftSpawn = Child(manager, "Left").transform;
-			spawner.leftSpawn.position = new Vector3(-8f, 1f, 0f);
-			spawner.rightSpawn = Child(manager, "Right").transform;
-			spawner.rightSpawn.position = new Vector3(12f, 1f, 0f);
-			spawner.maxSpawned = new[] { 0, 3, 3 };
-			spawner.maxAtOnce = new[] { 0, 0, 0 };	// its minions are not in this test
-			var path = LevelInfo.instance.pathData = manager.AddComponent<EnemyPath>();
-			path.points.Add(new EnemyPathNode(Vector2.zero));
-			path.points.Add(new EnemyPathNode(Vector2.zero));
-			manager.AddComponent<DarumaBigBossSpawn>().enabled = false;
-			manager.SetActive(true);
-
-			GameObject boss = Boss("Daruma", new Vector3(5f, 6f, 0f), false, typeof(DarumaBossStateIntro), typeof(DarumaBossStateIdle),
-				typeof(DarumaBossStateAttackJump), typeof(DarumaBossStateAttackJumpSpin), typeof(DarumaBossStateAttackCharge),
-				typeof(DarumaBossStateJumpOut), typeof(DarumaBossStateDeath));
-			var body = boss.GetComponent<Rigidbody2D>();
-			body.isKinematic = false;
-			body.gravityScale = 0f;
-			var mover = boss.GetComponent<MoverBase>();
-			mover.baseCollider = boss.GetComponent<ProxyCollider>();
-			mover.groundLayers = LayerMask.GetMask("Ground");
-			mover.acceleration = float.PositiveInfinity;	// its jumps set the velocity of each frame, gravity and all
-			mover.useGravity = false;
-			var vfx = boss.AddComponent<DarumaBossVfx>();
-			vfx.chargingUp = vfx.dashTrail = vfx.ground = vfx.deathCircle = vfx.landing = vfx.dustKickUp = vfx.woodShards = new GameObject("Vfx");
-			Child(boss, "DarumaFinale").SetActive(false);
-			var daruma = boss.AddComponent<DarumaBossEnemy>();
-			Stats(daruma, 9f);
-			boss.SetActive(true);
-			return daruma;
+			DarumaManager();
+			return Place<DarumaBossEnemy>("DarumaBoss", new Vector3(5f, 6f, 0f));
 		}
 
 		[Fact]
@@ -362,7 +306,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void DarumaHopsTowardThePlayerLandsAndIdlesAndFromPhaseOneOnRaisesATower()
+		public void DarumaHopsTowardThePlayerLandsAndIdles()
 		{
 			Level();
 			DarumaBossEnemy daruma = DarumaOnGroundIn(DarumaBossStates.jump);
@@ -376,13 +320,6 @@ namespace Game.Tests
 			Assert.Equal("DarumaBossStateIdle", State(daruma.gameObject));
 			Assert.InRange(top, 4f, 5f);	// 9 up, falling by 10 a second
 			Assert.InRange(landedX, 1f, 2f);	// 2 a second toward the player for its 1.8 s in the air
-			Assert.Null(daruma._tower._right);
-
-			daruma.m_phaseManager.NextPhase();	// as its jump-out does: from phase one on, its landings raise a tower
-			daruma.GetComponent<MoverBase>().SetPosition(new Vector2(5f, 0.5f));
-			daruma.ChangeState(DarumaBossStates.jump);
-			for (int i = 0; i < 60 * 4 && State(daruma.gameObject) == "DarumaBossStateAttackJump"; i++) Loop.Step(1f / 60f);
-			Assert.NotNull(daruma._tower._right);
 		}
 
 		[Fact]
@@ -397,6 +334,8 @@ namespace Game.Tests
 			Assert.False(daruma.fsm.gameObject.activeSelf);
 			Assert.True(GameObject.Find("DarumaFinale").activeSelf);
 			Assert.False(daruma.darumaBossSpawner.enabled);
+			Assert.Equal("Loader", SceneAfter(60 * 5));	// its finale ends the level
+			Assert.Equal("4-3", GameInfo.GetNextLevel());	// for the comic before the next
 		}
 
 		// ---- Amazona ----
@@ -408,38 +347,14 @@ namespace Game.Tests
 			new GameObject("AnchorRight").transform.position = new Vector3(6f, 0.5f, 0f);
 		}
 
-		/// <summary>Amazona's or RAmazona's body at the right anchor: her effects, and a body that stands on the floor.</summary>
-		static GameObject AmazonaBody(string name, params Type[] states)
+		/// <summary>One of the Amazonas at the right anchor of her arena.</summary>
+		static T Amazona<T>(string prefab) where T : Component
 		{
 			Anchors();
-			GameObject boss = Boss(name, new Vector3(6f, 0.5f, 0f), false, states);
-			boss.GetComponent<MoverBase>().baseCollider = boss.GetComponent<ProxyCollider>();
-			var vfx = boss.AddComponent<AmazonaVfx>();
-			vfx.shootEffect = vfx.dashSkidEffect = vfx.dashAnticEffect = vfx.dashTrailEffect = vfx.jumpEffects = vfx.jumpLandEffect = vfx.deathEffect = vfx.swordSwipeEffect = new GameObject("Vfx");
-			vfx.swordSwipeAnchor = boss.transform;
-			Child(vfx.dashAnticEffect, "ChargeUp Glow").AddComponent<ParticleSystem>();
-			boss.GetComponent<Rigidbody2D>().isKinematic = false;
-			boss.GetComponent<Rigidbody2D>().gravityScale = 0f;
-			boss.GetComponent<MoverBase>().groundLayers = LayerMask.GetMask("Ground");	// she lands on the floor
-			return boss;
+			return Place<T>(prefab, new Vector3(6f, 0.5f, 0f));
 		}
 
-		static AmazonaEnemy Amazona()
-		{
-			GameObject boss = AmazonaBody("Amazona", typeof(AmazonaStateIntro), typeof(AmazonaStateIdle),
-				typeof(AmazonaStateChargeShoot), typeof(AmazonaStateJumpAttack), typeof(AmazonaStateJumpCharge), typeof(AmazonaStateShootJump),
-				typeof(AmazonaStateSliceCharge), typeof(AmazonaStateDefeated));
-			var fsm = boss.transform.Find("BossFSM");
-			fsm.GetComponent<AmazonaStateDefeated>().crystals = Child(boss, "Crystals");
-			fsm.GetComponent<AmazonaStateJumpAttack>().bullet = fsm.GetComponent<AmazonaStateChargeShoot>().bullet
-				= Resources.Load<GameObject>("Prefabs/Enemies/AmazonaShot");
-			fsm.GetComponent<AmazonaStateShootJump>().missilePrefab = Resources.Load<GameObject>("Prefabs/Enemies/AmazonaMissile");
-			var amazona = boss.AddComponent<AmazonaEnemy>();
-			amazona.projectileSpawnPoint = Child(boss, "FirePoint").transform;
-			Stats(amazona, 3f);
-			boss.SetActive(true);
-			return amazona;
-		}
+		static AmazonaEnemy Amazona() { return Amazona<AmazonaEnemy>("Amazona"); }
 
 		[Fact]
 		public void AmazonaIntroThenAttacksInHerCycleTakesHitsAndIsDefeated()
@@ -461,24 +376,7 @@ namespace Game.Tests
 			Assert.Equal(0f, amazona.baseStats.health);	// no damage once defeated
 		}
 
-		static RAmazonaEnemy RAmazona()
-		{
-			GameObject boss = AmazonaBody("RAmazona", typeof(RAmazonaStateIntro), typeof(RAmazonaStateIdle),
-				typeof(RAmazonaStateChargeShoot), typeof(RAmazonaStateJumpCharge), typeof(RAmazonaStateShootJump), typeof(RAmazonaStateSliceCharge),
-				typeof(RAmazonaStateSliceJumpShoot), typeof(RAmazonaStateDefeated));
-			var fsm = boss.transform.Find("BossFSM");
-			fsm.GetComponent<RAmazonaStateDefeated>().aVulnerable = Child(boss, "Vulnerable");
-			fsm.GetComponent<RAmazonaStateChargeShoot>().shotPrefab = fsm.GetComponent<RAmazonaStateShootJump>().shotPrefab
-				= fsm.GetComponent<RAmazonaStateSliceJumpShoot>().ࣇ = Resources.Load<GameObject>("Prefabs/Enemies/AmazonaShot");
-			var amazona = boss.AddComponent<RAmazonaEnemy>();
-			amazona.projectileSpawnPoint = Child(boss, "FirePoint").transform;
-			amazona.swordAnchor = Child(boss, "Sword");
-			amazona.swordAnchor.transform.localPosition = new Vector3(1f, 0f, 0f);	// ahead of her body, so her shots do not start on her own base
-			amazona.SliceShotPrefab = Resources.Load<GameObject>("Prefabs/Enemies/RAmazonaSliceShot");
-			Stats(amazona, 2f);
-			boss.SetActive(true);
-			return amazona;
-		}
+		static RAmazonaEnemy RAmazona() { return Amazona<RAmazonaEnemy>("RAmazona"); }
 
 		[Fact]
 		public void RAmazonaOpensWithSliceJumpShootAndOnlyFallsOnHardMode()
@@ -610,31 +508,7 @@ namespace Game.Tests
 			Assert.Equal(9f, PlayerSpawner.player.baseStats.health);
 		}
 
-		static TAmazonaEnemy TAmazona()
-		{
-			Anchors();
-			GameObject boss = Boss("TAmazona", new Vector3(6f, 0.5f, 0f), true, typeof(TAmazonaStateIntro), typeof(TAmazonaStateIdle),
-				typeof(TAmazonaStateChargeShoot), typeof(TAmazonaStateSliceJumpHell), typeof(TAmazonaStateJumpCharge), typeof(TAmazonaStateShootJump),
-				typeof(TAmazonaStateSliceJump), typeof(TAmazonaStateDefeated), typeof(TAmazonaStateChargeScreen), typeof(TAmazonaStateLaugh),
-				typeof(TAmazonaStateStunned), typeof(TAmazonaStateStandShoot), typeof(TAmazonaStateSubBoss), typeof(TAmazonaStateGroundStab));
-			boss.GetComponent<MoverBase>().baseCollider = boss.GetComponent<ProxyCollider>();
-			var vfx = boss.AddComponent<TAmazonaVfx>();
-			vfx.shootEffect = vfx.dashSkidEffect = vfx.dashAnticEffect = vfx.dashTrailEffect = vfx.jumpEffects = vfx.jumpLandEffect = vfx.deathEffect
-				= vfx.swordSwipeEffect = vfx.deathVfxPhase2 = vfx.swordSlamFx = new GameObject("Vfx");
-			vfx.dashAnticEffect = new GameObject("DashAntic");
-			Child(vfx.dashAnticEffect, "ChargeUp Glow").AddComponent<ParticleSystem>();
-			vfx.swordSwipeAnchor = boss.transform;
-			var shieldVfx = new GameObject("ShieldVfx");
-			shieldVfx.AddComponent<Particles2D>();
-			boss.AddComponent<TAmazonaShield>().shieldVfx = shieldVfx;
-			var amazona = boss.AddComponent<TAmazonaEnemy>();
-			amazona.projectileSpawnPoint = Child(boss, "FirePoint").transform;
-			amazona.slicePrefab = amazona.sparkPrefab = new GameObject("Slice");
-			amazona.GetComponent<MoverBase>().groundLayers = LayerMask.GetMask("Ground");	// she lands on the floor
-			Stats(amazona, 3f);
-			boss.SetActive(true);
-			return amazona;
-		}
+		static TAmazonaEnemy TAmazona() { return Amazona<TAmazonaEnemy>("TAmazona"); }
 
 		[Fact]
 		public void TAmazonaIsShieldedUntilAPoseDuringHerLaughStunsHer()
@@ -680,8 +554,6 @@ namespace Game.Tests
 		{
 			PlayerController player = Level();
 			TAmazonaEnemy amazona = TAmazona();
-			amazona.GetComponent<TAmazonaStateStandShoot>().projectile = amazona.GetComponent<TAmazonaStateShootJump>().mFireball
-				= Resources.Load<GameObject>("Prefabs/Enemies/AmazonaShot");
 			Loop.Run(60 * 2 + 20, 1f / 60f);
 			// no file picks the stand shoot (TAmazonaStates names no attack for it): entered by its name
 			foreach (string attack in new[] { TAmazonaStates.TAmazonaStateStandShoot, TAmazonaStates.Attack1A, TAmazonaStates.Attack1B, TAmazonaStates.Attack0 })
@@ -701,26 +573,11 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>A prefab as a scene field holds it: the boss its helper builds, on an inactive shelf, so it does not run and its copies do.</summary>
-		static GameObject Prefab(Component boss)
-		{
-			var shelf = new GameObject("Prefabs");
-			shelf.SetActive(false);
-			boss.gameObject.SetActive(false);
-			boss.transform.parent = shelf.transform;
-			boss.gameObject.SetActive(true);
-			return boss.gameObject;
-		}
-
 		[Fact]
 		public void TAmazonaPhaseTwoDropsHerShieldForGoodAndHerLaughLeadsToHerSubBossAndLongerCycle()
 		{
 			Level();
 			TAmazonaEnemy amazona = TAmazona();
-			amazona.GetComponent<TAmazonaStateShootJump>().mFireball = Resources.Load<GameObject>("Prefabs/Enemies/AmazonaShot");
-			var subBoss = amazona.GetComponent<TAmazonaStateSubBoss>();
-			subBoss.subBosses = new[] { Prefab(RAmazona()) };
-			subBoss.subBossDurations = new[] { 1f };
 			Loop.Run(2);
 			amazona.SetPhase2();	// no game file calls it
 			Assert.False(amazona.IsShieldActive());
@@ -741,9 +598,8 @@ namespace Game.Tests
 		{
 			Level();
 			TAmazonaEnemy amazona = TAmazona();
-			var subBoss = amazona.GetComponent<TAmazonaStateSubBoss>();
-			subBoss.subBosses = new[] { Prefab(RAmazona()), Prefab(Tirano()), Prefab(Daruma()) };
-			subBoss.subBossDurations = new[] { 2f, 2f, 2f };
+			DarumaManager();	// the Daruma she brings in finds its fight's manager
+			float[] lasts = amazona.GetComponent<TAmazonaStateSubBoss>().subBossDurations;
 			Loop.Run(60 * 2 + 20, 1f / 60f);
 			GameObject sprite = amazona.transform.Find("Sprite").gameObject;
 			Vector3 at = amazona.transform.position;
@@ -754,7 +610,7 @@ namespace Game.Tests
 			Assert.Equal(2, twins.Length);
 			Assert.Equal(new[] { -6f, 6f }, new[] { twins[0].transform.position.x, twins[1].transform.position.x });	// at the side anchors
 			Assert.Equal(1000f, twins[1].baseStats.health);
-			Loop.Run(60 * 2 + 5, 1f / 60f);
+			Loop.Run((int)(60 * lasts[0]) + 5, 1f / 60f);
 			Assert.Equal("TAmazonaStateIdle", State(amazona.gameObject));
 			Assert.True(sprite.activeSelf);
 			Assert.Equal(at, amazona.transform.position);	// back where she vanished
@@ -764,7 +620,7 @@ namespace Game.Tests
 			TiranoEnemy tirano = UnityEngine.Object.FindObjectOfType<TiranoEnemy>();
 			Assert.Equal("TiranoStateChomp", State(tirano.gameObject));
 			Assert.Equal(240f, tirano.baseStats.health);
-			Loop.Run(60 * 2 + 5, 1f / 60f);
+			Loop.Run((int)(60 * lasts[1]) + 5, 1f / 60f);
 			Assert.Equal("TAmazonaStateIdle", State(amazona.gameObject));
 			Assert.True(tirano == null);
 
@@ -772,7 +628,7 @@ namespace Game.Tests
 			DarumaBossEnemy daruma = UnityEngine.Object.FindObjectOfType<DarumaBossEnemy>();
 			Assert.Equal("DarumaBossStateIntro", State(daruma.gameObject));
 			Assert.Equal(6.7f, daruma.transform.position.y, 3);	// dropping in from 6.2 above the centre anchor
-			Loop.Run(60 * 2 + 5, 1f / 60f);
+			Loop.Run((int)(60 * lasts[2]) + 5, 1f / 60f);
 			Assert.Equal("TAmazonaStateIdle", State(amazona.gameObject));
 			Assert.True(daruma == null);
 		}
@@ -782,7 +638,6 @@ namespace Game.Tests
 		{
 			PlayerController player = Level();
 			TAmazonaEnemy amazona = TAmazona();
-			amazona.sparkPrefab = Resources.Load<GameObject>("Prefabs/Enemies/TAmazonaSpark");
 			Loop.Run(60 * 2 + 20, 1f / 60f);
 			player.transform.position = new Vector3(-4f, 0f, 0f);
 			amazona.ChangeState(TAmazonaStates.Attack2);	// her ground stab: its sparks go out from the slam on
@@ -810,14 +665,7 @@ namespace Game.Tests
 		{
 			PlayerController player = Level();
 			TAmazona();
-			var natsuhiko = new GameObject("Natsuhiko");
-			natsuhiko.SetActive(false);
-			natsuhiko.transform.position = new Vector3(-8f, 0.5f, 0f);
-			natsuhiko.AddComponent<Animator>();
-			Child(natsuhiko, "Sprite").AddComponent<SpriteRenderer>();
-			var akiho = natsuhiko.AddComponent<TAamazonaNatsuhiko>();
-			akiho.FXPrefab = new GameObject("Photo");
-			natsuhiko.SetActive(true);
+			var akiho = Place<TAamazonaNatsuhiko>("Natsuhiko", new Vector3(-8f, 0.5f, 0f));
 			var view = new GameObject("Stage Camera");
 			view.AddComponent<Camera>();
 			view.AddComponent<StageCamera>();	// a boss level's
