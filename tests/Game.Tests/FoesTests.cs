@@ -44,6 +44,19 @@ namespace Game.Tests
 			return boss.GetComponentInChildren<BossFSM>().GetCurrentState().GetType().Name;
 		}
 
+		/// <summary>The player kicks the boss from just left of its body, from a jump for a body above its reach, and waits out the kick.</summary>
+		static void Kick(Component boss, bool jump = false)
+		{
+			PlayerSpawner.player.transform.position = new Vector3(boss.transform.position.x - 1.2f, 0f, 0f);
+			Input.SetKey(KeyCode.X, jump);
+			Loop.Run(jump ? 20 : 0, 1f / 60f);
+			Input.SetKey(KeyCode.X, false);
+			Input.SetKey(KeyCode.Z, true);
+			Loop.Step(1f / 60f);
+			Input.SetKey(KeyCode.Z, false);
+			Loop.Run(40, 1f / 60f);
+		}
+
 		static Attack Hit(float damage) { return new Attack { attackStats = new AttackStats { damage = damage } }; }
 
 		// ---- Tirano ----
@@ -62,15 +75,15 @@ namespace Game.Tests
 			Assert.Equal(0f, tirano.transform.position.y);
 			Assert.Equal("TiranoStateIdle", State(tirano.gameObject));
 
-			tirano.HitByAttack(Hit(5f), null);
+			Kick(tirano, true);
 			Assert.Equal(20f, tirano.baseStats.health);	// no damage while idle
-			Loop.Run(60 * 2 + 5, 1f / 60f);
+			Loop.Run(60 * 2 + 5 - 61, 1f / 60f);
 			Assert.Equal("TiranoStateFireSpit", State(tirano.gameObject));
-			tirano.HitByAttack(Hit(5f), null);
-			Assert.Equal(19f, tirano.baseStats.health);	// any hit is one point
+			Kick(tirano, true);
+			Assert.Equal(19f, tirano.baseStats.health);	// a jump kick at its head is one point
 
 			tirano.baseStats.health = 5f;	// a quarter: low health
-			Loop.Run(60 * 6, 1f / 60f);	// the spit's six seconds, set as it began
+			Loop.Run(60 * 6 - 61, 1f / 60f);	// the spit's six seconds, set as it began
 			Assert.Equal("TiranoStateIdle", State(tirano.gameObject));
 			Loop.Run(60 + 5, 1f / 60f);
 			Assert.Equal("TiranoStateChomp", State(tirano.gameObject));
@@ -303,6 +316,7 @@ namespace Game.Tests
 			for (int i = 0; i < 60 * 4 && State(daruma.gameObject) == "DarumaBossStateAttackCharge"; i++) Loop.Step(1f / 60f);
 			Assert.Equal("DarumaBossStateIdle", State(daruma.gameObject));
 			Assert.Equal(-2f, daruma.transform.position.x);
+			Assert.Equal(9f, PlayerSpawner.player.baseStats.health);	// it ran into the player
 		}
 
 		[Fact]
@@ -363,13 +377,14 @@ namespace Game.Tests
 			AmazonaEnemy amazona = Amazona();
 			Loop.Run(2);
 			Assert.Equal("AmazonaStateIntro", State(amazona.gameObject));
-			Loop.Run(60 * 2 + 20, 1f / 60f);
+			Kick(amazona);
+			Assert.Equal(2f, amazona.baseStats.health);	// a point a kick
+			Loop.Run(60 + 40, 1f / 60f);
 			Assert.Equal("AmazonaStateJumpAttack", State(amazona.gameObject));	// the first of her cycle
 
-			amazona.HitByAttack(Hit(3f), null);
-			Assert.Equal(2f, amazona.baseStats.health);	// a point a hit
-			amazona.HitByAttack(Hit(1f), null);
-			amazona.HitByAttack(Hit(1f), null);
+			for (int i = 0; i < 60 * 10 && State(amazona.gameObject) != "AmazonaStateIdle"; i++) Loop.Step(1f / 60f);
+			Kick(amazona);
+			Kick(amazona);
 			Assert.Equal("AmazonaStateDefeated", State(amazona.gameObject));
 			Assert.True(amazona.isDying);
 			amazona.HitByAttack(Hit(1f), null);
@@ -383,11 +398,12 @@ namespace Game.Tests
 		{
 			Level();
 			RAmazonaEnemy amazona = RAmazona();
-			Loop.Run(60 * 2 + 20, 1f / 60f);
-			Assert.Equal("RAmazonaStateSliceJumpShoot", State(amazona.gameObject));
-			amazona.HitByAttack(Hit(1f), null);
-			amazona.HitByAttack(Hit(1f), null);
+			Loop.Run(2);
+			Kick(amazona);
+			Kick(amazona);
 			Assert.Equal(1f, amazona.baseStats.health);	// normal mode: she holds at one point
+			Loop.Run(60 + 60, 1f / 60f);
+			Assert.Equal("RAmazonaStateSliceJumpShoot", State(amazona.gameObject));
 			Assert.False(amazona.visitedTeleport);
 		}
 
@@ -399,9 +415,9 @@ namespace Game.Tests
 			{
 				Level();
 				RAmazonaEnemy amazona = RAmazona();
-				Loop.Run(60 * 2 + 20, 1f / 60f);
+				Loop.Run(2);
 				Assert.Equal(4f, amazona.baseStats.health);
-				for (int i = 0; i < 4; i++) amazona.HitByAttack(Hit(1f), null);
+				for (int i = 0; i < 4; i++) Kick(amazona);
 				Assert.Equal("RAmazonaStateDefeated", State(amazona.gameObject));
 				Assert.True(amazona.visitedTeleport);
 			}
@@ -517,7 +533,8 @@ namespace Game.Tests
 			TAmazonaEnemy amazona = TAmazona();
 			Loop.Run(60 * 2 + 20, 1f / 60f);
 			Assert.Equal("TAmazonaStateSliceJump", State(amazona.gameObject));
-			amazona.HitByAttack(Hit(1f), null);
+			for (int i = 0; i < 60 * 10 && State(amazona.gameObject) != "TAmazonaStateIdle"; i++) Loop.Step(1f / 60f);
+			Kick(amazona);
 			Assert.Equal(3f, amazona.baseStats.health);	// the shield takes it
 
 			amazona.ChangeState(TAmazonaStates.Attack3);
@@ -525,9 +542,10 @@ namespace Game.Tests
 			player.Pose();
 			Loop.Run(2);
 			Assert.Equal("TAmazonaStateStunned", State(amazona.gameObject));
-			amazona.HitByAttack(Hit(1f), null);
+			Loop.Run(60, 1f / 60f);	// the player's pose
+			Kick(amazona);
 			Assert.Equal(2f, amazona.baseStats.health);
-			Loop.Run(60 * 5 + 10, 1f / 60f);
+			Loop.Run(60 * 5 + 10 - 101, 1f / 60f);
 			Assert.True(amazona.IsShieldActive());
 			Assert.Equal("TAmazonaStateIdle", State(amazona.gameObject));
 		}
