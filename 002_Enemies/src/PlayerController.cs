@@ -181,14 +181,19 @@ public class PlayerController : MobileEntity
 
 		switch (_playerState)
 		{
+		// A path that ends in its update has already handed control back (EndAuto); its last
+		// placement must not turn velocity mode off again.
 		case PlayerState.AutoWalk:
 			moverBase.SetPosition(walker.UpdateWalker());
+			moverBase.useVelocity = !IsAuto();
 			return;
 		case PlayerState.AutoSlide:
 			moverBase.SetPosition(walker.UpdateFloat());
+			moverBase.useVelocity = !IsAuto();
 			return;
 		case PlayerState.AutoJump:
 			moverBase.SetPosition(walker.UpdateJump());
+			moverBase.useVelocity = !IsAuto();
 			return;
 		case PlayerState.Dead:
 			return;

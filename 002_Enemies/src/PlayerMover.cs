@@ -29,7 +29,7 @@ public class PlayerMover : MoverBase
 		{
 			WorldBoundaries bounds = LevelInfo.instance.levelBounds;
 			Vector3 pos = transform.position;
-			pos.x = Mathf.Clamp(pos.x, bounds.leftBounds, bounds.rightBounds);
+			pos.x = Mathf.Clamp(pos.x, bounds.Left, bounds.Right);
 			transform.position = pos;
 		}
 	}

@@ -37,7 +37,7 @@ namespace Game.Tests
 			return PlayerSpawner.player;
 		}
 
-		static void Press(KeyCode key, int frames = 1)
+		internal static void Press(KeyCode key, int frames = 1)
 		{
 			Input.SetKey(key, true);
 			Loop.Run(frames);

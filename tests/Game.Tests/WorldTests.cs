@@ -101,8 +101,8 @@ namespace Game.Tests
 		{
 			PlayerController player = PlayerTests.Spawn();
 			player.SetHealth(1f);
-			LevelInfo.instance.levelBounds.rightBounds = 2f;
 			EventList list = Run(
+				new EventList.ScriptedEvent { eventType = TypeOf<WorldSetBoundaries>(), value2 = new Vector2(-3f, 2f) },
 				new EventList.ScriptedEvent { eventType = TypeOf<PlayerRestrictLevelBounds>(), conditional = true },
 				new EventList.ScriptedEvent { eventType = TypeOf<SetPlayerMove>(), value2 = new Vector2(4f, 0f) },
 				new EventList.ScriptedEvent { eventType = TypeOf<PlayerFaceDirection>(), duration = -1 },
@@ -114,6 +114,22 @@ namespace Game.Tests
 			Assert.Equal(-1, player.Looker.GetLookDirection());
 			Assert.False(player.transform.GetChild(0).renderer.enabled);
 			Assert.Equal(2.5f, player.baseStats.health);
+		}
+
+		[Fact]
+		public void AKeyAfterAScriptedMoveOrJumpWalksThePlayer()
+		{
+			PlayerController player = PlayerTests.Spawn();
+			LevelInfo.instance.pathData = LevelInfo.instance.gameObject.AddComponent<EnemyPath>();	// traced along the floor
+			foreach (byte type in new[] { TypeOf<SetPlayerMove>(), TypeOf<PlayerJump>() })
+			{
+				EventList list = Run(new EventList.ScriptedEvent { eventType = type, value2 = player.transform.position + Vector3.right * 2f });
+				Loop.Run(120);
+				Assert.True(list.IsFinished);
+				float x = player.transform.position.x;
+				PlayerTests.Press(KeyCode.RightArrow, 30);
+				Assert.InRange(player.transform.position.x - x, 0.5f, 3f);	// at his running speed, not flung
+			}
 		}
 
 		[Fact]
