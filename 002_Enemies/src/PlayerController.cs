@@ -5,7 +5,7 @@ using System.Collections;
 /// <summary>
 /// One playable character. Reads its player's MomoInput actions (move, Jump, Kick, Shoot, Henshin,
 /// Pose, Token), moves through its PlayerMover, attacks through PlayerAttack, throws and catches
-/// its WonderHoop in wonder form, and reports health, wonder, token, pose and death changes to the
+/// its WonderHoop in wonder form, and reports health, wonder, token, pose, pit and death changes to the
 /// PlayerSpawner's event system.
 /// </summary>
 [RequireComponent (typeof(PlayerMover))]
@@ -20,6 +20,8 @@ public class PlayerController : MobileEntity
 	public float hitTime = 0.5f;
 	public float knockdownTime = 1.0f;
 	public float poseTime = 1.0f;
+	public float pitTime = 1.0f;	// how long she falls in the pit before the loss and the way back
+	public float pitDamage = 1f;	// health a fall into the pit takes
 	public float wonderDrain = 4f;	// wonder spent per second while in wonder form
 
 	[NonSerialized] public Players playerID;
@@ -164,6 +166,30 @@ public class PlayerController : MobileEntity
 		SetControl(false);
 		spawner.SetEvent(playerID, PlayerMessages.Death);
 	}
+
+	/// <summary>
+	/// the Pit state holds the pause off.
+	/// </summary>
+	void FallInPit()
+	{
+		moveInput = 0f;
+		ChangeState(PlayerState.Pit);
+		SoundPlayer.PlaySound(PlayerSounds.GetActionEntrySound(PlayerSounds.PlayerSoundActions.Pit));
+		spawner.SetEvent(playerID, PlayerMessages.Pit);
+	}
+
+	/// <summary>
+	/// The pit takes its health and she goes back to her checkpoint; with no health left she dies
+	/// there, which opens the game-over window.
+	/// </summary>
+	void LeavePit()
+	{
+		ResetPosition();
+		ChangeState(PlayerState.Idle);
+		SetHealth(baseStats.health - pitDamage);
+		if (baseStats.health <= 0f)
+			Die();
+	}
 	#endregion
 
 	#region Update
@@ -178,6 +204,9 @@ public class PlayerController : MobileEntity
 			spawner.SetEvent(playerID, PlayerMessages.TokensChanged);
 
 		stateTimer += Time.deltaTime;
+
+		if (!Dead && !InState(PlayerState.Pit) && transform.position.y < LevelInfo.instance.levelBounds.deathHeight)
+			FallInPit();
 
 		switch (_playerState)
 		{
@@ -205,6 +234,9 @@ public class PlayerController : MobileEntity
 			return;
 		case PlayerState.Pose:
 			if (stateTimer >= poseTime && hasControl) ChangeState(PlayerState.Idle);
+			return;
+		case PlayerState.Pit:
+			if (stateTimer >= pitTime) LeavePit();
 			return;
 		case PlayerState.Idle:
 			idleTimer += Time.deltaTime;

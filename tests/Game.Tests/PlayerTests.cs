@@ -288,6 +288,31 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AFallIntoThePitTakesHealthAndBringsHerBackOrEndsTheGame()
+		{
+			PlayerController player = Spawn();
+			Timer.AttachToLateUpdate(SoundPlayer.PlayBuffer, true);	// SoundPlayer attaches it once; an earlier test's reset dropped it
+			int pits = 0;
+			PlayerSpawner.RegisterForEvent(Players.One, PlayerMessages.Pit, () => pits++);
+			player.checkpoint = new Vector2(5f, 0f);
+			player.transform.position = new Vector3(120f, 0f, 0f);	// past the floor's end
+			Loop.Run(90);	// she drops below the death height in about 55 frames
+			Assert.True(player.InState(PlayerState.Pit));
+			Assert.NotNull(GameObject.Find("Sound: momo_pit_burst"));
+			Assert.Equal(1, pits);
+			Loop.Run(40);
+			Assert.Equal(5f, player.transform.position.x);
+			Assert.Equal(9f, player.baseStats.health);
+			Assert.False(player.InState(PlayerState.Pit));
+
+			player.SetHealth(1f);
+			player.transform.position = new Vector3(120f, 0f, 0f);
+			Loop.Run(150);
+			Assert.True(player.isDead);
+			Assert.True(GameUI.instance.IsWindowOpen("GameOverWindow"));
+		}
+
+		[Fact]
 		public void DialogShowsItsNodesAdvancesByKeyAndTimeAndEnds()
 		{
 			Spawn();
