@@ -81,6 +81,7 @@ static class Program
 				GameObject level = new GameObject("LevelInfo");
 				level.SetActive(false);
 				level.AddComponent<LevelInfo>().levelBounds = level.AddComponent<WorldBoundaries>();
+				level.GetComponent<PolygonCollider2D>().isTrigger = true;	// the level's area, which nothing stands on
 				level.SetActive(true);
 				new GameObject("Players").AddComponent<PlayerSpawner>();
 				break;

@@ -73,10 +73,6 @@ public class PlayerSpawner : MonoBehaviour
         // spawner's own position when it woke.
         _defaultSpawnLocation = transform.position;
 
-        // The project's physics settings, which have no file here: a thrown hoop's body passes
-        // through the players (its attack box, on PlayerAttack, still meets their hoop collectors).
-        Physics2D.IgnoreLayerCollision(LayerMask.NameToLayer("Player"), LayerMask.NameToLayer("Hoop"));
-
         // Set before InitializePlayers and SetStats, because the static accessors and
         // RegisterForEvent read _instance and would see the previous scene's spawner or null.
         _instance = this;

@@ -1,5 +1,5 @@
 // Plain stand-in for the Unity engine: cameras (real orthographic point conversion), renderers, text
-// meshes, particles, Animator (keeps its parameters and the state that Play set), Animation and
+// meshes, particles, Animator (keeps its parameters, follows its state graph, sends its clips' events), Animation and
 // AudioSource (keeps clip, volume, time advancing while it plays). Nothing is drawn or heard.
 using System;
 using System.Collections.Generic;
@@ -198,6 +198,16 @@ namespace UnityEngine
 	{
 		public string defaultState;
 		public AnimatorTransition[] transitions = new AnimatorTransition[0];
+		/// <summary>What the states' clips fire: there are no clips, but their events are data.</summary>
+		public AnimatorClipEvent[] events = new AnimatorClipEvent[0];
+	}
+
+	/// <summary>A clip's event: once its state has run time seconds, function(argument) is sent to the Animator's GameObject.</summary>
+	[Serializable]
+	public class AnimatorClipEvent
+	{
+		public string state, function, argument;
+		public float time;
 	}
 
 	[Serializable]
@@ -212,13 +222,14 @@ namespace UnityEngine
 	}
 	public enum AnimatorCullingMode { AlwaysAnimate, CullUpdateTransforms, CullCompletely, BasedOnRenderers = 1 }
 
-	/// <summary>Keeps its parameters and the state that Play set. It has no clips, so no state advances on its own.</summary>
+	/// <summary>Keeps its parameters and its state; follows its state graph asset, and sends the events its states' clips fire.</summary>
 	public class Animator : Behaviour
 	{
 		readonly Dictionary<int, object> parameters = new Dictionary<int, object>();
 		readonly Dictionary<int, string> names = new Dictionary<int, string>();
 		int state;
 		float stateStart;
+		readonly HashSet<AnimatorClipEvent> fired = new HashSet<AnimatorClipEvent>();
 		public float speed = 1f;
 		public RuntimeAnimatorController runtimeAnimatorController;
 		public AnimatorCullingMode cullingMode;
@@ -252,17 +263,18 @@ namespace UnityEngine
 
 		public void Play(string stateName) { Play(stateName, -1, 0f); }
 		public void Play(string stateName, int layer) { Play(stateName, layer, 0f); }
-		public void Play(string stateName, int layer, float normalizedTime) { state = Key(stateName); stateStart = Time.time - normalizedTime; }
+		public void Play(string stateName, int layer, float normalizedTime) { Play(Key(stateName), layer, normalizedTime); }
 		public void Play(int stateNameHash) { Play(stateNameHash, -1, 0f); }
 		public void Play(int stateNameHash, int layer) { Play(stateNameHash, layer, 0f); }
-		public void Play(int stateNameHash, int layer, float normalizedTime) { state = stateNameHash; stateStart = Time.time - normalizedTime; }
+		public void Play(int stateNameHash, int layer, float normalizedTime) { state = stateNameHash; stateStart = Time.time - normalizedTime; fired.Clear(); }
 		public void CrossFade(string stateName, float transitionDuration) { Play(stateName); }
 		public void CrossFade(string stateName, float transitionDuration, int layer) { Play(stateName); }
 		public void CrossFade(int stateNameHash, float transitionDuration) { Play(stateNameHash); }
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { hash = state, normalized = (Time.time - stateStart) * speed }; }
 		public void Update(float deltaTime) { }
 
-		/// <summary>Once a frame after Update: enters the controller's first state, then takes the first transition whose condition holds.</summary>
+		/// <summary>Once a frame after Update: enters the controller's first state, takes the first transition whose
+		/// condition holds, then sends each event of the state that is due and not yet sent since the state began.</summary>
 		internal void Advance()
 		{
 			if (runtimeAnimatorController == null) return;
@@ -277,8 +289,11 @@ namespace UnityEngine
 				if (!ready) continue;
 				if (t.trigger != null) ResetTrigger(t.trigger);
 				Play(t.to);
-				return;
+				break;
 			}
+			foreach (AnimatorClipEvent e in runtimeAnimatorController.events)
+				if (Key(e.state) == state && (Time.time - stateStart) * speed >= e.time && fired.Add(e))
+					gameObject.SendMessage(e.function, e.argument);
 		}
 		internal override void CopyEngineState(Component source) { foreach (var p in ((Animator)source).parameters) parameters[p.Key] = p.Value; }
 	}

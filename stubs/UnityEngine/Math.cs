@@ -2,6 +2,8 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
+using System.Text.Json;
 
 namespace UnityEngine
 {
@@ -1773,17 +1775,30 @@ namespace UnityEngine
 
 	/// <summary>
 	/// A bit mask of layers (bit n = layer n), convertible to and from int.
-	/// Layer names are the project's own; the built-in ones are known from the start and the
-	/// stand-in's SetLayerName registers the others (Unity keeps them in its tag manager).
+	/// Layer names are the built-in ones and the project's own, from its layer settings.
 	/// </summary>
 	[Serializable]
 	public struct LayerMask : IEquatable<LayerMask>
 	{
 		private int m_Mask;
 
-		private static readonly string[] layerNames = CreateBuiltInLayerNames();
+		/// <summary>The project's layer settings, read at start from ProjectSettings/Physics2D.json beside the program:
+		/// its layers' names (numbered from 8 in their order) and the pairs of layers that do not collide.</summary>
+		internal class Settings
+		{
+			public string[] layers = new string[0];
+			public string[][] ignore = new string[0][];
+		}
+		internal static readonly Settings settings = ReadSettings();
+		private static readonly string[] layerNames = CreateLayerNames();
 
-		private static string[] CreateBuiltInLayerNames()
+		private static Settings ReadSettings()
+		{
+			string path = Path.Combine(AppContext.BaseDirectory, "ProjectSettings", "Physics2D.json");
+			return File.Exists(path) ? JsonSerializer.Deserialize<Settings>(File.ReadAllText(path), new JsonSerializerOptions { IncludeFields = true }) : new Settings();
+		}
+
+		private static string[] CreateLayerNames()
 		{
 			string[] names = new string[32];
 			names[0] = "Default";
@@ -1791,6 +1806,7 @@ namespace UnityEngine
 			names[2] = "Ignore Raycast";
 			names[4] = "Water";
 			names[5] = "UI";
+			settings.layers.CopyTo(names, 8);
 			return names;
 		}
 
@@ -1809,8 +1825,8 @@ namespace UnityEngine
 			return mask;
 		}
 
-		/// <summary>The layer number of the name. The project's own layers are not written anywhere here, so a
-		/// name met for the first time takes the next free user layer (8 to 31); -1 when none is left.</summary>
+		/// <summary>The layer number of the name. A name that the settings do not hold takes the next free user
+		/// layer (8 to 31) when first met; -1 when none is left.</summary>
 		public static int NameToLayer(string layerName)
 		{
 			if (string.IsNullOrEmpty(layerName))

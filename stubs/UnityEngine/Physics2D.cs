@@ -1,6 +1,7 @@
 // Plain stand-in for the Unity engine: 2D physics by bounds. A Rigidbody2D moves by its velocity and
-// gravity at each fixed step; colliders overlap by their world bounds and raise the trigger and collision
-// messages; Raycast, Linecast and Overlap* test against collider bounds. There is no solver.
+// gravity at each fixed step and is pushed out of the solid colliders it collides with; colliders overlap by
+// their world bounds and raise the trigger and collision messages; Raycast, Linecast and Overlap* test against
+// collider bounds. Which layers collide is the project's setting, read from ProjectSettings/Physics2D.json.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -112,6 +113,13 @@ namespace UnityEngine
 		public static bool raycastsHitTriggers = true;
 		public const int DefaultRaycastLayers = -5, AllLayers = -1, IgnoreRaycastLayer = 4;
 		static readonly HashSet<(int, int)> ignoredLayers = new HashSet<(int, int)>();
+
+		/// <summary>The project's layer matrix: each pair of layer names in the settings' "ignore" list does not collide.</summary>
+		static Physics2D()
+		{
+			foreach (string[] pair in LayerMask.settings.ignore)
+				IgnoreLayerCollision(LayerMask.NameToLayer(pair[0]), LayerMask.NameToLayer(pair[1]));
+		}
 		static readonly Dictionary<(Collider2D, Collider2D), bool> touching = new Dictionary<(Collider2D, Collider2D), bool>();
 
 		public static void IgnoreLayerCollision(int a, int b) { IgnoreLayerCollision(a, b, true); }
@@ -129,11 +137,17 @@ namespace UnityEngine
 			return x.min.x <= y.max.x && x.max.x >= y.min.x && x.min.y <= y.max.y && x.max.y >= y.min.y;
 		}
 
-		/// <summary>One fixed step: bodies move, then each overlapping pair with a body gets Enter, Stay or Exit.</summary>
+		/// <summary>One fixed step: bodies move and are pushed out of what they collide with, then each overlapping
+		/// pair with a body gets Enter, Stay or Exit.</summary>
 		internal static void Step(float dt)
 		{
+			List<Collider2D> solid = Colliders(AllLayers, false).ToList();
 			foreach (Rigidbody2D rb in Loop.Objects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Rigidbody2D>()).ToList())
-				if (Object.Alive(rb)) rb.Integrate(dt);
+				if (Object.Alive(rb))
+				{
+					rb.Integrate(dt);
+					if (!rb.isKinematic && rb.simulated) PushOut(rb, solid);
+				}
 			List<Collider2D> all = Colliders(AllLayers, true).ToList();
 			var now = new Dictionary<(Collider2D, Collider2D), bool>();
 			for (int i = 0; i < all.Count; i++)
@@ -150,6 +164,26 @@ namespace UnityEngine
 				if (Object.Alive(pair.Key.Item1) && Object.Alive(pair.Key.Item2)) Send(pair.Key.Item1, pair.Key.Item2, pair.Value, "Exit2D");
 			touching.Clear();
 			foreach (var pair in now) touching[pair.Key] = pair.Value;
+		}
+
+		/// <summary>Moves the body out of each solid collider of another object that one of its own overlaps, along
+		/// the shallower axis, and takes away its velocity into that collider.</summary>
+		static void PushOut(Rigidbody2D rb, List<Collider2D> solid)
+		{
+			foreach (Collider2D own in solid.Where(c => c.attachedRigidbody == rb))
+				foreach (Collider2D other in solid)
+				{
+					if (other.attachedRigidbody == rb || ignoredLayers.Contains((own.gameObject.layer, other.gameObject.layer)) || !Overlaps(own, other)) continue;
+					Bounds a = own.bounds, b = other.bounds;
+					float right = b.max.x - a.min.x, left = a.max.x - b.min.x, up = b.max.y - a.min.y, down = a.max.y - b.min.y;
+					Vector2 push = Mathf.Min(right, left) < Mathf.Min(up, down)
+						? new Vector2(right < left ? right : -left, 0f)
+						: new Vector2(0f, up < down ? up : -down);
+					if (push == Vector2.zero) continue;
+					rb.transform.position += (Vector3)push;
+					if (push.x * rb.velocity.x < 0f) rb.velocity.x = 0f;
+					if (push.y * rb.velocity.y < 0f) rb.velocity.y = 0f;
+				}
 		}
 
 		static void Send(Collider2D a, Collider2D b, bool trigger, string phase)

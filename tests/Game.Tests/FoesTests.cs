@@ -206,7 +206,7 @@ namespace Game.Tests
 			UnityEngine.Random.InitState(7);
 			Assert.Equal("TiranoStateFireSpit TiranoStateChomp TiranoStateFireSpit TiranoStateFireBreath", string.Join(" ", Picks(tirano.gameObject, TiranoStates.Idle, TiranoStates.FireBreath)));
 			float left = 99f, right = -99f;
-			bool burnt = false;
+			bool burnt = false, dropped = false;
 			for (int i = 0; i < 60 * 15; i++)
 			{
 				Loop.Step(1f / 60f);
@@ -217,10 +217,11 @@ namespace Game.Tests
 					Assert.Equal(1f, ember.transform.position.y);
 					burnt = ember.HitByAttack(Hit(1f), null);	// kicked out, it drops wonder pickups
 				}
+				dropped |= UnityEngine.Object.FindObjectOfType<PickupBase>() != null;
 			}
 			Assert.True(left < 8.5f && right > 11.5f, left + " " + right);	// it turns once it is two past the player
 			Assert.True(burnt);
-			Assert.NotNull(UnityEngine.Object.FindObjectOfType<PickupBase>());
+			Assert.True(dropped);
 			Loop.Run(60 * 2, 1f / 60f);
 			Assert.Equal("TiranoStateIdle", State(tirano.gameObject));
 			Assert.Equal(0f, tirano.transform.position.y);
@@ -327,6 +328,7 @@ namespace Game.Tests
 			Level();
 			DarumaBossEnemy daruma = DarumaOnGroundIn(DarumaBossStates.jump_spin);
 			Vector3 start = daruma.transform.position;
+			float target = PlayerSpawner.player.transform.position.x;
 			float top = start.y;
 			for (int i = 0; i < 60 * 4 && State(daruma.gameObject) == "DarumaBossStateAttackJumpSpin"; i++)
 			{
@@ -335,7 +337,7 @@ namespace Game.Tests
 			}
 			Assert.Equal("DarumaBossStateIdle", State(daruma.gameObject));
 			Assert.True(top > start.y + 1.2f, "top " + top + " start " + start);	// 5 units at 6 a second: 0.83 s in the air at gravity 15, a 1.3 high arc
-			Assert.True(Mathf.Abs(daruma.transform.position.x - PlayerSpawner.player.transform.position.x) < 0.5f, "x " + daruma.transform.position.x);
+			Assert.True(Mathf.Abs(daruma.transform.position.x - target) < 0.5f, "x " + daruma.transform.position.x);	// where the player stood (its landing pushes him aside)
 		}
 
 		/// <summary>Daruma fallen in and standing on the ground at x 5, put into the given state.</summary>

@@ -23,6 +23,7 @@ namespace Game.Tests
 			level.SetActive(false);
 			var bounds = level.AddComponent<WorldBoundaries>();
 			bounds.leftBounds = -100f; bounds.rightBounds = 100f; bounds.deathHeight = -20f;
+			level.GetComponent<PolygonCollider2D>().isTrigger = true;	// the level's area, which nothing stands on
 			level.AddComponent<LevelInfo>().levelBounds = bounds;
 			level.SetActive(true);
 

@@ -279,6 +279,7 @@ namespace Game.Tests
 			level.SetActive(false);
 			WorldBoundaries bounds = level.AddComponent<WorldBoundaries>();
 			bounds.leftBounds = left; bounds.rightBounds = right;
+			level.GetComponent<PolygonCollider2D>().isTrigger = true;	// the level's area, which nothing stands on
 			level.AddComponent<LevelInfo>().levelBounds = bounds;
 			LevelInfo.instance = level.GetComponent<LevelInfo>();
 
@@ -504,7 +505,7 @@ namespace Game.Tests
 			GameObject tower = new GameObject("Tower");
 			tower.SetActive(false);
 			tower.transform.position = new Vector3(4f, 0f, 0f);
-			tower.AddComponent<Rigidbody2D>().gravityScale = 0f;
+			tower.AddComponent<Rigidbody2D>().isKinematic = true;	// it rises through the ground by its own motion
 			tower.AddComponent<BoxCollider2D>();
 			CircleCollider2D zone = tower.AddComponent<CircleCollider2D>();
 			zone.isTrigger = true;
