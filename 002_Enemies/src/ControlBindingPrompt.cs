@@ -21,11 +21,11 @@ public class ControlBindingPrompt : UIWindow
     {
         OpenWindow();
 
-        // 1 means gamepad, 2 means keyboard: cInput's first and second input of the action, as the
-        // input options read them; the two flags are set opposite to each other for the chosen device.
+        // 1 means keyboard, 2 means gamepad; the two flags are set opposite to each other for the
+        // chosen device.
         int deviceInt = 1;
 
-        if (device == HardwareInputType.Keyboard)
+        if (device == HardwareInputType.Gamepads)
             deviceInt = 2;
 
         bool controls1 = true;

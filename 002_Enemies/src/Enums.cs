@@ -111,7 +111,8 @@ public enum voiceType : byte {
 public enum HardwareInputType : byte
 {
     Keyboard,
-    Gamepad
+    Gamepad,
+    Gamepads = Gamepad
 }
 
 public enum ButtonDirection : int

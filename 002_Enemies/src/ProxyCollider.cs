@@ -15,19 +15,28 @@ public class ProxyCollider : MonoBehaviour
 	Dictionary<TriggerEvent, System.Action<Collider2D>> triggerHandlers = new Dictionary<TriggerEvent, System.Action<Collider2D>>();
 	Dictionary<CollisionEvent, System.Action<Collision2D>> collisionHandlers = new Dictionary<CollisionEvent, System.Action<Collision2D>>();
 
+	Rect boundingRect;
+
 	/// <summary>The collider's world bounds as a rectangle.</summary>
 	public Rect bounds
 	{
 		get
 		{
-			Bounds b = collider2D.bounds;
-			return new Rect(b.min.x, b.min.y, b.size.x, b.size.y);
+			SetBoundingRect();
+			return boundingRect;
 		}
 	}
 
 	public Vector2 center
 	{
 		get { return collider2D.bounds.center; }
+	}
+
+	/// <summary>Takes the collider's current world bounds as the proxy's rectangle.</summary>
+	public void SetBoundingRect()
+	{
+		Bounds b = collider2D.bounds;
+		boundingRect = new Rect(b.min.x, b.min.y, b.size.x, b.size.y);
 	}
 
 	/// <summary>True while the collider's bounds are inside the main camera's view.</summary>
@@ -76,13 +85,6 @@ public class ProxyCollider : MonoBehaviour
 		System.Action<Collision2D> current;
 		collisionHandlers.TryGetValue(type, out current);
 		collisionHandlers[type] = current + handler;
-	}
-
-	public void DeregisterForCollisionEvent(CollisionEvent type, System.Action<Collision2D> handler)
-	{
-		System.Action<Collision2D> current;
-		if (collisionHandlers.TryGetValue(type, out current))
-			collisionHandlers[type] = current - handler;
 	}
 
 	void RaiseTrigger(TriggerEvent type, Collider2D other)

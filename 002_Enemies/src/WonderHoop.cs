@@ -306,6 +306,7 @@ public class WonderHoop : MobileEntity {
 	private void LateUpdate() {
 		if (!isThrown) {
 			PlayerController player = PlayerSpawner.GetPlayer(enteredPlayer);
+			player.bodyCollider.baseCollider.SetBoundingRect();
 			Vector3 position = player.bodyCollider.baseCollider.center;
 			if (position != transform.position) {
 				float distSqr = (position - transform.position).sqrMagnitude;

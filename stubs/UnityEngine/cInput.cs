@@ -76,16 +76,17 @@ public static class cInput
 		k[0] = Slot(primary);
 	}
 
-	/// <summary>Waits for the next input of the allowed kinds and binds it to slot input (1 primary, 2 secondary).</summary>
-	public static void ChangeKey(string action, int input, bool mouseAx, bool mouseBut, bool joyAx, bool joyBut, bool keyb)
+	/// <summary>Waits for the next input of the allowed kinds and binds it to the device's input: device 1 the
+	/// keyboard's (the secondary), 2 the pad's (the primary). Keys are allowed when either keyboard flag is set
+	/// (the game sets both for the keyboard), pad buttons and axes when pad is.</summary>
+	public static void ChangeKey(string action, int device, bool mouseAxes, bool mouseButtons, bool keyboard, bool keyboardToo, bool pad)
 	{
 		if (Find(action) == null) return;
 		scanAction = action;
-		scanInput = input;
-		scanMouseButtons = mouseBut;
-		scanJoyAxes = joyAx;
-		scanJoyButtons = joyBut;
-		scanKeyboard = keyb;
+		scanInput = device == 1 ? 2 : 1;
+		scanMouseButtons = mouseButtons;
+		scanJoyAxes = scanJoyButtons = pad;
+		scanKeyboard = keyboard || keyboardToo;
 		if (scanner == null)
 		{
 			GameObject go = new GameObject("cInput");
