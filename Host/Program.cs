@@ -1,7 +1,8 @@
 // The start: plays the engine's part and no more. It loads the first scene (Splash, which holds the
 // UIController), gives each scene that the game loads its entry object, runs frames, presses the keys
-// read from standard input (one a line: a KeyCode name such as Return or DownArrow, "wait N" for N
-// frames, "click X Y" for a mouse click at screen pixel X,Y) and prints what a player would see.
+// read from standard input (one a line: a KeyCode name such as Return or DownArrow, held for one frame
+// or for the N frames after it, "wait N" for N frames, "click X Y" for a mouse click at screen pixel
+// X,Y) and prints what a player would see.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -31,7 +32,7 @@ static class Program
 				Press(KeyCode.Mouse0);
 			}
 			else if (Enum.TryParse(words[0], true, out key))
-				Press(key);
+				Press(key, words.Length > 1 ? int.Parse(words[1]) : 1);
 			else
 			{
 				Console.WriteLine("unknown key: " + words[0]);
@@ -41,11 +42,11 @@ static class Program
 		}
 	}
 
-	/// <summary>Holds the key for one frame, then lets it go for one.</summary>
-	static void Press(KeyCode key)
+	/// <summary>Holds the key for the given frames, then lets it go for one.</summary>
+	static void Press(KeyCode key, int frames = 1)
 	{
 		Input.SetKey(key, true);
-		Loop.Step();
+		Loop.Run(frames);
 		Input.SetKey(key, false);
 		Loop.Step();
 	}
@@ -72,16 +73,31 @@ static class Program
 				comic.AddComponent<Camera>();
 				comic.AddComponent<DefaultComic>();
 				break;
+			case "MomoCatcher":
+				// its camera (the HUD's Start reads Camera.main), the catcher's controller (the token counter
+				// finds it by name), and the UI state, which loads the catcher's HUD
+				GameObject view = new GameObject("Main Camera") { tag = "MainCamera" };
+				view.AddComponent<Camera>();
+				new GameObject("_CatcherController").AddComponent<CatcherController>();
+				UIController.current.SetState(GameState.MomoCatcher);
+				break;
 			default:
-				// a level: its camera, its bounds and info (which bring in the HUD), and the players' spawner
+				// a level: its LevelInfo with its bounds first (the camera reads them in its Awake; the info brings
+				// in the HUD), one floor across the bounds (a pit past either edge, the death height below it),
+				// its camera, and the players' spawner
+				GameObject level = new GameObject("LevelInfo");
+				level.SetActive(false);
+				WorldBoundaries bounds = level.AddComponent<WorldBoundaries>();
+				bounds.leftBounds = -4f; bounds.rightBounds = 36f; bounds.deathHeight = -6f;
+				level.AddComponent<LevelInfo>().levelBounds = bounds;
+				level.SetActive(true);
+				GameObject floor = new GameObject("Ground") { layer = LayerMask.NameToLayer("Ground") };
+				floor.transform.position = new Vector3(16f, -0.5f, 0f);
+				floor.AddComponent<BoxCollider2D>().size = new Vector2(40f, 1f);
 				GameObject cam = new GameObject("Game Camera") { tag = "MainCamera" };
 				cam.AddComponent<Camera>();
 				cam.AddComponent<GameCamera>();
 				cam.AddComponent<GrayscaleEffect>();
-				GameObject level = new GameObject("LevelInfo");
-				level.SetActive(false);
-				level.AddComponent<LevelInfo>().levelBounds = level.AddComponent<WorldBoundaries>();
-				level.SetActive(true);
 				new GameObject("Players").AddComponent<PlayerSpawner>();
 				break;
 		}
@@ -100,5 +116,11 @@ static class Program
 		}
 		Console.WriteLine("[" + after + "] frame " + Time.frameCount + ", scene " + Application.loadedLevelName + ", UI " + state
 			+ ", windows: " + (open.Count > 0 ? string.Join(" ", open) : "-") + ", selected: " + selected);
+		if (!PlayerSpawner.PlayerExists) return;
+		foreach (PlayerController p in new[] { PlayerSpawner.player, PlayerSpawner.player2 })
+			if (p != null)
+				Console.WriteLine("  player " + p.playerID + ": x " + p.transform.position.x.ToString("0.00") + " y " + p.transform.position.y.ToString("0.00")
+					+ ", health " + p.baseStats.health + "/" + p.baseStats.maxHealth + ", " + p._playerState
+					+ (p.baseStats.attack.isAttacking ? ", attacking" : ""));
 	}
 }

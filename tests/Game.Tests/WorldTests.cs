@@ -423,34 +423,11 @@ namespace Game.Tests
 			cam.tag = "MainCamera";
 			cam.AddComponent<Camera>();
 			CatcherController catcher = new GameObject("_CatcherController").AddComponent<CatcherController>();
-			GameObject hud = new GameObject("HUD");
-			hud.SetActive(false);
-			hud.AddComponent<CatcherHUD>();
-			GameObject info = new GameObject("TokenInfo");
-			info.transform.parent = hud.transform;
-			Animator anim = info.AddComponent<Animator>();
-			foreach (string text in new[] { "TokenText", "CreditsText" })
-			{
-				GameObject t = new GameObject(text);
-				t.transform.parent = info.transform;
-				t.AddComponent<TextMesh>();
-			}
-			TokenCounter_Catcher counter = info.AddComponent<TokenCounter_Catcher>();
-			counter.uuid = "TokenInfo";
-			counter.startsActive = true;
-			for (int i = 0; i < 8; i++)
-			{
-				GameObject token = new GameObject("Token" + i);
-				token.transform.parent = info.transform;
-				token.AddComponent<SpriteRenderer>();
-				token.AddComponent<Animator>();
-				counter.tokenObjs[i] = token.transform;
-			}
-			GameObject prompt = new GameObject("YesNoPrompt");
-			prompt.transform.parent = hud.transform;
-			prompt.AddComponent<UIWindow>().uuid = "YesNoPrompt";
-			hud.SetActive(true);
+			UIController.current.SetState(GameState.MomoCatcher);	// the scene's start loads UI/MomoCatcher
 			Loop.Run(2);
+			Assert.IsType<CatcherHUD>(GameUI.instance);
+			TokenCounter_Catcher counter = (TokenCounter_Catcher)GameUI.instance.GetWindow("TokenInfo");
+			Animator anim = counter.GetComponent<Animator>();
 			Assert.True(counter.tokenObjs[2].renderer.enabled);
 			Assert.False(counter.tokenObjs[3].renderer.enabled);
 
@@ -471,7 +448,7 @@ namespace Game.Tests
 			GameInfo.SetTokensAndCredits(5, 0);
 			Loop.Step();
 			Assert.True(counter.tokenObjs[4].renderer.enabled);
-			Assert.Equal("5", info.transform.Find("TokenText").GetComponent<TextMesh>().text);
+			Assert.Equal("5", counter.transform.Find("TokenText").GetComponent<TextMesh>().text);
 		}
 
 		static void PressSpace()
