@@ -168,7 +168,7 @@ public class PlayerController : MobileEntity
 	}
 
 	/// <summary>
-	/// the Pit state holds the pause off.
+	/// Below the level's death height: the Pit state (which holds the pause off), its sound and the Pit message.
 	/// </summary>
 	void FallInPit()
 	{
