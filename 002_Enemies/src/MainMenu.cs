@@ -301,16 +301,27 @@ public class MainMenu : GameUI
 
     /// <summary>
     /// With level select, the player count is handed to the level select window instead of starting
-    /// play.
+    /// play; without it, two players go to the controller assignment window first.
     /// </summary>
     void StartGame(int playerAmount, bool wantsLevelSelect)
     {
         if (wantsLevelSelect)
         {
             HideMainMenu();
+            menuState = 10;
             OpenWindow(SELECT_STAGE_WINDOW);
             activeWindow = levelSelectWindow;
             ((LevelSelectWindow)levelSelectWindow).playerCount = playerAmount;
+        }
+        else if (playerAmount == 2)
+        {
+            // Two players first claim their controllers; the window takes input itself once both
+            // have, and its Ready starts the game.
+            HideMainMenu();
+            menuState = 10;
+            activeWindow = null;
+            OpenWindow(INPUT_ASSIGN);
+            ((InputAssignWindow)inputAssignWindow).SetNumPlayers(playerAmount);
         }
         else
         {

@@ -58,6 +58,7 @@ namespace Game.Tests
 		{
 			GameCollection.AddCollection(GameCollection.CollectionType.Art, "C21_COMIC001");
 			GameCollection.AddCollection(GameCollection.CollectionType.Music, "M21");
+			GameCollection.AddCollection(GameCollection.CollectionType.Music, "M23");
 			BootToMainMenu();
 			Press(KeyCode.DownArrow);
 			Press(KeyCode.DownArrow);
@@ -95,6 +96,9 @@ namespace Game.Tests
 			Press(KeyCode.RightArrow);
 			Press(KeyCode.X);
 			Assert.Equal("M21(Clone)", MusicPlayer.GetMusic().name);
+			Press(KeyCode.RightArrow);
+			Press(KeyCode.X);
+			Assert.Equal("M23(Clone)", MusicPlayer.GetMusic().name);
 		}
 	}
 
@@ -181,6 +185,14 @@ namespace Game.Tests
 			ComicTests.PressAction("ConfirmA");
 			Assert.Equal("1-1", Application.loadedLevelName);
 			Assert.Contains("C22_COMIC002", GameCollection.GetCollection(GameCollection.CollectionType.Art));
+		}
+
+		[Fact]
+		public void TheEndingShowsTheLastChaptersPagesToItsTrack()
+		{
+			StartLoader("Credits");
+			Assert.True(Showing(0));
+			Assert.Equal("Comic8(Clone)", MusicPlayer.GetMusic().name);
 		}
 
 		[Fact]

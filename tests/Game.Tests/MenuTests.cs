@@ -123,13 +123,18 @@ namespace Game.Tests
 			Assert.False(GameInfo.isCoop);
 		}
 
-		[Fact]
-		public void WithLevelSelectUnlockedTwoPlayersChooseALevelAndTheLoaderLoadsIt()
+		static MainMenu BootWithLevelSelect()
 		{
 			SaveTests.Restart();
 			SaveManager.Save("LevelSelectUnlocked", true);
 			SaveManager.WriteToDisk();
-			MainMenu menu = BootToMainMenu();
+			return BootToMainMenu();
+		}
+
+		[Fact]
+		public void WithLevelSelectUnlockedTwoPlayersChooseALevelAndTheLoaderLoadsIt()
+		{
+			MainMenu menu = BootWithLevelSelect();
 			Press(KeyCode.UpArrow);
 			Press(KeyCode.Return);
 			Assert.Equal("LevelSelectWindow/L1Button", Selected(menu));
@@ -140,6 +145,28 @@ namespace Game.Tests
 			Assert.Equal("Loader", Application.loadedLevelName);
 			Assert.Equal("3-1", GameInfo.GetNextLevel());
 			Assert.True(GameInfo.isCoop);
+		}
+
+		[Fact]
+		public void EscapeInTheLevelSelectGoesBackToTheMainMenu()
+		{
+			MainMenu menu = BootWithLevelSelect();
+			Press(KeyCode.Return);
+			Assert.Equal("LevelSelectWindow/L1Button", Selected(menu));
+			// Not on to the quit prompt.
+			Press(KeyCode.Escape);
+			Loop.Run(2);
+			Assert.Equal("MenuWindow/OnePlayerButton", Selected(menu));
+		}
+
+		[Fact]
+		public void AClickOnAMainMenuEntryPressesIt()
+		{
+			MainMenu menu = BootToMainMenu();
+			// Options lies one unit (72 pixels) above the middle of the 1280x720 screen.
+			Input.SetMouse(new Vector3(640f, 432f, 0f));
+			Press(KeyCode.Mouse0);
+			Assert.Equal("OptionsWindow/InputOptions", Selected(menu));
 		}
 
 		[Fact]
@@ -188,28 +215,29 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void EachPlayerClaimsADeviceThenReadyStartsTheGame()
+		public void TwoPlayersClaimADeviceEachThenReadyStartsTheGame()
 		{
 			MainMenu menu = BootToMainMenu();
 			Input.joystickNames = new[] { "Controller (XBOX 360 For Windows)" };
-			// Opened as the menu's other windows are.
-			menu.menuState = 10;
-			menu.OpenWindow(MainMenu.INPUT_ASSIGN);
-			menu.activeWindow = menu.inputAssignWindow;
-			Loop.Step();
-			Press(KeyCode.Space);
+			Press(KeyCode.UpArrow);
+			Press(KeyCode.Return);
+			InputAssignWindow window = (InputAssignWindow)menu.inputAssignWindow;
+			Assert.True(window.isOpen);
+			// The key that claims a device does not press Ready.
+			Press(KeyCode.Return);
 			Assert.Equal(ControllerType.Keyboard, MomoInput.battleControllers[0].controllerType);
 			// The keyboard is taken: another key does not make player two.
 			Press(KeyCode.M);
-			Assert.False(((InputAssignWindow)menu.inputAssignWindow).animators[1].GetBool("Ready"));
+			Assert.False(window.animators[1].GetBool("Ready"));
 			Press(KeyCode.Joystick1Button0);
-			Assert.True(((InputAssignWindow)menu.inputAssignWindow).animators[1].GetBool("Ready"));
+			Assert.True(window.animators[1].GetBool("Ready"));
 			Assert.Equal(ControllerType.Xbox360, MomoInput.battleControllers[1].controllerType);
 			Loop.Step();
 			Assert.Equal("InputAssignmentWindow/ReadyButton", Selected(menu));
 			Press(KeyCode.Return);
 			Loop.Run(130);
 			Assert.Equal("IntroComic", Application.loadedLevelName);
+			Assert.True(GameInfo.isCoop);
 		}
 
 		/// <summary>Main menu, Options, then the entry below Input: sound and video.</summary>
@@ -244,6 +272,23 @@ namespace Game.Tests
 			SaveTests.Restart();
 			Assert.Equal(0.6f, (float)SaveManager.Load("MusicVolume"), 3);
 			Assert.Equal(0.3f, (float)SaveManager.Load("SoundVolume"), 3);
+		}
+
+		[Fact]
+		public void TheMusicVolumeNubDragsAlongItsTrack()
+		{
+			MusicPlayer.playerMusicVolume = 0.5f;
+			MainMenu menu = OpenSoundAndVideo();
+			UIScrollbar bar = (UIScrollbar)((UIWindow)menu.activeWindow).GetValue("MusicVolumeScroller");
+			Input.SetMouse(GameUI.display.WorldToScreenPoint(bar.nub.transform.position));
+			Input.SetKey(KeyCode.Mouse0, true);
+			Loop.Run(2);
+			Input.SetMouse(GameUI.display.WorldToScreenPoint(bar.end.position));
+			Loop.Run(2);
+			Input.SetKey(KeyCode.Mouse0, false);
+			Loop.Step();
+			Assert.Equal(1f, MusicPlayer.playerMusicVolume, 3);
+			Assert.Equal(bar.end.position, bar.nub.transform.position);
 		}
 
 		[Fact]
@@ -285,6 +330,7 @@ namespace Game.Tests
 		{
 			MainMenu menu = OpenKeyboardBindings();
 			Assert.Equal("OptionsInputWindow/InputUpButton", Selected(menu));
+			Assert.Contains(">Player 1<", Label(menu, "SwitchPlayerLabel"));
 			for (int i = 0; i < 4; i++) Press(KeyCode.DownArrow);
 			Assert.Equal("OptionsInputWindow/InputJumpButton", Selected(menu));
 			Press(KeyCode.Return);
