@@ -1561,7 +1561,7 @@ namespace UnityEngine
 	[Serializable]
 	public class AnimationCurve : IEquatable<AnimationCurve>
 	{
-		private Keyframe[] m_Keys;
+		[SerializeField] private Keyframe[] m_Keys;
 		private WrapMode m_PreWrapMode = WrapMode.ClampForever;
 		private WrapMode m_PostWrapMode = WrapMode.ClampForever;
 

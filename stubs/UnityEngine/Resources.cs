@@ -174,7 +174,7 @@ namespace UnityEngine
 			Type type = target.GetType();
 			foreach (JsonProperty prop in e.EnumerateObject())
 			{
-				if (prop.Name == "type" || prop.Name == "enabled") continue;
+				if (target is Object && (prop.Name == "type" || prop.Name == "enabled")) continue;	// a plain object's "type" is its own field
 				FieldInfo f = null;
 				for (Type t = type; t != null && f == null; t = t.BaseType) f = t.GetField(prop.Name, Members | BindingFlags.DeclaredOnly);
 				PropertyInfo pi = f == null ? type.GetProperty(prop.Name, Members) : null;

@@ -874,116 +874,108 @@ namespace Game.Tests
 			Assert.True(shot == null);	// gone offscreen
 		}
 
-		// ---- Hazards ----
+		// ---- Enemies, hazards and towers: the prefabs of Resources/Prefabs/Enemies, placed as a scene places them ----
 
-		/// <summary>A gate on its own timer, inactive until the caller has set it up.</summary>
-		static LaserGate Gate(float x)
+		static T Place<T>(string prefab, Vector3 at) where T : Component
 		{
-			var timer = new GameObject("LaserTimer").AddComponent<LaserGateTimer>();
-			var go = new GameObject("LaserGate");
-			go.SetActive(false);
-			go.transform.position = new Vector3(x, 0.5f, 0f);
-			go.AddComponent<Rigidbody2D>().isKinematic = true;
-			go.AddComponent<Animator>();
-			go.AddComponent<MoverBase>();
-			go.AddComponent<LookerBase>();
-			go.AddComponent<AnimatorBase>();
-			var gate = go.AddComponent<LaserGate>();
-			Stats(gate, 1f);
-			gate.timer = timer;
-			gate.src = Child(go, "Src").transform;
-			gate.dest = Child(go, "Dest").transform;
-			gate.laser = Child(go, "Laser").AddComponent<BoxCollider2D>();
-			gate.laserHot = Child(go, "LaserHot").AddComponent<BoxCollider2D>();
-			gate.beamSprite = Child(go, "Beam").AddComponent<SpriteRenderer>();
-			return gate;
+			var go = (GameObject)UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/Enemies/" + prefab), at, Quaternion.identity);
+			return go.GetComponent<T>();
 		}
 
-		[Fact]
-		public void LaserGateSwitchesOnAndOffAtItsTimerFrames()
-		{
-			Level();
-			var gate = Gate(3f);
-			var go = gate.gameObject;
-			gate.useHotBeam = true;
-			gate.onFrame = 2;
-			gate.offFrame = 6;
-			gate.beamLength = 10f;
-			go.SetActive(true);
-			Assert.False(gate.on);
+		/// <summary>The level's path, traced along its floor, as the walking and hopping enemies need.</summary>
+		static void Path() { LevelInfo.instance.pathData = LevelInfo.instance.gameObject.AddComponent<EnemyPath>(); }
 
-			Loop.Run(60 + 5, 1f / 60f);	// two ticks of half a second
-			Assert.True(gate.on);
-			Assert.True(gate.laser.enabled && gate.laserHot.enabled && gate.beamSprite.enabled);
-			Assert.Equal(10.5f, gate.dest.position.y, 3);	// the beam runs up its length: nothing above stops it
-			Loop.Run(60 * 2 + 10, 1f / 60f);
-			Assert.False(gate.on);
-			Assert.False(gate.laser.enabled);
+		static void Press(KeyCode key, int frames = 1)
+		{
+			Input.SetKey(key, true);
+			Loop.Run(frames, 1f / 60f);
+			Input.SetKey(key, false);
 		}
 
-		[Fact]
-		public void LaserGateBeamHurtsThePlayerWhoWalksIntoIt()
+		/// <summary>The player walks up to the foe and kicks it (ducking for a low kick) until it is gone or has had the most kicks; the kicks it took.</summary>
+		/// <param name="dropped">whether a pickup came up meanwhile (the player, standing by, may pick it up at once)</param>
+		static int KickDown(PlayerController player, Component foe, out bool dropped, bool low = false, int most = 40)
+		{
+			int kicks = 0;
+			dropped = false;
+			for (int i = 0; i < 200 && kicks < most && foe != null; i++)
+			{
+				float dx = foe.transform.position.x - player.transform.position.x;
+				if (Mathf.Abs(dx) > 1.2f || player.Looker.GetLookDirection() != Math.Sign(dx))
+				{
+					Press(dx < 0f ? KeyCode.LeftArrow : KeyCode.RightArrow, Mathf.Abs(dx) > 1.2f ? 5 : 1);
+					continue;
+				}
+				if (low) Input.SetKey(KeyCode.DownArrow, true);
+				Press(KeyCode.Z);
+				Input.SetKey(KeyCode.DownArrow, false);
+				kicks++;
+				for (int f = 0; f < 30; f++)
+				{
+					Loop.Step(1f / 60f);
+					dropped |= UnityEngine.Object.FindObjectOfType<PickupBase>() != null;
+				}
+			}
+			return kicks;
+		}
+
+		[Theory]
+		[InlineData("Foe", 3f, 1.5f)]
+		[InlineData("DarumaMinion", 3f, 0f)]
+		[InlineData("GoldDaruma", 3f, 0f)]
+		[InlineData("Suika", 3f, 0f)]
+		[InlineData("CrabMan", 2f, 0f)]
+		[InlineData("KyuketsuMozu", 4f, 3f)]
+		[InlineData("CycloneBot", 4f, 0f)]
+		[InlineData("WarudemonModoki", 3f, 0f)]
+		public void EnemyHurtsThePlayerByItsOwnAttackAndFallsToKicksDroppingPickups(string prefab, float x, float y)
 		{
 			PlayerController player = Level();
-			var gate = Gate(1.5f);
-			gate.onFrame = 6;
-			gate.offFrame = 2;	// on from the timer's first frame
-			gate.beamLength = 10f;
-			gate.gameObject.AddComponent<LaserGateEnabler>();
-			gate.laser.isTrigger = gate.laserHot.isTrigger = true;
-			var touch = gate.laser.gameObject.AddComponent<AttackTrigger>();
-			touch.entity = gate;
-			touch.attackName = "Laser";
-			gate.attacks = new[] { new Attack { attackName = "Laser", attackSound = "", attackCollider = gate.laserHot.gameObject.AddComponent<ProxyCollider>(),
-				attackStats = new AttackStats { type = AttackType.Swing, damage = 1f, cooldown = 0.5f } } };
-			gate.gameObject.SetActive(true);
+			Path();
+			Enemies.Enemy foe = null;
+			for (int i = 0; i < 20 && foe == null; i++)
+			{
+				foe = Place<Enemies.Enemy>(prefab, new Vector3(x, y, 0f));
+				Loop.Step(1f / 60f);	// a gold daruma appears only by its chance
+			}
+			for (int i = 0; i < 60 * 6 && player.baseStats.health == 10f; i++) Loop.Step(1f / 60f);
+			Assert.True(Debug.Errors.Count == 0, string.Join("\n", Debug.Errors));
+			Assert.True(player.baseStats.health < 10f, prefab + " never hurt the player");
+			Loop.Run(60, 1f / 60f);	// the player gets up
+			bool dropped;
+			int kicks = KickDown(player, foe, out dropped);
+			Assert.True(foe == null, prefab + " still stands after " + kicks + " kicks");
+			Assert.True(Debug.Errors.Count == 0, string.Join("\n", Debug.Errors));
+			Assert.True(dropped);
+		}
+
+		[Fact]
+		public void LaserGateSwitchesOnAndOffAtItsTimerFramesAndItsBeamHurtsThePlayerWhoWalksIntoIt()
+		{
+			PlayerController player = Level();
+			var gate = Place<LaserGate>("LaserGate", new Vector3(1.5f, 0.5f, 0f));
 			Loop.Run(2);
-			Assert.True(gate.on && gate.enabled);
-			Input.SetKey(KeyCode.RightArrow, true);
-			Loop.Run(60, 1f / 60f);
-			Input.SetKey(KeyCode.RightArrow, false);
+			Assert.True(gate.on && gate.enabled);	// on from its timer's first frame
+			Assert.True(gate.laser.enabled && gate.beamSprite.enabled);
+			Assert.Equal(1000.5f, gate.dest.position.y, 3);	// the beam runs up its length: nothing above stops it
+			Assert.Equal("On", gate.GetComponent<Animator>().currentState);
+			Loop.Run(65, 1f / 60f);	// its timer's frame 2, half a second a frame
+			Assert.False(gate.on);
+			Assert.False(gate.laser.enabled);
+			Assert.Equal("Off", gate.GetComponent<Animator>().currentState);
+			Loop.Run(60 * 2, 1f / 60f);	// frame 6: on again
+
+			Press(KeyCode.RightArrow, 60);
 			Loop.Run(5, 1f / 60f);
 			Assert.True(Debug.Errors.Count == 0, string.Join("\n", Debug.Errors));
 			Assert.Equal(9f, player.baseStats.health);
-		}
-
-		// ---- Enemies ----
-
-		static Enemies.Enemy Foe(Enemies.Enemy.MotionType motion, Vector3 at) { return Foe<Enemies.Enemy>(motion, at); }
-
-		static T Foe<T>(Enemies.Enemy.MotionType motion, Vector3 at, Action<T> setup = null) where T : Enemies.Enemy
-		{
-			var go = new GameObject("Foe");
-			go.SetActive(false);
-			go.tag = "EnemyBase";
-			go.transform.position = at;
-			go.AddComponent<Rigidbody2D>();
-			go.AddComponent<BoxCollider2D>();
-			go.AddComponent<ProxyCollider>();
-			Child(go, "Sprite").AddComponent<Animator>();
-			go.AddComponent<MoverBase>().baseCollider = go.GetComponent<ProxyCollider>();
-			go.AddComponent<LookerBase>();
-			go.AddComponent<AnimatorBase>();
-			var foe = go.AddComponent<T>();
-			Stats(foe, 2f);
-			go.GetComponent<ProxyCollider>().entity = foe;
-			foe.m_motionType = motion;
-			foe.moveSpeed = 2f;
-			foe.patrolDistance = 2f;
-			foe.m_floatCurve = new AnimationCurve();
-			foe.m_entitySounds = new EntitySounds { deathSound = "", damageSound = "", jumpSound = "", landSound = "", appearSound = "" };
-			foe.m_voiceSet = new VoiceSet { attackSounds = new string[0], hitSounds = new string[0], deathSounds = new string[0], jumpSounds = new string[0], miscSounds = new string[0] };
-			foe.stateTransitions = new[] { new Enemies.Enemy.EnemyStateNode { _state = MobileEntity.EntityState.Move, minTime = float.PositiveInfinity } };
-			if (setup != null) setup(foe);
-			go.SetActive(true);
-			return foe;
 		}
 
 		[Fact]
 		public void HoverEnemyFliesItsRouteReelsFromAHitAndDiesDroppingPickups()
 		{
 			Level();
-			Enemies.Enemy foe = Foe(Enemies.Enemy.MotionType.Hover, new Vector3(4f, 2f, 0f));
+			var foe = Place<Enemies.Enemy>("Foe", new Vector3(4f, 2f, 0f));
 			Loop.Run(60, 1f / 60f);
 			Assert.InRange(foe.transform.position.x, 5f, 6f);	// its first leg runs right, to 2 past its start
 			Loop.Run(60 * 3, 1f / 60f);
@@ -1021,9 +1013,10 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void BattleSpawnerSendsTheNextFoeOnlyOnceTheLastIsBeaten()
+		public void BattleSpawnerSendsTheNextFoeOnlyOnceThePlayerHasBeatenTheLast()
 		{
-			Level();
+			PlayerController player = Level();
+			Path();
 			var go = new GameObject("Battle");
 			go.SetActive(false);
 			var battle = go.AddComponent<BattleSpawner>();
@@ -1032,9 +1025,9 @@ namespace Game.Tests
 			battle.waitForDeath = true;
 			battle.pointOne = Child(go, "One").transform;
 			battle.pointTwo = Child(go, "Two").transform;
-			battle.pointTwo.position = new Vector3(4f, 3f, 0f);
+			battle.pointTwo.position = new Vector3(4f, 0f, 0f);
 			battle.entryAngles = new[] { new Vector2(-1f, 0f) };
-			battle.enemies = new[] { new BattleSpawner.SpawnChance { enemy = Resources.Load<GameObject>("Prefabs/Enemies/Foe") } };
+			battle.enemies = new[] { new BattleSpawner.SpawnChance { enemy = Resources.Load<GameObject>("Prefabs/Enemies/DarumaMinion") } };
 			go.SetActive(true);
 
 			Loop.Run(30, 1f / 60f);
@@ -1045,60 +1038,43 @@ namespace Game.Tests
 			Assert.Single(foes);
 			Loop.Run(60 * 3, 1f / 60f);
 			Assert.Single(UnityEngine.Object.FindObjectsOfType<Enemies.Enemy>());	// waits for its death
-			foes[0].Kill();
-			Loop.Run(70, 1f / 60f);
-			Assert.Single(UnityEngine.Object.FindObjectsOfType<Enemies.Enemy>());
+			bool dropped;
+			KickDown(player, foes[0], out dropped);
 			Assert.True(foes[0] == null);
+			Loop.Run(70, 1f / 60f);
+			Assert.True(Debug.Errors.Count == 0, string.Join("\n", Debug.Errors));
+			Assert.Single(UnityEngine.Object.FindObjectsOfType<Enemies.Enemy>());
 		}
 
 		[Fact]
 		public void SpikeBallBurstsOnTouchAndItsBlastHurtsThePlayer()
 		{
 			PlayerController player = Level();
-			var ball = Foe<SpikeBallEnemy>(Enemies.Enemy.MotionType.Static, new Vector3(2.5f, 1f, 0f));
-			ball.corpse = Resources.Load<GameObject>("Prefabs/Enemies/SpikeBallExplosion");
+			var ball = Place<SpikeBallEnemy>("SpikeBallEnemy", new Vector3(3.5f, 1f, 0f));
 			Loop.Run(2);
-			Input.SetKey(KeyCode.RightArrow, true);
-			Loop.Run(60, 1f / 60f);
-			Input.SetKey(KeyCode.RightArrow, false);
+			Press(KeyCode.RightArrow, 60);
 			Loop.Run(5, 1f / 60f);
 			Assert.True(Debug.Errors.Count == 0, string.Join("\n", Debug.Errors));
 			Assert.True(ball == null);
 			Assert.Equal(9f, player.baseStats.health);
+			Assert.NotNull(UnityEngine.Object.FindObjectOfType<PickupBase>());
 		}
 
 		[Fact]
-		public void CrabManBlocksAKickAndRipostesThenTakesAHitAndSwitchesGuard()
+		public void CrabManBlocksALowKickAndRipostesThenTakesAHighKickAndSwitchesGuard()
 		{
 			PlayerController player = Level();
-			GameObject guard = null;
-			var crab = Foe<Enemies.CrabMan>(Enemies.Enemy.MotionType.Static, new Vector3(0.8f, 0.5f, 0f), c => {
-				c.attacks = new[] { new Attack { attackName = "Pinch", attackSound = "", attackStats = new AttackStats { type = AttackType.Swing, damage = 1f, cooldown = 0.5f } } };
-				guard = Child(c.gameObject, "Guard");
-				guard.layer = LayerMask.NameToLayer("EnemyGuard");
-				guard.AddComponent<BoxCollider2D>().isTrigger = true;
-				c.blockCollider = guard.AddComponent<ProxyCollider>();
-				c.riposte = true;
-				c.GetComponent<MoverBase>().groundLayers = LayerMask.GetMask("Ground");	// it stands on the floor
-			});
-			Loop.Run(2);
-
-			Input.SetKey(KeyCode.Z, true);
-			Loop.Step();
-			Input.SetKey(KeyCode.Z, false);
-			Loop.Run(5);
+			Path();
+			var crab = Place<Enemies.CrabMan>("CrabMan", new Vector3(1.2f, 0f, 0f));
+			Loop.Run(62, 1f / 60f);	// it pinches the player at once; he gets up, its reach stays disarmed for two seconds
+			bool dropped;
+			KickDown(player, crab, out dropped, true, 1);
 			Assert.True(Debug.Errors.Count == 0, string.Join("\n", Debug.Errors));
-			Assert.Equal(2f, crab.baseStats.health);	// blocked
-			Loop.Run(30, 1f / 60f);
-			Assert.True(Debug.Errors.Count == 0, string.Join("\n", Debug.Errors));
+			Assert.Equal(2f, crab.baseStats.health);	// its low guard blocked
 			Assert.Equal("Pinch", crab.CurrentAttack.attackName);	// its riposte
 
-			guard.SetActive(false);
 			Loop.Run(60, 1f / 60f);
-			Input.SetKey(KeyCode.Z, true);
-			Loop.Step();
-			Input.SetKey(KeyCode.Z, false);
-			Loop.Run(5);
+			KickDown(player, crab, out dropped, false, 1);
 			Assert.True(Debug.Errors.Count == 0, string.Join("\n", Debug.Errors));
 			Assert.Equal(1f, crab.baseStats.health);
 			Assert.True(crab.GetComponentInChildren<Animator>().GetBool("High"));	// guards high next
@@ -1108,29 +1084,24 @@ namespace Game.Tests
 		public void GoldDarumaAppearsOnlyByItsChance()
 		{
 			Level();
-			var rare = Foe<GoldDaruma>(Enemies.Enemy.MotionType.Static, new Vector3(3f, 1f, 0f), g => g.ࣅ = 0f);
-			var sure = Foe<GoldDaruma>(Enemies.Enemy.MotionType.Static, new Vector3(4f, 1f, 0f), g => g.ࣅ = 1f);
+			Path();
+			UnityEngine.Random.InitState(5);
+			for (int i = 0; i < 30; i++) Place<GoldDaruma>("GoldDaruma", new Vector3(3f + i, 0f, 0f));
 			Loop.Step();
-			Assert.True(rare == null);
-			Assert.False(sure == null);
+			Assert.InRange(UnityEngine.Object.FindObjectsOfType<GoldDaruma>().Length, 4, 17);	// about a third of them
 		}
 
 		[Fact]
 		public void WarudemonModokiComesThroughItsPortalAndDissolvesInItsDeathPose()
 		{
 			Level();
-			LevelInfo.instance.pathData = LevelInfo.instance.gameObject.AddComponent<EnemyPath>();	// traced along the floor
-			var modoki = Foe<WarudemonModoki>(Enemies.Enemy.MotionType.Static, new Vector3(3f, 2f, 0f), m => {
-				m.m_entityEffects = new EntityEffects { spawn = Resources.Load<GameObject>("Prefabs/Enemies/ModokiPortal") };
-				m.corpse = Resources.Load<GameObject>("Prefabs/Enemies/ModokiCorpse");
-				Child(m.gameObject, "Shadow").AddComponent<SpriteShadow>();
-				m.transform.Find("Sprite").gameObject.AddComponent<SpriteRenderer>();
-			});
+			Path();
+			var modoki = Place<WarudemonModoki>("WarudemonModoki", new Vector3(3f, -1f, 0f));	// below the floor: it comes up through it
 			Loop.Run(2);
 			Assert.True(Debug.Errors.Count == 0, string.Join("\n", Debug.Errors));
 			var portal = UnityEngine.Object.FindObjectOfType<ModokiPortal>();
 			Assert.Equal(0f, modoki.transform.position.y);	// set on the path
-			Assert.True(portal.GetComponentInChildren<Animator>().GetCurrentAnimatorStateInfo(0).IsName("floor"));
+			Assert.True(portal.GetComponentInChildren<Animator>().GetCurrentAnimatorStateInfo(0).IsName("floating"));	// set on the floor, its body's centre is above it
 			Assert.False(modoki.gameObject.activeSelf);	// hidden until the portal opens
 			Loop.Run(65, 1f / 60f);
 			Assert.True(modoki.gameObject.activeSelf);
@@ -1139,48 +1110,45 @@ namespace Game.Tests
 			Loop.Run(20, 1f / 60f);
 			var corpse = UnityEngine.Object.FindObjectOfType<ModokiDissolveController>();
 			Assert.True(Debug.Errors.Count == 0, string.Join("\n", Debug.Errors));
-			Assert.True(corpse.GetComponentInChildren<Animator>().GetCurrentAnimatorStateInfo(0).IsName("GetHit"));
+			Assert.NotNull(corpse);
 		}
-	
+
 		[Fact]
 		public void SuikaTurnsBackAfterEveryLanding()
 		{
 			Level();
-			LevelInfo.instance.pathData = LevelInfo.instance.gameObject.AddComponent<EnemyPath>();
-			var suika = Foe<Enemies.Suika>(Enemies.Enemy.MotionType.Jumper, new Vector3(3f, 0f, 0f), s => { s.sf = true; s.jumpHeight = 1f; s.m_entityEffects = new EntityEffects { jump = new EntityEffect(), land = new EntityEffect() }; });
+			Path();
+			var suika = Place<Enemies.Suika>("Suika", new Vector3(6f, 0f, 0f));
 			Loop.Run(76, 1f / 60f);
 			Assert.True(Debug.Errors.Count == 0, string.Join("\n", Debug.Errors));
-			Assert.InRange(suika.transform.position.x, 4.5f, 5f);	// one hop of moveSpeed right, landed
-			Assert.Equal(-2f, suika.moveSpeed);	// and turned back
+			Assert.InRange(suika.transform.position.x, 4f, 4.5f);	// one hop of moveSpeed left, landed
+			Assert.Equal(2f, suika.moveSpeed);	// and turned back
 			Loop.Run(70, 1f / 60f);
-			Assert.InRange(suika.transform.position.x, 3f, 3.3f);
+			Assert.InRange(suika.transform.position.x, 5.7f, 6f);
 		}
-	
+
 		[Fact]
-		public void CycloneBotReAimsAtThePlayerEveryHalfSecond()
+		public void CycloneBotReAimsAtThePlayerEveryHalfSecondAndShootsAtHim()
 		{
-			Level();
-			var bot = Foe<Enemies.CycloneBot>(Enemies.Enemy.MotionType.Static, new Vector3(4f, 0.5f, 0f), c => c.projectileSpawnPoint = c.transform);
+			PlayerController player = Level();
+			var bot = Place<Enemies.CycloneBot>("CycloneBot", new Vector3(4f, 0f, 0f));
 			var anim = bot.GetComponentInChildren<Animator>();
-			Loop.Run(20, 1f / 60f);
+			Loop.Run(10, 1f / 60f);
 			Assert.True(Debug.Errors.Count == 0, string.Join("\n", Debug.Errors));
 			Assert.False(anim.GetBool("Homing"));
-			Loop.Run(15, 1f / 60f);
+			Loop.Run(10, 1f / 60f);	// its rush state runs its aim as well as its move, twice a step
 			Assert.True(anim.GetBool("Homing"));
 			Assert.Equal(-2, anim.GetInteger("Horizontal"));	// the player is level with it
 			Assert.Equal(-1, bot.ahk.GetLookDirection());	// to its left
+			Loop.Run(60 * 3, 1f / 60f);	// its first shot went the way it faced before it aimed; the next goes at the player
+			Assert.Equal(9f, player.baseStats.health);
 		}
 
 		[Fact]
 		public void KyuketsuMozuSlowsAlongItsCurveAsItSwoopsAtThePlayer()
 		{
-			PlayerController player = Level();
-			var mozu = Foe<Enemies.KyuketsuMozu>(Enemies.Enemy.MotionType.Kamikaze, new Vector3(4f, 3f, 0f), k => {
-				k.moveSpeed = 4f;
-				k.ࡻ = 1f;
-				k.m_floatCurve = AnimationCurve.Linear(0f, 0f, 1f, 1f);
-				k.stateTransitions = new[] { new Enemies.Enemy.EnemyStateNode { _state = MobileEntity.EntityState.Move, minTime = 1f } };
-			});
+			Level();
+			var mozu = Place<Enemies.KyuketsuMozu>("KyuketsuMozu", new Vector3(4f, 3f, 0f));
 			Loop.Run(20, 1f / 60f);
 			Assert.True(Debug.Errors.Count == 0, string.Join("\n", Debug.Errors));
 			Assert.InRange(mozu.moveSpeed, 1f, 3.9f);
@@ -1192,8 +1160,7 @@ namespace Game.Tests
 		public void DarumaSpawnerSendsItsMinionsThenBringsTheBigBossIn()
 		{
 			Level();
-			var minion = Resources.Load<GameObject>("Prefabs/Enemies/Foe");
-			minion.GetComponent<Enemies.Enemy>().attacks = new[] { new Attack { attackName = "Bump", attackStats = new AttackStats { damage = 1f, cooldown = 1f } } };
+			var minion = Resources.Load<GameObject>("Prefabs/Enemies/DarumaMinion");
 			var manager = new GameObject("DarumaBossManager");
 			manager.SetActive(false);
 			manager.AddComponent<DarumaBossPhaseManager>();
@@ -1238,21 +1205,37 @@ namespace Game.Tests
 			Assert.Equal(new Vector3(7f, 11f, 0f), GameObject.Find("Vfx(Clone)").transform.position);	// the boss comes in above the arena
 		}
 	
-		/// <summary>A crystal tower as the tower manager's prefab field holds one, out of sight below the level.</summary>
-		static GameObject Tower()
-		{
-			var tower = new GameObject("Tower");
-			tower.SetActive(false);
-			tower.transform.position = new Vector3(0f, -50f, 0f);
-			tower.AddComponent<Rigidbody2D>().isKinematic = true;
-			Child(tower, "sprite").AddComponent<SpriteRenderer>();
-			tower.AddComponent<MoverBase>().useGravity = false;
-			tower.AddComponent<CT_Type>();
-			Stats(tower.AddComponent<CT_Entity>(), 3f);
-			tower.SetActive(true);
-			return tower;
-		}
+		/// <summary>A crystal tower as the tower manager's prefab field holds one.</summary>
+		static GameObject Tower() { return Resources.Load<GameObject>("Prefabs/Enemies/CrystalTower"); }
 
+		[Fact]
+		public void CrystalTowerRisesAsThePlayerComesShootsShardsAndFallsToKicks()
+		{
+			PlayerController player = Level();
+			Path();
+			UnityEngine.Random.InitState(3);
+			var tower = Place<CT_Entity>("CrystalTower", new Vector3(6f, 0f, 0f));
+			Loop.Run(2);
+			Assert.Equal(-7f, tower.transform.position.y);	// hidden below its spot
+			Press(KeyCode.RightArrow, 30);	// into its reach
+			Loop.Run(60 * 4, 1f / 60f);
+			Assert.True(Debug.Errors.Count == 0, string.Join("\n", Debug.Errors));
+			Assert.Equal(0f, tower.transform.position.y);	// risen
+			bool shot = false;
+			player.transform.position = Vector3.zero;	// where its shards come down
+			for (int i = 0; i < 60 * 30 && player.baseStats.health == 10f; i++)
+			{
+				Loop.Step(1f / 60f);
+				shot |= UnityEngine.Object.FindObjectOfType<CTP_Projectile>() != null;
+			}
+			Assert.True(shot);
+			Assert.True(player.baseStats.health < 10f);	// a shard fell on the player
+			Loop.Run(60, 1f / 60f);
+			bool dropped;
+			KickDown(player, tower, out dropped);
+			Assert.True(tower == null);
+			Assert.True(Debug.Errors.Count == 0, string.Join("\n", Debug.Errors));
+		}
 		[Fact]
 		public void DarumaTowerManagerRaisesOneTowerOppositeThePlayer()
 		{

@@ -74,19 +74,11 @@ namespace Game.Tests
 			Assert.Equal(Players.Two, PlayerSpawner.player2.playerID);
 		}
 
+		/// <summary>The hover enemy's prefab, placed at x.</summary>
 		static Entity Foe(float x)
 		{
-			var foe = new GameObject("Foe");
-			foe.SetActive(false);
-			foe.transform.position = new Vector3(x, 1f, 0f);
-			foe.tag = "EnemyBase";
-			foe.AddComponent<BoxCollider2D>();
-			Entity entity = foe.AddComponent<Entity>();
-			entity.baseStats = new EntityStats { maxHealth = 3f };
-			entity.attacks = new Attack[0];
-			foe.AddComponent<ProxyCollider>();
-			foe.SetActive(true);
-			return entity;
+			var foe = (GameObject)Object.Instantiate(Resources.Load<GameObject>("Prefabs/Enemies/Foe"), new Vector3(x, 1f, 0f), Quaternion.identity);
+			return foe.GetComponent<Entity>();
 		}
 
 		[Fact]
@@ -97,7 +89,7 @@ namespace Game.Tests
 
 			Press(KeyCode.Z);
 			Loop.Run(5);
-			Assert.Equal(2f, entity.baseStats.health);
+			Assert.Equal(1f, entity.baseStats.health);
 		}
 
 		[Fact]
@@ -164,7 +156,7 @@ namespace Game.Tests
 			Press(KeyCode.A);
 			Loop.Run(40);
 			Assert.True(hoop.isThrown);
-			Assert.Equal(1f, foe.baseStats.health);
+			Assert.True(foe == null);	// the hoop's hit beats it
 			Assert.Equal(1, WonderCounter.instance.count);	// the HUD counts the hoop's hit
 
 			player.transform.position = hoop.transform.position - new Vector3(0f, 0.9f, 0f);

@@ -66,17 +66,19 @@ namespace Game.Tests
 		[Fact]
 		public void ABattleEndsWhenItsEnemiesAreGone()
 		{
+			PlayerTests.Spawn();
 			GameObject battle = new GameObject("Battle");
+			battle.SetActive(false);
 			battle.AddComponent<BattleSequencer>();
-			GameObject foe = new GameObject("Foe");
-			foe.transform.parent = battle.transform;
+			GameObject foe = (GameObject)Object.Instantiate(Resources.Load<GameObject>("Prefabs/Enemies/Foe"), battle.transform);	// held by the battle, as its scene places it
 			foe.SetActive(false);
+			battle.SetActive(true);
 			EventList list = Run(new EventList.ScriptedEvent { eventType = TypeOf<WorldStartBattle>(), objRef = battle });
 
 			Loop.Run(5);
 			Assert.True(foe.activeSelf);
 			Assert.False(list.IsFinished);
-			Object.Destroy(foe);
+			foe.GetComponent<Enemies.Enemy>().Kill();
 			Loop.Run(5);
 			Assert.True(list.IsFinished);
 		}
@@ -251,8 +253,8 @@ namespace Game.Tests
 			while (SequenceCounter.canSpawn)
 			{
 				SequenceCounter.SpawnEnemy();
-				GameObject foe = new GameObject("Foe");
-				foe.AddComponent<SequenceCounter>();
+				var foe = (GameObject)Object.Instantiate(Resources.Load<GameObject>("Prefabs/Enemies/Foe"), new Vector3(60f, 1f, 0f), Quaternion.identity);
+				foe.AddComponent<SequenceCounter>();	// as the battle spawner counts the enemies it sends
 				foes.Add(foe);
 			}
 			Assert.Equal(75, foes.Count);
