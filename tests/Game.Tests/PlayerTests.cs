@@ -23,6 +23,7 @@ namespace Game.Tests
 			level.SetActive(false);
 			var bounds = level.AddComponent<WorldBoundaries>();
 			bounds.leftBounds = -100f; bounds.rightBounds = 100f; bounds.deathHeight = -20f;
+			level.GetComponent<PolygonCollider2D>().isTrigger = true;	// the level's area, which nothing stands on
 			level.AddComponent<LevelInfo>().levelBounds = bounds;
 			level.SetActive(true);
 
@@ -37,7 +38,7 @@ namespace Game.Tests
 			return PlayerSpawner.player;
 		}
 
-		static void Press(KeyCode key, int frames = 1)
+		internal static void Press(KeyCode key, int frames = 1)
 		{
 			Input.SetKey(key, true);
 			Loop.Run(frames);
@@ -277,6 +278,31 @@ namespace Game.Tests
 			Assert.True(player.isDead);	// no credit left
 			Loop.Run(300, 0.1f);
 			Assert.Equal("Menu", Application.loadedLevelName);
+		}
+
+		[Fact]
+		public void AFallIntoThePitTakesHealthAndBringsHerBackOrEndsTheGame()
+		{
+			PlayerController player = Spawn();
+			Timer.AttachToLateUpdate(SoundPlayer.PlayBuffer, true);	// SoundPlayer attaches it once; an earlier test's reset dropped it
+			int pits = 0;
+			PlayerSpawner.RegisterForEvent(Players.One, PlayerMessages.Pit, () => pits++);
+			player.checkpoint = new Vector2(5f, 0f);
+			player.transform.position = new Vector3(120f, 0f, 0f);	// past the floor's end
+			Loop.Run(90);	// she drops below the death height in about 55 frames
+			Assert.True(player.InState(PlayerState.Pit));
+			Assert.NotNull(GameObject.Find("Sound: momo_pit_burst"));
+			Assert.Equal(1, pits);
+			Loop.Run(40);
+			Assert.Equal(5f, player.transform.position.x);
+			Assert.Equal(9f, player.baseStats.health);
+			Assert.False(player.InState(PlayerState.Pit));
+
+			player.SetHealth(1f);
+			player.transform.position = new Vector3(120f, 0f, 0f);
+			Loop.Run(150);
+			Assert.True(player.isDead);
+			Assert.True(GameUI.instance.IsWindowOpen("GameOverWindow"));
 		}
 
 		[Fact]

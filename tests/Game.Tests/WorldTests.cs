@@ -103,8 +103,8 @@ namespace Game.Tests
 		{
 			PlayerController player = PlayerTests.Spawn();
 			player.SetHealth(1f);
-			LevelInfo.instance.levelBounds.rightBounds = 2f;
 			EventList list = Run(
+				new EventList.ScriptedEvent { eventType = TypeOf<WorldSetBoundaries>(), value2 = new Vector2(-3f, 2f) },
 				new EventList.ScriptedEvent { eventType = TypeOf<PlayerRestrictLevelBounds>(), conditional = true },
 				new EventList.ScriptedEvent { eventType = TypeOf<SetPlayerMove>(), value2 = new Vector2(4f, 0f) },
 				new EventList.ScriptedEvent { eventType = TypeOf<PlayerFaceDirection>(), duration = -1 },
@@ -116,6 +116,22 @@ namespace Game.Tests
 			Assert.Equal(-1, player.Looker.GetLookDirection());
 			Assert.False(player.transform.GetChild(0).renderer.enabled);
 			Assert.Equal(2.5f, player.baseStats.health);
+		}
+
+		[Fact]
+		public void AKeyAfterAScriptedMoveOrJumpWalksThePlayer()
+		{
+			PlayerController player = PlayerTests.Spawn();
+			LevelInfo.instance.pathData = LevelInfo.instance.gameObject.AddComponent<EnemyPath>();	// traced along the floor
+			foreach (byte type in new[] { TypeOf<SetPlayerMove>(), TypeOf<PlayerJump>() })
+			{
+				EventList list = Run(new EventList.ScriptedEvent { eventType = type, value2 = player.transform.position + Vector3.right * 2f });
+				Loop.Run(120);
+				Assert.True(list.IsFinished);
+				float x = player.transform.position.x;
+				PlayerTests.Press(KeyCode.RightArrow, 30);
+				Assert.InRange(player.transform.position.x - x, 0.5f, 3f);	// at his running speed, not flung
+			}
 		}
 
 		[Fact]
@@ -281,6 +297,7 @@ namespace Game.Tests
 			level.SetActive(false);
 			WorldBoundaries bounds = level.AddComponent<WorldBoundaries>();
 			bounds.leftBounds = left; bounds.rightBounds = right;
+			level.GetComponent<PolygonCollider2D>().isTrigger = true;	// the level's area, which nothing stands on
 			level.AddComponent<LevelInfo>().levelBounds = bounds;
 			LevelInfo.instance = level.GetComponent<LevelInfo>();
 
@@ -425,34 +442,11 @@ namespace Game.Tests
 			cam.tag = "MainCamera";
 			cam.AddComponent<Camera>();
 			CatcherController catcher = new GameObject("_CatcherController").AddComponent<CatcherController>();
-			GameObject hud = new GameObject("HUD");
-			hud.SetActive(false);
-			hud.AddComponent<CatcherHUD>();
-			GameObject info = new GameObject("TokenInfo");
-			info.transform.parent = hud.transform;
-			Animator anim = info.AddComponent<Animator>();
-			foreach (string text in new[] { "TokenText", "CreditsText" })
-			{
-				GameObject t = new GameObject(text);
-				t.transform.parent = info.transform;
-				t.AddComponent<TextMesh>();
-			}
-			TokenCounter_Catcher counter = info.AddComponent<TokenCounter_Catcher>();
-			counter.uuid = "TokenInfo";
-			counter.startsActive = true;
-			for (int i = 0; i < 8; i++)
-			{
-				GameObject token = new GameObject("Token" + i);
-				token.transform.parent = info.transform;
-				token.AddComponent<SpriteRenderer>();
-				token.AddComponent<Animator>();
-				counter.tokenObjs[i] = token.transform;
-			}
-			GameObject prompt = new GameObject("YesNoPrompt");
-			prompt.transform.parent = hud.transform;
-			prompt.AddComponent<UIWindow>().uuid = "YesNoPrompt";
-			hud.SetActive(true);
+			UIController.current.SetState(GameState.MomoCatcher);	// the scene's start loads UI/MomoCatcher
 			Loop.Run(2);
+			Assert.IsType<CatcherHUD>(GameUI.instance);
+			TokenCounter_Catcher counter = (TokenCounter_Catcher)GameUI.instance.GetWindow("TokenInfo");
+			Animator anim = counter.GetComponent<Animator>();
 			Assert.True(counter.tokenObjs[2].renderer.enabled);
 			Assert.False(counter.tokenObjs[3].renderer.enabled);
 
@@ -473,7 +467,7 @@ namespace Game.Tests
 			GameInfo.SetTokensAndCredits(5, 0);
 			Loop.Step();
 			Assert.True(counter.tokenObjs[4].renderer.enabled);
-			Assert.Equal("5", info.transform.Find("TokenText").GetComponent<TextMesh>().text);
+			Assert.Equal("5", counter.transform.Find("TokenText").GetComponent<TextMesh>().text);
 		}
 
 		static void PressSpace()
@@ -506,7 +500,7 @@ namespace Game.Tests
 			GameObject tower = new GameObject("Tower");
 			tower.SetActive(false);
 			tower.transform.position = new Vector3(4f, 0f, 0f);
-			tower.AddComponent<Rigidbody2D>().gravityScale = 0f;
+			tower.AddComponent<Rigidbody2D>().isKinematic = true;	// it rises through the ground by its own motion
 			tower.AddComponent<BoxCollider2D>();
 			CircleCollider2D zone = tower.AddComponent<CircleCollider2D>();
 			zone.isTrigger = true;
