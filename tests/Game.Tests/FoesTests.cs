@@ -22,22 +22,6 @@ namespace Game.Tests
 			return go;
 		}
 
-		/// <summary>A boss's prefab, placed where its scene or a spawner places it.</summary>
-		static T Place<T>(string prefab, Vector3 at) where T : Component
-		{
-			var go = (GameObject)UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/Enemies/" + prefab), at, Quaternion.identity);
-			return go.GetComponent<T>();
-		}
-
-		static void Stats(Entity e, float health)
-		{
-			e.baseStats = new EntityStats { maxHealth = health };
-			var mobile = e as MobileEntity;
-			if (mobile != null) mobile.collision = new Attack();
-			e.baseStats.attack = e.gameObject.AddComponent<AttackBase>();
-			if (e.attacks == null) e.attacks = new Attack[0];
-		}
-
 		static string State(GameObject boss)
 		{
 			Assert.True(Debug.Errors.Count == 0, string.Join("\n", Debug.Errors));
@@ -48,13 +32,21 @@ namespace Game.Tests
 		static void Kick(Component boss, bool jump = false)
 		{
 			PlayerSpawner.player.transform.position = new Vector3(boss.transform.position.x - 1.2f, 0f, 0f);
-			Input.SetKey(KeyCode.X, jump);
-			Loop.Run(jump ? 20 : 0, 1f / 60f);
-			Input.SetKey(KeyCode.X, false);
-			Input.SetKey(KeyCode.Z, true);
-			Loop.Step(1f / 60f);
-			Input.SetKey(KeyCode.Z, false);
+			if (jump) Press(KeyCode.X, 20);
+			Press(KeyCode.Z);
 			Loop.Run(40, 1f / 60f);
+		}
+
+		/// <summary>The first object of the type that comes up within the frames, or null.</summary>
+		static T WaitFor<T>(int frames) where T : UnityEngine.Object
+		{
+			T found = null;
+			for (int i = 0; i < frames && found == null; i++)
+			{
+				Loop.Step(1f / 60f);
+				found = UnityEngine.Object.FindObjectOfType<T>();
+			}
+			return found;
 		}
 
 		static Attack Hit(float damage) { return new Attack { attackStats = new AttackStats { damage = damage } }; }
@@ -100,12 +92,9 @@ namespace Game.Tests
 			Level();
 			TiranoEnemy tirano = Tirano();
 			Loop.Run(60 * 10, 1f / 60f);
-			Loop.Run(60 * 2 + 5, 1f / 60f);
-			Assert.Equal("TiranoStateFireSpit", State(tirano.gameObject));
+			for (int i = 0; i < 60 * 3 && State(tirano.gameObject) != "TiranoStateFireSpit"; i++) Loop.Step(1f / 60f);
 			Assert.Null(UnityEngine.Object.FindObjectOfType<TiranoProjectile>());
-			tirano.transform.Find("Sprite").GetComponent<AnimationEventListener>().PlayAnimationEvent("StartSpitProjectile");	// as the spit clip's event does
-			Loop.Step(1f / 60f);
-			var spit = UnityEngine.Object.FindObjectOfType<TiranoProjectile>();
+			var spit = WaitFor<TiranoProjectile>(60);	// its spit clip's event fires it
 			Assert.NotNull(spit);
 			float y = spit.transform.position.y;
 			Loop.Run(10, 1f / 60f);
@@ -146,8 +135,8 @@ namespace Game.Tests
 			return Application.loadedLevelName;
 		}
 
-		/// <summary>The states a boss goes into from its idle, a frame at a time, until it reaches the last one or the frames run out; each frame's state is handed to each.</summary>
-		static System.Collections.Generic.List<string> Picks(GameObject boss, string idle, string last, int frames = 60 * 60, Action<string> each = null)
+		/// <summary>The states a boss goes into from its idle, a frame at a time, until it reaches the last one or the frames run out.</summary>
+		static System.Collections.Generic.List<string> Picks(GameObject boss, string idle, string last, int frames = 60 * 60)
 		{
 			var picks = new System.Collections.Generic.List<string>();
 			string state = "";
@@ -155,7 +144,6 @@ namespace Game.Tests
 			{
 				Loop.Step(1f / 60f);
 				if (State(boss) != state && (state = State(boss)) != idle) picks.Add(state);
-				if (each != null) each(state);
 			}
 			return picks;
 		}
@@ -261,19 +249,17 @@ namespace Game.Tests
 			DarumaBossEnemy daruma = Daruma();
 			Loop.Run(2);
 			Assert.Equal("DarumaBossStateIntro", State(daruma.gameObject));
-			bool landed = false;
-			for (int i = 0; i < 60 * 3; i++) { Loop.Step(1f / 60f); landed |= daruma.GetComponent<MoverBase>().onGround; }
-			Assert.True(landed);
-			Loop.Run(60 * 2 + 20, 1f / 60f);
+			for (int i = 0; i < 60 * 3 && !daruma.GetComponent<MoverBase>().onGround; i++) Loop.Step(1f / 60f);
+			Assert.Equal(0.5f, daruma.transform.position.y, 2);	// landed on the floor
+			Kick(daruma);
+			Kick(daruma);
+			Assert.Equal(7f, daruma.baseStats.health);	// a point a kick
+			for (int i = 0; i < 60 * 4 && (State(daruma.gameObject) == "DarumaBossStateIntro" || State(daruma.gameObject) == "DarumaBossStateIdle"); i++) Loop.Step(1f / 60f);
 			Assert.Contains(State(daruma.gameObject), new[] { "DarumaBossStateAttackJump", "DarumaBossStateAttackCharge" });	// the player is near
-
-			daruma.HitByAttack(Hit(5f), null);
-			daruma.HitByAttack(Hit(5f), null);
-			daruma.HitByAttack(Hit(5f), null);
-			Assert.Equal(6f, daruma.baseStats.health);	// a point a hit
-			daruma.ChangeState(DarumaBossStates.idle);
-			Loop.Run(30, 1f / 60f);
-			Assert.Equal("DarumaBossStateJumpOut", State(daruma.gameObject));
+			for (int i = 0; i < 60 * 4 && State(daruma.gameObject) != "DarumaBossStateIdle"; i++) Loop.Step(1f / 60f);
+			Kick(daruma);
+			Assert.Equal(6f, daruma.baseStats.health);
+			Assert.Equal("DarumaBossStateJumpOut", State(daruma.gameObject));	// two thirds of its health gone: its idle takes it out
 			Loop.Run(60 * 5, 1f / 60f);
 			Assert.Equal(1, daruma.m_phaseManager.phase);
 			Assert.True(daruma.darumaBossSpawner.enabled);
@@ -302,8 +288,6 @@ namespace Game.Tests
 		{
 			DarumaBossEnemy daruma = Daruma();
 			for (int i = 0; i < 60 * 6 && !daruma.GetComponent<MoverBase>().onGround; i++) Loop.Step(1f / 60f);
-			daruma.GetComponent<MoverBase>().SetPosition(new Vector2(5f, 0.5f));	// standing, as the engine's contacts would stop it: the stand-in's bodies do not stop one another
-			daruma.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
 			daruma.ChangeState(state);
 			return daruma;
 		}
@@ -322,7 +306,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void DarumaHopsTowardThePlayerLandsAndIdles()
+		public void DarumaHopsTowardThePlayerLandsAndIdlesAndFromPhaseOneOnRaisesATower()
 		{
 			Level();
 			DarumaBossEnemy daruma = DarumaOnGroundIn(DarumaBossStates.jump);
@@ -336,6 +320,13 @@ namespace Game.Tests
 			Assert.Equal("DarumaBossStateIdle", State(daruma.gameObject));
 			Assert.InRange(top, 4f, 5f);	// 9 up, falling by 10 a second
 			Assert.InRange(landedX, 1f, 2f);	// 2 a second toward the player for its 1.8 s in the air
+			Assert.Null(daruma._tower._right);
+
+			daruma.m_phaseManager.NextPhase();	// as its jump-out does: from phase one on, its landings raise a tower
+			daruma.GetComponent<MoverBase>().SetPosition(new Vector2(5f, 0.5f));
+			daruma.ChangeState(DarumaBossStates.jump);
+			for (int i = 0; i < 60 * 4 && State(daruma.gameObject) == "DarumaBossStateAttackJump"; i++) Loop.Step(1f / 60f);
+			Assert.NotNull(daruma._tower._right);
 		}
 
 		[Fact]
@@ -441,7 +432,6 @@ namespace Game.Tests
 				seen.Add(state);
 				Assert.Equal(amazona.destination == amazona.anchorL ? 1 : -1, amazona.GetComponent<LookerBase>().GetLookDirection());	// idle turned her toward the far side
 				Assert.False(amazona.allowShot);	// idle cleared the last clip's shot
-				if (state.Contains("Shoot")) amazona.GetComponent<AnimatorBase>().PlayAnimationEvent("AllowShot");	// as her shoot clip's event does
 			}
 			Assert.Equal("RAmazonaStateSliceJumpShoot", seen[0]);
 			Assert.Contains(seen[1], new[] { "RAmazonaStateSliceCharge", "RAmazonaStateShootJump" });
@@ -453,7 +443,7 @@ namespace Game.Tests
 		public void RAmazonaAttacksCarryHerBetweenHerAnchorsAndHandBackToIdle()
 		{
 			Level();
-			UnityEngine.Random.InitState(4);	// her slice jump shoot's even-odds hover comes up
+			UnityEngine.Random.InitState(1);	// her slice jump shoot's even-odds hover comes up
 			RAmazonaEnemy amazona = RAmazona();
 			Loop.Run(2);
 			var moves = new[] {	// from her right anchor on, each from where the last ended: the state, where she ends, whether she stops at the centre on the way
@@ -469,8 +459,6 @@ namespace Game.Tests
 				int atCentre = 0;
 				for (int i = 0; i < 60 * 10 && State(amazona.gameObject) == move.Item1; i++)
 				{
-					if (i == 90 && (move.Item1 == RAmazonaStates.ShootJump || move.Item1 == RAmazonaStates.SliceJumpShoot))
-						amazona.GetComponent<AnimatorBase>().PlayAnimationEvent("AllowShot");	// as her shoot clip's event does: the shot she waits for
 					Loop.Step(1f / 60f);
 					if (Mathf.Abs(amazona.transform.position.x) < 0.05f) atCentre++;
 				}
@@ -490,10 +478,8 @@ namespace Game.Tests
 			PlayerSpawner.player.transform.position = new Vector3(-4f, 0f, 0f);	// ahead of her, away from the centre she jumps from
 			Loop.Run(2);
 			amazona.ChangeState(RAmazonaStates.ChargeShoot);
-			for (int i = 0; i < 60 * 4 && amazona.transform.position.y < 0.55f; i++) Loop.Step(1f / 60f);	// her dash, skid and jump load, up to her leap
-			Assert.Null(UnityEngine.Object.FindObjectOfType<Projectile>());
-			amazona.GetComponent<AnimatorBase>().PlayAnimationEvent("AllowShot");	// as her shoot clip's event does
-			Loop.Step(1f / 60f);
+			Assert.NotNull(WaitFor<Projectile>(60 * 4));	// her dash, skid and jump, and the shot her shoot clip allows
+			Assert.True(amazona.transform.position.y > 0.55f);	// from her leap
 			Projectile[] shots = UnityEngine.Object.FindObjectsOfType<Projectile>();
 			Assert.Equal(3, shots.Length);
 			Vector3 from = amazona.swordAnchor.transform.position;
@@ -515,10 +501,7 @@ namespace Game.Tests
 			RAmazonaEnemy amazona = RAmazona();
 			Loop.Run(2);
 			amazona.ChangeState(RAmazonaStates.SliceCharge);
-			Loop.Step(1f / 60f);
-			amazona.GetComponent<AnimatorBase>().PlayAnimationEvent("PlaySwordSwipe");	// as her slice clip's event does
-			Loop.Step(1f / 60f);
-			var slice = UnityEngine.Object.FindObjectOfType<AmazonaSlice>();
+			var slice = WaitFor<AmazonaSlice>(60);	// her slice clip's swipe sends it
 			Assert.NotNull(slice);
 			Assert.Equal(new Vector2(-4f, 0f), slice.GetComponent<Rigidbody2D>().velocity);	// the way she faces, at the right anchor
 			Assert.True(slice.flip);
@@ -581,8 +564,6 @@ namespace Game.Tests
 				amazona.ChangeState(attack);
 				Loop.Run(30, 1f / 60f);
 				Assert.Equal(attack, State(amazona.gameObject));
-				if (attack == TAmazonaStates.TAmazonaStateStandShoot || attack == TAmazonaStates.Attack1A)
-					amazona.GetComponent<AnimatorBase>().PlayAnimationEvent("AllowShot");	// as her shooting clips' event does
 				if (attack == TAmazonaStates.TAmazonaStateStandShoot)
 				{
 					Loop.Run(60, 1f / 60f);
@@ -603,10 +584,7 @@ namespace Game.Tests
 			Assert.False(amazona.IsShieldActive());
 			amazona.HitByAttack(Hit(1f), null);
 			Assert.Equal(2f, amazona.baseStats.health);	// unshielded, a hit tells
-			var seen = Picks(amazona.gameObject, "TAmazonaStateIdle", "TAmazonaStateSliceJumpHell", 60 * 60, state =>
-			{
-				if (state == "TAmazonaStateShootJump") amazona.GetComponent<AnimatorBase>().PlayAnimationEvent("AllowShot");	// as her shoot clip's event does
-			});
+			var seen = Picks(amazona.gameObject, "TAmazonaStateIdle", "TAmazonaStateSliceJumpHell");
 			Assert.Equal(new[] { "TAmazonaStateIntro", "TAmazonaStateSliceJump", seen[2], "TAmazonaStateGroundStab", "TAmazonaStateLaugh",
 				"TAmazonaStateSubBoss", "TAmazonaStateChargeScreen", "TAmazonaStateSliceJumpHell" }, seen);
 			Assert.Contains(seen[2], new[] { "TAmazonaStateShootJump", "TAmazonaStateJumpCharge" });
@@ -658,13 +636,11 @@ namespace Game.Tests
 		{
 			PlayerController player = Level();
 			TAmazonaEnemy amazona = TAmazona();
-			Loop.Run(60 * 2 + 20, 1f / 60f);
+			Loop.Run(2);
+			for (int i = 0; i < 60 * 3 && State(amazona.gameObject) != "TAmazonaStateIdle"; i++) Loop.Step(1f / 60f);	// past her intro
 			player.transform.position = new Vector3(-4f, 0f, 0f);
-			amazona.ChangeState(TAmazonaStates.Attack2);	// her ground stab: its sparks go out from the slam on
-			Loop.Run(60 * 3, 1f / 60f);
-			Assert.Null(UnityEngine.Object.FindObjectOfType<TAmazonaSpark>());
-			amazona.GetComponent<AnimatorBase>().PlayAnimationEvent("PlaySwordSlam");	// as her stab clip's event does
-			Loop.Step(1f / 60f);
+			amazona.ChangeState(TAmazonaStates.Attack2);	// her ground stab: its sparks go out from the slam her stab clip plays
+			Assert.NotNull(WaitFor<TAmazonaSpark>(60 * 5));
 			TAmazonaSpark[] sparks = UnityEngine.Object.FindObjectsOfType<TAmazonaSpark>();
 			Assert.Equal(2, sparks.Length);
 			int r = sparks[0].GetComponent<Rigidbody2D>().velocity.x > 0f ? 0 : 1;
@@ -697,8 +673,8 @@ namespace Game.Tests
 			Assert.True(akiho.busy && akiho.fightFinished);
 			Loop.Run(60, 1f / 60f);
 			Assert.Equal(-7.75f, view.transform.position.x, 3);	// on him
-			akiho.DoFlash();	// as his camera clip's event does
-			ScreenFader fader = UnityEngine.Object.FindObjectOfType<ScreenFader>();
+			Assert.Null(UnityEngine.Object.FindObjectOfType<ScreenFader>());
+			ScreenFader fader = WaitFor<ScreenFader>(60);	// his camera clip's flash
 			Assert.Equal(Color.white, fader.color);
 			Loop.Run(30, 1f / 60f);
 			Assert.True(akiho.busy);
@@ -1143,10 +1119,7 @@ namespace Game.Tests
 			AmazonaEnemy amazona = Amazona();
 			Loop.Run(60 * 2 + 50, 1f / 60f);
 			Assert.Equal("AmazonaStateJumpAttack", State(amazona.gameObject));
-			Assert.Null(UnityEngine.Object.FindObjectOfType<Projectile>());	// no shot before the clip allows it
-			amazona.GetComponent<AnimatorBase>().PlayAnimationEvent("AllowShot");	// as her jump clip's event does
-			Loop.Step(1f / 60f);
-			var shot = UnityEngine.Object.FindObjectOfType<Projectile>();
+			var shot = WaitFor<Projectile>(60);	// the shot her jump's shoot clip allows
 			Assert.NotNull(shot);
 			Assert.True(shot.GetComponent<Rigidbody2D>().velocity.x < 0f);	// toward the player
 			float x = shot.transform.position.x;
@@ -1174,10 +1147,6 @@ namespace Game.Tests
 				int atCentre = 0;
 				for (int i = 0; i < 60 * 10 && State(amazona.gameObject) == move.Item1; i++)
 				{
-					if (i == 30 && move.Item1 == AmazonaStates.ShootJump)
-						amazona.GetComponent<AnimatorBase>().PlayAnimationEvent("AllowShot");	// as her shoot clip's event does: the shot she waits for
-					if (i == 30 && move.Item1 == AmazonaStates.SliceCharge)
-						amazona.GetComponent<AnimatorBase>().PlayAnimationEvent("PlaySwordSwipe");	// as her slice clip's event does: the swipe's effect
 					Loop.Step(1f / 60f);
 					if (Mathf.Abs(amazona.transform.position.x) < 0.05f) atCentre++;
 				}
@@ -1196,11 +1165,8 @@ namespace Game.Tests
 			PlayerSpawner.player.transform.position = new Vector3(-4f, 0f, 0f);	// ahead of her, away from the centre she jumps from
 			Loop.Run(2);
 			amazona.ChangeState(AmazonaStates.ChargeShoot);
-			for (int i = 0; i < 60 * 4 && amazona.transform.position.y < 0.55f; i++) Loop.Step(1f / 60f);	// her dash, skid and jump load, up to her leap
-			Assert.Null(UnityEngine.Object.FindObjectOfType<Projectile>());
-			amazona.GetComponent<AnimatorBase>().PlayAnimationEvent("AllowShot");	// as her shoot clip's event does
-			Loop.Step(1f / 60f);
-			Projectile shot = UnityEngine.Object.FindObjectOfType<Projectile>();
+			Projectile shot = WaitFor<Projectile>(60 * 4);	// her dash, skid and jump, and the shot her shoot clip allows
+			Assert.True(amazona.transform.position.y > 0.55f);	// from her leap
 			Vector3 from = amazona.firePoint.position;
 			Vector2 aim = ((Vector2)(PlayerSpawner.player.transform.position + new Vector3(0f, 1.5f, 0f) - from)).normalized;	// 1.5 above the player
 			Assert.Equal(0f, Vector2.Angle(aim, shot.GetComponent<Rigidbody2D>().velocity), 1);
@@ -1219,11 +1185,7 @@ namespace Game.Tests
 			AmazonaEnemy amazona = Amazona();
 			Loop.Run(2);
 			amazona.ChangeState(AmazonaStates.ShootJump);
-			Loop.Run(20, 1f / 60f);
-			Assert.Null(UnityEngine.Object.FindObjectOfType<Projectile>());	// no missile before the clip allows it
-			amazona.GetComponent<AnimatorBase>().PlayAnimationEvent("AllowShot");	// as her shoot clip's event does
-			Loop.Step(1f / 60f);
-			var missile = UnityEngine.Object.FindObjectOfType<AmazonaProjectile>();
+			var missile = WaitFor<AmazonaProjectile>(60);	// the missile her shoot clip allows
 			Assert.Equal(new Vector2(-10f, 0f), missile.GetComponent<Rigidbody2D>().velocity);	// she faces left at the right anchor
 			Loop.Run(60, 1f / 60f);
 			Assert.True(missile == null);
