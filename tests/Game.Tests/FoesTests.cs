@@ -111,10 +111,10 @@ namespace Game.Tests
 			TiranoEnemy tirano = Tirano();
 			Loop.Run(60 * 10, 1f / 60f);
 			Loop.Run(60 * 2 + 5, 1f / 60f);
-			tirano.baseStats.health = 1f;
-			tirano.HitByAttack(Hit(1f), null);
+			tirano.baseStats.health = 1f;	// its last point
+			Kick(tirano, true);
 			Assert.Equal("TiranoStateDeath", State(tirano.gameObject));
-			Loop.Run(60 * 16, 1f / 60f);
+			Loop.Run(60 * 16 - 61, 1f / 60f);
 			Assert.Equal(-10f, tirano.transform.position.y);
 			Assert.NotNull(UnityEngine.Object.FindObjectOfType<EventList>());
 			Assert.Equal("4-1", SceneAfter(60 * 5));	// its finale ends the level and the Loader loads the next
@@ -1001,54 +1001,34 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void DarumaSpawnerSendsItsMinionsThenBringsTheBigBossIn()
+		public void DarumaManagerSendsItsMinionsThenBringsTheBossIn()
 		{
 			Level();
-			var minion = Resources.Load<GameObject>("Prefabs/Enemies/DarumaMinion");
-			var manager = new GameObject("DarumaBossManager");
-			manager.SetActive(false);
-			manager.AddComponent<DarumaBossPhaseManager>();
-			var spawner = manager.AddComponent<DarumaBossSpawner>();
-			spawner.darumaPrefab = minion;
-			spawner.leftSpawn = Child(manager, "Left").transform;
-			spawner.leftSpawn.position = new Vector3(2f, 1f, 0f);
-			spawner.rightSpawn = Child(manager, "Right").transform;
-			spawner.rightSpawn.position = new Vector3(6f, 1f, 0f);
-			spawner.maxSpawned = new[] { 2 };
-			spawner.maxAtOnce = new[] { 1 };
-			spawner.probabilityTable = new DarumaBossSpawner.DarumaSpawnVars { floorSpawnProb = 0f, ceilingSpawnProb = 0f };	// from the background
-			spawner.vfxPortal_Background = new GameObject("Portal");
-			spawner.vfxPortal_Background.AddComponent<Particles2D>();
-			var path = LevelInfo.instance.pathData = manager.AddComponent<EnemyPath>();
-			path.points.Add(new EnemyPathNode(Vector2.zero));
-			path.points.Add(new EnemyPathNode(Vector2.zero));
-			var big = manager.AddComponent<DarumaBigBossSpawn>();
-			big.enabled = false;
-			big.vfxPrefab = new GameObject("Vfx");
-			big.bossPrefab = new GameObject("BigDaruma");
-			big.bossPrefab.SetActive(false);	// a stand-in for the boss: only its spawn is tested here
-			big.bossPrefab.AddComponent<DarumaBossEnemy>();
-			Child(Child(big.bossPrefab, "sprite"), "BaseCollider");
-			manager.SetActive(true);
-
-			Loop.Run(90, 1f / 60f);
+			GameObject manager = DarumaManager();
+			manager.GetComponent<DarumaBossSpawner>().enabled = true;	// the fight from its start
+			var big = manager.GetComponent<DarumaBigBossSpawn>();
+			int beaten = 0;
+			for (int i = 0; i < 60 * 60 && !big.enabled; i++)
+			{
+				Loop.Step(1f / 60f);
+				Enemies.Enemy[] minions = UnityEngine.Object.FindObjectsOfType<Enemies.Enemy>();
+				Assert.True(minions.Length <= 1, minions.Length + " at once");
+				if (minions.Length == 1 && minions[0].motion == Enemies.Enemy.MotionType.Jumper)	// hopping after its entry
+				{
+					minions[0].HitByAttack(Hit(5f), null);
+					beaten++;
+				}
+			}
 			Assert.True(Debug.Errors.Count == 0, string.Join("\n", Debug.Errors));
-			var first = UnityEngine.Object.FindObjectsOfType<Enemies.Enemy>();
-			Assert.Single(first);	// one at once
-			Loop.Run(60, 1f / 60f);
-			Assert.Equal(Enemies.Enemy.MotionType.Jumper, first[0].motion);	// hopping after its entry
-			first[0].HitByAttack(Hit(5f), null);
-			Loop.Run(90, 1f / 60f);
-			var second = UnityEngine.Object.FindObjectsOfType<Enemies.Enemy>();
-			Assert.Single(second);	// the second and last
-			Assert.False(big.enabled);
-			second[0].HitByAttack(Hit(5f), null);
-			Loop.Run(5, 1f / 60f);
-			Assert.True(Debug.Errors.Count == 0, string.Join("\n", Debug.Errors));
-			Assert.True(big.enabled);
-			Assert.Equal(new Vector3(7f, 11f, 0f), GameObject.Find("Vfx(Clone)").transform.position);	// the boss comes in above the arena
+			Assert.Equal(3, beaten);	// its first phase's minions, one at a time
+			DarumaBossEnemy daruma = UnityEngine.Object.FindObjectOfType<DarumaBossEnemy>();
+			Assert.Equal(new Vector3(7f, 11f, 0f), daruma.transform.position);	// the boss comes in above the arena
+			Assert.Equal("HoopPassThrough", daruma.transform.Find("sprite/BaseCollider").tag);
+			for (int i = 0; i < 60 * 6 && !daruma.GetComponent<MoverBase>().onGround; i++) Loop.Step(1f / 60f);
+			Assert.Equal(0.5f, daruma.transform.position.y, 2);	// and drops in onto the floor
+			Assert.Equal("DarumaBossStateIntro", State(daruma.gameObject));
 		}
-	
+
 		/// <summary>A crystal tower as the tower manager's prefab field holds one.</summary>
 		static GameObject Tower() { return Resources.Load<GameObject>("Prefabs/Enemies/CrystalTower"); }
 
