@@ -1082,7 +1082,7 @@ namespace Game.Tests
 		public void AmazonaIdlePicksHerNextAttacksByHerCycle()
 		{
 			Level();
-			UnityEngine.Random.InitState(1);	// her slice and charge-shoot picks: the shoot-jump waits on a clip's AllowShot event
+			UnityEngine.Random.InitState(1);	// one fixed run of her picks
 			AmazonaEnemy amazona = Amazona();
 			var seen = Picks(amazona.gameObject, "AmazonaStateIdle", null, 60 * 20);
 			Assert.True(seen.Count >= 5, string.Join(" ", seen));	// each attack ran out and handed back to her idle
