@@ -36,14 +36,6 @@ namespace Game.Tests
 			Loop.Run(600);
 		}
 
-		protected static void Press(KeyCode key)
-		{
-			Input.SetKey(key, true);
-			Loop.Step();
-			Input.SetKey(key, false);
-			Loop.Step();
-		}
-
 		protected string Selected()
 		{
 			UIWindow window = menu.activeWindow as UIWindow;
@@ -176,7 +168,8 @@ namespace Game.Tests
 			ComicTests.PressAction("ConfirmA");
 			Assert.True(Showing(1));
 			Assert.False(Showing(0));
-			ComicTests.Press(KeyCode.Escape);
+			Press(KeyCode.Escape);
+			Loop.Run(29);
 			Assert.True(Showing(0));
 			for (int page = 1; page < 4; page++)
 				ComicTests.PressAction("ConfirmA");

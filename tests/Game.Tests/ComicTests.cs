@@ -10,14 +10,7 @@ namespace Game.Tests
 		internal static void PressAction(string action)
 		{
 			Press((KeyCode)Enum.Parse(typeof(KeyCode), cInput.GetText(action, 2)));
-		}
-
-		internal static void Press(KeyCode key)
-		{
-			Input.SetKey(key, true);
-			Loop.Step();
-			Input.SetKey(key, false);
-			Loop.Run(30);
+			Loop.Run(29);
 		}
 
 		static QuadraticSpline Path(Vector3 start, Vector3 control, Vector3 end)

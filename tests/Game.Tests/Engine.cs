@@ -19,6 +19,15 @@ namespace Game.Tests
 			PauseManager.UnpauseAll();
 		}
 
+		/// <summary>Holds the key for the given frames, then lets it go for one.</summary>
+		protected internal static void Press(KeyCode key, int frames = 1)
+		{
+			Input.SetKey(key, true);
+			Loop.Run(frames);
+			Input.SetKey(key, false);
+			Loop.Step();
+		}
+
 		public virtual void Dispose()
 		{
 			Loop.Reset();

@@ -887,13 +887,6 @@ namespace Game.Tests
 		/// <summary>The level's path, traced along its floor, as the walking and hopping enemies need.</summary>
 		static void Path() { LevelInfo.instance.pathData = LevelInfo.instance.gameObject.AddComponent<EnemyPath>(); }
 
-		static void Press(KeyCode key, int frames = 1)
-		{
-			Input.SetKey(key, true);
-			Loop.Run(frames, 1f / 60f);
-			Input.SetKey(key, false);
-		}
-
 		/// <summary>The player walks up to the foe and kicks it (ducking for a low kick) until it is gone or has had the most kicks; the kicks it took.</summary>
 		/// <param name="dropped">whether a pickup came up meanwhile (the player, standing by, may pick it up at once)</param>
 		static int KickDown(PlayerController player, Component foe, out bool dropped, bool low = false, int most = 40)

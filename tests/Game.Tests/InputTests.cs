@@ -22,7 +22,8 @@ namespace Game.Tests
 			base.Dispose();
 		}
 
-		static void Press(KeyCode key)
+		/// <summary>Holds the key down from this frame on.</summary>
+		static void Hold(KeyCode key)
 		{
 			Input.SetKey(key, true);
 			Loop.Step();
@@ -32,14 +33,14 @@ namespace Game.Tests
 		public void DefaultKeysDriveEachPlayersActions()
 		{
 			Restart();
-			Press(KeyCode.X);
+			Hold(KeyCode.X);
 			Assert.True(MomoInput.GetActionStart(Players.One, InputAction.Jump));
 			Assert.False(MomoInput.GetActionStart(Players.Two, InputAction.Jump));
 			Loop.Step();
 			Assert.True(MomoInput.GetActionStay(Players.One, InputAction.Jump));
 			Assert.False(MomoInput.GetActionStart(Players.One, InputAction.Jump));
 			Input.SetKey(KeyCode.X, false);
-			Press(KeyCode.Keypad1);
+			Hold(KeyCode.Keypad1);
 			Assert.True(MomoInput.GetActionEnd(Players.One, InputAction.Jump));
 			Assert.True(MomoInput.GetActionStart(Players.Two, InputAction.Jump));
 		}
@@ -51,10 +52,10 @@ namespace Game.Tests
 			MomoInput.SetKey("Jump1", cInput.GetText("Jump1", 1), "Q");
 			MomoInput.SaveInputs();
 			Restart();
-			Press(KeyCode.Q);
+			Hold(KeyCode.Q);
 			Assert.True(MomoInput.GetActionStart(Players.One, InputAction.Jump));
 			Input.ReleaseAll();
-			Press(KeyCode.X);
+			Hold(KeyCode.X);
 			Assert.False(MomoInput.GetActionStay(Players.One, InputAction.Jump));
 		}
 
@@ -85,10 +86,10 @@ namespace Game.Tests
 		{
 			Restart();
 			MomoInput.isMenuOpen = true;
-			Press(KeyCode.Escape);
+			Hold(KeyCode.Escape);
 			Assert.True(MomoInput.GetCancel());
 			Input.ReleaseAll();
-			Press(KeyCode.X);
+			Hold(KeyCode.X);
 			Assert.False(MomoInput.GetActionStart(Players.One, InputAction.Jump));
 			Assert.True(cInput.GetButtonDown("ConfirmA"));
 			MomoInput.isMenuOpen = false;

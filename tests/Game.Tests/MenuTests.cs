@@ -14,14 +14,6 @@ namespace Game.Tests
 			base.Dispose();
 		}
 
-		static void Press(KeyCode key)
-		{
-			Input.SetKey(key, true);
-			Loop.Step();
-			Input.SetKey(key, false);
-			Loop.Step();
-		}
-
 		/// <summary>The Menu scene as the host starts it (the UIController comes from the Splash scene before it).</summary>
 		static MainMenu Boot()
 		{

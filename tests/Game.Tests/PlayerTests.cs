@@ -38,14 +38,6 @@ namespace Game.Tests
 			return PlayerSpawner.player;
 		}
 
-		internal static void Press(KeyCode key, int frames = 1)
-		{
-			Input.SetKey(key, true);
-			Loop.Run(frames);
-			Input.SetKey(key, false);
-			Loop.Step();
-		}
-
 		[Fact]
 		public void PlayerRunsAndJumpsByInput()
 		{

@@ -6,14 +6,6 @@ namespace Game.Tests
 {
 	public class UITests : EngineTest
 	{
-		static void Press(KeyCode key)
-		{
-			Input.SetKey(key, true);
-			Loop.Step();
-			Input.SetKey(key, false);
-			Loop.Step();
-		}
-
 		/// <summary>The first scene as the host starts it: Splash holds the UIController, Menu a MenuStarter.</summary>
 		static void Boot()
 		{

@@ -129,7 +129,7 @@ namespace Game.Tests
 				Loop.Run(120);
 				Assert.True(list.IsFinished);
 				float x = player.transform.position.x;
-				PlayerTests.Press(KeyCode.RightArrow, 30);
+				Press(KeyCode.RightArrow, 30);
 				Assert.InRange(player.transform.position.x - x, 0.5f, 3f);	// at his running speed, not flung
 			}
 		}
