@@ -25,13 +25,13 @@ namespace UnityEngine
 		/// <summary>Every live object in the scene, roots and children.</summary>
 		public static IEnumerable<GameObject> Objects { get { return sceneObjects.Where(g => Object.Alive(g)); } }
 
-		/// <summary>Destroys every object, clears the clocks, input and pending work and reads PlayerPrefs again: a fresh engine.</summary>
+		/// <summary>Destroys every object, clears the clocks, input, screen size and pending work: a fresh engine.</summary>
 		public static void Reset()
 		{
 			foreach (GameObject go in sceneObjects.ToArray()) if (Object.Alive(go)) DestroyNow(go);
 			sceneObjects.Clear(); destroyQueue.Clear(); invokes.Clear(); timed.Clear();
 			Coroutines.all.Clear();
-			Time.Reset(); Input.Reset(); PlayerPrefs.Reload();
+			Time.Reset(); Input.Reset(); Screen.Reset();
 			fixedAccumulator = 0f;
 			Application.loadedLevelName = ""; Application.pendingLoad = null;
 		}

@@ -1,6 +1,5 @@
 // Plain stand-in for the Unity engine: Application and scene loading through the host's hook, Screen,
-// Input (set by the host or a test through SetKey/SetAxis/SetMouse...), PlayerPrefs kept in a file,
-// SystemInfo, and the platform services (Social, GameCenter), which answer "not available".
+// Input (set by the host or a test through SetKey/SetAxis/SetMouse...), SystemInfo, and the platform services (Social, GameCenter), which answer "not available".
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -33,7 +32,7 @@ namespace UnityEngine
 		public static string persistentDataPath
 		{
 			get { if (dataPath == null) Directory.CreateDirectory(dataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Game")); return dataPath; }
-			set { dataPath = value; Directory.CreateDirectory(value); PlayerPrefs.Reload(); }
+			set { dataPath = value; Directory.CreateDirectory(value); }
 		}
 		public static bool quitRequested { get; private set; }
 		internal static (string name, AsyncOperation op)? pendingLoad;
@@ -79,20 +78,8 @@ namespace UnityEngine
 		public static bool showCursor = true;
 		public static int sleepTimeout = SleepTimeout.SystemSetting;
 		public static Resolution[] resolutions = { new Resolution { width = 1280, height = 720, refreshRate = 60 }, new Resolution { width = 1920, height = 1080, refreshRate = 60 } };
-		/// <summary>As the player does, the chosen size and mode are kept in PlayerPrefs and read back at the next start.</summary>
-		public static void SetResolution(int w, int h, bool full)
-		{
-			width = w; height = h; fullScreen = full;
-			PlayerPrefs.SetInt("Screenmanager Resolution Width", w);
-			PlayerPrefs.SetInt("Screenmanager Resolution Height", h);
-			PlayerPrefs.SetInt("Screenmanager Is Fullscreen mode", full ? 1 : 0);
-		}
-		internal static void Load()
-		{
-			width = PlayerPrefs.GetInt("Screenmanager Resolution Width", 1280);
-			height = PlayerPrefs.GetInt("Screenmanager Resolution Height", 720);
-			fullScreen = PlayerPrefs.GetInt("Screenmanager Is Fullscreen mode", 0) == 1;
-		}
+		public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
+		internal static void Reset() { SetResolution(1280, 720, false); }
 		public static void SetResolution(int w, int h, bool full, int preferredRefreshRate) { SetResolution(w, h, full); }
 	}
 
@@ -155,39 +142,6 @@ namespace UnityEngine
 		public static Touch GetTouch(int index) { throw new ArgumentOutOfRangeException("index", "no touch screen"); }
 		/// <summary>The keys held this frame, for key-binding screens.</summary>
 		public static IEnumerable<KeyCode> HeldKeys { get { return now; } }
-	}
-
-	public static class PlayerPrefs
-	{
-		static Dictionary<string, string> values;
-		static string FilePath { get { return Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt"); } }
-		static Dictionary<string, string> Values
-		{
-			get
-			{
-				if (values != null) return values;
-				values = new Dictionary<string, string>();
-				if (File.Exists(FilePath))
-					foreach (string line in File.ReadAllLines(FilePath))
-					{
-						int tab = line.IndexOf('\t');
-						if (tab > 0) values[Uri.UnescapeDataString(line.Substring(0, tab))] = Uri.UnescapeDataString(line.Substring(tab + 1));
-					}
-				return values;
-			}
-		}
-		internal static void Reload() { values = null; Screen.Load(); }
-		public static void Save()
-		{
-			Directory.CreateDirectory(Application.persistentDataPath);
-			File.WriteAllLines(FilePath, Values.Select(p => Uri.EscapeDataString(p.Key) + "\t" + Uri.EscapeDataString(p.Value)));
-		}
-		static void Set(string key, string value) { Values[key] = value; Save(); }
-		public static void SetInt(string key, int value) { Set(key, value.ToString()); }
-		public static void SetFloat(string key, float value) { Set(key, value.ToString("R", System.Globalization.CultureInfo.InvariantCulture)); }
-		public static int GetInt(string key, int defaultValue = 0) { return Values.TryGetValue(key, out var v) && int.TryParse(v, out int i) ? i : defaultValue; }
-		public static float GetFloat(string key, float defaultValue = 0f) { return Values.TryGetValue(key, out var v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float f) ? f : defaultValue; }
-		public static string GetString(string key, string defaultValue = "") { return Values.TryGetValue(key, out var v) ? v : defaultValue; }
 	}
 
 	public static class SystemInfo

@@ -247,7 +247,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ResolutionAndFullScreenApplyAndAreKeptForTheNextStart()
+		public void ResolutionAndFullScreenApply()
 		{
 			MainMenu menu = OpenSoundAndVideo();
 			Press(KeyCode.DownArrow);
@@ -262,10 +262,6 @@ namespace Game.Tests
 			Assert.Equal("OptionsSoundandVideo/ApplyButton", Selected(menu));
 			Press(KeyCode.Return);
 			Assert.Equal(1920, Screen.width);
-			Assert.True(Screen.fullScreen);
-
-			Loop.Reset();
-			Assert.Equal(1080, Screen.height);
 			Assert.True(Screen.fullScreen);
 		}
 
