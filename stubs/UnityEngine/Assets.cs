@@ -6,7 +6,6 @@ using System.Text;
 
 namespace UnityEngine
 {
-	public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
 	public enum TextureWrapMode { Repeat, Clamp }
 	public enum RenderTextureFormat { ARGB32, Depth, Default = 7 }
 	public enum RenderTextureReadWrite { Default, Linear, sRGB }
@@ -36,14 +35,7 @@ namespace UnityEngine
 
 	public class Texture2D : Texture
 	{
-		Color[] pixels;
-		public TextureFormat format = TextureFormat.RGBA32;
 		public Texture2D(int width, int height) { this.width = width; this.height = height; }
-		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { this.format = format; }
-		Color[] Pixels { get { return pixels ?? (pixels = new Color[Math.Max(1, width * height)]); } }
-		public void Apply() { }
-		public void Apply(bool updateMipmaps) { }
-		public void Resize(int w, int h) { width = w; height = h; pixels = null; }
 
 		/// <summary>A blank texture for an image file; its size comes from a PNG header where there is one.</summary>
 		internal static Texture2D Placeholder(string file, string name)
@@ -67,7 +59,6 @@ namespace UnityEngine
 		public RenderTexture(int width, int height, int depth, RenderTextureFormat format, RenderTextureReadWrite readWrite) : this(width, height, depth) { }
 		public bool useMipMap;
 		public void DiscardContents() { }
-		public static RenderTexture active;
 		public bool Create() { return true; }
 		public void Release() { }
 		public bool IsCreated() { return true; }
@@ -126,8 +117,6 @@ namespace UnityEngine
 	{
 		public Material material = new Material((Shader)null);
 		public int fontSize = 16;
-		public void RequestCharactersInTexture(string characters) { }
-		public void RequestCharactersInTexture(string characters, int size) { }
 	}
 
 	public class Shader : Object
@@ -140,14 +129,13 @@ namespace UnityEngine
 	{
 		readonly System.Collections.Generic.Dictionary<string, object> props = new System.Collections.Generic.Dictionary<string, object>();
 		public Shader shader;
-		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
+		public Color color { get { return Get<Color>("_Color"); } set { SetColor("_Color", value); } }
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-		public Vector2 mainTextureOffset, mainTextureScale = Vector2.one;
+		public Vector2 mainTextureOffset;
 		public Material(Shader shader) { this.shader = shader; color = Color.white; }
-		public Material(Material source) { shader = source.shader; props = new System.Collections.Generic.Dictionary<string, object>(source.props); mainTextureOffset = source.mainTextureOffset; mainTextureScale = source.mainTextureScale; }
+		public Material(Material source) { shader = source.shader; props = new System.Collections.Generic.Dictionary<string, object>(source.props); mainTextureOffset = source.mainTextureOffset; }
 		T Get<T>(string n) { return props.TryGetValue(n, out object v) ? (T)v : default(T); }
 		public void SetColor(string n, Color c) { props[n] = c; }
-		public Color GetColor(string n) { return Get<Color>(n); }
 		public void SetFloat(string n, float f) { props[n] = f; }
 		public float GetFloat(string n) { return Get<float>(n); }
 		public void SetTexture(string n, Texture t) { props[n] = t; }
@@ -159,13 +147,11 @@ namespace UnityEngine
 	public class Mesh : Object
 	{
 		public Vector3[] vertices = new Vector3[0];
-		public Vector3[] normals = new Vector3[0];
 		public Vector2[] uv = new Vector2[0];
-		public Color[] colors = new Color[0];
 		public int[] triangles = new int[0];
 		public Bounds bounds;
-		public void Clear() { vertices = new Vector3[0]; normals = new Vector3[0]; uv = new Vector2[0]; colors = new Color[0]; triangles = new int[0]; }
-		public void RecalculateNormals() { normals = new Vector3[vertices.Length]; for (int i = 0; i < normals.Length; i++) normals[i] = Vector3.back; }
+		public void Clear() { vertices = new Vector3[0]; uv = new Vector2[0]; triangles = new int[0]; }
+		public void RecalculateNormals() { }
 		public void RecalculateBounds()
 		{
 			if (vertices.Length == 0) { bounds = new Bounds(); return; }

@@ -7,7 +7,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
+	public enum CameraClearFlags { SolidColor, Depth }
 
 	public class Camera : Behaviour
 	{
@@ -22,9 +22,15 @@ namespace UnityEngine
 		public RenderTexture targetTexture;
 		float? aspectOverride;
 
-		public static Camera main { get { return allCameras.FirstOrDefault(c => c.CompareTag("MainCamera")) ?? allCameras.FirstOrDefault(); } }
-		public static Camera current { get { return main; } }
-		public static Camera[] allCameras { get { return Loop.Objects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Camera>()).Where(c => c.enabled).ToArray(); } }
+		/// <summary>The enabled camera tagged MainCamera, else the first enabled camera.</summary>
+		public static Camera main
+		{
+			get
+			{
+				Camera[] cameras = Loop.Objects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Camera>()).Where(c => c.enabled).ToArray();
+				return cameras.FirstOrDefault(c => c.CompareTag("MainCamera")) ?? cameras.FirstOrDefault();
+			}
+		}
 
 		public float aspect
 		{
@@ -174,8 +180,6 @@ namespace UnityEngine
 		public bool Play() { return clip != null && Play(clip.name); }
 		public bool Play(string name) { playing = name; return true; }
 		public bool Play(string name, PlayMode mode) { return Play(name); }
-		public void CrossFade(string name) { Play(name); }
-		public void CrossFade(string name, float fadeLength) { Play(name); }
 		public void Stop() { playing = null; }
 		public void Stop(string name) { if (playing == name) playing = null; }
 		public bool isPlaying { get { return playing != null; } }
@@ -235,7 +239,7 @@ namespace UnityEngine
 		public AnimatorCullingMode cullingMode;
 		public string currentState { get { return names.TryGetValue(state, out var n) ? n : null; } }
 
-		public static int StringToHash(string name)
+		internal static int StringToHash(string name)
 		{
 			unchecked { int h = (int)2166136261; foreach (char c in name) h = (h ^ c) * 16777619; return h; }
 		}
@@ -267,9 +271,6 @@ namespace UnityEngine
 		public void Play(int stateNameHash) { Play(stateNameHash, -1, 0f); }
 		public void Play(int stateNameHash, int layer) { Play(stateNameHash, layer, 0f); }
 		public void Play(int stateNameHash, int layer, float normalizedTime) { state = stateNameHash; stateStart = Time.time - normalizedTime; fired.Clear(); }
-		public void CrossFade(string stateName, float transitionDuration) { Play(stateName); }
-		public void CrossFade(string stateName, float transitionDuration, int layer) { Play(stateName); }
-		public void CrossFade(int stateNameHash, float transitionDuration) { Play(stateNameHash); }
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { hash = state, normalized = (Time.time - stateStart) * speed }; }
 		public void Update(float deltaTime) { }
 
@@ -337,17 +338,11 @@ namespace UnityEngine
 		public void SetScheduledEndTime(double dspTime) { scheduledEnd = dspTime; }
 		public void PlayOneShot(AudioClip clip) { oneShots.Add(clip); }
 		public void PlayOneShot(AudioClip clip, float volumeScale) { oneShots.Add(clip); }
-		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
-		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { }
 	}
 
 	public static class AudioSettings { public static double dspTime { get { return Time.unscaledTime; } } }
 
-	public class AudioListener : Behaviour
-	{
-		public static float volume = 1f;
-		public static bool pause;
-	}
+	public class AudioListener : Behaviour { }
 
 	public class Light : Behaviour { public Color color = Color.white; public float intensity = 1f, range = 10f; }
 
@@ -371,34 +366,21 @@ namespace UnityEngine
 	public static class Gizmos
 	{
 		public static Color color;
-		public static Matrix4x4 matrix;
 		public static void DrawLine(Vector3 from, Vector3 to) { }
 		public static void DrawWireSphere(Vector3 center, float radius) { }
 		public static void DrawSphere(Vector3 center, float radius) { }
 		public static void DrawWireCube(Vector3 center, Vector3 size) { }
-		public static void DrawRay(Vector3 from, Vector3 direction) { }
 	}
 
 	public static class RenderSettings { public static Color ambientLight; }
 
-	public static class QualitySettings
-	{
-		public static int currentLevel;
-		public static string[] names = { "Low", "Medium", "High" };
-		public static int GetQualityLevel() { return currentLevel; }
-		public static void SetQualityLevel(int index) { currentLevel = index; }
-		public static void SetQualityLevel(int index, bool applyExpensiveChanges) { currentLevel = index; }
-	}
+	/// <summary>Nothing is drawn, so there is one quality level: 0.</summary>
+	public static class QualitySettings { public static int GetQualityLevel() { return 0; } }
 
 	public struct Ray
 	{
 		public Vector3 origin, direction;
 		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
-	}
-
-	public struct Matrix4x4
-	{
-		public static Matrix4x4 identity { get { return new Matrix4x4(); } }
 	}
 }
 

@@ -20,7 +20,7 @@ namespace UnityEngine
 		/// <summary>Called after a scene is loaded with its name: the host creates the scene's entry objects here.</summary>
 		public static Action<string> SceneLoaded;
 
-		internal class InvokeEntry { public MonoBehaviour owner; public string method; public float time, repeat; }
+		internal class InvokeEntry { public MonoBehaviour owner; public string method; public float time; }
 
 		/// <summary>Every live object in the scene, roots and children.</summary>
 		public static IEnumerable<GameObject> Objects { get { return sceneObjects.Where(g => Object.Alive(g)); } }
@@ -50,7 +50,7 @@ namespace UnityEngine
 			while (fixedAccumulator >= Time.fixedDeltaTime && Time.fixedDeltaTime > 0f)
 			{
 				fixedAccumulator -= Time.fixedDeltaTime;
-				Time.deltaTime = Time.fixedDeltaTime;	// as in Unity, deltaTime reads the fixed step inside FixedUpdate
+				Time.deltaTime = Time.fixedDeltaTime;	// deltaTime reads the fixed step inside FixedUpdate
 				Broadcast("FixedUpdate");
 				Physics2D.Step(Time.fixedDeltaTime);
 				Coroutines.Resume(Coroutines.Phase.FixedUpdate);
@@ -88,7 +88,7 @@ namespace UnityEngine
 		static void Broadcast(string message)
 		{
 			StartPending();
-			// As in Unity, a behaviour enabled or created during this pass gets its first call next frame.
+			// A behaviour enabled or created during this pass gets its first call next frame.
 			foreach (MonoBehaviour mb in Running().ToList())
 				if (mb.started && Object.Alive(mb) && mb.enabledFlag && mb.gameObject.activeInHierarchy) Messages.Call(mb, message, null);
 		}
@@ -99,9 +99,9 @@ namespace UnityEngine
 			foreach (MonoBehaviour mb in Running().ToList()) Messages.Call(mb, message, arg);
 		}
 
-		internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
+		internal static void AddInvoke(MonoBehaviour owner, string method, float time)
 		{
-			invokes.Add(new InvokeEntry { owner = owner, method = method, time = Time.time + time, repeat = repeat });
+			invokes.Add(new InvokeEntry { owner = owner, method = method, time = Time.time + time });
 		}
 
 		static void RunInvokes()
@@ -110,7 +110,7 @@ namespace UnityEngine
 			{
 				if (!Object.Alive(e.owner)) { invokes.Remove(e); continue; }
 				if (e.time > Time.time || !invokes.Contains(e)) continue;
-				if (e.repeat > 0f) e.time += e.repeat; else invokes.Remove(e);
+				invokes.Remove(e);
 				Messages.Call(e.owner, e.method, null);
 			}
 			foreach (var t in timed.Where(t => t.time <= Time.time).ToList()) { timed.Remove(t); t.action(); }
@@ -191,7 +191,6 @@ namespace UnityEngine
 		public static float smoothDeltaTime { get { return deltaTime; } }
 		public static float time { get; private set; }
 		public static float unscaledTime { get; private set; }
-		public static float realtimeSinceStartup { get { return unscaledTime; } }
 		public static float timeSinceLevelLoad { get { return time - levelLoadTime; } }
 		public static float fixedDeltaTime = 0.02f;
 		public static float timeScale = 1f;
@@ -231,9 +230,6 @@ namespace UnityEngine
 		public static void DrawLine(Vector3 start, Vector3 end) { }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-		public static void DrawRay(Vector3 start, Vector3 dir) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-		public static void Break() { }
 	}
 
 	public class YieldInstruction { }
@@ -285,7 +281,6 @@ namespace UnityEngine
 				case WaitForFixedUpdate _: return phase == Phase.FixedUpdate;
 				case Coroutine other: return phase == Phase.Update && other.done;
 				case AsyncOperation op: return phase == Phase.Update && op.isDone;
-				case CustomYieldInstruction custom: return phase == Phase.Update && !custom.keepWaiting;
 				default: return phase == Phase.Update;
 			}
 		}
@@ -300,8 +295,8 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>null, or any value that is no yield instruction (such as 0): the coroutine goes on next frame, as in Unity.</summary>
-		static bool NextFrame(object yielded) { return !(yielded is YieldInstruction) && !(yielded is CustomYieldInstruction); }
+		/// <summary>null, or any value that is no yield instruction (such as 0): the coroutine goes on next frame.</summary>
+		static bool NextFrame(object yielded) { return !(yielded is YieldInstruction); }
 
 		static void Advance(Coroutine co)
 		{
@@ -322,13 +317,5 @@ namespace UnityEngine
 			co.done = true;
 			all.Remove(co);
 		}
-	}
-
-	public abstract class CustomYieldInstruction : IEnumerator
-	{
-		public abstract bool keepWaiting { get; }
-		public object Current { get { return null; } }
-		public bool MoveNext() { return keepWaiting; }
-		public void Reset() { }
 	}
 }

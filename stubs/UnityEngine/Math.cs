@@ -10,41 +10,16 @@ namespace UnityEngine
 	[Serializable]
 	public struct Vector2 : IEquatable<Vector2>
 	{
-		public const float kEpsilon = 0.00001f;
-		public const float kEpsilonNormalSqrt = 1e-15f;
+		const float epsilon = 0.00001f;
 
 		public float x;
 		public float y;
 
 		public Vector2(float x, float y) { this.x = x; this.y = y; }
 
-		public float this[int index]
-		{
-			get
-			{
-				switch (index)
-				{
-					case 0: return x;
-					case 1: return y;
-					default: throw new IndexOutOfRangeException("Invalid Vector2 index!");
-				}
-			}
-			set
-			{
-				switch (index)
-				{
-					case 0: x = value; break;
-					case 1: y = value; break;
-					default: throw new IndexOutOfRangeException("Invalid Vector2 index!");
-				}
-			}
-		}
-
 		public static Vector2 zero => new Vector2(0f, 0f);
 		public static Vector2 one => new Vector2(1f, 1f);
 		public static Vector2 up => new Vector2(0f, 1f);
-		public static Vector2 down => new Vector2(0f, -1f);
-		public static Vector2 left => new Vector2(-1f, 0f);
 		public static Vector2 right => new Vector2(1f, 0f);
 
 		public float magnitude => (float)Math.Sqrt(x * x + y * y);
@@ -63,26 +38,15 @@ namespace UnityEngine
 		public void Normalize()
 		{
 			float mag = magnitude;
-			if (mag > kEpsilon)
+			if (mag > epsilon)
 				this = this / mag;
 			else
 				this = zero;
 		}
 
-		public void Set(float newX, float newY) { x = newX; y = newY; }
-
-		public void Scale(Vector2 scale) { x *= scale.x; y *= scale.y; }
-
-		public static Vector2 Scale(Vector2 a, Vector2 b) => new Vector2(a.x * b.x, a.y * b.y);
-
 		public static Vector2 Lerp(Vector2 a, Vector2 b, float t)
 		{
 			t = Mathf.Clamp01(t);
-			return new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t);
-		}
-
-		public static Vector2 LerpUnclamped(Vector2 a, Vector2 b, float t)
-		{
 			return new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t);
 		}
 
@@ -110,56 +74,10 @@ namespace UnityEngine
 		public static float Angle(Vector2 from, Vector2 to)
 		{
 			float denominator = (float)Math.Sqrt(from.sqrMagnitude * to.sqrMagnitude);
-			if (denominator < kEpsilonNormalSqrt)
+			if (denominator == 0f)
 				return 0f;
 			float dot = Mathf.Clamp(Dot(from, to) / denominator, -1f, 1f);
 			return (float)Math.Acos(dot) * Mathf.Rad2Deg;
-		}
-
-		/// <summary>Angle in degrees from <paramref name="from"/> to <paramref name="to"/>, positive counterclockwise.</summary>
-		public static float SignedAngle(Vector2 from, Vector2 to)
-		{
-			float unsigned = Angle(from, to);
-			float sign = Mathf.Sign(from.x * to.y - from.y * to.x);
-			return unsigned * sign;
-		}
-
-		public static Vector2 ClampMagnitude(Vector2 vector, float maxLength)
-		{
-			float sqr = vector.sqrMagnitude;
-			if (sqr > maxLength * maxLength)
-			{
-				float mag = (float)Math.Sqrt(sqr);
-				return new Vector2(vector.x / mag * maxLength, vector.y / mag * maxLength);
-			}
-			return vector;
-		}
-
-		public static Vector2 Min(Vector2 a, Vector2 b) => new Vector2(Mathf.Min(a.x, b.x), Mathf.Min(a.y, b.y));
-		public static Vector2 Max(Vector2 a, Vector2 b) => new Vector2(Mathf.Max(a.x, b.x), Mathf.Max(a.y, b.y));
-
-		public static Vector2 Reflect(Vector2 inDirection, Vector2 inNormal)
-		{
-			float factor = -2f * Dot(inNormal, inDirection);
-			return new Vector2(factor * inNormal.x + inDirection.x, factor * inNormal.y + inDirection.y);
-		}
-
-		public static Vector2 SmoothDamp(Vector2 current, Vector2 target, ref Vector2 currentVelocity, float smoothTime)
-		{
-			return SmoothDamp(current, target, ref currentVelocity, smoothTime, Mathf.Infinity, Time.deltaTime);
-		}
-
-		public static Vector2 SmoothDamp(Vector2 current, Vector2 target, ref Vector2 currentVelocity, float smoothTime, float maxSpeed)
-		{
-			return SmoothDamp(current, target, ref currentVelocity, smoothTime, maxSpeed, Time.deltaTime);
-		}
-
-		public static Vector2 SmoothDamp(Vector2 current, Vector2 target, ref Vector2 currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
-		{
-			Vector3 velocity = currentVelocity;
-			Vector3 result = Vector3.SmoothDamp(current, target, ref velocity, smoothTime, maxSpeed, deltaTime);
-			currentVelocity = velocity;
-			return result;
 		}
 
 		public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
@@ -171,12 +89,12 @@ namespace UnityEngine
 		public static Vector2 operator *(float d, Vector2 a) => new Vector2(a.x * d, a.y * d);
 		public static Vector2 operator /(Vector2 a, float d) => new Vector2(a.x / d, a.y / d);
 
-		/// <summary>Approximate equality, as in Unity: the squared distance is below 1e-10.</summary>
+		/// <summary>Approximate equality: the points are less than 1e-5 apart.</summary>
 		public static bool operator ==(Vector2 lhs, Vector2 rhs)
 		{
 			float dx = lhs.x - rhs.x;
 			float dy = lhs.y - rhs.y;
-			return dx * dx + dy * dy < kEpsilon * kEpsilon;
+			return dx * dx + dy * dy < epsilon * epsilon;
 		}
 
 		public static bool operator !=(Vector2 lhs, Vector2 rhs) => !(lhs == rhs);
@@ -186,7 +104,7 @@ namespace UnityEngine
 
 		public bool Equals(Vector2 other) => x == other.x && y == other.y;
 		public override bool Equals(object other) => other is Vector2 v && Equals(v);
-		public override int GetHashCode() => x.GetHashCode() ^ (y.GetHashCode() << 2);
+		public override int GetHashCode() => HashCode.Combine(x, y);
 
 		public override string ToString() => ToString("F2");
 
@@ -201,8 +119,7 @@ namespace UnityEngine
 	[Serializable]
 	public struct Vector3 : IEquatable<Vector3>
 	{
-		public const float kEpsilon = 0.00001f;
-		public const float kEpsilonNormalSqrt = 1e-15f;
+		const float epsilon = 0.00001f;
 
 		public float x;
 		public float y;
@@ -211,38 +128,11 @@ namespace UnityEngine
 		public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
 		public Vector3(float x, float y) { this.x = x; this.y = y; z = 0f; }
 
-		public float this[int index]
-		{
-			get
-			{
-				switch (index)
-				{
-					case 0: return x;
-					case 1: return y;
-					case 2: return z;
-					default: throw new IndexOutOfRangeException("Invalid Vector3 index!");
-				}
-			}
-			set
-			{
-				switch (index)
-				{
-					case 0: x = value; break;
-					case 1: y = value; break;
-					case 2: z = value; break;
-					default: throw new IndexOutOfRangeException("Invalid Vector3 index!");
-				}
-			}
-		}
-
 		public static Vector3 zero => new Vector3(0f, 0f, 0f);
 		public static Vector3 one => new Vector3(1f, 1f, 1f);
 		public static Vector3 up => new Vector3(0f, 1f, 0f);
-		public static Vector3 down => new Vector3(0f, -1f, 0f);
-		public static Vector3 left => new Vector3(-1f, 0f, 0f);
 		public static Vector3 right => new Vector3(1f, 0f, 0f);
 		public static Vector3 forward => new Vector3(0f, 0f, 1f);
-		public static Vector3 back => new Vector3(0f, 0f, -1f);
 
 		public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
 		public float sqrMagnitude => x * x + y * y + z * z;
@@ -251,16 +141,12 @@ namespace UnityEngine
 		public static Vector3 Normalize(Vector3 value)
 		{
 			float mag = value.magnitude;
-			if (mag > kEpsilon)
+			if (mag > epsilon)
 				return value / mag;
 			return zero;
 		}
 
 		public void Normalize() { this = Normalize(this); }
-
-		public void Set(float newX, float newY, float newZ) { x = newX; y = newY; z = newZ; }
-
-		public void Scale(Vector3 scale) { x *= scale.x; y *= scale.y; z *= scale.z; }
 
 		public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
 
@@ -289,52 +175,32 @@ namespace UnityEngine
 				current.z + toZ / dist * maxDistanceDelta);
 		}
 
+		/// <summary>
+		/// One frame (Time.deltaTime) of a critically damped spring pulling current towards target, which it
+		/// reaches in about smoothTime; currentVelocity carries the spring's speed between calls. If the step
+		/// would pass the target, it stops on it.
+		/// </summary>
 		public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime)
 		{
-			return SmoothDamp(current, target, ref currentVelocity, smoothTime, Mathf.Infinity, Time.deltaTime);
-		}
-
-		public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime, float maxSpeed)
-		{
-			return SmoothDamp(current, target, ref currentVelocity, smoothTime, maxSpeed, Time.deltaTime);
-		}
-
-		/// <summary>Critically damped spring towards target, Unity's formula (never overshoots).</summary>
-		public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
-		{
-			smoothTime = Mathf.Max(0.0001f, smoothTime);
-			float omega = 2f / smoothTime;
-			float xx = omega * deltaTime;
-			float exp = 1f / (1f + xx + 0.48f * xx * xx + 0.235f * xx * xx * xx);
-
-			Vector3 change = current - target;
-			Vector3 originalTo = target;
-
-			float maxChange = maxSpeed * smoothTime;
-			float maxChangeSq = maxChange * maxChange;
-			float sqrMag = change.sqrMagnitude;
-			if (sqrMag > maxChangeSq)
+			float omega = 2f / Mathf.Max(0.0001f, smoothTime);
+			float dt = Time.deltaTime;
+			float decay = (float)Math.Exp(-omega * dt);
+			Vector3 offset = current - target;
+			Vector3 pull = (currentVelocity + omega * offset) * dt;
+			currentVelocity = (currentVelocity - omega * pull) * decay;
+			Vector3 output = target + (offset + pull) * decay;
+			if (Dot(target - current, output - target) > 0f)
 			{
-				float mag = (float)Math.Sqrt(sqrMag);
-				change = change / mag * maxChange;
-			}
-
-			target = current - change;
-			Vector3 temp = (currentVelocity + omega * change) * deltaTime;
-			currentVelocity = (currentVelocity - omega * temp) * exp;
-			Vector3 output = target + (change + temp) * exp;
-
-			Vector3 origMinusCurrent = originalTo - current;
-			Vector3 outMinusOrig = output - originalTo;
-			if (Dot(origMinusCurrent, outMinusOrig) > 0f)
-			{
-				output = originalTo;
+				output = target;
 				currentVelocity = zero;
 			}
 			return output;
 		}
 
 		public static float Dot(Vector3 lhs, Vector3 rhs) => lhs.x * rhs.x + lhs.y * rhs.y + lhs.z * rhs.z;
+
+		public static Vector3 Min(Vector3 a, Vector3 b) => new Vector3(Mathf.Min(a.x, b.x), Mathf.Min(a.y, b.y), Mathf.Min(a.z, b.z));
+		public static Vector3 Max(Vector3 a, Vector3 b) => new Vector3(Mathf.Max(a.x, b.x), Mathf.Max(a.y, b.y), Mathf.Max(a.z, b.z));
 
 		public static Vector3 Cross(Vector3 lhs, Vector3 rhs)
 		{
@@ -356,41 +222,11 @@ namespace UnityEngine
 		public static float Angle(Vector3 from, Vector3 to)
 		{
 			float denominator = (float)Math.Sqrt(from.sqrMagnitude * to.sqrMagnitude);
-			if (denominator < kEpsilonNormalSqrt)
+			if (denominator == 0f)
 				return 0f;
 			float dot = Mathf.Clamp(Dot(from, to) / denominator, -1f, 1f);
 			return (float)Math.Acos(dot) * Mathf.Rad2Deg;
 		}
-
-		public static float SignedAngle(Vector3 from, Vector3 to, Vector3 axis)
-		{
-			float unsigned = Angle(from, to);
-			Vector3 cross = Cross(from, to);
-			float sign = Mathf.Sign(axis.x * cross.x + axis.y * cross.y + axis.z * cross.z);
-			return unsigned * sign;
-		}
-
-		public static Vector3 ClampMagnitude(Vector3 vector, float maxLength)
-		{
-			float sqr = vector.sqrMagnitude;
-			if (sqr > maxLength * maxLength)
-			{
-				float mag = (float)Math.Sqrt(sqr);
-				return vector / mag * maxLength;
-			}
-			return vector;
-		}
-
-		public static Vector3 Reflect(Vector3 inDirection, Vector3 inNormal)
-		{
-			float factor = -2f * Dot(inNormal, inDirection);
-			return new Vector3(factor * inNormal.x + inDirection.x,
-				factor * inNormal.y + inDirection.y,
-				factor * inNormal.z + inDirection.z);
-		}
-
-		public static Vector3 Min(Vector3 a, Vector3 b) => new Vector3(Mathf.Min(a.x, b.x), Mathf.Min(a.y, b.y), Mathf.Min(a.z, b.z));
-		public static Vector3 Max(Vector3 a, Vector3 b) => new Vector3(Mathf.Max(a.x, b.x), Mathf.Max(a.y, b.y), Mathf.Max(a.z, b.z));
 
 		public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
 		public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
@@ -399,20 +235,20 @@ namespace UnityEngine
 		public static Vector3 operator *(float d, Vector3 a) => new Vector3(a.x * d, a.y * d, a.z * d);
 		public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
 
-		/// <summary>Approximate equality, as in Unity: the squared distance is below 1e-10.</summary>
+		/// <summary>Approximate equality: the points are less than 1e-5 apart.</summary>
 		public static bool operator ==(Vector3 lhs, Vector3 rhs)
 		{
 			float dx = lhs.x - rhs.x;
 			float dy = lhs.y - rhs.y;
 			float dz = lhs.z - rhs.z;
-			return dx * dx + dy * dy + dz * dz < kEpsilon * kEpsilon;
+			return dx * dx + dy * dy + dz * dz < epsilon * epsilon;
 		}
 
 		public static bool operator !=(Vector3 lhs, Vector3 rhs) => !(lhs == rhs);
 
 		public bool Equals(Vector3 other) => x == other.x && y == other.y && z == other.z;
 		public override bool Equals(object other) => other is Vector3 v && Equals(v);
-		public override int GetHashCode() => x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2);
+		public override int GetHashCode() => HashCode.Combine(x, y, z);
 
 		public override string ToString() => ToString("F2");
 
@@ -427,7 +263,7 @@ namespace UnityEngine
 	[Serializable]
 	public struct Vector4 : IEquatable<Vector4>
 	{
-		public const float kEpsilon = 0.00001f;
+		const float epsilon = 0.00001f;
 
 		public float x;
 		public float y;
@@ -438,68 +274,8 @@ namespace UnityEngine
 		public Vector4(float x, float y, float z) { this.x = x; this.y = y; this.z = z; w = 0f; }
 		public Vector4(float x, float y) { this.x = x; this.y = y; z = 0f; w = 0f; }
 
-		public float this[int index]
-		{
-			get
-			{
-				switch (index)
-				{
-					case 0: return x;
-					case 1: return y;
-					case 2: return z;
-					case 3: return w;
-					default: throw new IndexOutOfRangeException("Invalid Vector4 index!");
-				}
-			}
-			set
-			{
-				switch (index)
-				{
-					case 0: x = value; break;
-					case 1: y = value; break;
-					case 2: z = value; break;
-					case 3: w = value; break;
-					default: throw new IndexOutOfRangeException("Invalid Vector4 index!");
-				}
-			}
-		}
-
-		public static Vector4 zero => new Vector4(0f, 0f, 0f, 0f);
-		public static Vector4 one => new Vector4(1f, 1f, 1f, 1f);
-
 		public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z + w * w);
 		public float sqrMagnitude => x * x + y * y + z * z + w * w;
-
-		public Vector4 normalized => Normalize(this);
-
-		public static Vector4 Normalize(Vector4 a)
-		{
-			float mag = a.magnitude;
-			if (mag > kEpsilon)
-				return a / mag;
-			return zero;
-		}
-
-		public void Normalize() { this = Normalize(this); }
-
-		public void Set(float newX, float newY, float newZ, float newW) { x = newX; y = newY; z = newZ; w = newW; }
-
-		public static Vector4 Scale(Vector4 a, Vector4 b) => new Vector4(a.x * b.x, a.y * b.y, a.z * b.z, a.w * b.w);
-
-		public static float Dot(Vector4 a, Vector4 b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
-
-		public static float Distance(Vector4 a, Vector4 b) => (a - b).magnitude;
-
-		public static Vector4 Lerp(Vector4 a, Vector4 b, float t)
-		{
-			t = Mathf.Clamp01(t);
-			return LerpUnclamped(a, b, t);
-		}
-
-		public static Vector4 LerpUnclamped(Vector4 a, Vector4 b, float t)
-		{
-			return new Vector4(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t);
-		}
 
 		public static Vector4 operator +(Vector4 a, Vector4 b) => new Vector4(a.x + b.x, a.y + b.y, a.z + b.z, a.w + b.w);
 		public static Vector4 operator -(Vector4 a, Vector4 b) => new Vector4(a.x - b.x, a.y - b.y, a.z - b.z, a.w - b.w);
@@ -508,14 +284,14 @@ namespace UnityEngine
 		public static Vector4 operator *(float d, Vector4 a) => new Vector4(a.x * d, a.y * d, a.z * d, a.w * d);
 		public static Vector4 operator /(Vector4 a, float d) => new Vector4(a.x / d, a.y / d, a.z / d, a.w / d);
 
-		/// <summary>Approximate equality, as in Unity: the squared distance is below 1e-10.</summary>
+		/// <summary>Approximate equality: the points are less than 1e-5 apart.</summary>
 		public static bool operator ==(Vector4 lhs, Vector4 rhs)
 		{
 			float dx = lhs.x - rhs.x;
 			float dy = lhs.y - rhs.y;
 			float dz = lhs.z - rhs.z;
 			float dw = lhs.w - rhs.w;
-			return dx * dx + dy * dy + dz * dz + dw * dw < kEpsilon * kEpsilon;
+			return dx * dx + dy * dy + dz * dz + dw * dw < epsilon * epsilon;
 		}
 
 		public static bool operator !=(Vector4 lhs, Vector4 rhs) => !(lhs == rhs);
@@ -527,7 +303,7 @@ namespace UnityEngine
 
 		public bool Equals(Vector4 other) => x == other.x && y == other.y && z == other.z && w == other.w;
 		public override bool Equals(object other) => other is Vector4 v && Equals(v);
-		public override int GetHashCode() => x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1);
+		public override int GetHashCode() => HashCode.Combine(x, y, z, w);
 
 		public override string ToString() => ToString("F2");
 
@@ -542,7 +318,7 @@ namespace UnityEngine
 	[Serializable]
 	public struct Quaternion : IEquatable<Quaternion>
 	{
-		public const float kEpsilon = 0.000001f;
+		const float epsilon = 0.000001f;
 
 		public float x;
 		public float y;
@@ -551,39 +327,11 @@ namespace UnityEngine
 
 		public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
 
-		public float this[int index]
-		{
-			get
-			{
-				switch (index)
-				{
-					case 0: return x;
-					case 1: return y;
-					case 2: return z;
-					case 3: return w;
-					default: throw new IndexOutOfRangeException("Invalid Quaternion index!");
-				}
-			}
-			set
-			{
-				switch (index)
-				{
-					case 0: x = value; break;
-					case 1: y = value; break;
-					case 2: z = value; break;
-					case 3: w = value; break;
-					default: throw new IndexOutOfRangeException("Invalid Quaternion index!");
-				}
-			}
-		}
-
 		public static Quaternion identity => new Quaternion(0f, 0f, 0f, 1f);
-
-		public void Set(float newX, float newY, float newZ, float newW) { x = newX; y = newY; z = newZ; w = newW; }
 
 		/// <summary>
 		/// Rotation of z degrees around Z, then x degrees around X, then y degrees around Y
-		/// (Unity's order), i.e. Qy * Qx * Qz.
+		/// i.e. Qy * Qx * Qz.
 		/// </summary>
 		public static Quaternion Euler(float x, float y, float z)
 		{
@@ -734,13 +482,6 @@ namespace UnityEngine
 
 		public static float Dot(Quaternion a, Quaternion b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
 
-		/// <summary>Angle in degrees between the two rotations.</summary>
-		public static float Angle(Quaternion a, Quaternion b)
-		{
-			float dot = Mathf.Min(Mathf.Abs(Dot(a, b)), 1f);
-			return dot > 1f - kEpsilon ? 0f : (float)Math.Acos(dot) * 2f * Mathf.Rad2Deg;
-		}
-
 		public static Quaternion Inverse(Quaternion rotation)
 		{
 			float n = rotation.x * rotation.x + rotation.y * rotation.y + rotation.z * rotation.z + rotation.w * rotation.w;
@@ -749,17 +490,13 @@ namespace UnityEngine
 			return new Quaternion(-rotation.x / n, -rotation.y / n, -rotation.z / n, rotation.w / n);
 		}
 
-		public static Quaternion Normalize(Quaternion q)
+		private static Quaternion Normalize(Quaternion q)
 		{
 			float mag = (float)Math.Sqrt(Dot(q, q));
 			if (mag < Mathf.Epsilon)
 				return identity;
 			return new Quaternion(q.x / mag, q.y / mag, q.z / mag, q.w / mag);
 		}
-
-		public void Normalize() { this = Normalize(this); }
-
-		public Quaternion normalized => Normalize(this);
 
 		public static Quaternion Slerp(Quaternion a, Quaternion b, float t) => SlerpUnclamped(a, b, Mathf.Clamp01(t));
 
@@ -793,20 +530,6 @@ namespace UnityEngine
 			return Normalize(q);
 		}
 
-		public static Quaternion Lerp(Quaternion a, Quaternion b, float t) => LerpUnclamped(a, b, Mathf.Clamp01(t));
-
-		public static Quaternion LerpUnclamped(Quaternion a, Quaternion b, float t)
-		{
-			float sign = Dot(a, b) < 0f ? -1f : 1f;
-			float u = 1f - t;
-			Quaternion q = new Quaternion(
-				u * a.x + sign * t * b.x,
-				u * a.y + sign * t * b.y,
-				u * a.z + sign * t * b.z,
-				u * a.w + sign * t * b.w);
-			return Normalize(q);
-		}
-
 		public static Quaternion operator *(Quaternion lhs, Quaternion rhs)
 		{
 			return new Quaternion(
@@ -837,13 +560,13 @@ namespace UnityEngine
 				(xz - wy) * point.x + (yz + wx) * point.y + (1f - (xx + yy)) * point.z);
 		}
 
-		/// <summary>Same rotation, as in Unity: the dot product is above 1 - 1e-6.</summary>
-		public static bool operator ==(Quaternion lhs, Quaternion rhs) => Dot(lhs, rhs) > 1f - kEpsilon;
+		/// <summary>Same rotation: the dot product is above 1 - 1e-6.</summary>
+		public static bool operator ==(Quaternion lhs, Quaternion rhs) => Dot(lhs, rhs) > 1f - epsilon;
 		public static bool operator !=(Quaternion lhs, Quaternion rhs) => !(lhs == rhs);
 
 		public bool Equals(Quaternion other) => x == other.x && y == other.y && z == other.z && w == other.w;
 		public override bool Equals(object other) => other is Quaternion q && Equals(q);
-		public override int GetHashCode() => x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1);
+		public override int GetHashCode() => HashCode.Combine(x, y, z, w);
 
 		public override string ToString() => ToString("F5");
 
@@ -866,32 +589,6 @@ namespace UnityEngine
 		public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
 		public Color(float r, float g, float b) { this.r = r; this.g = g; this.b = b; a = 1f; }
 
-		public float this[int index]
-		{
-			get
-			{
-				switch (index)
-				{
-					case 0: return r;
-					case 1: return g;
-					case 2: return b;
-					case 3: return a;
-					default: throw new IndexOutOfRangeException("Invalid Color index(" + index + ")!");
-				}
-			}
-			set
-			{
-				switch (index)
-				{
-					case 0: r = value; break;
-					case 1: g = value; break;
-					case 2: b = value; break;
-					case 3: a = value; break;
-					default: throw new IndexOutOfRangeException("Invalid Color index(" + index + ")!");
-				}
-			}
-		}
-
 		public static Color red => new Color(1f, 0f, 0f, 1f);
 		public static Color green => new Color(0f, 1f, 0f, 1f);
 		public static Color white => new Color(1f, 1f, 1f, 1f);
@@ -906,11 +603,6 @@ namespace UnityEngine
 		public static Color Lerp(Color a, Color b, float t)
 		{
 			t = Mathf.Clamp01(t);
-			return LerpUnclamped(a, b, t);
-		}
-
-		public static Color LerpUnclamped(Color a, Color b, float t)
-		{
 			return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
 		}
 
@@ -921,7 +613,7 @@ namespace UnityEngine
 		public static Color operator *(float f, Color a) => new Color(a.r * f, a.g * f, a.b * f, a.a * f);
 		public static Color operator /(Color a, float f) => new Color(a.r / f, a.g / f, a.b / f, a.a / f);
 
-		/// <summary>Approximate equality, as in Unity (compared as Vector4).</summary>
+		/// <summary>Approximate equality (compared as Vector4).</summary>
 		public static bool operator ==(Color lhs, Color rhs) => (Vector4)lhs == (Vector4)rhs;
 		public static bool operator !=(Color lhs, Color rhs) => !(lhs == rhs);
 
@@ -952,32 +644,6 @@ namespace UnityEngine
 
 		public Color32(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
 
-		public byte this[int index]
-		{
-			get
-			{
-				switch (index)
-				{
-					case 0: return r;
-					case 1: return g;
-					case 2: return b;
-					case 3: return a;
-					default: throw new IndexOutOfRangeException("Invalid Color32 index(" + index + ")!");
-				}
-			}
-			set
-			{
-				switch (index)
-				{
-					case 0: r = value; break;
-					case 1: g = value; break;
-					case 2: b = value; break;
-					case 3: a = value; break;
-					default: throw new IndexOutOfRangeException("Invalid Color32 index(" + index + ")!");
-				}
-			}
-		}
-
 		public static implicit operator Color32(Color c)
 		{
 			return new Color32(ToByte(c.r), ToByte(c.g), ToByte(c.b), ToByte(c.a));
@@ -989,21 +655,6 @@ namespace UnityEngine
 		}
 
 		private static byte ToByte(float f) => (byte)Mathf.Round(Mathf.Clamp01(f) * 255f);
-
-		public static Color32 Lerp(Color32 a, Color32 b, float t)
-		{
-			t = Mathf.Clamp01(t);
-			return LerpUnclamped(a, b, t);
-		}
-
-		public static Color32 LerpUnclamped(Color32 a, Color32 b, float t)
-		{
-			return new Color32(
-				(byte)(a.r + (b.r - a.r) * t),
-				(byte)(a.g + (b.g - a.g) * t),
-				(byte)(a.b + (b.b - a.b) * t),
-				(byte)(a.a + (b.a - a.a) * t));
-		}
 
 		public bool Equals(Color32 other) => r == other.r && g == other.g && b == other.b && a == other.a;
 		public override bool Equals(object other) => other is Color32 c && Equals(c);
@@ -1037,13 +688,6 @@ namespace UnityEngine
 		public Rect(Rect source)
 		{
 			x = source.x; y = source.y; width = source.width; height = source.height;
-		}
-
-		public static Rect zero => new Rect(0f, 0f, 0f, 0f);
-
-		public void Set(float x, float y, float width, float height)
-		{
-			this.x = x; this.y = y; this.width = width; this.height = height;
 		}
 
 		public Vector2 position
@@ -1159,7 +803,7 @@ namespace UnityEngine
 
 		public bool Equals(Rect other) => x == other.x && y == other.y && width == other.width && height == other.height;
 		public override bool Equals(object other) => other is Rect r && Equals(r);
-		public override int GetHashCode() => x.GetHashCode() ^ (width.GetHashCode() << 2) ^ (y.GetHashCode() >> 2) ^ (height.GetHashCode() >> 1);
+		public override int GetHashCode() => HashCode.Combine(x, y, width, height);
 
 		public override string ToString()
 		{
@@ -1230,15 +874,10 @@ namespace UnityEngine
 			Encapsulate(bounds.center + bounds.extents);
 		}
 
-		public void Expand(float amount)
+		public Vector3 ClosestPoint(Vector3 point)
 		{
-			amount *= 0.5f;
-			m_Extents += new Vector3(amount, amount, amount);
-		}
-
-		public void Expand(Vector3 amount)
-		{
-			m_Extents += amount * 0.5f;
+			Vector3 lo = min, hi = max;
+			return new Vector3(Mathf.Clamp(point.x, lo.x, hi.x), Mathf.Clamp(point.y, lo.y, hi.y), Mathf.Clamp(point.z, lo.z, hi.z));
 		}
 
 		public bool Contains(Vector3 point)
@@ -1249,18 +888,12 @@ namespace UnityEngine
 				&& point.z >= lo.z && point.z <= hi.z;
 		}
 
-		public Vector3 ClosestPoint(Vector3 point)
-		{
-			Vector3 lo = min, hi = max;
-			return new Vector3(Mathf.Clamp(point.x, lo.x, hi.x), Mathf.Clamp(point.y, lo.y, hi.y), Mathf.Clamp(point.z, lo.z, hi.z));
-		}
-
 		public static bool operator ==(Bounds lhs, Bounds rhs) => lhs.center == rhs.center && lhs.extents == rhs.extents;
 		public static bool operator !=(Bounds lhs, Bounds rhs) => !(lhs == rhs);
 
 		public bool Equals(Bounds other) => m_Center.Equals(other.m_Center) && m_Extents.Equals(other.m_Extents);
 		public override bool Equals(object other) => other is Bounds b && Equals(b);
-		public override int GetHashCode() => m_Center.GetHashCode() ^ (m_Extents.GetHashCode() << 2);
+		public override int GetHashCode() => HashCode.Combine(m_Center, m_Extents);
 
 		public override string ToString()
 		{
@@ -1279,17 +912,9 @@ namespace UnityEngine
 
 		public static float Sin(float f) => (float)Math.Sin(f);
 		public static float Cos(float f) => (float)Math.Cos(f);
-		public static float Tan(float f) => (float)Math.Tan(f);
-		public static float Asin(float f) => (float)Math.Asin(f);
 		public static float Acos(float f) => (float)Math.Acos(f);
-		public static float Atan(float f) => (float)Math.Atan(f);
 		public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
 		public static float Sqrt(float f) => (float)Math.Sqrt(f);
-		public static float Pow(float f, float p) => (float)Math.Pow(f, p);
-		public static float Exp(float power) => (float)Math.Exp(power);
-		public static float Log(float f) => (float)Math.Log(f);
-		public static float Log(float f, float p) => (float)Math.Log(f, p);
-		public static float Log10(float f) => (float)Math.Log10(f);
 
 		public static float Abs(float f) => Math.Abs(f);
 		public static int Abs(int value) => Math.Abs(value);
@@ -1336,11 +961,10 @@ namespace UnityEngine
 			return m;
 		}
 
-		/// <summary>1 for zero or positive, -1 for negative (as in Unity, never 0).</summary>
+		/// <summary>1 for zero or positive, -1 for negative (never 0).</summary>
 		public static float Sign(float f) => f >= 0f ? 1f : -1f;
 
-		public static float Floor(float f) => (float)Math.Floor(f);
-		/// <summary>Rounds to the nearest integer; halves go to the even one (System.Math.Round, as Unity).</summary>
+		/// <summary>Rounds to the nearest integer; halves go to the even one (System.Math.Round).</summary>
 		public static float Round(float f) => (float)Math.Round(f);
 		public static int FloorToInt(float f) => (int)Math.Floor(f);
 		public static int CeilToInt(float f) => (int)Math.Ceiling(f);
@@ -1370,8 +994,6 @@ namespace UnityEngine
 		/// <summary>a + (b - a) * t with t clamped to 0..1.</summary>
 		public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
 
-		public static float LerpUnclamped(float a, float b, float t) => a + (b - a) * t;
-
 		public static float MoveTowards(float current, float target, float maxDelta)
 		{
 			if (Math.Abs(target - current) <= maxDelta)
@@ -1387,15 +1009,16 @@ namespace UnityEngine
 			return to * t + from * (1f - t);
 		}
 
+		/// <summary>True when a and b differ by no more than a millionth of the larger of the two.</summary>
 		public static bool Approximately(float a, float b)
 		{
-			return Math.Abs(b - a) < Math.Max(0.000001f * Math.Max(Math.Abs(a), Math.Abs(b)), Epsilon * 8f);
+			return Math.Abs(b - a) <= 0.000001f * Math.Max(Math.Abs(a), Math.Abs(b));
 		}
 
 		/// <summary>Loops t so that it stays within 0..length.</summary>
 		public static float Repeat(float t, float length)
 		{
-			return Clamp(t - Floor(t / length) * length, 0f, length);
+			return Clamp(t - (float)Math.Floor(t / length) * length, 0f, length);
 		}
 
 		/// <summary>Goes from 0 up to length and back down as t grows.</summary>
@@ -1405,70 +1028,10 @@ namespace UnityEngine
 			return length - Math.Abs(t - length);
 		}
 
-		/// <summary>Shortest difference between two angles in degrees, in -180..180.</summary>
-		public static float DeltaAngle(float current, float target)
-		{
-			float delta = Repeat(target - current, 360f);
-			if (delta > 180f)
-				delta -= 360f;
-			return delta;
-		}
-
-		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime)
-		{
-			return SmoothDamp(current, target, ref currentVelocity, smoothTime, Infinity, Time.deltaTime);
-		}
-
-		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed)
-		{
-			return SmoothDamp(current, target, ref currentVelocity, smoothTime, maxSpeed, Time.deltaTime);
-		}
-
-		/// <summary>Critically damped spring towards target, Unity's formula (never overshoots).</summary>
-		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
-		{
-			smoothTime = Max(0.0001f, smoothTime);
-			float omega = 2f / smoothTime;
-			float x = omega * deltaTime;
-			float exp = 1f / (1f + x + 0.48f * x * x + 0.235f * x * x * x);
-			float change = current - target;
-			float originalTo = target;
-
-			float maxChange = maxSpeed * smoothTime;
-			change = Clamp(change, -maxChange, maxChange);
-			target = current - change;
-
-			float temp = (currentVelocity + omega * change) * deltaTime;
-			currentVelocity = (currentVelocity - omega * temp) * exp;
-			float output = target + (change + temp) * exp;
-
-			if (originalTo - current > 0f == output > originalTo)
-			{
-				output = originalTo;
-				currentVelocity = 0f;
-			}
-			return output;
-		}
-
-		public static float SmoothDampAngle(float current, float target, ref float currentVelocity, float smoothTime)
-		{
-			return SmoothDampAngle(current, target, ref currentVelocity, smoothTime, Infinity, Time.deltaTime);
-		}
-
-		public static float SmoothDampAngle(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed)
-		{
-			return SmoothDampAngle(current, target, ref currentVelocity, smoothTime, maxSpeed, Time.deltaTime);
-		}
-
-		public static float SmoothDampAngle(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
-		{
-			target = current + DeltaAngle(current, target);
-			return SmoothDamp(current, target, ref currentVelocity, smoothTime, maxSpeed, deltaTime);
-		}
 	}
 
 	/// <summary>
-	/// Unity's random number source: one shared generator, seeded with InitState
+	/// The random number source: one shared generator, seeded with InitState
 	/// (otherwise seeded from the clock).
 	/// </summary>
 	public static class Random
@@ -1557,15 +1120,12 @@ namespace UnityEngine
 	/// <summary>
 	/// Keys in time order, evaluated with cubic Hermite interpolation between neighbouring keys
 	/// (outTangent of the left key, inTangent of the right key). An infinite tangent holds the
-	/// left value (stepped). Outside the keys, preWrapMode/postWrapMode apply: Loop and
-	/// PingPong repeat the curve, anything else holds the end value.
+	/// left value (stepped). Outside the keys, the curve holds its end values.
 	/// </summary>
 	[Serializable]
-	public class AnimationCurve : IEquatable<AnimationCurve>
+	public class AnimationCurve
 	{
 		private Keyframe[] m_Keys;
-		private WrapMode m_PreWrapMode = WrapMode.ClampForever;
-		private WrapMode m_PostWrapMode = WrapMode.ClampForever;
 
 		public AnimationCurve()
 		{
@@ -1575,29 +1135,6 @@ namespace UnityEngine
 		public AnimationCurve(params Keyframe[] keys)
 		{
 			SetKeys(keys);
-		}
-
-		/// <summary>A copy of the keys; setting it replaces them (sorted by time).</summary>
-		public Keyframe[] keys
-		{
-			get => (Keyframe[])m_Keys.Clone();
-			set => SetKeys(value);
-		}
-
-		public int length => m_Keys.Length;
-
-		public Keyframe this[int index] => m_Keys[index];
-
-		public WrapMode preWrapMode
-		{
-			get => m_PreWrapMode;
-			set => m_PreWrapMode = value;
-		}
-
-		public WrapMode postWrapMode
-		{
-			get => m_PostWrapMode;
-			set => m_PostWrapMode = value;
 		}
 
 		private void SetKeys(Keyframe[] keys)
@@ -1616,48 +1153,6 @@ namespace UnityEngine
 			for (int i = 0; i < order.Count; i++) m_Keys[i] = list[order[i]];
 		}
 
-		/// <summary>Adds the key in time order and returns its index, or -1 if a key already has that time.</summary>
-		public int AddKey(Keyframe key)
-		{
-			int index = 0;
-			while (index < m_Keys.Length && m_Keys[index].time < key.time) index++;
-			if (index < m_Keys.Length && m_Keys[index].time == key.time)
-				return -1;
-			Keyframe[] next = new Keyframe[m_Keys.Length + 1];
-			Array.Copy(m_Keys, 0, next, 0, index);
-			next[index] = key;
-			Array.Copy(m_Keys, index, next, index + 1, m_Keys.Length - index);
-			m_Keys = next;
-			return index;
-		}
-
-		/// <summary>Adds a key with smooth tangents (the slope between its neighbours).</summary>
-		public int AddKey(float time, float value)
-		{
-			int index = AddKey(new Keyframe(time, value));
-			if (index >= 0)
-				SmoothTangents(index, 0f);
-			return index;
-		}
-
-		/// <summary>Sets both tangents of the key to the slope between its neighbours (weight unused).</summary>
-		public void SmoothTangents(int index, float weight)
-		{
-			if (index < 0 || index >= m_Keys.Length)
-				return;
-			float tangent = 0f;
-			if (m_Keys.Length > 1)
-			{
-				Keyframe prev = m_Keys[Math.Max(index - 1, 0)];
-				Keyframe next = m_Keys[Math.Min(index + 1, m_Keys.Length - 1)];
-				float dt = next.time - prev.time;
-				if (dt != 0f)
-					tangent = (next.value - prev.value) / dt;
-			}
-			m_Keys[index].inTangent = tangent;
-			m_Keys[index].outTangent = tangent;
-		}
-
 		public float Evaluate(float time)
 		{
 			int count = m_Keys.Length;
@@ -1668,39 +1163,14 @@ namespace UnityEngine
 
 			Keyframe first = m_Keys[0];
 			Keyframe last = m_Keys[count - 1];
-			float start = first.time;
-			float end = last.time;
-			float duration = end - start;
-
-			if (time < start)
-			{
-				time = Wrap(time, start, duration, m_PreWrapMode);
-				if (time <= start) return first.value;
-			}
-			else if (time > end)
-			{
-				time = Wrap(time, start, duration, m_PostWrapMode);
-				if (time >= end) return last.value;
-			}
+			if (time <= first.time)
+				return first.value;
+			if (time >= last.time)
+				return last.value;
 
 			int i = 0;
 			while (i < count - 2 && time >= m_Keys[i + 1].time) i++;
 			return Interpolate(m_Keys[i], m_Keys[i + 1], time);
-		}
-
-		private static float Wrap(float time, float start, float duration, WrapMode mode)
-		{
-			if (duration <= 0f)
-				return time;
-			switch (mode)
-			{
-				case WrapMode.Loop:
-					return start + Mathf.Repeat(time - start, duration);
-				case WrapMode.PingPong:
-					return start + Mathf.PingPong(time - start, duration);
-				default:
-					return time;
-			}
 		}
 
 		private static float Interpolate(Keyframe k0, Keyframe k1, float time)
@@ -1739,32 +1209,6 @@ namespace UnityEngine
 			return new AnimationCurve(
 				new Keyframe(timeStart, valueStart, 0f, 0f),
 				new Keyframe(timeEnd, valueEnd, 0f, 0f));
-		}
-
-		public static AnimationCurve Constant(float timeStart, float timeEnd, float value)
-		{
-			return Linear(timeStart, value, timeEnd, value);
-		}
-
-		public bool Equals(AnimationCurve other)
-		{
-			if (ReferenceEquals(other, null)) return false;
-			if (ReferenceEquals(this, other)) return true;
-			if (m_PreWrapMode != other.m_PreWrapMode || m_PostWrapMode != other.m_PostWrapMode) return false;
-			if (m_Keys.Length != other.m_Keys.Length) return false;
-			for (int i = 0; i < m_Keys.Length; i++)
-				if (!m_Keys[i].Equals(other.m_Keys[i])) return false;
-			return true;
-		}
-
-		public override bool Equals(object o) => o is AnimationCurve c && Equals(c);
-
-		public override int GetHashCode()
-		{
-			int hash = ((int)m_PreWrapMode * 397) ^ (int)m_PostWrapMode;
-			for (int i = 0; i < m_Keys.Length; i++)
-				hash = hash * 31 + m_Keys[i].GetHashCode();
-			return hash;
 		}
 
 		public override string ToString()
@@ -1867,21 +1311,11 @@ namespace UnityEngine
 		public override string ToString() => m_Mask.ToString(CultureInfo.InvariantCulture);
 	}
 
-	/// <summary>A screen mode: size in pixels and refresh rate in Hz.</summary>
+	/// <summary>A screen mode: size in pixels.</summary>
 	[Serializable]
-	public struct Resolution : IEquatable<Resolution>
+	public struct Resolution
 	{
 		public int width;
 		public int height;
-		public int refreshRate;
-
-		public bool Equals(Resolution other) => width == other.width && height == other.height && refreshRate == other.refreshRate;
-		public override bool Equals(object other) => other is Resolution r && Equals(r);
-		public override int GetHashCode() => (width * 397) ^ (height * 31) ^ refreshRate;
-
-		public override string ToString()
-		{
-			return width + " x " + height + " @ " + refreshRate + "Hz";
-		}
 	}
 }

@@ -311,7 +311,6 @@ namespace UnityEngine
 
 		// legacy shortcuts the old scripts use
 		public Rigidbody2D rigidbody2D { get { return GetComponent<Rigidbody2D>(); } }
-		public Rigidbody2D rigidbody { get { return GetComponent<Rigidbody2D>(); } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Collider2D collider2D { get { return GetComponent<Collider2D>(); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
@@ -355,7 +354,6 @@ namespace UnityEngine
 		public void BroadcastMessage(string methodName, SendMessageOptions options) { gameObject.BroadcastMessage(methodName, options); }
 
 		public Rigidbody2D rigidbody2D { get { return GetComponent<Rigidbody2D>(); } }
-		public Rigidbody2D rigidbody { get { return GetComponent<Rigidbody2D>(); } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Collider2D collider2D { get { return GetComponent<Collider2D>(); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
@@ -403,12 +401,7 @@ namespace UnityEngine
 		public void StopCoroutine(Coroutine routine) { Coroutines.Stop(this, c => c == routine); }
 		public void StopAllCoroutines() { Coroutines.Stop(this, c => true); }
 
-		public void Invoke(string methodName, float time) { Loop.AddInvoke(this, methodName, time, -1f); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { Loop.AddInvoke(this, methodName, time, repeatRate); }
-		public void CancelInvoke() { Loop.invokes.RemoveAll(i => i.owner == this); }
-		public void CancelInvoke(string methodName) { Loop.invokes.RemoveAll(i => i.owner == this && i.method == methodName); }
-		public bool IsInvoking(string methodName) { return Loop.invokes.Any(i => i.owner == this && i.method == methodName); }
-		public bool IsInvoking() { return Loop.invokes.Any(i => i.owner == this); }
+		public void Invoke(string methodName, float time) { Loop.AddInvoke(this, methodName, time); }
 	}
 
 	/// <summary>Finds and calls the engine's message methods (Awake, Update, OnTriggerEnter2D, ...) by name.</summary>

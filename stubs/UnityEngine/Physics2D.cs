@@ -64,7 +64,6 @@ namespace UnityEngine
 				return new Bounds(new Vector3(c.x, c.y, 0f), new Vector3(Mathf.Abs(size.x * s.x), Mathf.Abs(size.y * s.y), 0f));
 			}
 		}
-		public bool OverlapPoint(Vector2 point) { Bounds b = bounds; return point.x >= b.min.x && point.x <= b.max.x && point.y >= b.min.y && point.y <= b.max.y; }
 	}
 
 	public class BoxCollider2D : Collider2D { public Vector2 size = Vector2.one; protected override Vector2 LocalSize { get { return size; } } }
@@ -91,7 +90,6 @@ namespace UnityEngine
 		public Collider2D collider;
 		public Rigidbody2D rigidbody;
 		public ContactPoint2D[] contacts;
-		public Vector2 relativeVelocity;
 		public bool enabled = true;
 		public GameObject gameObject { get { return collider.gameObject; } }
 		public Transform transform { get { return collider.transform; } }
@@ -99,8 +97,8 @@ namespace UnityEngine
 
 	public struct RaycastHit2D
 	{
-		public Vector2 point, normal, centroid;
-		public float distance, fraction;
+		public Vector2 point, normal;
+		public float distance;
 		public Collider2D collider;
 		public Transform transform { get { return collider != null ? collider.transform : null; } }
 		public Rigidbody2D rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
@@ -202,9 +200,7 @@ namespace UnityEngine
 		{
 			Vector2 point = self.bounds.ClosestPoint(other.bounds.center);
 			var contact = new ContactPoint2D { point = point, normal = ((Vector2)(self.bounds.center - other.bounds.center)).normalized, collider = other, otherCollider = self };
-			Vector2 va = self.attachedRigidbody != null ? self.attachedRigidbody.velocity : Vector2.zero;
-			Vector2 vb = other.attachedRigidbody != null ? other.attachedRigidbody.velocity : Vector2.zero;
-			return new Collision2D { collider = other, rigidbody = other.attachedRigidbody, contacts = new[] { contact }, relativeVelocity = vb - va };
+			return new Collision2D { collider = other, rigidbody = other.attachedRigidbody, contacts = new[] { contact } };
 		}
 
 		/// <summary>Where the ray first enters the box, as a fraction of distance, or -1.</summary>
@@ -227,7 +223,8 @@ namespace UnityEngine
 			return tmin;
 		}
 
-		public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
+		/// <summary>Every collider the ray enters within distance, nearest first.</summary>
+		static RaycastHit2D[] Hits(Vector2 origin, Vector2 direction, float distance, int layerMask)
 		{
 			Vector2 dir = direction.normalized;
 			var hits = new List<RaycastHit2D>();
@@ -235,16 +232,16 @@ namespace UnityEngine
 			{
 				float t = Enter(c.bounds, origin, dir, distance, out Vector2 normal);
 				if (t < 0f) continue;
-				hits.Add(new RaycastHit2D { collider = c, distance = t, point = origin + dir * t, normal = normal, centroid = origin + dir * t, fraction = float.IsInfinity(distance) ? 0f : t / distance });
+				hits.Add(new RaycastHit2D { collider = c, distance = t, point = origin + dir * t, normal = normal });
 			}
 			return hits.OrderBy(h => h.distance).ToArray();
 		}
 		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) { return Raycast(origin, direction, Mathf.Infinity, DefaultRaycastLayers); }
 		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) { return Raycast(origin, direction, distance, DefaultRaycastLayers); }
-		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask) { return RaycastAll(origin, direction, distance, layerMask).FirstOrDefault(); }
+		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask) { return Hits(origin, direction, distance, layerMask).FirstOrDefault(); }
 		public static int RaycastNonAlloc(Vector2 origin, Vector2 direction, RaycastHit2D[] results, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
 		{
-			RaycastHit2D[] hits = RaycastAll(origin, direction, distance, layerMask);
+			RaycastHit2D[] hits = Hits(origin, direction, distance, layerMask);
 			int n = Math.Min(hits.Length, results.Length);
 			Array.Copy(hits, results, n);
 			return n;
@@ -252,19 +249,14 @@ namespace UnityEngine
 		public static RaycastHit2D Linecast(Vector2 start, Vector2 end) { return Linecast(start, end, DefaultRaycastLayers); }
 		public static RaycastHit2D Linecast(Vector2 start, Vector2 end, int layerMask) { return Raycast(start, end - start, (end - start).magnitude, layerMask); }
 
-		public static Collider2D[] OverlapAreaAll(Vector2 a, Vector2 b, int layerMask = DefaultRaycastLayers)
-		{
-			Vector2 min = Vector2.Min(a, b), max = Vector2.Max(a, b);
-			return Colliders(layerMask, raycastsHitTriggers).Where(c => { Bounds x = c.bounds; return x.min.x <= max.x && x.max.x >= min.x && x.min.y <= max.y && x.max.y >= min.y; }).ToArray();
-		}
 		public static int OverlapAreaNonAlloc(Vector2 a, Vector2 b, Collider2D[] results, int layerMask = DefaultRaycastLayers)
 		{
-			Collider2D[] found = OverlapAreaAll(a, b, layerMask);
+			float minX = Mathf.Min(a.x, b.x), maxX = Mathf.Max(a.x, b.x), minY = Mathf.Min(a.y, b.y), maxY = Mathf.Max(a.y, b.y);
+			Collider2D[] found = Colliders(layerMask, raycastsHitTriggers).Where(c => { Bounds x = c.bounds; return x.min.x <= maxX && x.max.x >= minX && x.min.y <= maxY && x.max.y >= minY; }).ToArray();
 			int n = Math.Min(found.Length, results.Length);
 			Array.Copy(found, results, n);
 			return n;
 		}
-		public static Collider2D OverlapPoint(Vector2 point, int layerMask = DefaultRaycastLayers) { return Colliders(layerMask, raycastsHitTriggers).FirstOrDefault(c => c.OverlapPoint(point)); }
 	}
 }
 

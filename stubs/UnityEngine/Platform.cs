@@ -7,8 +7,8 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, OSXWebPlayer = 3, OSXDashboardPlayer = 4, WindowsWebPlayer = 5, WindowsEditor = 7, IPhonePlayer = 8, PS3 = 9, XBOX360 = 10, Android = 11, LinuxPlayer = 13, PS = 100, XBOX = 101 }
-	public enum SystemLanguage { English = 10, Japanese = 22, Unknown = 42 }
+	public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, OSXWebPlayer, OSXDashboardPlayer, WindowsWebPlayer, WindowsEditor, IPhonePlayer, PS3, XBOX360, Android, LinuxPlayer }
+	public enum SystemLanguage { English, Japanese }
 
 	public class AsyncOperation : YieldInstruction
 	{
@@ -25,9 +25,8 @@ namespace UnityEngine
 		public static bool isPlaying = true;
 		public static SystemLanguage systemLanguage = SystemLanguage.English;
 		public static string loadedLevelName { get; internal set; } = "";
-		public static int loadedLevel { get { return Array.IndexOf(levels, loadedLevelName); } }
-		/// <summary>The scene names in build order (LoadLevel by index), set by the host.</summary>
-		public static string[] levels = new string[0];
+		/// <summary>The loaded scene's place in the build's scene list: the host keeps no such list, so -1.</summary>
+		public static int loadedLevel { get { return -1; } }
 		static string dataPath;
 		public static string persistentDataPath
 		{
@@ -38,9 +37,7 @@ namespace UnityEngine
 		internal static (string name, AsyncOperation op)? pendingLoad;
 
 		public static void LoadLevel(string name) { pendingLoad = (name, new AsyncOperation()); }
-		public static void LoadLevel(int index) { LoadLevel(levels[index]); }
 		public static AsyncOperation LoadLevelAsync(string name) { var op = new AsyncOperation(); pendingLoad = (name, op); return op; }
-		public static AsyncOperation LoadLevelAsync(int index) { return LoadLevelAsync(levels[index]); }
 
 		/// <summary>At the end of the frame: drops the old scene's objects but the kept ones, then lets the host build the new scene.</summary>
 		internal static void FinishLoad()
@@ -65,7 +62,6 @@ namespace UnityEngine
 		public static class SceneManager
 		{
 			public static void LoadScene(string name) { Application.LoadLevel(name); }
-			public static void LoadScene(int index) { Application.LoadLevel(index); }
 		}
 	}
 
@@ -77,10 +73,9 @@ namespace UnityEngine
 		public static bool fullScreen;
 		public static bool showCursor = true;
 		public static int sleepTimeout = SleepTimeout.SystemSetting;
-		public static Resolution[] resolutions = { new Resolution { width = 1280, height = 720, refreshRate = 60 }, new Resolution { width = 1920, height = 1080, refreshRate = 60 } };
+		public static Resolution[] resolutions = { new Resolution { width = 1280, height = 720 }, new Resolution { width = 1920, height = 1080 } };
 		public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
 		internal static void Reset() { SetResolution(1280, 720, false); }
-		public static void SetResolution(int w, int h, bool full, int preferredRefreshRate) { SetResolution(w, h, full); }
 	}
 
 	public struct Touch { public Vector2 position, deltaPosition; }
@@ -90,11 +85,6 @@ namespace UnityEngine
 		static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), now = new HashSet<KeyCode>(), before = new HashSet<KeyCode>();
 		static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 		static Dictionary<string, float> axesNow = new Dictionary<string, float>(), axesBefore = new Dictionary<string, float>();
-		static readonly Dictionary<string, KeyCode[]> buttons = new Dictionary<string, KeyCode[]>
-		{
-			{ "Submit", new[] { KeyCode.Return, KeyCode.JoystickButton0 } }, { "Cancel", new[] { KeyCode.Escape, KeyCode.JoystickButton1 } },
-			{ "Jump", new[] { KeyCode.Space } }, { "Fire1", new[] { KeyCode.LeftControl, KeyCode.Mouse0 } },
-		};
 		public static string[] joystickNames = new string[0];
 		public static Vector3 mousePosition;
 
@@ -126,9 +116,6 @@ namespace UnityEngine
 		public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
 		public static bool anyKey { get { return now.Count > 0; } }
 		public static bool anyKeyDown { get { return now.Any(k => !before.Contains(k)); } }
-		public static bool GetButton(string name) { return buttons.TryGetValue(name, out var keys) && keys.Any(GetKey); }
-		public static bool GetButtonDown(string name) { return buttons.TryGetValue(name, out var keys) && keys.Any(GetKeyDown); }
-		public static bool GetButtonUp(string name) { return buttons.TryGetValue(name, out var keys) && keys.Any(GetKeyUp); }
 		public static float GetAxis(string axisName)
 		{
 			if (axes.TryGetValue(axisName, out float v)) return v;
@@ -140,8 +127,8 @@ namespace UnityEngine
 		internal static float GetAxisBefore(string axisName) { return axesBefore.TryGetValue(axisName, out float v) ? v : 0f; }
 		public static string[] GetJoystickNames() { return joystickNames; }
 		public static Touch GetTouch(int index) { throw new ArgumentOutOfRangeException("index", "no touch screen"); }
-		/// <summary>The keys held this frame, for key-binding screens.</summary>
-		public static IEnumerable<KeyCode> HeldKeys { get { return now; } }
+		/// <summary>The keys held this frame (cInput scans them while it binds a key).</summary>
+		internal static IEnumerable<KeyCode> HeldKeys { get { return now; } }
 	}
 
 	public static class SystemInfo

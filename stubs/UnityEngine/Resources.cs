@@ -157,7 +157,7 @@ namespace UnityEngine
 			return go;
 		}
 
-		/// <summary>As Unity's serializer does, a field of a [Serializable] class that the file leaves out is an instance, not null.</summary>
+		/// <summary>A field of a [Serializable] class that the file leaves out is an instance, not null.</summary>
 		static void NewSerializables(Component c)
 		{
 			foreach (FieldInfo f in FieldCopier.SerializedFields(c.GetType()))
