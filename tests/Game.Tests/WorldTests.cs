@@ -451,14 +451,14 @@ namespace Game.Tests
 			Assert.False(counter.tokenObjs[3].renderer.enabled);
 
 			catcher.canControl = false;
-			PressSpace();
+			Press(KeyCode.Space);
 			Assert.False(anim.IsParameterTrue("UseToken"));
 			catcher.canControl = true;
 			GameUI.instance.OpenWindow("YesNoPrompt");
-			PressSpace();
+			Press(KeyCode.Space);
 			Assert.False(anim.IsParameterTrue("UseToken"));
 			GameUI.instance.HideWindow("YesNoPrompt");
-			PressSpace();
+			Press(KeyCode.Space);
 			Assert.True(anim.IsParameterTrue("UseToken"));
 			Assert.False(counter.tokenObjs[0].renderer.enabled);
 			Loop.Run(30);
@@ -468,14 +468,6 @@ namespace Game.Tests
 			Loop.Step();
 			Assert.True(counter.tokenObjs[4].renderer.enabled);
 			Assert.Equal("5", counter.transform.Find("TokenText").GetComponent<TextMesh>().text);
-		}
-
-		static void PressSpace()
-		{
-			Input.SetKey(KeyCode.Space, true);
-			Loop.Step();
-			Input.SetKey(KeyCode.Space, false);
-			Loop.Step();
 		}
 
 		[Fact]
