@@ -148,7 +148,7 @@ namespace UnityEngine
 			public bool authenticated { get { return false; } }
 			public string userName { get { return ""; } }
 		}
-		/// <summary>No one signs in here; a test may put a signed-in user in its place (as Unity's Social.Active may be replaced).</summary>
+		/// <summary>No one signs in here; a test may put a signed-in user in its place.</summary>
 		public static ILocalUser localUser { get; set; } = new NoUser();
 		public static void ReportProgress(string achievementID, double progress, Action<bool> callback) { if (callback != null) callback(false); }
 	}

@@ -28,6 +28,15 @@ namespace Game.Tests
 			Loop.Step();
 		}
 
+		/// <summary>A new object under the parent, at the given local position.</summary>
+		protected static GameObject Child(GameObject parent, string name, Vector3 localPosition = default(Vector3))
+		{
+			var go = new GameObject(name);
+			go.transform.parent = parent.transform;
+			go.transform.localPosition = localPosition;
+			return go;
+		}
+
 		public virtual void Dispose()
 		{
 			Loop.Reset();

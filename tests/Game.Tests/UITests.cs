@@ -23,44 +23,6 @@ namespace Game.Tests
 			return ((UIIcon)GameUI.instance.GetWindow("SplashWindow").GetValue("SplashIcon")).graphic;
 		}
 
-		static GameObject Child(GameObject parent, string name, Vector3 localPosition)
-		{
-			GameObject go = new GameObject(name);
-			go.transform.parent = parent.transform;
-			go.transform.localPosition = localPosition;
-			return go;
-		}
-
-		static UIButton Button(GameObject window, string id, float y)
-		{
-			UIButton button = Child(window, id, new Vector3(0f, y, 0f)).AddComponent<UIButton>();
-			button._elementID = id;
-			button.width = 2f;
-			button.height = 1f;
-			return button;
-		}
-
-		/// <summary>A HUD holding one window with two buttons, one above the other, and a text field.</summary>
-		static UIWindow Hud()
-		{
-			GameObject root = new GameObject("HUD");
-			root.SetActive(false);
-			GameObject windowObject = Child(root, "TestWindow", Vector3.zero);
-			UIWindow window = windowObject.AddComponent<UIWindow>();
-			window._elementID = "TestWindow";
-			window.screenPosition = new Vector2(0.5f, 0.5f);
-			Button(windowObject, "TopButton", 1f);
-			Button(windowObject, "BottomButton", -1f);
-			UITextField text = Child(windowObject, "Label", Vector3.zero).AddComponent<UITextField>();
-			text._elementID = "Label";
-			text.maxCharactersPerLine = 12;
-			text.GetComponent<TextMesh>().richText = false;
-			root.AddComponent<GameUI>();
-			root.SetActive(true);
-			Loop.Run(2);
-			return window;
-		}
-
 		[Fact]
 		public void SplashShowsItsImagesInTurn()
 		{
@@ -108,78 +70,76 @@ namespace Game.Tests
 		[Fact]
 		public void WindowsOpenAndCloseAndKeysMoveFocusAndFireButtons()
 		{
-			MomoInput.Init();
-			UIWindow window = Hud();
+			PlayerTests.Spawn();	// a level brings in its HUD, UI/Story
 			GameUI ui = GameUI.instance;
-			Assert.False(ui.IsWindowOpen("TestWindow"));
-			ui.OpenWindow("TestWindow");
+			Assert.False(ui.IsWindowOpen("YesNoPrompt"));
+			int confirmed = 0;
+			UIPopupWindow prompt = PopupUtilities.OpenYesNoPrompt("$NoSuchKey", () => confirmed++);
 			Loop.Step();
-			Assert.True(ui.IsWindowOpen("TestWindow"));
-			Assert.Equal(new[] { "TestWindow" }, ui.GetOpenWindows().ConvertAll(w => w.ID).ToArray());
-
-			ui.activeWindow = window;
-			// The top button starts selected.
-			Assert.Equal("TopButton", window.activeButton.ID);
-			Assert.True(window.activeButton.InState(ButtonStates.Selected));
-			int pressed = 0;
-			window.AddButtonListener("BottomButton", () => pressed++);
+			Assert.True(ui.IsWindowOpen("YesNoPrompt"));
+			Assert.Same(prompt, ui.activeWindow);
+			// The first button starts selected.
+			Assert.Equal("ConfirmButton", prompt.activeButton.ID);
+			Assert.True(prompt.activeButton.InState(ButtonStates.Selected));
 			Press(KeyCode.DownArrow);
-			Assert.Equal("BottomButton", window.activeButton.ID);
-			Assert.False(((UIButton)window.GetButton("TopButton")).InState(ButtonStates.Selected));
+			Assert.Equal("CancelButton", prompt.activeButton.ID);
+			Assert.False(((UIButton)prompt.GetButton("ConfirmButton")).InState(ButtonStates.Selected));
+			Press(KeyCode.UpArrow);
 			Press(KeyCode.X);
-			Assert.Equal(1, pressed);
-
-			ui.HideWindow("TestWindow");
-			Assert.False(ui.IsWindowOpen("TestWindow"));
-			Assert.False(window.gameObject.activeSelf);
+			Assert.Equal(1, confirmed);
+			Loop.Run(2);
+			Assert.False(ui.IsWindowOpen("YesNoPrompt"));
+			Assert.False(prompt.gameObject.activeSelf);
 		}
 
 		[Fact]
 		public void AMouseHitFiresTheButtonUnderItAndHoverLightsIt()
 		{
-			UIWindow window = Hud();
-			GameUI ui = GameUI.instance;
-			ui.OpenWindow("TestWindow");
-			Loop.Step();
+			PlayerTests.Spawn();
+			Press(KeyCode.Escape);	// the pause window
+			UIWindow window = (UIWindow)GameUI.instance.GetWindow("PauseWindow");
+			Assert.True(GameUI.instance.IsWindowOpen("PauseWindow"));
 			var heard = new List<string>();
-			window.AddButtonListener("BottomButton", () => heard.Add("down"), HitPhase.down);
-			window.AddButtonListener("BottomButton", () => heard.Add("up"), HitPhase.up);
-			window.AddButtonListener("TopButton", () => heard.Add("top"), HitPhase.up);
-			UIButton bottom = (UIButton)window.GetButton("BottomButton");
+			window.AddButtonListener("MainMenuButton", () => heard.Add("down"), HitPhase.down);
+			window.AddButtonListener("MainMenuButton", () => heard.Add("up"), HitPhase.up);
+			window.AddButtonListener("OptionsButton", () => heard.Add("options"), HitPhase.up);
+			UIButton bottom = (UIButton)window.GetButton("MainMenuButton");
 
 			Input.SetMouse(GameUI.display.WorldToScreenPoint(bottom.transform.position));
 			Loop.Step();
 			Assert.True(bottom.InMode(ButtonModes.Hover));
-			Assert.False(((UIButton)window.GetButton("TopButton")).InMode(ButtonModes.Hover));
-			Press(KeyCode.Mouse0);
-			Assert.Equal(new[] { "down", "up" }, heard);
+			Assert.False(((UIButton)window.GetButton("OptionsButton")).InMode(ButtonModes.Hover));
 
 			// A press that is let go off the button does not fire it.
-			heard.Clear();
 			Input.SetKey(KeyCode.Mouse0, true);
 			Loop.Step();
-			Input.SetMouse(GameUI.display.WorldToScreenPoint(window.GetButton("TopButton").gameObject.transform.position));
+			Input.SetMouse(GameUI.display.WorldToScreenPoint(window.GetButton("OptionsButton").gameObject.transform.position));
 			Input.SetKey(KeyCode.Mouse0, false);
 			Loop.Step();
 			Assert.Equal(new[] { "down" }, heard);
 			Loop.Step();
 			Assert.False(bottom.InMode(ButtonModes.Hover));
+
+			heard.Clear();
+			Input.SetMouse(GameUI.display.WorldToScreenPoint(bottom.transform.position));
+			Loop.Step();
+			Press(KeyCode.Mouse0);
+			Assert.Equal(new[] { "down", "up" }, heard);
 		}
 
 		[Fact]
 		public void TextFieldsShowTheirTextAndWrapLongLines()
 		{
-			UIWindow window = Hud();
-			window.SetValue("Label", "Press start");
-			Assert.Equal("Press start", window.GetValue("Label").GetValue());
-			window.SetValue("Label", "one two three four");
-			Assert.Equal("one two \nthree four ", window.GetValue("Label").GetValue());
+			PlayerTests.Spawn();
+			UIPopupWindow prompt = PopupUtilities.OpenYesNoPrompt("Press start", null);
+			UITextField label = prompt.text;
+			Assert.Equal("<color=#ffffff>Press start</color>", label.GetValue());
+			prompt.RegisterString("one two three four five six");
+			Assert.Equal("<color=#ffffff>one two three four \nfive six </color>", label.GetValue());
 			// A key with no text in the language table shows as it is.
-			UITextField label = (UITextField)window.GetValue("Label");
-			label.localizationKey = "$NoSuchKey";
-			label.Refresh();
-			Assert.Equal("$NoSuchKey", label.GetValue());
-			window.SetValue("Label", "");
+			prompt.RegisterString("$NoSuchKey");
+			Assert.Equal("<color=#ffffff>$NoSuchKey</color>", label.GetValue());
+			label.SetValue("");
 			Assert.False(label.gameObject.activeSelf);
 		}
 
@@ -197,21 +157,17 @@ namespace Game.Tests
 			Loop.Run(20);
 			Assert.Equal(0.75f, meter.renderer.material.GetTextureOffset("_Overlay").x, 3);
 
-			GameObject bar = new GameObject("Scrollbar");
-			bar.SetActive(false);
-			Transform start = Child(bar, "Start", new Vector3(-2f, 0f, 0f)).transform;
-			Transform end = Child(bar, "End", new Vector3(2f, 0f, 0f)).transform;
-			UIButton nub = Child(bar, "Nub", Vector3.zero).AddComponent<UIButton>();
-			UIScrollbar scrollbar = bar.AddComponent<UIScrollbar>();
-			scrollbar.start = start;
-			scrollbar.end = end;
-			bar.SetActive(true);
-			Assert.Equal(start.position, nub.transform.position);
+			PlayerTests.Spawn();	// the level's HUD holds the in-game options' sliders
+			GameUI.instance.OpenWindow("InGameOptions");
+			UIScrollbar scrollbar = (UIScrollbar)((UIWindow)GameUI.instance.GetWindow("InGameOptions")).GetValue("MusicVolumeScroller");
+			Vector3 start = scrollbar.start.position, end = scrollbar.end.position;
+			scrollbar.SetValue(0f);
+			Assert.Equal(start, scrollbar.nub.transform.position);
 			scrollbar.SetValue(0.25f);
-			Assert.Equal(new Vector3(-1f, 0f, 0f), nub.transform.position);
+			Assert.Equal(Vector3.Lerp(start, end, 0.25f), scrollbar.nub.transform.position);
 			scrollbar.SetValue("2");
 			Assert.Equal(1f, scrollbar.GetValue());
-			Assert.Equal(end.position, nub.transform.position);
+			Assert.Equal(end, scrollbar.nub.transform.position);
 		}
 
 		[Fact]
