@@ -1107,12 +1107,18 @@ namespace Game.Tests
 			Assert.False(modoki.gameObject.activeSelf);	// hidden until the portal opens
 			Loop.Run(65, 1f / 60f);
 			Assert.True(modoki.gameObject.activeSelf);
+			Loop.Run(60, 1f / 60f);	// it rests half a second, then hops moveSpeed to the left, up out of the floor
+			Assert.InRange(modoki.transform.position.x, 1.5f, 2.5f);
+			Assert.True(modoki.transform.position.y > 0.5f);
+			Loop.Run(70, 1f / 60f);
+			Assert.Equal(1f, modoki.transform.position.x, 3);	// landed on the path
+			Assert.Equal(0f, modoki.transform.position.y, 3);
 
 			modoki.Kill();
 			Loop.Run(20, 1f / 60f);
 			var corpse = UnityEngine.Object.FindObjectOfType<ModokiDissolveController>();
 			Assert.True(Debug.Errors.Count == 0, string.Join("\n", Debug.Errors));
-			Assert.NotNull(corpse);
+			Assert.True(corpse.GetComponentInChildren<Animator>().GetCurrentAnimatorStateInfo(0).IsName("GetHit"));	// killed on the ground
 		}
 
 		[Fact]
