@@ -1,6 +1,5 @@
 // Plain stand-in for the Unity engine: Application and scene loading through the host's hook, Screen,
-// Input (set by the host or a test through SetKey/SetAxis/SetMouse...), PlayerPrefs kept in a file,
-// SystemInfo, and the platform services (Social, GameCenter), which answer "not available".
+// Input (set by the host or a test through SetKey/SetAxis/SetMouse...), SystemInfo, and the platform services (Social, GameCenter), which answer "not available".
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -8,8 +7,8 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, OSXWebPlayer = 3, OSXDashboardPlayer = 4, WindowsWebPlayer = 5, WindowsEditor = 7, IPhonePlayer = 8, PS3 = 9, XBOX360 = 10, Android = 11, LinuxPlayer = 13, PS = 100, XBOX = 101 }
-	public enum SystemLanguage { English = 10, Japanese = 22, Unknown = 42 }
+	public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, OSXWebPlayer, OSXDashboardPlayer, WindowsWebPlayer, WindowsEditor, IPhonePlayer, PS3, XBOX360, Android, LinuxPlayer }
+	public enum SystemLanguage { English, Japanese }
 
 	public class AsyncOperation : YieldInstruction
 	{
@@ -26,22 +25,19 @@ namespace UnityEngine
 		public static bool isPlaying = true;
 		public static SystemLanguage systemLanguage = SystemLanguage.English;
 		public static string loadedLevelName { get; internal set; } = "";
-		public static int loadedLevel { get { return Array.IndexOf(levels, loadedLevelName); } }
-		/// <summary>The scene names in build order (LoadLevel by index), set by the host.</summary>
-		public static string[] levels = new string[0];
+		/// <summary>The loaded scene's place in the build's scene list: the host keeps no such list, so -1.</summary>
+		public static int loadedLevel { get { return -1; } }
 		static string dataPath;
 		public static string persistentDataPath
 		{
 			get { if (dataPath == null) Directory.CreateDirectory(dataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Game")); return dataPath; }
-			set { dataPath = value; Directory.CreateDirectory(value); PlayerPrefs.Reload(); }
+			set { dataPath = value; Directory.CreateDirectory(value); }
 		}
 		public static bool quitRequested { get; private set; }
 		internal static (string name, AsyncOperation op)? pendingLoad;
 
 		public static void LoadLevel(string name) { pendingLoad = (name, new AsyncOperation()); }
-		public static void LoadLevel(int index) { LoadLevel(levels[index]); }
 		public static AsyncOperation LoadLevelAsync(string name) { var op = new AsyncOperation(); pendingLoad = (name, op); return op; }
-		public static AsyncOperation LoadLevelAsync(int index) { return LoadLevelAsync(levels[index]); }
 
 		/// <summary>At the end of the frame: drops the old scene's objects but the kept ones, then lets the host build the new scene.</summary>
 		internal static void FinishLoad()
@@ -66,7 +62,6 @@ namespace UnityEngine
 		public static class SceneManager
 		{
 			public static void LoadScene(string name) { Application.LoadLevel(name); }
-			public static void LoadScene(int index) { Application.LoadLevel(index); }
 		}
 	}
 
@@ -78,22 +73,9 @@ namespace UnityEngine
 		public static bool fullScreen;
 		public static bool showCursor = true;
 		public static int sleepTimeout = SleepTimeout.SystemSetting;
-		public static Resolution[] resolutions = { new Resolution { width = 1280, height = 720, refreshRate = 60 }, new Resolution { width = 1920, height = 1080, refreshRate = 60 } };
-		/// <summary>As the player does, the chosen size and mode are kept in PlayerPrefs and read back at the next start.</summary>
-		public static void SetResolution(int w, int h, bool full)
-		{
-			width = w; height = h; fullScreen = full;
-			PlayerPrefs.SetInt("Screenmanager Resolution Width", w);
-			PlayerPrefs.SetInt("Screenmanager Resolution Height", h);
-			PlayerPrefs.SetInt("Screenmanager Is Fullscreen mode", full ? 1 : 0);
-		}
-		internal static void Load()
-		{
-			width = PlayerPrefs.GetInt("Screenmanager Resolution Width", 1280);
-			height = PlayerPrefs.GetInt("Screenmanager Resolution Height", 720);
-			fullScreen = PlayerPrefs.GetInt("Screenmanager Is Fullscreen mode", 0) == 1;
-		}
-		public static void SetResolution(int w, int h, bool full, int preferredRefreshRate) { SetResolution(w, h, full); }
+		public static Resolution[] resolutions = { new Resolution { width = 1280, height = 720 }, new Resolution { width = 1920, height = 1080 } };
+		public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
+		internal static void Reset() { SetResolution(1280, 720, false); }
 	}
 
 	public struct Touch { public Vector2 position, deltaPosition; }
@@ -103,11 +85,6 @@ namespace UnityEngine
 		static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), now = new HashSet<KeyCode>(), before = new HashSet<KeyCode>();
 		static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 		static Dictionary<string, float> axesNow = new Dictionary<string, float>(), axesBefore = new Dictionary<string, float>();
-		static readonly Dictionary<string, KeyCode[]> buttons = new Dictionary<string, KeyCode[]>
-		{
-			{ "Submit", new[] { KeyCode.Return, KeyCode.JoystickButton0 } }, { "Cancel", new[] { KeyCode.Escape, KeyCode.JoystickButton1 } },
-			{ "Jump", new[] { KeyCode.Space } }, { "Fire1", new[] { KeyCode.LeftControl, KeyCode.Mouse0 } },
-		};
 		public static string[] joystickNames = new string[0];
 		public static Vector3 mousePosition;
 
@@ -139,9 +116,6 @@ namespace UnityEngine
 		public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
 		public static bool anyKey { get { return now.Count > 0; } }
 		public static bool anyKeyDown { get { return now.Any(k => !before.Contains(k)); } }
-		public static bool GetButton(string name) { return buttons.TryGetValue(name, out var keys) && keys.Any(GetKey); }
-		public static bool GetButtonDown(string name) { return buttons.TryGetValue(name, out var keys) && keys.Any(GetKeyDown); }
-		public static bool GetButtonUp(string name) { return buttons.TryGetValue(name, out var keys) && keys.Any(GetKeyUp); }
 		public static float GetAxis(string axisName)
 		{
 			if (axes.TryGetValue(axisName, out float v)) return v;
@@ -153,41 +127,8 @@ namespace UnityEngine
 		internal static float GetAxisBefore(string axisName) { return axesBefore.TryGetValue(axisName, out float v) ? v : 0f; }
 		public static string[] GetJoystickNames() { return joystickNames; }
 		public static Touch GetTouch(int index) { throw new ArgumentOutOfRangeException("index", "no touch screen"); }
-		/// <summary>The keys held this frame, for key-binding screens.</summary>
-		public static IEnumerable<KeyCode> HeldKeys { get { return now; } }
-	}
-
-	public static class PlayerPrefs
-	{
-		static Dictionary<string, string> values;
-		static string FilePath { get { return Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt"); } }
-		static Dictionary<string, string> Values
-		{
-			get
-			{
-				if (values != null) return values;
-				values = new Dictionary<string, string>();
-				if (File.Exists(FilePath))
-					foreach (string line in File.ReadAllLines(FilePath))
-					{
-						int tab = line.IndexOf('\t');
-						if (tab > 0) values[Uri.UnescapeDataString(line.Substring(0, tab))] = Uri.UnescapeDataString(line.Substring(tab + 1));
-					}
-				return values;
-			}
-		}
-		internal static void Reload() { values = null; Screen.Load(); }
-		public static void Save()
-		{
-			Directory.CreateDirectory(Application.persistentDataPath);
-			File.WriteAllLines(FilePath, Values.Select(p => Uri.EscapeDataString(p.Key) + "\t" + Uri.EscapeDataString(p.Value)));
-		}
-		static void Set(string key, string value) { Values[key] = value; Save(); }
-		public static void SetInt(string key, int value) { Set(key, value.ToString()); }
-		public static void SetFloat(string key, float value) { Set(key, value.ToString("R", System.Globalization.CultureInfo.InvariantCulture)); }
-		public static int GetInt(string key, int defaultValue = 0) { return Values.TryGetValue(key, out var v) && int.TryParse(v, out int i) ? i : defaultValue; }
-		public static float GetFloat(string key, float defaultValue = 0f) { return Values.TryGetValue(key, out var v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float f) ? f : defaultValue; }
-		public static string GetString(string key, string defaultValue = "") { return Values.TryGetValue(key, out var v) ? v : defaultValue; }
+		/// <summary>The keys held this frame (cInput scans them while it binds a key).</summary>
+		internal static IEnumerable<KeyCode> HeldKeys { get { return now; } }
 	}
 
 	public static class SystemInfo
@@ -207,7 +148,7 @@ namespace UnityEngine
 			public bool authenticated { get { return false; } }
 			public string userName { get { return ""; } }
 		}
-		/// <summary>No one signs in here; a test may put a signed-in user in its place (as Unity's Social.Active may be replaced).</summary>
+		/// <summary>No one signs in here; a test may put a signed-in user in its place.</summary>
 		public static ILocalUser localUser { get; set; } = new NoUser();
 		public static void ReportProgress(string achievementID, double progress, Action<bool> callback) { if (callback != null) callback(false); }
 	}

@@ -19,6 +19,24 @@ namespace Game.Tests
 			PauseManager.UnpauseAll();
 		}
 
+		/// <summary>Holds the key for the given frames, then lets it go for one.</summary>
+		protected internal static void Press(KeyCode key, int frames = 1)
+		{
+			Input.SetKey(key, true);
+			Loop.Run(frames);
+			Input.SetKey(key, false);
+			Loop.Step();
+		}
+
+		/// <summary>A new object under the parent, at the given local position.</summary>
+		protected static GameObject Child(GameObject parent, string name, Vector3 localPosition = default(Vector3))
+		{
+			var go = new GameObject(name);
+			go.transform.parent = parent.transform;
+			go.transform.localPosition = localPosition;
+			return go;
+		}
+
 		public virtual void Dispose()
 		{
 			Loop.Reset();

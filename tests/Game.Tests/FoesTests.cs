@@ -729,13 +729,6 @@ namespace Game.Tests
 		/// <summary>The level's path, traced along its floor, as the walking and hopping enemies need.</summary>
 		static void Path() { LevelInfo.instance.pathData = LevelInfo.instance.gameObject.AddComponent<EnemyPath>(); }
 
-		static void Press(KeyCode key, int frames = 1)
-		{
-			Input.SetKey(key, true);
-			Loop.Run(frames, 1f / 60f);
-			Input.SetKey(key, false);
-		}
-
 		/// <summary>The player walks up to the foe and kicks it (ducking for a low kick) until it is gone or has had the most kicks; the kicks it took.</summary>
 		/// <param name="dropped">whether a pickup came up meanwhile (the player, standing by, may pick it up at once)</param>
 		static int KickDown(PlayerController player, Component foe, out bool dropped, bool low = false, int most = 40)
@@ -949,12 +942,18 @@ namespace Game.Tests
 			Assert.False(modoki.gameObject.activeSelf);	// hidden until the portal opens
 			Loop.Run(65, 1f / 60f);
 			Assert.True(modoki.gameObject.activeSelf);
+			Loop.Run(60, 1f / 60f);	// it rests half a second, then hops moveSpeed to the left, up out of the floor
+			Assert.InRange(modoki.transform.position.x, 1.5f, 2.5f);
+			Assert.True(modoki.transform.position.y > 0.5f);
+			Loop.Run(70, 1f / 60f);
+			Assert.Equal(1f, modoki.transform.position.x, 3);	// landed on the path
+			Assert.Equal(0f, modoki.transform.position.y, 3);
 
 			modoki.Kill();
 			Loop.Run(20, 1f / 60f);
 			var corpse = UnityEngine.Object.FindObjectOfType<ModokiDissolveController>();
 			Assert.True(Debug.Errors.Count == 0, string.Join("\n", Debug.Errors));
-			Assert.NotNull(corpse);
+			Assert.True(corpse.GetComponentInChildren<Animator>().GetCurrentAnimatorStateInfo(0).IsName("GetHit"));	// killed on the ground
 		}
 
 		[Fact]
