@@ -14,27 +14,20 @@ namespace Game.Tests
 			return player;
 		}
 
-		static GameObject Child(GameObject parent, string name)
-		{
-			var go = new GameObject(name);
-			go.transform.parent = parent.transform;
-			go.transform.localPosition = Vector3.zero;
-			return go;
-		}
-
 		static string State(GameObject boss)
 		{
 			Assert.True(Debug.Errors.Count == 0, string.Join("\n", Debug.Errors));
 			return boss.GetComponentInChildren<BossFSM>().GetCurrentState().GetType().Name;
 		}
 
-		/// <summary>The player kicks the boss from just left of its body, from a jump for a body above its reach, and waits out the kick.</summary>
+		/// <summary>The player kicks the boss from just left of its body, from a jump for a body above its reach, and waits out the kick:
+		/// 40 frames of 1/60 s in all, 60 for a jump kick.</summary>
 		static void Kick(Component boss, bool jump = false)
 		{
 			PlayerSpawner.player.transform.position = new Vector3(boss.transform.position.x - 1.2f, 0f, 0f);
-			if (jump) Press(KeyCode.X, 20);
+			if (jump) Press(KeyCode.X, 19);
 			Press(KeyCode.Z);
-			Loop.Run(40, 1f / 60f);
+			Loop.Run(38, 1f / 60f);
 		}
 
 		/// <summary>The first object of the type that comes up within the frames, or null.</summary>
@@ -69,13 +62,13 @@ namespace Game.Tests
 
 			Kick(tirano, true);
 			Assert.Equal(20f, tirano.baseStats.health);	// no damage while idle
-			Loop.Run(60 * 2 + 5 - 61, 1f / 60f);
+			Loop.Run(60 * 2 + 5 - 60, 1f / 60f);
 			Assert.Equal("TiranoStateFireSpit", State(tirano.gameObject));
 			Kick(tirano, true);
 			Assert.Equal(19f, tirano.baseStats.health);	// a jump kick at its head is one point
 
 			tirano.baseStats.health = 5f;	// a quarter: low health
-			Loop.Run(60 * 6 - 61, 1f / 60f);	// the spit's six seconds, set as it began
+			Loop.Run(60 * 6 - 60, 1f / 60f);	// the spit's six seconds, set as it began
 			Assert.Equal("TiranoStateIdle", State(tirano.gameObject));
 			Loop.Run(60 + 5, 1f / 60f);
 			Assert.Equal("TiranoStateChomp", State(tirano.gameObject));
@@ -114,7 +107,7 @@ namespace Game.Tests
 			tirano.baseStats.health = 1f;	// its last point
 			Kick(tirano, true);
 			Assert.Equal("TiranoStateDeath", State(tirano.gameObject));
-			Loop.Run(60 * 16 - 61, 1f / 60f);
+			Loop.Run(60 * 16 - 60, 1f / 60f);
 			Assert.Equal(-10f, tirano.transform.position.y);
 			Assert.NotNull(UnityEngine.Object.FindObjectOfType<EventList>());
 			Assert.Equal("4-1", SceneAfter(60 * 5));	// its finale ends the level and the Loader loads the next
@@ -530,7 +523,7 @@ namespace Game.Tests
 			Loop.Run(60, 1f / 60f);	// the player's pose
 			Kick(amazona);
 			Assert.Equal(2f, amazona.baseStats.health);
-			Loop.Run(60 * 5 + 10 - 101, 1f / 60f);
+			Loop.Run(60 * 5 + 10 - 100, 1f / 60f);
 			Assert.True(amazona.IsShieldActive());
 			Assert.Equal("TAmazonaStateIdle", State(amazona.gameObject));
 		}
