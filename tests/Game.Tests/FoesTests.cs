@@ -153,6 +153,7 @@ namespace Game.Tests
 			Loop.Run(60 * 5, 1f / 60f);
 			Assert.Equal("TiranoStateChomp", State(tirano.gameObject));
 			Assert.InRange(tirano.transform.position.x, -1.5f, 0f);	// its mover brakes the walk
+			Assert.Equal(9f, PlayerSpawner.player.baseStats.health);	// its jaw closed on him as it came on
 			Loop.Run(30, 1f / 60f);
 			Assert.Equal("TiranoStateIdle", State(tirano.gameObject));	// five seconds after it came within reach, not after its four second limit
 		}
