@@ -366,6 +366,7 @@ namespace Game.Tests
 			Assert.Equal("AmazonaStateIntro", State(amazona.gameObject));
 			Kick(amazona);
 			Assert.Equal(2f, amazona.baseStats.health);	// a point a kick
+			Assert.Equal(2f / 3f, (float)PlayerTests.Window("BossMeter").GetValue("BossHealth").GetValue(), 3);	// the HUD's boss meter follows
 			Loop.Run(60 + 40, 1f / 60f);
 			Assert.Equal("AmazonaStateJumpAttack", State(amazona.gameObject));	// the first of her cycle
 
@@ -1022,9 +1023,6 @@ namespace Game.Tests
 			Assert.Equal("DarumaBossStateIntro", State(daruma.gameObject));
 		}
 
-		/// <summary>A crystal tower as the tower manager's prefab field holds one.</summary>
-		static GameObject Tower() { return Resources.Load<GameObject>("Prefabs/Enemies/CrystalTower"); }
-
 		[Fact]
 		public void CrystalTowerRisesAsThePlayerComesShootsShardsAndFallsToKicks()
 		{
@@ -1057,8 +1055,7 @@ namespace Game.Tests
 		public void DarumaTowerManagerRaisesOneTowerOppositeThePlayer()
 		{
 			Level();
-			var manager = new GameObject("DarumaBossManager").AddComponent<DarumaBossTowerManager>();
-			manager.towerPreFab = Tower();
+			var manager = DarumaManager().GetComponent<DarumaBossTowerManager>();
 			Loop.Step();
 			manager.StartTower();
 			manager.StartTower();

@@ -157,7 +157,7 @@ namespace Game.Tests
 			Assert.False(hoop.isThrown);
 		}
 
-		static UIWindow Window(string name) { return (UIWindow)GameUI.instance.GetWindow(name); }
+		internal static UIWindow Window(string name) { return (UIWindow)GameUI.instance.GetWindow(name); }
 
 		[Fact]
 		public void PickupsAreCollectedOnTouchAndCountedOnTheHud()
@@ -182,17 +182,7 @@ namespace Game.Tests
 		public void HudMetersFlashAndGoIndicatorFollowTheirRules()
 		{
 			PlayerController player = Spawn();
-			var boss = new GameObject("Boss");
-			boss.SetActive(false);
-			BossEnemy bossEntity = boss.AddComponent<BossEnemy>();
-			bossEntity.baseStats = new EntityStats { maxHealth = 10f, health = 10f };
-			bossEntity.attacks = new Attack[0];
-			boss.SetActive(true);
 			Loop.Run(70);
-			Assert.Equal(1f, (float)Window("BossMeter").GetValue("BossHealth").GetValue(), 3);
-			bossEntity.HitByAttack(new Attack { attackStats = new AttackStats { damage = 4f } }, null);
-			Assert.Equal(0.6f, (float)Window("BossMeter").GetValue("BossHealth").GetValue(), 3);
-
 			player.HitByAttack(new Attack { attackStats = new AttackStats { damage = 4f } });
 			Loop.Run(3);
 			Assert.Equal(0.6f, (float)Window("PlayerInfo").GetValue("HealthDisplay").GetValue(), 3);
