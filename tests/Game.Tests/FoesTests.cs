@@ -328,10 +328,9 @@ namespace Game.Tests
 		{
 			Level();
 			DarumaBossEnemy daruma = Daruma();
-			Loop.Run(60 * 6, 1f / 60f);
-			daruma.baseStats.health = 1f;
-			daruma.HitByAttack(Hit(1f), null);
-			Loop.Run(2);
+			for (int i = 0; i < 60 * 3 && !daruma.GetComponent<MoverBase>().onGround; i++) Loop.Step(1f / 60f);
+			daruma.baseStats.health = 1f;	// its last point
+			Kick(daruma);
 			Assert.False(daruma.fsm.gameObject.activeSelf);
 			Assert.True(GameObject.Find("DarumaFinale").activeSelf);
 			Assert.False(daruma.darumaBossSpawner.enabled);
