@@ -109,19 +109,20 @@ namespace UnityEngine
 	{
 		public static Vector2 gravity = new Vector2(0f, -9.81f);
 		public static bool raycastsHitTriggers = true;
-		public const int DefaultRaycastLayers = -5, AllLayers = -1, IgnoreRaycastLayer = 4;
+		public const int DefaultRaycastLayers = -5, AllLayers = -1;
 		static readonly HashSet<(int, int)> ignoredLayers = new HashSet<(int, int)>();
+		static readonly Dictionary<(Collider2D, Collider2D), bool> touching = new Dictionary<(Collider2D, Collider2D), bool>();
 
 		/// <summary>The project's layer matrix: each pair of layer names in the settings' "ignore" list does not collide.</summary>
 		static Physics2D()
 		{
 			foreach (string[] pair in LayerMask.settings.ignore)
-				IgnoreLayerCollision(LayerMask.NameToLayer(pair[0]), LayerMask.NameToLayer(pair[1]));
+			{
+				int a = LayerMask.NameToLayer(pair[0]), b = LayerMask.NameToLayer(pair[1]);
+				ignoredLayers.Add((a, b));
+				ignoredLayers.Add((b, a));
+			}
 		}
-		static readonly Dictionary<(Collider2D, Collider2D), bool> touching = new Dictionary<(Collider2D, Collider2D), bool>();
-
-		public static void IgnoreLayerCollision(int a, int b) { IgnoreLayerCollision(a, b, true); }
-		public static void IgnoreLayerCollision(int a, int b, bool ignore) { if (ignore) { ignoredLayers.Add((a, b)); ignoredLayers.Add((b, a)); } else { ignoredLayers.Remove((a, b)); ignoredLayers.Remove((b, a)); } }
 
 		static IEnumerable<Collider2D> Colliders(int layerMask, bool triggers)
 		{
