@@ -12,6 +12,7 @@ namespace Game.Tests
 		protected EngineTest()
 		{
 			Loop.Reset();
+			Loop.SceneLoaded = null;	// an earlier test's stand-in for the host would start its scenes' objects
 			Debug.Errors.Clear();
 			Application.persistentDataPath = dataDir;
 			MomoInput.isMenuOpen = false;	// game statics that an earlier test may have left set
