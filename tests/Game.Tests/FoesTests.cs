@@ -433,6 +433,28 @@ namespace Game.Tests
 			Assert.Equal("RAmazonaStateSliceJumpShoot", seen[3]);	// and round again
 		}
 
+		/// <summary>Puts the Amazona into each state in turn, each from where the last ended: it hands back to idle at the anchor
+		/// named, stopping at the centre on the way or not; then the check, if any, is given the state and the player's health before it.</summary>
+		static void Moves(BossEnemy amazona, Func<GameObject> anchor, string idle, (string, string, bool)[] moves, Action<string, float> check = null)
+		{
+			foreach (var move in moves)
+			{
+				amazona.ChangeState(move.Item1);
+				float health = PlayerSpawner.player.baseStats.health;
+				int atCentre = 0;
+				for (int i = 0; i < 60 * 10 && State(amazona.gameObject) == move.Item1; i++)
+				{
+					Loop.Step(1f / 60f);
+					if (Mathf.Abs(amazona.transform.position.x) < 0.05f) atCentre++;
+				}
+				Assert.Equal(idle, State(amazona.gameObject));
+				Assert.Equal(move.Item1 + " to " + move.Item2, move.Item1 + " to " + anchor().name);
+				Assert.Equal(anchor().transform.position.x, amazona.transform.position.x);
+				Assert.True(move.Item3 == (atCentre > 30), move.Item1 + " at the centre " + atCentre);
+				if (check != null) check(move.Item1, health);
+			}
+		}
+
 		[Fact]
 		public void RAmazonaAttacksCarryHerBetweenHerAnchorsAndHandBackToIdle()
 		{
@@ -446,22 +468,9 @@ namespace Game.Tests
 				("RAmazonaStateJumpCharge", "AnchorRight", true),	// jumps to the centre, dashes on across
 				("RAmazonaStateShootJump", "AnchorLeft", false),	// shoots, then jumps across
 				("RAmazonaStateSliceCharge", "AnchorRight", false) };	// slices, then dashes across
-			foreach (var move in moves)
-			{
-				amazona.ChangeState(move.Item1);
-				float health = PlayerSpawner.player.baseStats.health;
-				int atCentre = 0;
-				for (int i = 0; i < 60 * 10 && State(amazona.gameObject) == move.Item1; i++)
-				{
-					Loop.Step(1f / 60f);
-					if (Mathf.Abs(amazona.transform.position.x) < 0.05f) atCentre++;
-				}
-				Assert.Equal("RAmazonaStateIdle", State(amazona.gameObject));
-				Assert.Equal(move.Item1 + " to " + move.Item2, move.Item1 + " to " + amazona.destination.name);
-				Assert.Equal(amazona.destination.transform.position.x, amazona.transform.position.x);
-				Assert.True(move.Item3 == (atCentre > 30), move.Item1 + " at the centre " + atCentre);
-				if (move.Item1 == RAmazonaStates.ShootJump) Assert.Equal(health - 1f, PlayerSpawner.player.baseStats.health);	// her level shot met the player at the centre
-			}
+			Moves(amazona, () => amazona.currentAnchor, "RAmazonaStateIdle", moves, (state, health) => {
+				if (state == RAmazonaStates.ShootJump) Assert.Equal(health - 1f, PlayerSpawner.player.baseStats.health);	// her level shot met the player at the centre
+			});
 		}
 
 		[Fact]
@@ -1110,20 +1119,7 @@ namespace Game.Tests
 				("AmazonaStateChargeShoot", "AnchorLeft", true),	// dashes to the centre, jumps back
 				("AmazonaStateJumpCharge", "AnchorRight", true),	// jumps to the centre, dashes on across
 				("AmazonaStateSliceCharge", "AnchorLeft", false) };	// slices, then dashes across
-			foreach (var move in moves)
-			{
-				amazona.ChangeState(move.Item1);
-				int atCentre = 0;
-				for (int i = 0; i < 60 * 10 && State(amazona.gameObject) == move.Item1; i++)
-				{
-					Loop.Step(1f / 60f);
-					if (Mathf.Abs(amazona.transform.position.x) < 0.05f) atCentre++;
-				}
-				Assert.Equal("AmazonaStateIdle", State(amazona.gameObject));
-				Assert.Equal(move.Item1 + " to " + move.Item2, move.Item1 + " to " + amazona.currentAnchor.name);
-				Assert.Equal(amazona.currentAnchor.transform.position.x, amazona.transform.position.x);
-				Assert.True(move.Item3 == (atCentre > 30), move.Item1 + " at the centre " + atCentre);
-			}
+			Moves(amazona, () => amazona.currentAnchor, "AmazonaStateIdle", moves);
 		}
 
 		[Fact]
