@@ -477,90 +477,52 @@ namespace Game.Tests
 			SoundPlayer.LoadShared();
 			Timer.AttachToLateUpdate(SoundPlayer.PlayBuffer, true);
 			GameObject.Find("Ground").tag = "Ground";
-			GameObject shard = new GameObject("Shard");
-			shard.SetActive(false);
-			shard.AddComponent<Rigidbody2D>();
-			shard.AddComponent<BoxCollider2D>().isTrigger = true;
-			ProxyCollider box = shard.AddComponent<ProxyCollider>();
-			CTP_Projectile projectile = shard.AddComponent<CTP_Projectile>();
-			projectile.autoDestroy = false;
-			projectile.sounds = new Projectile.ProjectileSounds { hit = "Enemy_CrystalTower_gethit" };
-			projectile.baseStats = new EntityStats { maxHealth = 1f, attack = shard.AddComponent<CTP_Attack>() };
-			projectile.attacks = new[] { new Attack { attackName = "Shard", attackCollider = box,
-				attackStats = new AttackStats { damage = 1f, cooldown = 10f } } };
-
-			GameObject tower = new GameObject("Tower");
-			tower.SetActive(false);
-			tower.transform.position = new Vector3(4f, 0f, 0f);
-			tower.AddComponent<Rigidbody2D>().isKinematic = true;	// it rises through the ground by its own motion
-			tower.AddComponent<BoxCollider2D>();
-			CircleCollider2D zone = tower.AddComponent<CircleCollider2D>();
-			zone.isTrigger = true;
-			zone.radius = 2f;
-			zone.offset = new Vector2(0f, 7f);
-			GameObject sprite = new GameObject("sprite");
-			sprite.transform.parent = tower.transform;
-			sprite.AddComponent<SpriteRenderer>();
-			sprite.AddComponent<CT_Shake>();
-			GameObject spawn = new GameObject("spawnpoint");
-			spawn.transform.parent = tower.transform;
-			spawn.transform.localPosition = new Vector3(0f, 2f, 0f);
-			GameObject rise = new GameObject("Rise");
-			rise.SetActive(false);
-			rise.AddComponent<Particles2D>();
-			tower.AddComponent<CT_Vfx>().riseVfxObject = rise;
-			CT_Type type = tower.AddComponent<CT_Type>();
-			CT_ProjectileAttack spray = tower.AddComponent<CT_ProjectileAttack>();
-			spray.projectileObject = shard;
-			spray.projectileCount = 3;
-			CT_Entity ct = tower.AddComponent<CT_Entity>();
-			ct.baseStats = new EntityStats { maxHealth = 3f };
-			ct.attacks = new Attack[0];
-			ct.collision = new Attack();
-			tower.SetActive(true);
-			tower.GetComponent<MoverBase>().useGravity = false;
+			GameObject tower = (GameObject)Object.Instantiate(Resources.Load<GameObject>("Prefabs/Enemies/CrystalTower"), new Vector3(8f, 0f, 0f), Quaternion.identity);
+			CT_Entity ct = tower.GetComponent<CT_Entity>();
+			CT_ProjectileAttack spray = tower.GetComponent<CT_ProjectileAttack>();
+			int n = spray.projectileCount;
+			Vector3 spawn = tower.transform.Find("spawnpoint").position;
 			Loop.Run(2);
-			type.lowProtect = false;
 			Assert.Equal(-7f, tower.transform.position.y, 3);
 
 			Loop.Run(60);
 			Assert.Equal(-7f, tower.transform.position.y, 3);
-			player.transform.position = new Vector3(2.5f, 0f, 0f);
+			player.transform.position = new Vector3(6.5f, 0f, 0f);
 			Loop.Run(10);
 			Assert.True(ct.moveState);
-			Assert.True(sprite.GetComponent<CT_Shake>().enabled);
+			Assert.True(tower.transform.Find("sprite").GetComponent<CT_Shake>().enabled);
 			Loop.Run(600);
 			Assert.Equal(0f, tower.transform.position.y, 3);
 			Assert.False(ct.moveState);
 			Assert.True(spray.enabled);
 
-			List<GameObject> pool = System.Linq.Enumerable.ToList(System.Linq.Enumerable.Where(Loop.Objects, g => g.name == "Shard(Clone)"));
-			Assert.Equal(3, pool.Count);
+			List<GameObject> pool = System.Linq.Enumerable.ToList(System.Linq.Enumerable.Where(Loop.Objects, g => g.name == "CrystalShard(Clone)"));
+			Assert.Equal(n, pool.Count);
 			// Each shard leaves the spawn point in turn, half a second apart; a burst of the whole pool is
 			// followed by a pause of three seconds. A shard that hits the ground or the player is put away until its next turn.
 			var shots = new List<int>();
 			bool[] seen = pool.ConvertAll(g => g.activeSelf).ToArray();
-			for (int frame = 0; frame < 60 * 8; frame++)
+			for (int frame = 0; frame < 60 * 12; frame++)
 			{
 				Loop.Step();
-				for (int k = 0; k < 3; k++)
+				for (int k = 0; k < n; k++)
 				{
 					if (pool[k].activeSelf && !seen[k])
 					{
-						shots.Add(frame * 3 + k);
-						Assert.Equal(new Vector3(4f, 2f, 0f), pool[k].transform.position);
+						shots.Add(frame * n + k);
+						Assert.Equal(spawn, pool[k].transform.position);
 					}
 					else if (!pool[k].activeSelf && seen[k])
-						Assert.InRange(pool[k].transform.position.y, -0.1f, 2.5f);
+						Assert.InRange(pool[k].transform.position.y, -0.1f, spawn.y + 0.5f);
 					seen[k] = pool[k].activeSelf;
 				}
 			}
-			Assert.True(shots.Count >= 5);
-			int first = shots.FindIndex(s => s % 3 == 0);
-			for (int n = first + 1; n < shots.Count; n++)
+			Assert.True(shots.Count > n);
+			int first = shots.FindIndex(s => s % n == 0);
+			for (int i = first + 1; i < shots.Count; i++)
 			{
-				Assert.Equal((shots[n - 1] + 1) % 3, shots[n] % 3);
-				Assert.InRange(shots[n] / 3 - shots[n - 1] / 3, shots[n] % 3 == 0 ? 175 : 29, shots[n] % 3 == 0 ? 190 : 33);
+				Assert.Equal((shots[i - 1] + 1) % n, shots[i] % n);
+				Assert.InRange(shots[i] / n - shots[i - 1] / n, shots[i] % n == 0 ? 175 : 29, shots[i] % n == 0 ? 190 : 33);
 			}
 			Assert.True(pool.TrueForAll(g => g != null));
 		}
