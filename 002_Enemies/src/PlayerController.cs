@@ -288,7 +288,7 @@ public class PlayerController : MobileEntity
 	void UpdateMovementState()
 	{
 		Vector2 velocity = moverBase.MoverTransform.velocity;
-		if (!moverBase.TouchingGround)
+		if (!moverBase.TouchingGround || velocity.y > 0f)	// a rising player has left the ground
 		{
 			if (velocity.y > 0f && !InState(PlayerState.Jump)) ChangeState(PlayerState.Jump);
 			else if (velocity.y <= 0f && !InState(PlayerState.Fall)) ChangeState(PlayerState.Fall);

@@ -50,7 +50,12 @@ namespace Game.Tests
 
 			float top = 0f;
 			Input.SetKey(KeyCode.X, true);
-			for (int i = 0; i < 60; i++) { Loop.Step(); top = Mathf.Max(top, player.transform.position.y); }
+			for (int i = 0; i < 60; i++)
+			{
+				Loop.Step();
+				if (player.transform.position.y > top) Assert.True(player.InState(PlayerState.Jump));	// rising, never Land
+				top = Mathf.Max(top, player.transform.position.y);
+			}
 			Input.SetKey(KeyCode.X, false);
 			Loop.Run(60);
 			Assert.InRange(top, 1.5f, 3f);
