@@ -81,6 +81,17 @@ static class Program
 				new GameObject("_CatcherController").AddComponent<CatcherController>();
 				UIController.current.SetState(GameState.MomoCatcher);
 				break;
+			case "Credits":
+				// its camera, the staff roll (a text mesh that the credits fill) with the animator that roars at
+				// its end, and the stage-clear curtain that falls before the game goes on
+				GameObject creditsView = new GameObject("Main Camera") { tag = "MainCamera" };
+				creditsView.AddComponent<Camera>();
+				GameObject roll = new GameObject("StaffRoll");
+				roll.AddComponent<TextMesh>();
+				roll.AddComponent<MeshRenderer>();
+				roll.AddComponent<Credits>().staffRollEnd = new GameObject("StaffRollEnd").AddComponent<Animator>();
+				new GameObject("Stage_Clear_curtain").AddComponent<CinematicMover>();
+				break;
 			default:
 				// a level: its LevelInfo with its bounds first (the camera reads them in its Awake; the info brings
 				// in the HUD), one floor across the bounds (a pit past either edge, the death height below it),

@@ -181,11 +181,40 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheEndingShowsTheLastChaptersPagesToItsTrack()
+		public void TheLastLevelsEndShowsTheLastChapterToItsTrackThenTheStaffRollGoesOnToTheCatcher()
 		{
-			StartLoader("Credits");
+			PlayerTests.Spawn();
+			Loop.SceneLoaded = scene =>
+			{
+				GameObject view = new GameObject("Main Camera") { tag = "MainCamera" };
+				view.AddComponent<Camera>();
+				if (scene == "Loader") view.AddComponent<ComicSpawner>().gameObject.AddComponent<Loader>();
+				if (scene != "Credits") return;
+				// the staff roll with its roar, and the curtain, as the scene holds them
+				GameObject roll = new GameObject("StaffRoll");
+				roll.AddComponent<TextMesh>();
+				roll.AddComponent<MeshRenderer>();
+				roll.AddComponent<Credits>().staffRollEnd = new GameObject("StaffRollEnd").AddComponent<Animator>();
+				new GameObject("Stage_Clear_curtain").AddComponent<CinematicMover>();
+			};
+			new GameObject("Script").AddComponent<EventList>().events = new[] {
+				new EventList.ScriptedEvent { eventType = EventTests.TypeOf<WorldEndLevel>(), eventTarget = "Credits" } };
+			Loop.Run(30);
 			Assert.True(Showing(0));
 			Assert.Equal("Comic8(Clone)", MusicPlayer.GetMusic().name);
+			for (int page = 0; page < 20 && Application.loadedLevelName == "Loader"; page++)
+				ComicTests.PressAction("ConfirmA");
+			Assert.Equal("Credits", Application.loadedLevelName);
+			Credits credits = Object.FindObjectOfType<Credits>();
+			Assert.Contains("STAFF ROLL", credits.GetComponent<TextMesh>().text);
+			float start = credits.transform.localPosition.y;
+			Loop.Run(600);
+			Assert.True(credits.transform.localPosition.y > start + 9f);
+			// Once the whole roll has passed, the game unlocks the level select and goes on to the catcher.
+			Loop.Run(60 * 60);
+			Assert.Equal("MomoCatcher", Application.loadedLevelName);
+			SaveTests.Restart();
+			Assert.Equal(true, SaveManager.Load("LevelSelectUnlocked"));
 		}
 
 		[Fact]

@@ -9,7 +9,7 @@ namespace Game.Tests
 	public class EventTests : EngineTest
 	{
 		/// <summary>The type byte that ScriptedEventType gives the event class T.</summary>
-		static byte TypeOf<T>()
+		internal static byte TypeOf<T>()
 		{
 			for (int b = 0; b < 256; b++)
 				if (ScriptedEventType.GetTypeForEvent((byte)b) is T) return (byte)b;
