@@ -47,6 +47,7 @@ public class InputAssignWindow : SubMenuWindow
             ScanForInput(Players.One);
             if (MomoInput.GetCancel())
             {
+                GameUI.instance.activeWindow = this;
                 Cancel();
             }
         }
@@ -81,7 +82,7 @@ public class InputAssignWindow : SubMenuWindow
 
     private void ScanForInput(Players player)
     {
-        if (Input.anyKeyDown)
+        if (Input.anyKeyDown && !MomoInput.GetCancel())
         {
             string[] keys = MomoInput.GetAllKeysThisFrame().Split('\n');
             int controllerNumber = 0;

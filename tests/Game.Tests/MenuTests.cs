@@ -224,6 +224,23 @@ namespace Game.Tests
 			Assert.True(GameInfo.isCoop);
 		}
 
+		[Fact]
+		public void EscapeBeforePlayerOneClaimsGoesBackToTheMainMenuAndLeavesBothSlotsFree()
+		{
+			MainMenu menu = BootToMainMenu();
+			Press(KeyCode.UpArrow);
+			Press(KeyCode.Return);
+			InputAssignWindow window = (InputAssignWindow)menu.inputAssignWindow;
+			Press(KeyCode.Escape);
+			Assert.Equal("MenuWindow/OnePlayerButton", Selected(menu));
+			Assert.False(window.isOpen);
+			// Opened again, each slot still asks for a claim.
+			Press(KeyCode.UpArrow);
+			Press(KeyCode.Return);
+			Assert.Contains("PRESS CONFIRM", (string)window.GetValue("Player1Text").GetValue());
+			Assert.Contains("PRESS CONFIRM", (string)window.GetValue("Player2Text").GetValue());
+		}
+
 		/// <summary>Main menu, Options, then the entry below Input: sound and video.</summary>
 		static MainMenu OpenSoundAndVideo()
 		{
@@ -435,6 +452,21 @@ namespace Game.Tests
 			SaveTests.Restart();
 			GameInfo.Load();
 			Assert.Equal(SystemLanguage.Japanese, Localizer.currentLanguage);
+		}
+
+		[Fact]
+		public void ASavedJapaneseReadsEveryKeyOfTheEnglishTableInJapanese()
+		{
+			SaveTests.Restart();
+			SaveManager.Save("LanguageSelection", SystemLanguage.Japanese);
+			SaveManager.WriteToDisk();
+			MainMenu menu = BootToMainMenu();
+			Press(KeyCode.Escape);
+			Assert.Contains(">ゲームを終了しますか？<", (string)((UIPopupWindow)menu.activeWindow).text.GetValue());
+			// Every key of the English table has its Japanese line.
+			TextAsset english = (TextAsset)Resources.Load("Localization/English", typeof(TextAsset));
+			foreach (string line in english.text.Trim().Split('\n'))
+				Assert.NotEqual("$" + line.Split('=')[0], Localizer.GetLocalizedString("$" + line.Split('=')[0]));
 		}
 	}
 }
