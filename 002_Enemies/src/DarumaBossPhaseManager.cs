@@ -36,7 +36,7 @@ public class DarumaBossPhaseManager : MonoBehaviour
         float bossHPpct = _bossScript.baseStats.currentHealth / _bossScript.baseStats.maxHealth;
 
         // Transition only when health is at or below this phase's threshold, and at most two
-        // transitions (phases 0 and 1); bossHPsPerPhase needs at least two entries.
+        // transitions (phases 0 and 1); bossHPsPerPhase is read first, so it needs all three phases.
         if(bossHPpct <= bossHPsPerPhase[currentBossPhase] && (currentBossPhase < 2))
         {
             return true;

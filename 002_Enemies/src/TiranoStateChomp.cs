@@ -57,6 +57,7 @@ public class TiranoStateChomp : BossState
 		if (this.ࡽ != null)
 		{
 			this.ࡽ.transform.setY(this.startY);
+			this.ࡽ.rigidbody2D.velocity = Vector2.zero;
 		}
 	}
 

@@ -22,7 +22,7 @@ namespace Game.Tests
 
 		/// <summary>The player kicks the boss from just left of its body, from a jump for a body above its reach, and waits out the kick:
 		/// 40 frames of 1/60 s in all, 60 for a jump kick.</summary>
-		static void Kick(Component boss, bool jump = false)
+		internal static void Kick(Component boss, bool jump = false)
 		{
 			PlayerSpawner.player.transform.position = new Vector3(boss.transform.position.x - 1.2f, 0f, 0f);
 			if (jump) Press(KeyCode.X, 19);
@@ -98,17 +98,19 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TiranoDeathSinksItAndLoadsItsFinale()
+		public void TiranoDeathMidChompSinksItInPlaceAndLoadsItsFinale()
 		{
 			Level();
 			TiranoEnemy tirano = Tirano();
 			Loop.Run(60 * 10, 1f / 60f);
-			Loop.Run(60 * 2 + 5, 1f / 60f);
+			tirano.ChangeState(TiranoStates.Chomp);
+			Loop.Run(30, 1f / 60f);	// walking in on the player
 			tirano.baseStats.health = 1f;	// its last point
 			Kick(tirano, true);
 			Assert.Equal("TiranoStateDeath", State(tirano.gameObject));
+			float x = tirano.transform.position.x;
 			Loop.Run(60 * 16 - 60, 1f / 60f);
-			Assert.Equal(-10f, tirano.transform.position.y);
+			Assert.Equal(new Vector3(x, -10f, 0f), tirano.transform.position);
 			Assert.NotNull(UnityEngine.Object.FindObjectOfType<EventList>());
 			Assert.Equal("4-1", SceneAfter(60 * 5));	// its finale ends the level and the Loader loads the next
 		}
@@ -324,11 +326,15 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void DarumaDiesIntoItsFinale()
+		public void DarumaInItsLastPhaseAttacksDropsAMinionAndDiesIntoItsFinale()
 		{
 			Level();
-			DarumaBossEnemy daruma = Daruma();
-			for (int i = 0; i < 60 * 3 && !daruma.GetComponent<MoverBase>().onGround; i++) Loop.Step(1f / 60f);
+			DarumaBossEnemy daruma = DarumaOnGroundIn(DarumaBossStates.idle);
+			daruma.m_phaseManager.NextPhase();
+			daruma.m_phaseManager.NextPhase();	// as its two jump-outs do
+			daruma.darumaBossSpawner.enabled = false;	// its minion waves done, as when its big boss spawn brings it back
+			UnityEngine.Random.InitState(3);	// its idle picks a hop first
+			Assert.NotNull(WaitFor<Enemies.Enemy>(60 * 3));	// the hop's landing drops a minion
 			daruma.baseStats.health = 1f;	// its last point
 			Kick(daruma);
 			Assert.False(daruma.fsm.gameObject.activeSelf);
@@ -398,17 +404,13 @@ namespace Game.Tests
 		public void RAmazonaOnHardModeHasDoubleHealthAndIsDefeated()
 		{
 			GameInfo.hardEnemies = true;
-			try
-			{
-				Level();
-				RAmazonaEnemy amazona = RAmazona();
-				Loop.Run(2);
-				Assert.Equal(4f, amazona.baseStats.health);
-				for (int i = 0; i < 4; i++) Kick(amazona);
-				Assert.Equal("RAmazonaStateDefeated", State(amazona.gameObject));
-				Assert.True(amazona.visitedTeleport);
-			}
-			finally { GameInfo.hardEnemies = false; }
+			Level();
+			RAmazonaEnemy amazona = RAmazona();
+			Loop.Run(2);
+			Assert.Equal(4f, amazona.baseStats.health);
+			for (int i = 0; i < 4; i++) Kick(amazona);
+			Assert.Equal("RAmazonaStateDefeated", State(amazona.gameObject));
+			Assert.True(amazona.visitedTeleport);
 		}
 
 		[Fact]
@@ -592,6 +594,22 @@ namespace Game.Tests
 				"TAmazonaStateSubBoss", "TAmazonaStateChargeScreen", "TAmazonaStateSliceJumpHell" }, seen);
 			Assert.Contains(seen[2], new[] { "TAmazonaStateShootJump", "TAmazonaStateJumpCharge" });
 			Assert.False(amazona.IsShieldActive());	// for good: no pose stuns her in this phase's laugh
+		}
+
+		[Fact]
+		public void TAmazonaOnHardModeIsDefeatedAndClosesHerMeter()
+		{
+			GameInfo.hardEnemies = true;	// only then can she fall
+			Level();
+			TAmazonaEnemy amazona = TAmazona();
+			Loop.Run(2);
+			amazona.SetPhase2();	// unshielded
+			amazona.baseStats.health = 1f;	// her last point
+			Kick(amazona);
+			Assert.Equal("TAmazonaStateDefeated", State(amazona.gameObject));
+			Assert.True(PlayerTests.Window("BossMeter").isOpen);
+			Loop.Run(60 * 6, 1f / 60f);	// her reaction and hurt idle, 5.5 s
+			Assert.False(PlayerTests.Window("BossMeter").isOpen);
 		}
 
 		[Fact]

@@ -471,7 +471,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void CrystalTowerRisesWhenThePlayerEntersAndSpraysItsPooledShardsInBursts()
+		public void CrystalTowerRisesWhenThePlayerEntersSpraysItsPooledShardsInBurstsAndStandsTillThePlayerKicksIt()
 		{
 			PlayerController player = PlayerTests.Spawn();
 			SoundPlayer.LoadShared();
@@ -525,6 +525,9 @@ namespace Game.Tests
 				Assert.InRange(shots[i] / n - shots[i - 1] / n, shots[i] % n == 0 ? 175 : 29, shots[i] % n == 0 ? 190 : 33);
 			}
 			Assert.True(pool.TrueForAll(g => g != null));
+			Assert.Equal(3f, ct.baseStats.health);	// its own shards pass its base by
+			FoesTests.Kick(ct);
+			Assert.Equal(2f, ct.baseStats.health);
 		}
 
 		[Fact]
