@@ -17,6 +17,7 @@ namespace Game.Tests
 			Application.persistentDataPath = dataDir;
 			MomoInput.isMenuOpen = false;	// game statics that an earlier test may have left set
 			GameInfo.levelSelectUnlocked = false;
+			GameInfo.hardEnemies = false;
 			PauseManager.ClearHandlers();	// handlers of the objects Loop.Reset dropped (a HUD's would reset the menu flag)
 			PauseManager.UnpauseAll();
 		}
