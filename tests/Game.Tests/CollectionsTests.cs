@@ -140,19 +140,36 @@ namespace Game.Tests
 
 	public class LoaderTests : EngineTest
 	{
+		/// <summary>The objects the host starts the Loader and Credits scenes with.</summary>
+		internal static void StartScene(string scene)
+		{
+			if (scene != "Loader" && scene != "Credits") return;
+			GameObject view = new GameObject(scene) { tag = "MainCamera" };
+			view.AddComponent<Camera>();
+			if (scene == "Loader")
+			{
+				view.AddComponent<ComicSpawner>();
+				view.AddComponent<Loader>();
+			}
+			else
+			{
+				// the staff roll with its roar, and the curtain
+				GameObject roll = new GameObject("StaffRoll");
+				roll.AddComponent<TextMesh>();
+				roll.AddComponent<MeshRenderer>();
+				roll.AddComponent<Credits>().staffRollEnd = new GameObject("StaffRollEnd").AddComponent<Animator>();
+				new GameObject("Stage_Clear_curtain").AddComponent<CinematicMover>();
+			}
+		}
+
 		static void StartLoader(string nextLevel)
 		{
 			SaveTests.Restart();
 			MomoInput.InitDefaults();
 			GameInfo.SetNextLevel(nextLevel);
+			Loop.SceneLoaded = StartScene;
 			Application.LoadLevel("Loader");
-			Loop.Step();
-			GameObject loader = new GameObject("Loader");
-			loader.tag = "MainCamera";
-			loader.AddComponent<Camera>().orthographic = true;
-			loader.AddComponent<ComicSpawner>();
-			loader.AddComponent<Loader>();
-			Loop.Run(30);
+			Loop.Run(31);
 		}
 
 		static bool Showing(int page)
@@ -184,19 +201,7 @@ namespace Game.Tests
 		public void TheLastLevelsEndShowsTheLastChapterToItsTrackThenTheStaffRollGoesOnToTheCatcher()
 		{
 			PlayerTests.Spawn();
-			Loop.SceneLoaded = scene =>
-			{
-				GameObject view = new GameObject("Main Camera") { tag = "MainCamera" };
-				view.AddComponent<Camera>();
-				if (scene == "Loader") view.AddComponent<ComicSpawner>().gameObject.AddComponent<Loader>();
-				if (scene != "Credits") return;
-				// the staff roll with its roar, and the curtain, as the scene holds them
-				GameObject roll = new GameObject("StaffRoll");
-				roll.AddComponent<TextMesh>();
-				roll.AddComponent<MeshRenderer>();
-				roll.AddComponent<Credits>().staffRollEnd = new GameObject("StaffRollEnd").AddComponent<Animator>();
-				new GameObject("Stage_Clear_curtain").AddComponent<CinematicMover>();
-			};
+			Loop.SceneLoaded = StartScene;
 			new GameObject("Script").AddComponent<EventList>().events = new[] {
 				new EventList.ScriptedEvent { eventType = EventTests.TypeOf<WorldEndLevel>(), eventTarget = "Credits" } };
 			Loop.Run(30);

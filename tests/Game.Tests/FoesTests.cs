@@ -118,14 +118,7 @@ namespace Game.Tests
 		/// <summary>The scene the game is in once the frames have run, the Loader scene starting as the host starts it.</summary>
 		static string SceneAfter(int frames)
 		{
-			Loop.SceneLoaded = scene =>
-			{
-				if (scene != "Loader") return;
-				var loader = new GameObject("Loader") { tag = "MainCamera" };
-				loader.AddComponent<Camera>();
-				loader.AddComponent<ComicSpawner>();
-				loader.AddComponent<Loader>();
-			};
+			Loop.SceneLoaded = LoaderTests.StartScene;
 			Loop.Run(frames, 1f / 60f);
 			return Application.loadedLevelName;
 		}
