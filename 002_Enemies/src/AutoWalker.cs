@@ -145,6 +145,7 @@ public class AutoWalker {
 	/// </summary>
 	private void EndPath() {
 		IsWalking = false;
+		RemoveJumpEndCallback(JumpFinished);
 		System.Action callback = DestinationCallback;
 		DestinationCallback = null;
 		if(callback != null) callback();

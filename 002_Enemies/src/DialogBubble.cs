@@ -125,6 +125,7 @@ public class DialogBubble : MonoBehaviour
 			// Completely skip if any input is touched
 			if( Input.anyKeyDown
 				&& UIController.current.state != GameState.MomoCatcher
+				&& PlayerSpawner.mainPlayer != null
 				&& !PlayerSpawner.mainPlayer.isDead)
 			{
 				timeLeft = 0f;
@@ -186,6 +187,7 @@ public class DialogBubble : MonoBehaviour
 			// Completely skip if any input is touched
 			if( Input.anyKeyDown
 				&& UIController.current.state != GameState.MomoCatcher
+				&& PlayerSpawner.mainPlayer != null
 				&& !PlayerSpawner.mainPlayer.isDead)
 			{
 				timeLeft = 1f;
@@ -275,8 +277,9 @@ public class DialogBubble : MonoBehaviour
 				
 			}
 			
-			// An unterminated '<' leaves idx at Length, and this index then throws.
-			currString += fullText[idx];
+			// An unterminated '<' leaves idx at Length, with no character left to add.
+			if(idx < fullText.Length)
+				currString += fullText[idx];
 			idx++;
 
 			textField.SetValue(currString);

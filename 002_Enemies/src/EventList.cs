@@ -170,7 +170,7 @@ public class VFXEffect : BaseEvent
 		FXPosition.z = -1;
 
 		GameObject instance = Object.Instantiate( ObjRef, FXPosition, ObjRef.transform.localRotation ) as GameObject;
-		if( IsConditional )
+		if( IsConditional && targetObj != null )
 			instance.transform.parent = targetObj.transform;
 		FXBase FXScript = instance.GetComponent<FXBase>();
 

@@ -13,5 +13,6 @@ public class PlayerSetHealth : BaseEvent {
 			PlayerSpawner.player2.Heal(musicLoop);
 		}
 		PlayerSpawner.play.UpdateStats();
+		Finished();
 	}
 }

@@ -859,6 +859,7 @@ namespace Game.Tests
 
 			var killAll = new Enemies.KillAllEnemies();
 			killAll.StartEvent();
+			Assert.True(killAll.IsFinished);	// it reports its end, so a script waiting on it goes on
 			Loop.Step();
 			Assert.True(foe == null);
 		}

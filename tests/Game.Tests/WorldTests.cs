@@ -116,6 +116,14 @@ namespace Game.Tests
 			Assert.Equal(-1, player.Looker.GetLookDirection());
 			Assert.False(player.transform.GetChild(0).renderer.enabled);
 			Assert.Equal(2.5f, player.baseStats.health);
+
+			list = Run(
+				new EventList.ScriptedEvent { eventType = TypeOf<PlayerSetHealth>(), value = 1f },
+				new EventList.ScriptedEvent { eventType = TypeOf<PlayerFaceDirection>(), duration = 1 });
+			Loop.Run(2);
+			Assert.True(list.IsFinished);	// the heal reports its end, so the event after it runs
+			Assert.Equal(1, player.Looker.GetLookDirection());
+			Assert.Equal(3.5f, player.baseStats.health);
 		}
 
 		[Fact]
@@ -226,7 +234,9 @@ namespace Game.Tests
 				new EventList.ScriptedEvent { eventType = TypeOf<SFXEffect>(), eventTarget = "Enemy_CrystalTower_shoot" },
 				new EventList.ScriptedEvent { eventType = TypeOf<BGMEffect>(), eventTarget = "Comic1", value = 0.5f },
 				new EventList.ScriptedEvent { eventType = TypeOf<PlayVoice>(), eventTarget = "Akiho/Akiho_002_T1", wait = false },
-				new EventList.ScriptedEvent { eventType = TypeOf<KillFX>(), conditionalTarget = "Sparkles", wait = false });
+				new EventList.ScriptedEvent { eventType = TypeOf<KillFX>(), conditionalTarget = "Sparkles", wait = false },
+				new EventList.ScriptedEvent { eventType = TypeOf<VFXEffect>(), eventTarget = "Beacon", conditional = true, value2 = new Vector2(2f, 1f),
+					objRef = Resources.Load<GameObject>("FX/Player/Fx_Momo_MP_Tornado"), wait = false });
 			Loop.Run(2);
 			Assert.NotNull(GameObject.Find("Sound: Enemy_CrystalTower_shoot"));
 			Loop.Run(100);
@@ -235,6 +245,9 @@ namespace Game.Tests
 			Assert.True(MusicPlayer.GetMusic().audio.isPlaying);
 			Assert.True(GameObject.Find("Voice Player").GetComponent<AudioSource>().isPlaying);
 			Assert.True(fx == null);
+			GameObject tornado = GameObject.Find("Fx_Momo_MP_Tornado(Clone)");	// its target is not in the scene: it stands where the event places it
+			Assert.True(Debug.Errors.Count == 0, string.Join("\n", Debug.Errors));
+			Assert.Equal(new Vector3(2f, 1f, -1f), tornado.transform.position);
 		}
 
 		[Fact]

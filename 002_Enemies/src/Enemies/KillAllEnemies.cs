@@ -19,11 +19,12 @@ namespace Enemies
 		public override void StartEvent ()
 		{
 			foreach(GameObject enemyObj in enemies) {
-				if(enemyObj.GetComponent<Enemy>() && !enemyObj.GetComponent<BossEnemy>())
+				if(enemyObj && enemyObj.GetComponent<Enemy>() && !enemyObj.GetComponent<BossEnemy>())
 				{
 					enemyObj.GetComponent<Enemy>().Kill();
 				}
 			}
+			Finished();
 		}
 	}
 }
