@@ -52,12 +52,12 @@ public class ExtrasWindow : SubMenuWindow
     public override void OnClose()
     {
         base.OnClose();
-        // Clearing listeners on buttons never registered here is harmless. StaffRollButton is not
-        // cleared, so reopening adds OpenStaffRoll again.
+        // Clearing listeners on buttons never registered here is harmless.
         ClearButtonListeners("TwitterButton", HitPhase.up);
         ClearButtonListeners("FacebookButton", HitPhase.up);
         ClearButtonListeners("ShiftyButton", HitPhase.up);
         ClearButtonListeners("ComicButton", HitPhase.up);
+        ClearButtonListeners("StaffRollButton", HitPhase.up);
     }
 
     private void OnComicButtonListener()

@@ -194,6 +194,8 @@ public class OptionsInputWindow : SubOptionsWindow{
         // SetupInputSettings.
         if(!inputsOpen){
             ClearButtonListeners("PlayerButton", HitPhase.up);
+            ClearButtonListeners("KeyboardButton", HitPhase.up);
+            ClearButtonListeners("GamepadButton", HitPhase.up);
             ClearButtonListeners("InputLeftButton", HitPhase.up);
             ClearButtonListeners("InputRightButton", HitPhase.up);
             ClearButtonListeners("InputUpButton", HitPhase.up);

@@ -94,6 +94,6 @@ public class OptionsWindow : SubMenuWindow{
         base.OnClose();
         RemoveButtonListener("InputOptions", OpenInputSettings, HitPhase.up);
         RemoveButtonListener("VideoOptions", OpenVideoSettings, HitPhase.up);
-        RemoveButtonListener("AudioOptions", OpenAudioSettings, HitPhase.up);
+        RemoveButtonListener("AudioOptions", OpenSoundAndVideoSettings, HitPhase.up);
     }
 }

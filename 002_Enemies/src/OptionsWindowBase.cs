@@ -77,7 +77,7 @@ public class OptionsWindowBase : UIWindow
 	
 	public virtual void SetPCMenuMap()
 	{
-		backButton.currentMap.SetButtonMap(null, null, backButton, soundSliderButton);
+		backButton.currentMap.SetButtonMap(null, null, applyButton, soundSliderButton);
 		
 		useFullScreenButton.buttonMap.SetButtonMap(backButton      , null, resolutionSliderButton, applyButton);
 		applyButton        .currentMap.SetButtonMap(backButton      , null, useFullScreenButton, backButton);
@@ -98,9 +98,10 @@ public class OptionsWindowBase : UIWindow
 	
 	public override void PostOpen()
 	{
-		// Reads the live fullscreen state when the window opens, so the checkbox reflects reality
-		// rather than the last choice made.
+		// Reads the live fullscreen state and screen size when the window opens, so the checkbox and
+		// the size to apply reflect reality rather than the last choice made.
 		SetFullScreen = Screen.fullScreen;
+		SetResolution = supportedResolution;
 		useFullScreenButton.SetToggle( SetFullScreen );
 		float sliderValue = GetResolutionRatio( supportedResolution );
 		resolutionScroller.SetValue( sliderValue );
@@ -308,7 +309,7 @@ public class OptionsWindowBase : UIWindow
 
 	/// <summary>
 	/// Does nothing if size and fullscreen already match the screen, or if no resolution has been
-	/// chosen. SetResolution is zeroed until a slider, resume or increment sets it.
+	/// chosen. PostOpen sets SetResolution to the screen's size; a slider, resume or increment changes it.
 	/// </summary>
 	protected virtual void ApplyGraphics()
 	{

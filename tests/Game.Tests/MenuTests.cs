@@ -311,6 +311,20 @@ namespace Game.Tests
 			Assert.True(Screen.fullScreen);
 		}
 
+		[Fact]
+		public void FullScreenAloneClickedAndAppliedKeepsTheScreenSize()
+		{
+			MainMenu menu = OpenSoundAndVideo();
+			// The mouse leaves the resolution slider untouched.
+			foreach (string id in new[] { "UseFullScreenButton", "ApplyButton" })
+			{
+				Input.SetMouse(GameUI.display.WorldToScreenPoint(((Component)((UIWindow)menu.activeWindow).GetButton(id)).transform.position));
+				Press(KeyCode.Mouse0);
+			}
+			Assert.True(Screen.fullScreen);
+			Assert.Equal(1280, Screen.width);
+		}
+
 		/// <summary>Main menu, Options, Input, Keyboard: the action list opens at Up.</summary>
 		static MainMenu OpenKeyboardBindings()
 		{
