@@ -46,7 +46,7 @@ public class ControlBindingPrompt : UIWindow
         // "Jump1".
         string keys = inputAction.ToString() + ((int)player + 1);
 
-        StartCoroutine(timedChangeKey(keys, deviceInt, controls2, controls1));
+        StartCoroutine(timedChangeKey(keys, deviceInt, controls1, controls2));
 
     }
 

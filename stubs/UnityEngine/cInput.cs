@@ -77,16 +77,17 @@ public static class cInput
 	}
 
 	/// <summary>Waits for the next input of the allowed kinds and binds it to the device's input: device 1 the
-	/// keyboard's (the secondary), 2 the pad's (the primary). Keys are allowed when either keyboard flag is set
-	/// (the game sets both for the keyboard), pad buttons and axes when pad is.</summary>
-	public static void ChangeKey(string action, int device, bool mouseAxes, bool mouseButtons, bool keyboard, bool keyboardToo, bool pad)
+	/// keyboard's (the secondary), 2 the pad's (the primary). The flags allow mouse buttons, pad axes, pad
+	/// buttons and keys.</summary>
+	public static void ChangeKey(string action, int device, bool mouseAxes, bool mouseButtons, bool joyAxes, bool joyButtons, bool keyboard)
 	{
 		if (Find(action) == null) return;
 		scanAction = action;
 		scanInput = device == 1 ? 2 : 1;
 		scanMouseButtons = mouseButtons;
-		scanJoyAxes = scanJoyButtons = pad;
-		scanKeyboard = keyboard || keyboardToo;
+		scanJoyAxes = joyAxes;
+		scanJoyButtons = joyButtons;
+		scanKeyboard = keyboard;
 		if (scanner == null)
 		{
 			GameObject go = new GameObject("cInput");
