@@ -95,7 +95,8 @@ public static class AchievementManager {
 
     /// <summary>
     /// Restores the saved list, or builds a fresh one when no save exists or it will not load, then
-    /// splits entries into completed and in-progress maps.
+    /// splits entries into completed and in-progress maps. A list saved by a version with fewer
+    /// achievements gets fresh entries for the ones added since.
     /// </summary>
     public static void Load() {
         Debug.Log("Loading achievement manager");
@@ -107,6 +108,9 @@ public static class AchievementManager {
             achievements = (List<Achievement>)SaveManager.Load(saveKey);
             if (achievements != null) {
                 Debug.Log("Loaded " + achievements.Count + " achievements from save");
+                for (int i = achievements.Count; i < (int)AchievementType.MAX; i++) {
+                    achievements.Add(new Achievement((AchievementType)i));
+                }
             } else {
                 InitializeAchievements();
             }
@@ -206,16 +210,20 @@ public static class AchievementManager {
                 current[id] = currentStatus;
             }
         } else {
-            // First progress for this id: the value sent here is currentStatus, which is still 0
-            // at this point; the new progress is stored locally after the report.
+            // First progress for this id: it is sent and stored as it is, and completes the
+            // achievement when it reaches 1.
+            currentStatus = progress;
             string appStoreID = achievement.appStoreID;
             double percentComplete = (double)currentStatus * 100f;
             Social.ReportProgress(appStoreID, percentComplete, delegate(bool success) {
                 Debug.Log("Reported Acheivement: " + success);
             });
-            currentStatus = progress;
             achievement.progress = currentStatus;
-            current.Add(id, currentStatus);
+            if (currentStatus >= 1) {
+                completed.Add(id, true);
+            } else {
+                current.Add(id, currentStatus);
+            }
         }
     }
 

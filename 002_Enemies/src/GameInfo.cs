@@ -153,16 +153,15 @@ public static class GameInfo {
 
     public static void AddToken() {
         tokenCount++;
-        // The coin collector achievement is complete at 8 tokens. The value passed is the whole
-        // token count divided by 8, not the one token just added, and ReportProgress adds it to
-        // the stored progress.
-        AchievementManager.ReportProgress(AchievementManager.AchievementType.CoinCollector, ((float)tokenCount) / 8);
+        // The coin collector achievement is complete at 8 tokens collected. ReportProgress adds
+        // the value to the stored progress, so only the token just added is passed.
+        AchievementManager.ReportProgress(AchievementManager.AchievementType.CoinCollector, 1f / 8);
         Save();
     }
 
     public static void AddToken(int count) {
         tokenCount = tokenCount + count;
-        AchievementManager.ReportProgress(AchievementManager.AchievementType.CoinCollector, ((float)tokenCount) / 8);
+        AchievementManager.ReportProgress(AchievementManager.AchievementType.CoinCollector, ((float)count) / 8);
         Save();
     }
 

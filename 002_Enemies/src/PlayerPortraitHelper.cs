@@ -10,10 +10,9 @@ public static class PlayerPortraitHelper {
 	private static Texture2D mainPortrait;
 	private static Texture2D altPortrait;
 
-	static PlayerPortraitHelper() {}
+	static PlayerPortraitHelper() { Init(); }
 	/// <summary>
-	/// Nothing shown calls Init, so both fields stay null until it runs. Until then
-	/// IsPlayerPortrait(null) returns true.
+	/// Loads both portraits; the static constructor runs it before any comparison.
 	/// </summary>
 	private static void Init() {
 		mainPortrait = (Texture2D)(Resources.Load(MomokoWonderPortrait, typeof(Texture2D)));

@@ -91,14 +91,11 @@ public class PlayerSpawner : MonoBehaviour
         // currentMessages.
         InitializeEventList();
 
+        // With AutoInit false, the players and their stats wait for a call to InitializePlayers.
         if (AutoInit)
         {
             InitializePlayers();
         }
-
-        // Runs even when AutoInit is false. If no player was spawned, nothing is applied, but
-        // InitializeStats still reads Momoko.
-        SetStats();
     }
 
     /// <summary>
@@ -237,6 +234,8 @@ public class PlayerSpawner : MonoBehaviour
                 currentMessages.Add(Players.One, PlayerMessages.Nil);
             }
         }
+
+        SetStats();
     }
 
     private PlayerController AddPlayer(Players id, byte form)
@@ -497,9 +496,15 @@ public class PlayerSpawner : MonoBehaviour
             }
         }
 
-        // Clear the event lists.
-        currentMessages[Players.One] = PlayerMessages.Nil;
-        currentMessages[Players.Two] = PlayerMessages.Nil;
+        // Clear the event lists of the players that have one; an entry is added only with its player.
+        if (currentMessages.ContainsKey(Players.One))
+        {
+            currentMessages[Players.One] = PlayerMessages.Nil;
+        }
+        if (currentMessages.ContainsKey(Players.Two))
+        {
+            currentMessages[Players.Two] = PlayerMessages.Nil;
+        }
     }
 
     void FireEvent(Players who, PlayerMessages what)

@@ -90,7 +90,15 @@ public static class SaveManager
 				return;
 			}
 			BinaryFormatter formatter = new BinaryFormatter();
-			data = (Hashtable)formatter.Deserialize(file);
+			try
+			{
+				data = (Hashtable)formatter.Deserialize(file);
+			}
+			catch (System.Exception)
+			{
+				Debug.LogWarning("File exists but was corrupted.  Resetting to an empty hashtable");
+				data = new Hashtable();
+			}
 			file.Close();
 		}
 		else data = new Hashtable();

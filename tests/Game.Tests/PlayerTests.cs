@@ -321,5 +321,35 @@ namespace Game.Tests
 			Assert.True(list.IsFinished);
 			Assert.False(GameUI.instance.IsWindowOpen("DialogWindow"));
 		}
+
+		[Fact]
+		public void ASpawnerLeavingThePlayersToItsSceneSpawnsThemWithTheirStatsWhenAsked()
+		{
+			PlayerController first = Spawn();
+			Object.Destroy(first.spawner.gameObject);
+			Loop.Step();
+			GameInfo.SetCurrentMode(0);	// back to the menu, and a new game
+			GameInfo.SetCurrentMode(1);
+
+			var players = new GameObject("Players");
+			players.SetActive(false);
+			var spawner = players.AddComponent<PlayerSpawner>();
+			spawner.AutoInit = false;	// as a scene that picks the playable character itself holds it
+			players.SetActive(true);
+			Loop.Run(2);
+			Assert.True(Debug.Errors.Count == 0, string.Join("\n", Debug.Errors));
+			spawner.InitializePlayers();
+			Loop.Run(2);
+			PlayerController player = PlayerSpawner.player;
+			player.HitByAttack(new Attack { attackStats = new AttackStats { damage = 4f } });
+			Loop.Run(2);
+			Assert.Equal(6f, player.baseStats.health);
+
+			Object.Destroy(players);	// the next level, whose spawner brings her back with her health
+			Loop.Step();
+			new GameObject("Players").AddComponent<PlayerSpawner>();
+			Loop.Run(2);
+			Assert.Equal(6f, PlayerSpawner.player.baseStats.health);
+		}
 	}
 }

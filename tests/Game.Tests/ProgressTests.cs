@@ -144,6 +144,35 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheCoinCollectorIsCompleteAtTheEighthTokenCollected()
+		{
+			GameInfo.SetCurrentMode(1);	// a one-player game
+			GameInfo.SetTokensAndCredits(0, 0);
+			for (int i = 0; i < 7; i++)
+				GameInfo.AddToken();
+			Assert.False(Unlocked(AchievementManager.AchievementType.CoinCollector));
+			GameInfo.AddToken();
+			Assert.True(Unlocked(AchievementManager.AchievementType.CoinCollector));
+		}
+
+		[Fact]
+		public void ASaveOfAVersionWithFewerAchievementsKeepsItsProgressAndTakesTheNewOnes()
+		{
+			// the list as a version that ended at Chain30 saved it, with Chain10 under way
+			AchievementManager.achievements = AchievementManager.achievements.GetRange(0, (int)AchievementManager.AchievementType.Chain30 + 1);
+			AchievementManager.achievements[(int)AchievementManager.AchievementType.Chain10].progress = 0.5f;
+			AchievementManager.Save();
+			SaveManager.WriteToDisk();
+			SaveTests.Restart();
+			AchievementManager.Load();
+
+			GameInfo.SetCurrentMode(1);
+			GameInfo.AddToken();
+			Assert.Equal(1f / 8, AchievementManager.achievements[(int)AchievementManager.AchievementType.CoinCollector].progress);
+			Assert.Equal(0.5f, AchievementManager.achievements[(int)AchievementManager.AchievementType.Chain10].progress);
+		}
+
+		[Fact]
 		public void NoProgressIsRecordedWhileSignedOut()
 		{
 			Social.localUser = noUser;

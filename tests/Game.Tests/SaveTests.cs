@@ -26,12 +26,16 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void AbsentOrEmptySaveFileStartsFresh()
+		public void AbsentEmptyOrDamagedSaveFileStartsFresh()
 		{
 			Restart();
 			Assert.False(SaveManager.HasData("storyLevel"));
 			File.WriteAllBytes(Path.Combine(Application.persistentDataPath, "data.bin"), new byte[0]);
 			Restart();
+			Assert.Empty(SaveManager.gameData);
+			File.WriteAllBytes(Path.Combine(Application.persistentDataPath, "data.bin"), new byte[] { 0, 1, 0, 0, 0, 255 });	// cut short
+			Restart();
+			Assert.False(SaveManager.HasData("storyLevel"));
 			Assert.Empty(SaveManager.gameData);
 		}
 	}
