@@ -212,7 +212,7 @@ public class ComicSpawner : MonoBehaviour {
 	public void Advance()
 	{
         // locked drops input while a slide is running.
-        if (locked || currentComic >= NumComics) return;
+        if (locked || currentComic + 1 >= NumComics) return;
         MoveToNextComic();
 	}
 

@@ -82,8 +82,8 @@ public class Credits : MonoBehaviour {
             scrollSpeed = 0;
             if( !menuCredits ) {
                 staffRollEnd.SetTrigger("DoRoar");
-                // Outside the menu this runs FinishCredits after 3 seconds, and the fade at 5
-                // seconds runs it a second time; the scroll speed is already zero by then.
+                // Outside the menu this runs FinishCredits after 3 seconds; the fade at 5 seconds
+                // runs it only for the menu credits.
                 Timer.CreateTimer(3f, FinishCredits);
             }
             Timer.CreateTimer(5, FadeOut);
@@ -109,7 +109,8 @@ public class Credits : MonoBehaviour {
             textMesh.GetComponent<Renderer>().material.color = cl;
             yield return null;
         }
-        FinishCredits();
+        if (menuCredits)
+            FinishCredits();
     }
 
     protected virtual void FinishCredits() {

@@ -125,6 +125,7 @@ public class GameCamera : MonoBehaviour {
 		camera.rect = GameCamera.CalculateScreenRect(1.7777778f, GameCamera.MinimumWidth);
 		// Remove any offset based on half width
 		if(LevelInfo.instance == null) {
+			lastKnownCenter = myTransform.position;
 			return;
 		}
 		float left  = LevelInfo.instance.levelBounds.leftBounds;
@@ -208,6 +209,7 @@ public class GameCamera : MonoBehaviour {
 			camera.orthographicSize = Mathf.Lerp(startZoom, defaultZoom, zoomTimer);
 			float deltaHeight = Mathf.Lerp(startHeight, endHeight, zoomTimer);
 			myTransform.position = new Vector3(transform.position.x, deltaHeight, transform.position.z);
+			lastKnownCenter.y = deltaHeight;
 			if(zoomTimer >= 1) {
 				EndZoom();
 			}

@@ -138,6 +138,7 @@ public class MusicFader : MonoBehaviour
 				momokoSource.GetComponent<MusicLooper>().SetEnd(AudioSettings.dspTime + cTRANSFORM + cNORMALS);
 
 				// start up the fader to transition the volumes steadily
+				Timer.UnAttach(CrossfadeToRegular);
 				Timer.AttachToUpdate(CrossfadeToTransform, false);
 				lerpRule = -11.25f;
 			}
@@ -151,6 +152,7 @@ public class MusicFader : MonoBehaviour
 				momokoSource.volume = 0;
 				wonderMomoSource.GetComponent<MusicLooper>().SetEnd(AudioSettings.dspTime + cTRANSFORM_DELAY + cNORMALS);
 
+				Timer.UnAttach(CrossfadeToTransform);
 				Timer.AttachToUpdate(CrossfadeToRegular, false);
 				lerpRule = -1.25f;
 			}

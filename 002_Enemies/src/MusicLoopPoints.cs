@@ -20,7 +20,7 @@ public static class MusicLoopPoints {
 			{"m_level1_NORMAL"			,72004},
 			{"m_level1_WONDER"			,72004},
 			{"m_momo_ondo_NORMAL"			,47995},
-			{"m_momo_ondo_WONDO"			,47995},
+			{"m_momo_ondo_WONDER"			,47995},
 			{"m_picogram_NORMAL"			,14225},
 			{"m_picogram_WONDER"			,14225},
 			{"m_sky_tower_mall_NORMAL"		,10105},

@@ -14,6 +14,7 @@ public class MusicLooper : MonoBehaviour {
 	int originalLoopStartSamples; // All-important loop start point
 
 	bool isRunning = false;
+	volatile bool loopDue = false;	// Set by the waiting thread; Update jumps back on the main thread.
 	void Awake() {
 		source = gameObject.GetComponent<AudioSource>( );
 		source.Stop( );
@@ -43,6 +44,11 @@ public class MusicLooper : MonoBehaviour {
 		// itself.
 		isRunning = source != null;
 		if( !isRunning ) loopWaiter.Interrupt( );
+		else if( loopDue ) {
+			loopDue = false;
+			// Don't use time = x here, as it causes an expensive hard reset.
+			source.timeSamples = originalLoopStartSamples;
+		}
 	}
 	void OnDestroy() {
 		if( loopWaiter != null ) loopWaiter.Interrupt( );
@@ -78,10 +84,8 @@ public class MusicLooper : MonoBehaviour {
 			while( true ) {
 				Thread.Sleep( totalDuration );
 
-				if( isRunning ) {
-					// Don't use time = x here, as it causes an expensive hard reset.
-					source.timeSamples = originalLoopStartSamples;
-				}
+				// The engine's objects are touched on the main thread only, so Update makes the jump.
+				if( isRunning ) loopDue = true;
 
 				totalDuration = loopDuration;
 			}

@@ -65,6 +65,7 @@ public static class MusicPlayer {
 
 		// If there is an old track, fade it out.
 		if( currentTrack ) currentTrack.FadeOut( fadeTime, false );
+		if( tempTrack ) tempTrack.FadeOut( fadeTime, true );
 
 		// The current track fades out without being destroyed so ResetMusic can bring it back.
 		fader.FadeIn( fadeTime );

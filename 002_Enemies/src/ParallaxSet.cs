@@ -88,8 +88,9 @@ public class ParallaxSet : MonoBehaviour
 		float largestBG = FindLargestBG();
 		float smallestBG = FindSmallestBG();
 
-		// Lerp from 0 to 1 clamps the ratio into that range before it is stored as distance.
-		distance = Mathf.Lerp( 0, 1, ( width - smallestBG / width ) / largestBG );
+		// 0 for the smallest (farthest) set, 1 for the largest (nearest); a set alone, or with no
+		// parent to compare with, gets 1 and keeps its own scale.
+		distance = 1 - Mathf.InverseLerp( largestBG, smallestBG, width );
 	}
 
 	void LateUpdate()

@@ -994,6 +994,9 @@ namespace UnityEngine
 		/// <summary>a + (b - a) * t with t clamped to 0..1.</summary>
 		public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
 
+		/// <summary>Where value lies from a (0) to b (1), clamped to 0..1; 0 when a equals b.</summary>
+		public static float InverseLerp(float a, float b, float value) => a != b ? Clamp01((value - a) / (b - a)) : 0f;
+
 		public static float MoveTowards(float current, float target, float maxDelta)
 		{
 			if (Math.Abs(target - current) <= maxDelta)

@@ -162,14 +162,14 @@ namespace Game.Tests
 			}
 		}
 
-		static void StartLoader(string nextLevel)
+		static void StartLoader(string nextLevel, int frames = 31)
 		{
 			SaveTests.Restart();
 			MomoInput.InitDefaults();
 			GameInfo.SetNextLevel(nextLevel);
 			Loop.SceneLoaded = StartScene;
 			Application.LoadLevel("Loader");
-			Loop.Run(31);
+			Loop.Run(frames);
 		}
 
 		static bool Showing(int page)
@@ -190,6 +190,10 @@ namespace Game.Tests
 			Assert.True(Showing(0));
 			for (int page = 1; page < 4; page++)
 				ComicTests.PressAction("ConfirmA");
+			Assert.True(Showing(3));
+			// Past the last page there is nothing to go on to: the page stays.
+			Object.FindObjectOfType<ComicSpawner>().Advance();
+			Loop.Run(29);
 			Assert.True(Showing(3));
 			Assert.Equal("Loader", Application.loadedLevelName);
 			ComicTests.PressAction("ConfirmA");
@@ -225,7 +229,10 @@ namespace Game.Tests
 		[Fact]
 		public void ALevelWithNoComicGoesStraightOn()
 		{
-			StartLoader("2-1");
+			StartLoader("2-1", 1);
+			// With no comic for the level, an advance has no page to load.
+			Object.FindObjectOfType<ComicSpawner>().Advance();
+			Loop.Run(31);
 			Assert.Equal("2-1", Application.loadedLevelName);
 			Assert.False(Showing(0));
 		}

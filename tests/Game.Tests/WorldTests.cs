@@ -327,6 +327,32 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AZoomEndsAtItsSizeAndHeightAndTheCameraStaysThere()
+		{
+			GameCamera camera = MakeCamera(-10f, 30f);
+			Loop.Run(2);
+			bool done = false;
+			camera.SetZoomLevel(1f, 0.5f, 2f, () => done = true);
+			Loop.Run(40);
+			Assert.True(done);
+			Assert.Equal(6f, camera.camera.orthographicSize, 3);
+			Assert.Equal(2f, camera.transform.position.y, 3);
+			Loop.Run(10);
+			Assert.Equal(2f, camera.transform.position.y, 3);
+		}
+
+		[Fact]
+		public void ACameraInASceneWithNoLevelInfoStaysWhereItIsPlaced()
+		{
+			GameObject cam = new GameObject("Main Camera");
+			cam.transform.position = new Vector3(4f, 2f, -10f);
+			cam.AddComponent<Camera>().orthographicSize = 3f;
+			cam.AddComponent<GameCamera>();
+			Loop.Run(2);
+			Assert.Equal(new Vector3(4f, 2f, -10f), cam.transform.position);
+		}
+
+		[Fact]
 		public void AShakeMovesTheViewForItsDurationThenSettles()
 		{
 			GameCamera camera = MakeCamera(-50f, 50f);
@@ -365,6 +391,29 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheNarrowestParallaxSetScalesWithTheZoomAndTheWidestKeepsItsScale()
+		{
+			GameCamera camera = MakeCamera(0f, 40f);
+			GameObject backgrounds = new GameObject("Backgrounds");
+			var sets = new List<ParallaxSet>();
+			foreach (int pixels in new[] { 1000, 2000, 3000 })
+			{
+				GameObject layer = Child(backgrounds, "Layer " + pixels);
+				Child(layer, "Sprite").AddComponent<SpriteRenderer>().sprite = Sprite.Create(new Texture2D(pixels, 100), new Rect(0, 0, pixels, 100), new Vector2(0.5f, 0.5f));
+				ParallaxSet set = layer.AddComponent<ParallaxSet>();
+				set.shouldScale = true;
+				sets.Add(set);
+			}
+			Loop.Run(2);
+			// Zoomed out to twice the view, the farthest (narrowest) set grows with it, the nearest keeps its size.
+			camera.SetZoomLevel(1f, 0.5f, 0f, null);
+			Loop.Run(40);
+			Assert.Equal(2f, sets[0].transform.localScale.x, 3);
+			Assert.Equal(1.5f, sets[1].transform.localScale.x, 3);
+			Assert.Equal(1f, sets[2].transform.localScale.x, 3);
+		}
+
+		[Fact]
 		public void MusicPlaysFadesBetweenTracksAndLoops()
 		{
 			MusicPlayer.volume = 0.5f;
@@ -382,11 +431,23 @@ namespace Game.Tests
 			AudioSource looping = MusicPlayer.GetMusic().audio;
 			Assert.True(looping.isPlaying);
 
-			// The looper's thread jumps back to the loop point (601 ms) once the 0.7 s clip has played.
+			// The looper's thread marks the loop point (601 ms) due once the 0.7 s clip has played; the next frame jumps back.
 			float before = looping.time;
 			Thread.Sleep(900);
+			Loop.Step();
 			Assert.InRange(looping.time, 0.59f, 0.62f);
 			Assert.True(before < 0.59f || before > 0.62f);
+
+			// A temporary track over the music, then another: the first temporary one fades out and goes.
+			MusicPlayer.PlayTempMusic(Resources.Load("Prefabs/Music/Comic1") as GameObject, 0.5f);
+			Loop.Step();
+			MusicFader temp = null;
+			foreach (GameObject go in Loop.Objects)
+				if (go.name == "Comic1(Clone)") temp = go.GetComponent<MusicFader>();
+			MusicPlayer.PlayTempMusic(Resources.Load("Prefabs/Music/Comic2") as GameObject, 0.5f);
+			Loop.Run(40);
+			Assert.True(temp == null);
+			MusicPlayer.ResetMusic(0f);
 		}
 
 		[Fact]
@@ -560,6 +621,21 @@ namespace Game.Tests
 			Assert.Equal(0f, momoko.volume);
 			Assert.Equal(0.5f, wonder.volume);
 			Assert.False(fader.transformation.transitioning);
+
+			// Once the transformation is over (5.75 s), back to Momoko and at once to Wonder Momo again: only
+			// the last crossfade runs, after its own delay.
+			Loop.Run(220);
+			Press(KeyCode.S);
+			Loop.Run(5);
+			Assert.Equal(PlayerForms.MOMOKO, player.form);
+			player.Energize(40f);
+			Press(KeyCode.S);
+			Loop.Run(90);
+			Assert.Equal(PlayerForms.WONDER_MOMO, player.form);
+			Assert.Equal(0f, wonder.volume);
+			Loop.Run(60);
+			Assert.Equal(0f, momoko.volume);
+			Assert.Equal(0.5f, wonder.volume);
 			Assert.Empty(Debug.Errors);
 		}
 
