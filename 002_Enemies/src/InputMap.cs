@@ -73,11 +73,15 @@ public static class InputMap
 	}
 
 	/// <summary>
-	/// Unlike start and end, this only loads when the requested player's slot is empty. With Any it
-	/// never loads.
+	/// Like start and end, this loads first if input is not loaded yet; it also loads when the
+	/// requested player's slot is empty.
 	/// </summary>
 	public static bool GetActionStay(Players player, InputAction action)
 	{
+		if (!initialized)
+		{
+			LoadInput();
+		}
 		if (player == Players.Any)
 		{
 			foreach (Map map in activeMaps)

@@ -86,7 +86,7 @@ public class InputMapper : MonoBehaviour
 
 	public void RemapKey(HardwareInputType hardware, Players player, InputAction action, Action callback)
 	{
-		InputMap.RegisterKeypress(player, this.pendingAction, (KeyCode)(-1));
+		InputMap.RegisterKeypress(player, action, (KeyCode)(-1));
 		this.pendingPlayer = player;
 		this.pendingAction = action;
 		// Uses += so callbacks can pile up if RemapKey is called again before a key is captured.

@@ -12,6 +12,8 @@ public class InputPCMenu : SubMenuWindow
 
 	public PlayerInputSettings activeSettings;
 
+	private int activeSlot;
+
 	private IButton keyboardButton;
 
 	private PlayerInputSettings[] playerOneSettings = new PlayerInputSettings[5];
@@ -149,12 +151,11 @@ public class InputPCMenu : SubMenuWindow
 			{
 				button = (base.GetButton("Controller" + i + "Button") as IButton);
 			}
-			// Stops at the first inactive button, so only the unbroken run of active buttons from
-			// index 0 gets listeners. If button 0 is hidden and button 1 is shown, button 1 gets
-			// no listener.
+			// Skips inactive buttons, so every shown button gets a listener, also one after a
+			// hidden button.
 			if (!button.gameObject.activeInHierarchy)
 			{
-				break;
+				continue;
 			}
 			// Copied so each delegate keeps its own index; the loop variable is shared by all
 			// iterations.
@@ -356,6 +357,11 @@ public class InputPCMenu : SubMenuWindow
 		{
 			this.currentPlayer = Players.One;
 		}
+		// The chosen device stays chosen, with the new player's settings for it.
+		if (this.activeSettings != null)
+		{
+			this.activeSettings = ((this.currentPlayer != Players.Two) ? this.playerOneSettings : this.playerTwoSettings)[this.activeSlot];
+		}
 		this.SetInputNames();
 	}
 
@@ -383,6 +389,7 @@ public class InputPCMenu : SubMenuWindow
 		}
 		MonoBehaviour.print(controllerNum);
 		this.activeSettings = array[controllerNum];
+		this.activeSlot = controllerNum;
 		this.ToggleInputButtons(true);
 		this.SetActiveButton(this.inputButtons[0]);
 		this.SetInputNames();
@@ -390,6 +397,10 @@ public class InputPCMenu : SubMenuWindow
 
 	private void ResetInput()
 	{
+		if (this.activeSettings == null)
+		{
+			return;
+		}
 		string key = this.activeSettings.GenerateKey();
 		// Deleting the saved entry makes FetchDefaultInputs load defaults next time instead of the
 		// old bindings.
@@ -409,7 +420,8 @@ public class InputPCMenu : SubMenuWindow
 
 	public void SetInputNames()
 	{
-		for (int i = 0; i < this.inputButtons.Length; i++)
+		// Before a device is chosen there are no bindings to show.
+		for (int i = 0; this.activeSettings != null && i < this.inputButtons.Length; i++)
 		{
 			InputAction bindAction = this.inputButtons[i].gameObject.GetComponent<InputButtonInfo>().bindAction;
 			base.SetValue("InputLabel" + i, this.activeSettings.GetBindingName(bindAction));
@@ -460,7 +472,19 @@ public class InputPCMenu : SubMenuWindow
 
 	public override void OnClose()
 	{
-		this.ClearInputButtonEvents();
+		// Closing for the control prompt keeps the listeners: the window reopens in edit mode.
+		// Otherwise the next open adds the main buttons' listeners again.
+		if (!this.isEditingBindings)
+		{
+			this.ClearInputButtonEvents();
+			base.ClearButtonListeners("PlayerButton", HitPhase.up);
+			base.ClearButtonListeners("ResetButton", HitPhase.up);
+			base.ClearButtonListeners("KeyboardButton", HitPhase.up);
+			foreach (IButton button in this.controllerButtons)
+			{
+				base.ClearButtonListeners(button.ࠊ, HitPhase.up);
+			}
+		}
 		base.OnClose();
 		MomoInput.SaveInputs();
 	}

@@ -1392,7 +1392,8 @@ public static class MomoInput
 			}
 		}
 
-		string[] inputToPair = GetConfirmButtons(controllerId);
+		// GetControlType is zero-based, so pad 1 is read at index 0.
+		string[] inputToPair = GetConfirmButtons(controllerId - 1);
 		for (int i = 0; i < inputToPair.Length; i++)
 		{
 			// This builds a key name such as "Joystick2Button1" for Input.GetKeyDown.

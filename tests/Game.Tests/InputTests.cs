@@ -97,6 +97,26 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AConfirmButtonOnTheFirstPadConfirms()
+		{
+			Restart();
+			Input.joystickNames = new[] { "Controller (XBOX 360 For Windows)" };
+			Hold(KeyCode.Joystick1Button0);
+			Assert.True(MomoInput.GetConfirm());
+		}
+
+		[Fact]
+		public void AHeldKeyCountsForAnyPlayerBeforeTheInputMapsAreLoaded()
+		{
+			Restart();
+			// A fresh start: no input map is loaded yet.
+			typeof(InputMap).GetField("initialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+			typeof(InputMap).GetField("activeMaps", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new Map[2]);
+			Hold(KeyCode.X);
+			Assert.True(InputMap.GetActionStay(Players.Any, InputAction.Jump));
+		}
+
+		[Fact]
 		public void KeyboardAssignmentReadsTheKeyboardPreset()
 		{
 			Restart();

@@ -410,6 +410,70 @@ namespace Game.Tests
 			InputPCMenu window = (InputPCMenu)menu.activeWindow;
 			Assert.Equal("Q", window.activeSettings.GetBindingName(InputAction.Left));
 			Assert.Equal(window.activeSettings.GetExternal(), SaveManager.Load(window.activeSettings.GenerateKey()));
+			// Back from the prompt, the next binding can be edited too.
+			Press(KeyCode.DownArrow);
+			Assert.Equal("InputPCWindow/InputButton1", Selected(menu));
+			Press(KeyCode.Return);
+			Assert.False(menu.IsWindowOpen("InputPCWindow"));
+			Press(KeyCode.W);
+			Loop.Run(2);
+			Assert.Equal("W", window.activeSettings.GetBindingName(InputAction.Right));
+		}
+
+		[Fact]
+		public void ThePCInputMenuSelectsAPadShownAfterAnEmptySlot()
+		{
+			Input.joystickNames = new[] { "", "Controller (XBOX 360 For Windows)" };
+			MainMenu menu = BootToMainMenu();
+			menu.menuState = 10;
+			menu.OpenWindow("InputPCWindow");
+			menu.activeWindow = menu.GetWindow("InputPCWindow");
+			Loop.Step();
+			InputPCMenu window = (InputPCMenu)menu.activeWindow;
+			Assert.False(((Component)window.GetButton("Controller0Button")).gameObject.activeSelf);
+			Input.SetMouse(GameUI.display.WorldToScreenPoint(((Component)window.GetButton("Controller1Button")).transform.position));
+			Press(KeyCode.Mouse0);
+			Assert.Equal("InputPCWindow/InputButton0", Selected(menu));
+			Assert.Equal(ControllerType.Xbox360, window.activeSettings.controllerType);
+		}
+
+		[Fact]
+		public void ThePCInputMenuResetsAndSwitchesPlayersBeforeAndAfterADeviceIsChosen()
+		{
+			MainMenu menu = BootToMainMenu();
+			menu.menuState = 10;
+			menu.OpenWindow("InputPCWindow");
+			menu.activeWindow = menu.GetWindow("InputPCWindow");
+			Loop.Step();
+			InputPCMenu window = (InputPCMenu)menu.activeWindow;
+			void Click(string id)
+			{
+				Input.SetMouse(GameUI.display.WorldToScreenPoint(((Component)window.GetButton(id)).transform.position));
+				Press(KeyCode.Mouse0);
+			}
+			// Before any device is chosen: a confirmed reset, then a player switch.
+			Press(KeyCode.DownArrow);
+			Assert.Equal("InputPCWindow/ResetButton", Selected(menu));
+			Press(KeyCode.Return);
+			Assert.Equal("YesNoPrompt/ConfirmButton", Selected(menu));
+			Press(KeyCode.Return);
+			Assert.Empty(Debug.Errors);
+			Assert.Equal("InputPCWindow/KeyboardButton", Selected(menu));
+			Click("PlayerButton");
+			Assert.Empty(Debug.Errors);
+			Assert.Contains(">Player 2<", Label(menu, "SwitchPlayerLabel"));
+			// Player two binds Q on the keyboard; each switch then shows that player's binding for it.
+			Click("KeyboardButton");
+			Assert.Equal("InputPCWindow/InputButton0", Selected(menu));
+			Press(KeyCode.Return);
+			Press(KeyCode.Q);
+			Loop.Run(2);
+			Click("PlayerButton");
+			Assert.Contains(">Player 1<", Label(menu, "SwitchPlayerLabel"));
+			Assert.Contains(">Button7<", Label(menu, "InputLabel0"));
+			Click("PlayerButton");
+			Assert.Contains(">Player 2<", Label(menu, "SwitchPlayerLabel"));
+			Assert.Contains(">Q<", Label(menu, "InputLabel0"));
 		}
 
 		[Fact]
