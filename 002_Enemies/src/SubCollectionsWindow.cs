@@ -135,8 +135,8 @@ public class SubCollectionsWindow : UIWindow
 	}
 	
 	/// <summary>
-	/// Runs only once; later calls return while any panels exist. Pages are Length/maxPerPage + 1
-	/// using integer division, so 12 items at 12 per page give 2 pages, the last one empty.
+	/// Runs only once; later calls return while any panels exist. Pages are (Length-1)/maxPerPage + 1
+	/// using integer division, so 12 items at 12 per page give 1 page and 13 give 2; no items still give 1.
 	/// </summary>
 	public void PopulateCollectionWindow()
 	{
@@ -149,7 +149,7 @@ public class SubCollectionsWindow : UIWindow
 		m_masterPage.name = "Page Master";
 		m_masterPage.transform.parent = transform;
 		
-		int pages = Mathf.FloorToInt(collections.Length / maxPerPage)+1;
+		int pages = Mathf.FloorToInt((collections.Length-1) / maxPerPage)+1;
 		
 		for(int i = 0; i < pages; i++)
 		{

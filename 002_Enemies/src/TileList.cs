@@ -196,7 +196,12 @@ public partial class TileList : UIHitZone, IValue
                         listData = (List<TileItemData>)data;
                         InitList ( );
                         // The texture has 50 pixels per world unit. For example, width 4 and
-                        // height 2 give a 200 by 100 texture. A new texture is made on every call.
+                        // height 2 give a 200 by 100 texture. A new texture is made on every call,
+                        // and the previous one is released.
+                        if (renderTex) {
+                                renderTex.Release ( );
+                                Destroy (renderTex);
+                        }
                         renderTex = new RenderTexture ((int)(width * 50), (int)(height * 50), 0, RenderTextureFormat.ARGB32, RenderTextureReadWrite.Default);
                         renderTex.useMipMap = false;
                         uIGraphic.graphic = renderTex;
@@ -242,7 +247,7 @@ public partial class TileList : UIHitZone, IValue
         {
                 // No hit test runs until SetValue has created the texture. Hit positions are
                 // measured in its pixels.
-                if (!renderTex.IsCreated ( ))
+                if (!renderTex || !renderTex.IsCreated ( ))
                         return;
 
                 Vector2 touchPos = Input.GetTouch (0).position;

@@ -19,6 +19,7 @@ public class UIBase : MonoBehaviour
         private Action<Vector2> onHover;
         private Dictionary<KeyCode, Action> onKeyPressed;
         private Dictionary<string, Action> onStringEvent;
+        private List<KeyValuePair<HitPhase, Action<Vector2>>> pendingCallbacks = new List<KeyValuePair<HitPhase, Action<Vector2>>> ( );
         static private Camera hud;
         private Dictionary<string, IWindow> childWindows;
         private string currentWindow;
@@ -265,10 +266,14 @@ public class UIBase : MonoBehaviour
         /// <returns>The until end of frame.</returns>
         private IEnumerator RegisterAtEndofFrame (HitPhase phase, Action<Vector2> callback)
         {
-                // Any earlier copy of the callback is removed first. Registering the same callback
-                // twice then still leaves it subscribed once.
+                // Any earlier copy of the callback, added or still pending, is removed first.
+                // Registering the same callback twice then still leaves it subscribed once, and an
+                // unregister before the end of the frame cancels the add.
                 UnregisterCallback (phase, callback);
+                pendingCallbacks.Add (new KeyValuePair<HitPhase, Action<Vector2>> (phase, callback));
                 yield return new WaitForEndOfFrame ( );
+                if (!pendingCallbacks.Remove (new KeyValuePair<HitPhase, Action<Vector2>> (phase, callback)))
+                        yield break;
                 switch (phase) {
                 case HitPhase.down:
                         onHitDown += callback;
@@ -293,6 +298,7 @@ public class UIBase : MonoBehaviour
         /// <param name="callback">Action Method</param>
         public void UnregisterCallback (HitPhase phase, Action<Vector2> callback)
         {
+                pendingCallbacks.Remove (new KeyValuePair<HitPhase, Action<Vector2>> (phase, callback));
                 switch (phase) {
                 case HitPhase.down:
                         onHitDown -= callback;

@@ -140,6 +140,16 @@ public class UIButton : UIHitZone, IButton {
 		}
 	}
 
+	private void OnDestroy()
+	{
+		// The release and hover callbacks live on GameUI, which may outlive this button.
+		if(GameUI.instance != null)
+		{
+			GameUI.instance.UnregisterCallback(HitPhase.up,OnRelease);
+			GameUI.instance.UnregisterCallback(HitPhase.hover,OnHover);
+		}
+	}
+
 	private void OnEnable()
 	{
 		// Re-enabling resets the mode so the button never reappears stuck in Down or Hover.

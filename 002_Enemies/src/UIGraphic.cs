@@ -61,7 +61,7 @@ public class UIGraphic : MonoBehaviour , IElement
 	{
 		get { return _anchorPoint; }
 		set { _anchorPoint = value;
-			UpdateMesh();
+			UpdateMesh(_nineSlice);
 		}
 	}
 
@@ -70,7 +70,7 @@ public class UIGraphic : MonoBehaviour , IElement
 	{
 		get { return _width; }
 		set { _width = value;
-			UpdateMesh();
+			UpdateMesh(_nineSlice);
 		}
 	}
 	
@@ -79,7 +79,7 @@ public class UIGraphic : MonoBehaviour , IElement
 	{
 		get { return _height; }
 		set { _height = value;
-			UpdateMesh();
+			UpdateMesh(_nineSlice);
 		}
 	}
 	
@@ -272,6 +272,10 @@ public class UIGraphic : MonoBehaviour , IElement
 			break;
 		}
 
+		if(_mesh)
+		{
+			Destroy(_mesh);
+		}
 		if(!sliced)
 		{
 			meshFilter.mesh = PlaneGenerator.GenerateBasicPlane(_width,_height,offset);
@@ -281,8 +285,7 @@ public class UIGraphic : MonoBehaviour , IElement
 			meshFilter.mesh = PlaneGenerator.GenerateSlicedMesh(_inside,_width,_height,offset,_border);
 		}
 		
-		// Kept so OnDestroy can free it. Each rebuild assigns a new mesh, and the earlier one is
-		// not destroyed here.
+		// Kept so OnDestroy, or the next rebuild, can free it.
 		_mesh = meshFilter.sharedMesh;
 	}
 	

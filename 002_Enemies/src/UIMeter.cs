@@ -41,6 +41,8 @@ public class UIMeter : MonoBehaviour, IComparable<IElement>, IElement, IValue
 
     private Vector4 initialInside;
 
+    private Mesh generatedMesh;
+
     public int direction;
 
     public string _elementID = string.Empty;
@@ -272,13 +274,13 @@ public class UIMeter : MonoBehaviour, IComparable<IElement>, IElement, IValue
 
     /// <summary>
     /// With an assigned mesh only the four corners are moved, centred on the origin; a 2x1 meter
-    /// spans -1..1 in x and -0.5..0.5 in y.
+    /// spans -1..1 in x and -0.5..0.5 in y. Without one the plane is rebuilt, sliced if the meter is.
     /// </summary>
     public void UpdateMesh()
     {
         if (this.mesh == null)
         {
-            this.GenerateMesh();
+            this.UpdateSlices(this._nineSlice);
             return;
         }
         Vector3[] array = new Vector3[4];
@@ -293,6 +295,11 @@ public class UIMeter : MonoBehaviour, IComparable<IElement>, IElement, IValue
 
     private void UpdateSlices(bool nineSlice)
     {
+        // The mesh built by the previous call is freed before a new one replaces it.
+        if (this.generatedMesh)
+        {
+            UnityEngine.Object.Destroy(this.generatedMesh);
+        }
         if (!nineSlice)
         {
             this.GenerateMesh();
@@ -301,6 +308,7 @@ public class UIMeter : MonoBehaviour, IComparable<IElement>, IElement, IValue
         {
             this.GenerateNineSliceMesh();
         }
+        this.generatedMesh = base.gameObject.GetComponent<MeshFilter>().sharedMesh;
     }
 
     public void UpdateTexture()

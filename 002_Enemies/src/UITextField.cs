@@ -69,9 +69,9 @@ public class UITextField : MonoBehaviour, IValue
 		if (rescaleForSmallDevices && Screen.height < 768)
 		{
 			_textMesh.characterSize *= 1.2f;
-			// Since 1.0f - 0.2f is done after the multiply, this takes the limit down by one, e.g.
-			// 20 becomes 19.
-			maxCharactersPerLine = Mathf.FloorToInt(maxCharactersPerLine * 1.0f - 0.2f);
+			// The limit drops by a fifth, so lines of 20% larger glyphs keep within the width, e.g.
+			// 20 becomes 16.
+			maxCharactersPerLine = Mathf.FloorToInt(maxCharactersPerLine * (1.0f - 0.2f));
 		}
 		// Taken after any small-screen scaling; Resize and WrapLines measure from this size, not
 		// from the last fitted one.

@@ -167,13 +167,14 @@ public class UIWindow : MonoBehaviour, IWindow
 		
 		// find the starting button if requested
 		if (!string.IsNullOrEmpty(firstButton)) defaultButton = (IButton)GetButton(firstButton);
+		bool findTop = defaultButton == null;
 				
 		foreach(Component c in objects)
 		{
 			IButton btn = (IButton)c;
 
 			// if we havent found the starting button via hardcoded instance name, automatically default to the top one
-			if (defaultButton == null)
+			if (findTop)
 			{
 				if (btn.gameObject.transform.position.y > bestYPosition)
 				{
@@ -446,6 +447,7 @@ public class UIWindow : MonoBehaviour, IWindow
 		if(this.gameObject.activeInHierarchy)
 		{
 			if (doCloseAnimation) {
+				OnClose();
 				// only play close animation if things were visible
 				this.animation.Play ("closeAnim", PlayMode.StopAll);
 				// The close clip has to be on this object's Animation, which Awake does when

@@ -92,6 +92,36 @@ namespace Game.Tests
 			Press(KeyCode.X);
 			Assert.Equal("M23(Clone)", MusicPlayer.GetMusic().name);
 		}
+
+		[Fact]
+		public void PagingRightOnAFullLastPageStaysOnIt()
+		{
+			GameCollection.AddCollection(GameCollection.CollectionType.Art, "C21_COMIC001");
+			Loop.SceneLoaded = scene =>
+			{
+				if (scene != "Menu") return;
+				new GameObject("MenuStarter").AddComponent<MenuStarter>();
+				// Two rows of four: the eight pieces of the master list fill one page exactly.
+				((SubCollectionsWindow)GameUI.instance.GetWindow("CollectionsArtWindow")).collectionRows = 2;
+			};
+			new GameObject("UI Controller").AddComponent<UIController>();
+			Application.LoadLevel("Menu");
+			Loop.Run(2);
+			menu = (MainMenu)GameUI.instance;
+			Loop.Run(100);
+			Press(KeyCode.Return);
+			Loop.Run(600);
+			Press(KeyCode.DownArrow);
+			Press(KeyCode.DownArrow);
+			Press(KeyCode.Return);
+			Loop.Run(700);
+			Press(KeyCode.X);
+			Assert.Equal("CollectionsArtWindow/kC21_COMIC001", Selected());
+			ComicTests.PressAction("Token1");
+			Assert.Equal("CollectionsArtWindow/kC21_COMIC001", Selected());
+			Assert.Equal(Vector3.zero, ((SubCollectionsWindow)menu.activeWindow).desiredMasterPagePosition);
+			Assert.Empty(Debug.Errors);
+		}
 	}
 
 	public class CreditsTests : MenuTest

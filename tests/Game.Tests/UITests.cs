@@ -139,6 +139,12 @@ namespace Game.Tests
 			// A key with no text in the language table shows as it is.
 			prompt.RegisterString("$NoSuchKey");
 			Assert.Equal("<color=#ffffff>$NoSuchKey</color>", label.GetValue());
+			// The same label made for a small screen: glyphs a fifth larger, so lines a fifth shorter.
+			Screen.SetResolution(1024, 600, false);
+			label.rescaleForSmallDevices = true;
+			UITextField small = Object.Instantiate(label);
+			small.SetValue("press start to go");
+			Assert.Equal("<color=#ffffff>press start to \ngo </color>", small.GetValue());
 			label.SetValue("");
 			Assert.False(label.gameObject.activeSelf);
 		}
@@ -156,6 +162,15 @@ namespace Game.Tests
 			Assert.InRange(midway.x, 0.76f, 0.99f);
 			Loop.Run(20);
 			Assert.Equal(0.75f, meter.renderer.material.GetTextureOffset("_Overlay").x, 3);
+			// A sliced meter keeps its slices when resized, and its fill animation frees each mesh it replaces.
+			meter.NineSlice = true;
+			meter.Width = 3f;
+			Mesh sliced = meter.GetComponent<MeshFilter>().sharedMesh;
+			Assert.Equal(16, sliced.vertices.Length);
+			meter.SetValue(0.5f);
+			Loop.Run(20);
+			Assert.False(sliced);
+			Assert.Equal(16, meter.GetComponent<MeshFilter>().sharedMesh.vertices.Length);
 
 			PlayerTests.Spawn();	// the level's HUD holds the in-game options' sliders
 			GameUI.instance.OpenWindow("InGameOptions");
@@ -222,6 +237,12 @@ namespace Game.Tests
 			// Top row: the left and right strips are a quarter of the 8 wide plane each.
 			Assert.Equal(new[] { -4f, -2f, 2f, 4f }, new[] { mesh.vertices[0].x, mesh.vertices[1].x, mesh.vertices[2].x, mesh.vertices[3].x });
 			Assert.Equal(new[] { 0f, 0.5f, 0.5f, 1f }, new[] { mesh.uv[0].x, mesh.uv[1].x, mesh.uv[2].x, mesh.uv[3].x });
+			// A nine-sliced graphic stays sliced when its width changes: the strips stay a quarter of it each.
+			graphic.nineSlice = true;
+			graphic.width = 10f;
+			mesh = graphic.GetComponent<MeshFilter>().mesh;
+			Assert.Equal(16, mesh.vertices.Length);
+			Assert.Equal(new[] { -5f, -2.5f, 2.5f, 5f }, new[] { mesh.vertices[0].x, mesh.vertices[1].x, mesh.vertices[2].x, mesh.vertices[3].x });
 		}
 	}
 }
