@@ -34,7 +34,7 @@ public class AmazonaStateJumpCharge : BossState {
 	}
 
     protected override void Update() {
-        if ( PauseManager.IsPaused(PauseManager.EntityMask.Player) )
+        if ( PauseManager.IsPaused(PauseManager.EntityMask.Enemy) )
             return;
 		base.Update();
 		switch ( stage ) {
@@ -104,8 +104,8 @@ public class AmazonaStateJumpCharge : BossState {
         if ( Mathf.Abs(enemy.targetAnchor.transform.position.x - owner.transform.position.x) <= 0.05f ) {
 	        owner.transform.setX( enemy.targetAnchor.transform.position.x );
 	        enemy.currentAnchor = landPoint;
-	        // The stage does not change here, so a new idle timer can be queued on every frame she
-	        // stays within range until the state switches.
+	        // Leaving SlowDown, so the idle timer is queued once.
+	        stage = Stage.Land;
 	        CreateTimer( 0.25f, () => {
 				ChangeToIdle();
 			});

@@ -36,8 +36,8 @@ public class DarumaBossPhaseManager : MonoBehaviour
         float bossHPpct = _bossScript.baseStats.currentHealth / _bossScript.baseStats.maxHealth;
 
         // Transition only when health is at or below this phase's threshold, and at most two
-        // transitions (phases 0 and 1); bossHPsPerPhase is read first, so it needs all three phases.
-        if(bossHPpct <= bossHPsPerPhase[currentBossPhase] && (currentBossPhase < 2))
+        // transitions (phases 0 and 1); the phase is checked first, so bossHPsPerPhase needs two entries.
+        if((currentBossPhase < 2) && bossHPpct <= bossHPsPerPhase[currentBossPhase])
         {
             return true;
         }

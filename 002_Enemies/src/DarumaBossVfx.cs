@@ -46,9 +46,8 @@ public class DarumaBossVfx : VfxHelper {
     // Voice lines play only when no voice is already playing, with a 20% chance, and never in
     // level 25.
     if (SoundPlayer.IsVoicePlaying() == false && UnityEngine.Random.Range(0f, 1f) < 0.2f && Application.loadedLevel != 25) {
-      // The int overload of Random.Range excludes its upper bound, so this is always 0 and case 1
-      // is never reached.
-      int val = UnityEngine.Random.Range(0, 1);
+      // The int overload of Random.Range excludes its upper bound: 0 or 1.
+      int val = UnityEngine.Random.Range(0, 2);
       switch (val) {
         case 0:
           SoundPlayer.PlayVoice("Natsuhiko/Natsuhiko_04");

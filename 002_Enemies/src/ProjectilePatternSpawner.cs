@@ -60,6 +60,7 @@ public class ProjectilePatternSpawner : MonoBehaviour
     private Timer                                   _delayTimer;
     private Transform                               _targetTransform;
     private byte                                    _index;
+    private int                                     _chained;
 
     // pattern spawner derivative information.
     public bool                                     isAttacking = true;
@@ -92,8 +93,9 @@ public class ProjectilePatternSpawner : MonoBehaviour
 
     private void Update()
     {
-        // Restarts the next pattern each frame while attacking and nothing is running.
-        if (isAttacking == true && _isRunning == false)
+        // While auto-running, restarts the next pattern each frame while attacking and nothing is
+        // running; without autoRun a pattern starts only on Attack, once a target is acquired.
+        if (autoRun && isAttacking == true && _isRunning == false)
         {
             InitPattern();
         }
@@ -109,6 +111,7 @@ public class ProjectilePatternSpawner : MonoBehaviour
     {
         isAttacking = false;
         _isRunning = false;
+        StopCoroutine("RunPattern");
     }
 
     public void Attack()
@@ -151,10 +154,13 @@ public class ProjectilePatternSpawner : MonoBehaviour
         IncrementPattern();
 
         // Additive will interrupt and force succesive patterns
-        if (p.additive)
+        if (p.additive && _chained < spawnPattern.Length - 1)
         {
-            // Additive patterns start the next pattern at once, running in parallel with this one.
+            // Additive patterns start the next pattern at once, running in parallel with this one;
+            // a chain holds each pattern once, so a pattern never starts itself again.
+            _chained++;
             this.InitPattern();
+            _chained--;
         }
 
         if (p.patternTime > 0)
@@ -194,6 +200,11 @@ public class ProjectilePatternSpawner : MonoBehaviour
             // Cooldown timer will delay the next attack.
             _delayTimer = Timer.CreateTimer(p.cooldownTime, this.InitPattern);
         } 
+        else if (!p.additive && autoRun)
+        {
+            // No cooldown: Update starts the next pattern at once.
+            _isRunning = false;
+        }
 
         // Without autoRun each pattern runs once and then waits for the next Attack call.
         if(!autoRun)

@@ -172,8 +172,8 @@ public class RAmazonaEnemy : BossEnemy
   }
   
   /// <summary>
-  /// Limits the shot direction to 60 degrees from the facing direction. When facing right, a
-  /// direction 80 degrees up becomes (cos -60°, sin -60°).
+  /// Limits the shot direction to 60 degrees from the facing direction, on the side the direction
+  /// lies. When facing right, a direction 80 degrees up becomes (cos 60°, sin 60°).
   /// </summary>
   public Vector3 LimitShotAngle(Vector3 pStartToEnd)
   {
@@ -184,9 +184,9 @@ public class RAmazonaEnemy : BossEnemy
     float num3 = 60f;
     if ( num2 > num3 )
     {
-      // The cone edge is reached by rotating away from the facing angle by 60 degrees, clockwise
-      // when facing right and anticlockwise when facing left.
-      float num4 = ( !base.gameObject.GetComponent<LookerBase>().IsLookingLeft() ) ? ( num - num3 ) : ( num + num3 );
+      // The cone edge is reached by rotating away from the facing angle by 60 degrees, toward the
+      // direction: anticlockwise when it lies anticlockwise of the facing, else clockwise.
+      float num4 = ( Vector3.Cross(vector, pStartToEnd).z >= 0f ) ? ( num + num3 ) : ( num - num3 );
       num4 *= 0.017453292f;
       result.x = Mathf.Cos(num4);
       result.y = Mathf.Sin(num4);

@@ -100,12 +100,12 @@ public class RAmazonaStateJumpCharge : BossState
         var vec2 = (Vector2)bd.transform.position;
         vec2.x = Mathf.Lerp(bd.transform.position.x, enemy.furtherDestination.transform.position.x, timeInState);
         bb.SetPosition(vec2);
-        // Without a stage change this branch can run on more frames, and each one creates another
-        // Idle timer.
+        // The stage changes to Land on arrival, so only one Idle timer is created.
         if (Mathf.Abs(enemy.furtherDestination.transform.position.x - bd.transform.position.x) <= 0.05f)
         {
             bd.transform.setX(enemy.furtherDestination.transform.position.x);
             enemy.destination = selDestination;
+            stage = Stage.Land;
             CreateTimer(0.25f, () => ChangeToIdle());
         }
     }

@@ -13,7 +13,8 @@ public class RAmazonaStateSliceCharge : BossState
         Slice,
         ChargeAntic,
         Charge,
-        SlowDown
+        SlowDown,
+        Land
     }
 
     Stage stage;
@@ -114,8 +115,8 @@ public class RAmazonaStateSliceCharge : BossState
             // GetOppositeAnchor picks the other side.
             ࡽ.transform.setX(amazona.px.transform.position.x);
             amazona.pw = amazona.px;
-            // This branch can run on later frames before the timer fires and queue more idle
-            // timers.
+            // Leaving SlowDown, so the idle timer is queued once.
+            stage = Stage.Land;
             CreateTimer(0.25f, () => { ChangeToIdle(); });
         }
     }

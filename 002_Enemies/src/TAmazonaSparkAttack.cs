@@ -39,8 +39,8 @@ public class TAmazonaSparkAttack : ProjectileAttack
 					myBounds.yMax = hit.bounds.yMax;
 				}
 
-				// The attack's own hit prefab wins over the target's override.
-				GameObject hitPrefab = attack.hitPrefab != null ? attack.hitPrefab : overrideHitprefab;
+				// The target's override wins over the attack's own hit prefab.
+				GameObject hitPrefab = overrideHitprefab != null ? overrideHitprefab : attack.hitPrefab;
 				Vector2 pos = new Vector2(Random.Range(myBounds.xMin, myBounds.xMax),
 				                          Random.Range(myBounds.yMin, myBounds.yMax));
 

@@ -95,8 +95,8 @@ public class TiranoStateFireBreath : BossState
 			this.UpdateEndSweep();
 			break;
 		}
-		// The bob runs in every stage after StartBreath, including EndSweep.
-		if (this.stage > TiranoStateFireBreath.Stage.StartBreath)
+		// The bob runs in every stage after StartBreath but EndSweep, which eases the body back up.
+		if (this.stage > TiranoStateFireBreath.Stage.StartBreath && this.stage != TiranoStateFireBreath.Stage.EndSweep)
 		{
 			this.UpdateSineWave();
 		}
@@ -284,7 +284,7 @@ public class TiranoStateFireBreath : BossState
 
 	private void UpdateEndSweep()
 	{
-		this.verticalStep.Update();
+		this.ࡽ.transform.setY(this.verticalStep.Update());
 	}
 
 	private void EndSweep()

@@ -469,6 +469,27 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void RAmazonaSliceChargeQueuesOneIdleTimerOnceSheStandsOnHerAnchor()
+		{
+			Level();
+			RAmazonaEnemy amazona = RAmazona();
+			Loop.Run(2);
+			amazona.ChangeState(RAmazonaStates.SliceCharge);
+			int timers = -1, frames = 0;
+			for (int i = 0; i < 60 * 10 && State(amazona.gameObject) == "RAmazonaStateSliceCharge"; i++)
+			{
+				Loop.Step(1f / 60f);
+				int now = UnityEngine.Object.FindObjectsOfType<Timer>().Length;
+				if (amazona.px == null || amazona.transform.position.x != amazona.px.transform.position.x) { timers = -1; continue; }
+				if (timers < 0) timers = now;	// on the anchor she heads for: her idle timer is queued
+				Assert.True(now <= timers, "timers " + now + " after " + timers);	// and no more on the frames she waits there
+				frames++;
+			}
+			Assert.Equal("RAmazonaStateIdle", State(amazona.gameObject));
+			Assert.InRange(frames, 10, 20);	// a quarter second on her anchor
+		}
+
+		[Fact]
 		public void RAmazonaChargeShootFiresThreeShotsTwentyDegreesApartAtThePlayer()
 		{
 			Level();
@@ -490,6 +511,28 @@ namespace Game.Tests
 			Assert.Equal(from, amazona.swordAnchor.transform.position);	// her jump holds for 0.2 s after the shot
 			Loop.Run(60, 1f / 60f);
 			Assert.Equal(9f, PlayerSpawner.player.baseStats.health);
+		}
+
+		[Fact]
+		public void RAmazonaChargeShootAtAPlayerHighAboveHerClampsToTheUpperEdgeOfHerCone()
+		{
+			Level();
+			RAmazonaEnemy amazona = RAmazona();
+			Loop.Run(2);
+			amazona.ChangeState(RAmazonaStates.ChargeShoot);
+			Projectile[] shots = new Projectile[0];
+			for (int i = 0; i < 60 * 4 && shots.Length == 0; i++)
+			{
+				PlayerSpawner.player.transform.position = amazona.transform.position + new Vector3(-0.5f, 4f, 0f);	// high above her, as on a ledge
+				Loop.Step(1f / 60f);
+				shots = UnityEngine.Object.FindObjectsOfType<Projectile>();
+			}
+			Assert.Equal(3, shots.Length);
+			Vector2 facing = amazona.GetComponent<LookerBase>().IsLookingLeft() ? new Vector2(-1f, 0f) : new Vector2(1f, 0f);
+			float[] angles = Array.ConvertAll(shots, s => Vector2.Angle(facing, s.GetComponent<Rigidbody2D>().velocity));
+			Array.Sort(angles);
+			Assert.Equal(new[] { 40f, 60f, 80f }, Array.ConvertAll(angles, a => Mathf.Round(a)));	// her aim held 60 degrees off her facing
+			Assert.All(shots, s => Assert.True(s.GetComponent<Rigidbody2D>().velocity.y > 0f));	// up toward him, not down away from him
 		}
 
 		[Fact]
@@ -730,6 +773,72 @@ namespace Game.Tests
 			Assert.False(shot == null);
 			Loop.Run(60 * 3, 1f / 60f);
 			Assert.True(shot == null);	// gone offscreen
+		}
+
+		/// <summary>A pattern that fires the projectile prefab from the muzzle.</summary>
+		static ProjectilePatternSpawner.ProjectilePattern Pattern(GameObject muzzle, float patternTime = 0f, bool additive = false,
+			ProjectilePatternSpawner.ProjectilePattern.PatternBehavior behavior = ProjectilePatternSpawner.ProjectilePattern.PatternBehavior.Stationary)
+		{
+			return new ProjectilePatternSpawner.ProjectilePattern { patternTime = patternTime, delay = 0.25f, additive = additive, behavior = behavior,
+				spawners = new[] { new ProjectilePatternSpawner.ProjectileSpawner {
+					projectile = Resources.Load<GameObject>("Prefabs/Enemies/Projectile"), transform = muzzle.transform } } };
+		}
+
+		/// <summary>Runs the frames, adding every shot that comes up meanwhile to the set.</summary>
+		static void RunCounting(System.Collections.Generic.HashSet<Projectile> shots, int frames)
+		{
+			for (int i = 0; i < frames; i++)
+			{
+				Loop.Step(1f / 60f);
+				shots.UnionWith(UnityEngine.Object.FindObjectsOfType<Projectile>());
+			}
+		}
+
+		[Fact]
+		public void PatternSpawnerWaitsForItsAttackAimsAtThePlayerStopsWhenSuspendedAndChainsAdditivePatternsOnce()
+		{
+			Level();
+			var turret = new GameObject("Turret");
+			turret.transform.position = new Vector3(5f, 1f, 0f);
+			var muzzle = Child(turret, "Muzzle");
+			var spawner = turret.AddComponent<ProjectilePatternSpawner>();	// its own settings: attacking, no auto-run
+			spawner.spawnPattern = new[] { Pattern(muzzle, 1f, false, ProjectilePatternSpawner.ProjectilePattern.PatternBehavior.Target) };
+			var shots = new System.Collections.Generic.HashSet<Projectile>();
+			RunCounting(shots, 30);
+			Assert.True(Debug.Errors.Count == 0, string.Join("\n", Debug.Errors));
+			Assert.Empty(shots);	// nothing until its Attack acquires a target
+
+			spawner.Attack();
+			RunCounting(shots, 20);	// volleys at 0 and 0.25 s
+			Assert.Equal(2, shots.Count);
+			Assert.All(UnityEngine.Object.FindObjectsOfType<Projectile>(), s => Assert.True(s.GetComponent<Rigidbody2D>().velocity.x < 0f));	// at the player
+			spawner.SuspendPattern();
+			RunCounting(shots, 60);
+			Assert.Equal(2, shots.Count);	// no volley once suspended
+			spawner.Attack();
+			RunCounting(shots, 70);
+			Assert.Equal(6, shots.Count);	// the four volleys of one pattern, no second pattern beside it
+
+			spawner.spawnPattern = new[] { Pattern(muzzle, 0f, true), Pattern(Child(turret, "Second"), 0f, true) };
+			spawner.Attack();
+			RunCounting(shots, 5);
+			Assert.Equal(6 + 2, shots.Count);	// each additive pattern once, side by side
+			Assert.True(Debug.Errors.Count == 0, string.Join("\n", Debug.Errors));
+		}
+
+		[Fact]
+		public void PatternSpawnerOnAutoRunWithNoCooldownStartsItsNextPatternAtOnce()
+		{
+			Level();
+			var turret = new GameObject("Turret");
+			turret.transform.position = new Vector3(5f, 1f, 0f);
+			var muzzle = Child(turret, "Muzzle");	// up, away from the player
+			var spawner = turret.AddComponent<ProjectilePatternSpawner>();
+			spawner.autoRun = true;
+			spawner.spawnPattern = new[] { Pattern(muzzle, 0.5f) };
+			var shots = new System.Collections.Generic.HashSet<Projectile>();
+			RunCounting(shots, 65);
+			Assert.Equal(5, shots.Count);	// volleys at 0 and 0.25 s, and the pattern again from 0.5 s on
 		}
 
 		// ---- Enemies, hazards and towers: the prefabs of Resources/Prefabs/Enemies, placed as a scene places them ----
