@@ -171,9 +171,8 @@ public class AmazonaEnemy : BossEnemy
     float maxAngle = 60f;
     if (totalAngle > maxAngle)
     {
-      // Clamps to 60 degrees from forward: 240 degrees facing left, -60 facing right, so a clamped
-      // shot always points downward.
-      float limit = Looker.IsLookingLeft() ? vForwardsAngle + maxAngle : vForwardsAngle - maxAngle;
+      // Clamps to 60 degrees from forward, on the side the shot lies: above or below the facing.
+      float limit = (Vector3.Cross(finalDir, shotDir).z >= 0f) ? vForwardsAngle + maxAngle : vForwardsAngle - maxAngle;
       limit *= Mathf.Deg2Rad;
       // A clamped shot loses its z and becomes a unit vector; unclamped shots keep their length.
       limitedShot.x = Mathf.Cos(limit);

@@ -27,8 +27,8 @@ public class AmazonaProjectileAttack : ProjectileAttack
         if (col.bounds.yMax < bounds.yMax)
           bounds.yMax = col.bounds.yMax;
 
-        // The attack's own hit prefab wins over the target's override.
-        GameObject hitVfx = (attacks.hitPrefab) ? attacks.hitPrefab : vfxOverride;
+        // The target's override wins over the attack's own hit prefab.
+        GameObject hitVfx = (vfxOverride) ? vfxOverride : attacks.hitPrefab;
 
         Vector2 vfxPos = new Vector2(Random.Range(bounds.xMin, bounds.xMax),
                                      Random.Range(bounds.yMin, bounds.yMax));

@@ -42,8 +42,8 @@ public class AmazonaStateChargeShoot : BossState {
     
     protected override void Update() {
         // Returning early also stops base.Update, so the state's time does not advance while the
-        // player is paused.
-        if ( PauseManager.IsPaused(PauseManager.EntityMask.Player) )
+        // enemies are paused.
+        if ( PauseManager.IsPaused(PauseManager.EntityMask.Enemy) )
             return;
 		base.Update();
 		

@@ -18,7 +18,7 @@ public class AmazonaStateDefeated : BossState {
     }
     
     protected override void Update() {
-        if ( PauseManager.IsPaused(PauseManager.EntityMask.Player) )
+        if ( PauseManager.IsPaused(PauseManager.EntityMask.Enemy) )
             return;
         base.Update();
 	}

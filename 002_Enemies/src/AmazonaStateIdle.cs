@@ -9,7 +9,7 @@ public class AmazonaStateIdle : BossState {
 	private int attackOption;
 	
     protected override void Update() {
-        if ( PauseManager.IsPaused(PauseManager.EntityMask.Player) )
+        if ( PauseManager.IsPaused(PauseManager.EntityMask.Enemy) )
             return;
 		base.Update();
 		

@@ -25,7 +25,7 @@ public class AmazonaStateJumpAttack : BossState {
 	private Stage stage;
 
 	protected override void Update() {
-        if ( PauseManager.IsPaused(PauseManager.EntityMask.Player) )
+        if ( PauseManager.IsPaused(PauseManager.EntityMask.Enemy) )
             return;
 		base.Update();
 		

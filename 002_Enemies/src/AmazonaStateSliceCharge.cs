@@ -15,7 +15,8 @@ public class AmazonaStateSliceCharge : BossState
         Slice = 0,
         ChargeAntic = 1,
         Charge = 2,
-        SlowDown = 3
+        SlowDown = 3,
+        Land = 4
     }
 
     protected override void Awake()
@@ -117,13 +118,13 @@ public class AmazonaStateSliceCharge : BossState
         pos.x = Mathf.Lerp(_bossObject.transform.position.x, _theAmazonaEnemy.targetAnchor.transform.position.x, _time);
         _mover.SetPosition(pos);
 
-        // This can stay true for several frames before the state changes, queuing more than one
-        // idle timer.
+        // Leaving SlowDown on arrival, so the idle timer is queued once.
         if ( Mathf.Abs(_theAmazonaEnemy.targetAnchor.transform.position.x - _bossObject.transform.position.x) <= 0.05f )
         {
             _bossObject.transform.position = new Vector3(_theAmazonaEnemy.targetAnchor.transform.position.x, _bossObject.transform.position.y, _bossObject.transform.position.z);
 
             _theAmazonaEnemy.currentAnchor = _theAmazonaEnemy.targetAnchor;
+            stage = Stage.Land;
             CreateTimer(0.25f, delegate 
                 { 
                     ChangeToIdle(); 

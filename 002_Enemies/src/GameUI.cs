@@ -31,6 +31,7 @@ public class GameUI : MonoBehaviour, IDisplay {
 
 	// touch & key triggers
 	private System.Action<Vector2> triggerUp, triggerDown, triggerHover, triggerStay;
+	private List<KeyValuePair<HitPhase, System.Action<Vector2>>> pendingTriggers = new List<KeyValuePair<HitPhase, System.Action<Vector2>>>();
 	private Dictionary<KeyCode, System.Action> hotkeys;
 	
 	// set to try when displaying system messages and dialog boxes
@@ -192,11 +193,15 @@ public class GameUI : MonoBehaviour, IDisplay {
 	/* Register & unregister: callback triggers
 	 */
 	IEnumerator RegisterAtEndofFrame(HitPhase phase, System.Action<Vector2> callback) {
-		// Removing first means calling RegisterCallback twice with the same delegate still leaves
-		// it subscribed only once.
+		// Removing first, added or still pending, means calling RegisterCallback twice with the same
+		// delegate still leaves it subscribed only once, and an unregister before the end of the
+		// frame cancels the add.
 		UnregisterCallback( phase, callback );
+		pendingTriggers.Add( new KeyValuePair<HitPhase, System.Action<Vector2>>( phase, callback ) );
 		
 		yield return new WaitForEndOfFrame();
+		if ( !pendingTriggers.Remove( new KeyValuePair<HitPhase, System.Action<Vector2>>( phase, callback ) ) )
+			yield break;
 		
 		switch (phase) {
 			case HitPhase.down:
@@ -214,6 +219,7 @@ public class GameUI : MonoBehaviour, IDisplay {
 		}
 	}
 	public void UnregisterCallback(HitPhase phase, System.Action<Vector2> callback) {
+		pendingTriggers.Remove( new KeyValuePair<HitPhase, System.Action<Vector2>>( phase, callback ) );
 		switch (phase) {
 			case HitPhase.down:
 				triggerDown -= callback;

@@ -216,8 +216,8 @@ public class TAmazonaEnemy : BossEnemy
     }
 
     /// <summary>
-    /// Limits a shot direction to within 60 degrees of facing. Facing right, a wider aim becomes
-    /// the -60 degree unit vector (0.5, -0.87).
+    /// Limits a shot direction to within 60 degrees of facing. Facing right, a wider aim below becomes
+    /// the -60 degree unit vector (0.5, -0.87), one above the 60 degree one (0.5, 0.87).
     /// </summary>
     public Vector3 LimitShotAngle(Vector3 end)
     {
@@ -232,7 +232,8 @@ public class TAmazonaEnemy : BossEnemy
         // Directions inside the cone are returned as given, without normalizing.
         if (angle > angleOffset)
         {
-            float hAngleRad = !GetComponent<LookerBase>().IsLookingLeft() ?
+            // The cone edge on the side the direction lies, above or below the facing.
+            float hAngleRad = Vector3.Cross(dir, end).z < 0f ?
                                 (startAngle - angleOffset) * Mathf.Deg2Rad :
                                 (startAngle + angleOffset) * Mathf.Deg2Rad;
 

@@ -126,12 +126,12 @@ public class TAmazonaStateJumpCharge : BossState
         pos.x       = Mathf.Lerp(transform.position.x, mEnemy.mTargetAnchor.transform.position.x, mTimer);
         mMover.SetPosition(pos);
 
-        // This check has no stage change, so while the timer is pending each frame can queue
-        // another ChangeToIdle.
+        // Leaving SlowDown on arrival, so only one ChangeToIdle is queued.
         if (Mathf.Abs(mEnemy.mTargetAnchor.transform.position.x - transform.position.x) <= 0.05f)
         {
             gameObject.transform.setX(mEnemy.mTargetAnchor.transform.position.x);
             mEnemy.mFloorAnchor = mEndLocation;
+            mStage = Stage.Land;
             CreateTimer(0.25f, ChangeToIdle);
         }
     }
