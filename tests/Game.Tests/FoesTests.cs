@@ -468,25 +468,39 @@ namespace Game.Tests
 			});
 		}
 
-		[Fact]
-		public void RAmazonaSliceChargeQueuesOneIdleTimerOnceSheStandsOnHerAnchor()
+		/// <summary>Runs the boss's charge: once she stands on the anchor she heads for, her idle timer is queued, and no more on
+		/// the frames she waits there; a quarter second later she is idle.</summary>
+		static void OneIdleTimerOnHerAnchor(BossEnemy boss, string charge, Func<GameObject> anchor, string idle)
 		{
-			Level();
-			RAmazonaEnemy amazona = RAmazona();
 			Loop.Run(2);
-			amazona.ChangeState(RAmazonaStates.SliceCharge);
+			boss.ChangeState(charge);
 			int timers = -1, frames = 0;
-			for (int i = 0; i < 60 * 10 && State(amazona.gameObject) == "RAmazonaStateSliceCharge"; i++)
+			bool away = false;
+			for (int i = 0; i < 60 * 10 && State(boss.gameObject) == charge; i++)
 			{
 				Loop.Step(1f / 60f);
 				int now = UnityEngine.Object.FindObjectsOfType<Timer>().Length;
-				if (amazona.px == null || amazona.transform.position.x != amazona.px.transform.position.x) { timers = -1; continue; }
+				if (anchor() == null || boss.transform.position.x != anchor().transform.position.x) { timers = -1; frames = 0; away = true; continue; }
+				if (!away) continue;	// still where she set out from
 				if (timers < 0) timers = now;	// on the anchor she heads for: her idle timer is queued
 				Assert.True(now <= timers, "timers " + now + " after " + timers);	// and no more on the frames she waits there
 				frames++;
 			}
-			Assert.Equal("RAmazonaStateIdle", State(amazona.gameObject));
+			Assert.Equal(idle, State(boss.gameObject));
 			Assert.InRange(frames, 10, 20);	// a quarter second on her anchor
+			UnityEngine.Object.Destroy(boss.gameObject);
+		}
+
+		[Fact]
+		public void EachAmazonaQueuesOneIdleTimerOnceHerChargeBringsHerToHerAnchor()
+		{
+			Level();
+			RAmazonaEnemy rAmazona = RAmazona();
+			OneIdleTimerOnHerAnchor(rAmazona, RAmazonaStates.SliceCharge, () => rAmazona.px, "RAmazonaStateIdle");
+			AmazonaEnemy amazona = Amazona();
+			OneIdleTimerOnHerAnchor(amazona, AmazonaStates.SliceCharge, () => amazona.targetAnchor, "AmazonaStateIdle");
+			TAmazonaEnemy tAmazona = TAmazona();
+			OneIdleTimerOnHerAnchor(tAmazona, TAmazonaStates.TAmazonaStateJumpCharge, () => tAmazona.mTargetAnchor, "TAmazonaStateIdle");
 		}
 
 		[Fact]
@@ -513,26 +527,35 @@ namespace Game.Tests
 			Assert.Equal(9f, PlayerSpawner.player.baseStats.health);
 		}
 
-		[Fact]
-		public void RAmazonaChargeShootAtAPlayerHighAboveHerClampsToTheUpperEdgeOfHerCone()
+		/// <summary>The shots of the boss's charge shoot at a player who stands high above her, as on a ledge: her aim is held
+		/// 60 degrees off her facing, up toward him, not down away from him.</summary>
+		static void ShotsClampUpToAPlayerHighAbove(BossEnemy boss, string chargeShoot, float above, params float[] angles)
 		{
-			Level();
-			RAmazonaEnemy amazona = RAmazona();
 			Loop.Run(2);
-			amazona.ChangeState(RAmazonaStates.ChargeShoot);
+			boss.ChangeState(chargeShoot);
 			Projectile[] shots = new Projectile[0];
 			for (int i = 0; i < 60 * 4 && shots.Length == 0; i++)
 			{
-				PlayerSpawner.player.transform.position = amazona.transform.position + new Vector3(-0.5f, 4f, 0f);	// high above her, as on a ledge
+				PlayerSpawner.player.transform.position = boss.transform.position + new Vector3(-0.5f, above, 0f);
 				Loop.Step(1f / 60f);
 				shots = UnityEngine.Object.FindObjectsOfType<Projectile>();
 			}
-			Assert.Equal(3, shots.Length);
-			Vector2 facing = amazona.GetComponent<LookerBase>().IsLookingLeft() ? new Vector2(-1f, 0f) : new Vector2(1f, 0f);
-			float[] angles = Array.ConvertAll(shots, s => Vector2.Angle(facing, s.GetComponent<Rigidbody2D>().velocity));
-			Array.Sort(angles);
-			Assert.Equal(new[] { 40f, 60f, 80f }, Array.ConvertAll(angles, a => Mathf.Round(a)));	// her aim held 60 degrees off her facing
-			Assert.All(shots, s => Assert.True(s.GetComponent<Rigidbody2D>().velocity.y > 0f));	// up toward him, not down away from him
+			Vector2 facing = boss.GetComponent<LookerBase>().IsLookingLeft() ? new Vector2(-1f, 0f) : new Vector2(1f, 0f);
+			float[] seen = Array.ConvertAll(shots, s => Mathf.Round(Vector2.Angle(facing, s.GetComponent<Rigidbody2D>().velocity)));
+			Array.Sort(seen);
+			Assert.Equal(angles, seen);
+			Assert.All(shots, s => Assert.True(s.GetComponent<Rigidbody2D>().velocity.y > 0f));
+			foreach (Projectile shot in shots) UnityEngine.Object.Destroy(shot.gameObject);
+			UnityEngine.Object.Destroy(boss.gameObject);
+		}
+
+		[Fact]
+		public void EachAmazonasChargeShootAtAPlayerHighAboveHerClampsToTheUpperEdgeOfHerCone()
+		{
+			Level();
+			ShotsClampUpToAPlayerHighAbove(RAmazona(), RAmazonaStates.ChargeShoot, 4f, 40f, 60f, 80f);
+			ShotsClampUpToAPlayerHighAbove(Amazona(), AmazonaStates.ChargeShoot, 8f, 60f);
+			ShotsClampUpToAPlayerHighAbove(TAmazona(), TAmazonaStates.TAmazonaStateChargeShoot, 4f, 40f, 60f, 80f);
 		}
 
 		[Fact]
