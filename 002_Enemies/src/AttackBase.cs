@@ -160,8 +160,8 @@ public class AttackBase : MonoBehaviour, IAttack
 
 				GameObject go = GameObject.Instantiate(prefab, position, Quaternion.identity) as GameObject;
 				
-				// The effect lives for at least 0.5 s, or for the cooldown when that is longer.
-				GameObject.Destroy(go, Mathf.Max(currentAttack.attackStats.cooldown, 0.5f));
+				// The effect lives for at least 0.5 s, or for the cooldown when that is longer and finite.
+				GameObject.Destroy(go, Mathf.Max(currentAttack.attackStats.cooldown < float.PositiveInfinity ? currentAttack.attackStats.cooldown : 0f, 0.5f));
 			}
 		}
 	}

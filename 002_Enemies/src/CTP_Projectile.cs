@@ -33,6 +33,7 @@ public class CTP_Projectile : Projectile
 		gameObject.SetActive(true);
 		// Resets velocity, lifetime and particles so a reused shard starts from a clean state.
 		gameObject.rigidbody2D.velocity = Vector2.zero;
+		gameObject.rigidbody2D.angularVelocity = 0f;
 		time = 0;
 
 		ParticleSystem[] particleSystems = gameObject.GetComponentsInChildren<ParticleSystem>();

@@ -58,8 +58,11 @@ public class ElevatorSequence : MonoBehaviour
 		// simple version right here
 		if( elevatorDirection == Direction.Vertical )
 		{
-			// Only vertical travel is set here; a horizontal elevator keeps its previous target.
 			desired = Vector2.up * speed;
+		}
+		else if( elevatorDirection == Direction.Horizontal )
+		{
+			desired = Vector2.right * speed;
 		}
 	}
 

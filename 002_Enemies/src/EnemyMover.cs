@@ -12,13 +12,13 @@ public class EnemyMover : MoverBase
 	public override void FixedUpdate()
 	{
         Vector2 pos = transform.position;
-		// The look-ahead point is one collider width to the right, whatever the direction, and is
-		// the point written to the position.
-		Vector2 nextPos = new Vector2(pos.x + baseCollider.bounds.width, transform.position.y) + velocity * Time.fixedDeltaTime;
+		// The look-ahead point is one collider width ahead in the direction of travel; the point
+		// written to the position is one step of the velocity.
+		Vector2 nextPos = pos + velocity * Time.fixedDeltaTime;
 		Vector2 result;
         if (LevelInfo.GetLevelInfo().pathData != null)
         {
-			if (LevelInfo.GetLevelInfo().pathData.IsOnPath(nextPos, out result))
+			if (LevelInfo.GetLevelInfo().pathData.IsOnPath(nextPos + Vector2.right * Mathf.Sign(velocity.x) * baseCollider.bounds.width, out result))
 			{
 				transform.position = nextPos;
 			}

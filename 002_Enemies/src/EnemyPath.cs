@@ -203,7 +203,7 @@ public partial class EnemyPath : MonoBehaviour
                 // boxes with a gap do not.
                 if (leftBounds.size.x <= combinedWith && leftBounds.size.y == rightBounds.size.y)
                 {
-                    sortedColliders[i].transform.position = (left + right) / 2;
+                    sortedColliders[i].transform.position = leftBounds.center;
                     sortedColliders[i].center = Vector2.zero;
                     sortedColliders[i].size = leftBounds.size;
 

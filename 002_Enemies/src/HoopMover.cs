@@ -136,9 +136,7 @@ public class HoopMover : MoverBase {
 			SetMovementType(Math.Sign(velocity.x), WonderHoop.ThrowConfigurations.BounceMode);
 			wonderHoop.Bounce();
 			isBounce = true;
-			if(isBounceAttack) {
-				bounceCounter ++;
-			} else if (bounceParticle) {
+			if(!isBounceAttack && bounceParticle) {
 				GameObject particle = GameObject.Instantiate(bounceParticle, pos, Quaternion.identity) as GameObject;
 				particle.AddComponent<TimedLife>().lifeTime = 5.0f;
 			}

@@ -219,8 +219,8 @@ public class LaserGate : MobileEntity
         if (src_temp_dest != dest.transform.position)
         {
             dest.transform.position = src_temp_dest;
-            InitCollisionBeam(laser, beamHotWidth);
-            InitCollisionBeam(laserHot, beamWidth);
+            InitCollisionBeam(laser, beamWidth);
+            InitCollisionBeam(laserHot, beamHotWidth);
             
             // The sprite is 50 local units per world unit of beam length, so a 2-unit beam gets a
             // y scale of 100.

@@ -94,7 +94,7 @@ public class MobileEntity : Entity {
 			yield return waitFrame;
 		animatorBase.SetBaseColor(Color.grey);
 		yield return new WaitForSeconds(flickerTime);
-		// This loop body runs once and then breaks, ending the flash on grey.
+		// This loop body runs once and then breaks, ending the flash on the base colour.
 		do {
 			while(PauseManager.IsPaused(PauseManager.EntityMask.Player))
 				yield return waitFrame;
@@ -102,7 +102,7 @@ public class MobileEntity : Entity {
 			yield return new WaitForSeconds(flickerTime);
 			while(PauseManager.IsPaused(PauseManager.EntityMask.Player))
 				yield return waitFrame;
-			animatorBase.SetBaseColor(Color.grey);
+			animatorBase.SetBaseColor(baseColor);
 			break;
 		} while (true);
 	}

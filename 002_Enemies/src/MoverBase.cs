@@ -37,6 +37,7 @@ public class MoverBase : MonoBehaviour, IMover
 	public float acceleration = 1f;
 	protected bool paused = true;
 	MoverInfo mi;
+	bool recorded;
 
 	/// <returns>The mover object's rigidbody.</returns>
 	public Rigidbody2D MoverTransform 
@@ -96,8 +97,7 @@ public class MoverBase : MonoBehaviour, IMover
 
 	/// <summary>
 	/// Sleeps the body on the first pause that includes the player mover bit and wakes it once that
-	/// bit clears; the IsAwake/IsSleeping checks keep a repeated pause from overwriting the
-	/// recorded state.
+	/// bit clears; the recorded flag keeps a repeated pause from overwriting the recorded state.
 	/// </summary>
 	void OnPause(ushort pauses)
 	{
@@ -105,16 +105,18 @@ public class MoverBase : MonoBehaviour, IMover
 
 		if((pauses & (ushort)PauseManager.EntityMask.playerMover) > 0)
 		{
-			if(MoverTransform.IsAwake())
+			if(!recorded)
 			{
 				// Record before sleeping so velocity and body settings can be restored exactly on
 				// resume.
 				RecordMoverInfo();
+				recorded = true;
 				rigidbody2D.Sleep();
 			}
 		}
-		else if(MoverTransform.IsSleeping())
+		else if(recorded)
 		{
+			recorded = false;
 			rigidbody2D.WakeUp();
 			// Wake first, then restore, so the saved velocity is applied to an awake body.
 			RestoreMoverInfo();

@@ -20,7 +20,7 @@ public class SmoothStep
     public float Update()
     {
         if (PauseManager.IsPaused(PauseManager.EntityMask.Enemy))
-            return 0f;
+            return Mathf.SmoothStep(current, total, timePos / duration);
 
         timePos += Time.deltaTime;
 

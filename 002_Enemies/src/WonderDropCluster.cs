@@ -14,7 +14,7 @@ public class WonderDropCluster : PickupBase
 	protected override void Awake()
 	{
 		bool needHeart = Random.value <= heartChance;
-		for (int i = 0, ct = Random.Range(minDrops, maxDrops); i < ct; ++i)
+		for (int i = 0, ct = Random.Range(minDrops, maxDrops + 1); i < ct; ++i)
 		{
 			if (needHeart) 
 			{

@@ -105,6 +105,16 @@ namespace Game.Tests
 			Loop.Run(30);
 			Assert.True(body.transform.position.x > x + 0.4f);
 			Assert.True(anim.animator.enabled);
+
+			// A body that has come to rest and fallen asleep when a pause starts gets back its own settings, not an earlier pause's.
+			mover.Halt();
+			mover.SetGravity(0.5f);
+			Loop.Run(2);
+			body.GetComponent<Rigidbody2D>().Sleep();
+			PauseManager.PauseEntities(PauseManager.EntityMask.playerMover);
+			Loop.Run(2);
+			PauseManager.UnpauseAll();
+			Assert.Equal(0.5f, body.GetComponent<Rigidbody2D>().gravityScale);
 		}
 
 		static Entity MakeEntity(string name, Vector3 position, float health)
@@ -226,7 +236,20 @@ namespace Game.Tests
 			Loop.Run(4);
 			Assert.NotEqual(Color.grey, e.visibleSpriteAnim.sprite.color);
 			Loop.Run(30);
-			Assert.Equal(Color.grey, e.visibleSpriteAnim.sprite.color);
+			Assert.Equal(Color.white, e.visibleSpriteAnim.sprite.color);	// the flicker ends on its base colour
+		}
+
+		[Fact]
+		public void SmoothStepHoldsItsValueWhileEnemiesArePaused()
+		{
+			SmoothStep step = new SmoothStep();
+			step.StartSmoothStep(2f, 4f, 1f);
+			float value = 0f;
+			for (int i = 0; i < 30; i++) { Loop.Step(); value = step.Update(); }
+			Assert.InRange(value, 2.5f, 3.5f);
+			PauseManager.PauseEntities(PauseManager.EntityMask.Enemy);
+			Loop.Step();
+			Assert.Equal(value, step.Update());
 		}
 	}
 }

@@ -809,6 +809,8 @@ namespace Game.Tests
 			Assert.True(gate.on && gate.enabled);	// on from its timer's first frame
 			Assert.True(gate.laser.enabled && gate.beamSprite.enabled);
 			Assert.Equal(1000.5f, gate.dest.position.y, 3);	// the beam runs up its length: nothing above stops it
+			Assert.Equal(gate.beamWidth, ((BoxCollider2D)gate.laser).size.x, 3);	// each beam collider as wide as its own beam
+			Assert.Equal(gate.beamHotWidth, ((BoxCollider2D)gate.laserHot).size.x, 3);
 			Assert.Equal("On", gate.GetComponent<Animator>().currentState);
 			Loop.Run(65, 1f / 60f);	// its timer's frame 2, half a second a frame
 			Assert.False(gate.on);

@@ -170,6 +170,27 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void WorldStartElevatorRunsAHorizontalElevatorAlongItsTrack()
+		{
+			PlayerTests.Spawn();
+			SoundPlayer.LoadShared();
+			Timer.AttachToLateUpdate(SoundPlayer.PlayBuffer, true);
+			GameObject lift = new GameObject("Elevator");
+			lift.AddComponent<Rigidbody2D>().gravityScale = 0f;
+			ElevatorSequence elevator = lift.AddComponent<ElevatorSequence>();
+			elevator.startSFX = "Enemy_CrystalTower_shoot";
+			elevator.loopSFX = "Enemy_CrystalTower_Rise";
+			elevator.stopSFX = "Enemy_CrystalTower_destroy";
+			elevator.elevatorDirection = Direction.Horizontal;
+			elevator.backgrounds = new ElevatorSequence.ScrollingBackgroundInfo[0];
+			LevelInfo.instance.elevator = elevator;
+			Run(new EventList.ScriptedEvent { eventType = TypeOf<WorldStartElevator>() });
+			Loop.Run(90);
+			Assert.True(lift.transform.position.x < -0.5f);
+			Assert.Equal(0f, lift.transform.position.y);
+		}
+
+		[Fact]
 		public void FadeEventsFadeTheScreenAndTheMusicAndDropTheCurtain()
 		{
 			MusicPlayer.PlayMusic(Resources.Load("Prefabs/Music/Comic1") as GameObject, 0f);

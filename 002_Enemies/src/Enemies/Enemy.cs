@@ -780,9 +780,9 @@ namespace Enemies
 					Vector3 pos = PlayerSpawner.GetClosestPlayer(this.transform.position).m_physicsCharacter.baseCollider.center;
 					int lookDir = Math.Sign(pos.x - this.transform.position.x);
 					m_actor.SetLookDirection(lookDir);
-					// A tracking enemy turns its move direction to match its look direction. When
-					// lookDir is 0, moveSpeed drops to zero.
-					if (Mathf.Sign(this.moveSpeed) != lookDir)
+					// A tracking enemy turns its move direction to match its look direction; a
+					// lookDir of 0 keeps the direction it has.
+					if (lookDir != 0 && Mathf.Sign(this.moveSpeed) != lookDir)
 					{
 						this.moveSpeed = Mathf.Abs(this.moveSpeed) * lookDir;
 					}
