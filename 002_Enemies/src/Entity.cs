@@ -30,14 +30,9 @@ public class Entity : MonoBehaviour, IEntity {
 		attackDict = new Dictionary<string, Attack>();
 		for (int i = 0; i < attacks.Length; i++) {
 			attackDict.Add(attacks[i].attackName, attacks[i]);
-			// Harmful attacks skip this set-up, so their colliders keep whatever entity and
-			// enabled state they already have.
-			if(attacks[i].IsHarmful)
-				continue;
 			if(attacks[i].attackCollider) {
 				attacks[i].attackCollider.entity = this;
-				// Non-harmful attack colliders start disabled and are switched on only by the
-				// attack code.
+				// Attack colliders start disabled and are switched on only by the attack code.
 				attacks[i].attackCollider.collider2D.enabled = false;
 			}
 		}

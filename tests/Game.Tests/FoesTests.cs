@@ -1004,6 +1004,16 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void CycloneBotAtPointBlankHurtsThePlayerWithAShotThatComesOutInsideHim()
+		{
+			PlayerController player = Level();
+			Place<Enemies.CycloneBot>("CycloneBot", new Vector3(-0.8f, 0f, 0f));	// its fire point on the player
+			for (int i = 0; i < 60 * 3 && player.baseStats.health == 10f; i++) Loop.Step(1f / 60f);
+			Assert.True(Debug.Errors.Count == 0, string.Join("\n", Debug.Errors));
+			Assert.Equal(9f, player.baseStats.health);
+		}
+
+		[Fact]
 		public void KyuketsuMozuSlowsAlongItsCurveAsItSwoopsAtThePlayer()
 		{
 			Level();
