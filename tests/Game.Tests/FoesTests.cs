@@ -941,6 +941,8 @@ namespace Game.Tests
 			Assert.True(gate.on && gate.enabled);	// on from its timer's first frame
 			Assert.True(gate.laser.enabled && gate.beamSprite.enabled);
 			Assert.Equal(1000.5f, gate.dest.position.y, 3);	// the beam runs up its length: nothing above stops it
+			Assert.Equal(gate.beamWidth, ((BoxCollider2D)gate.laser).size.x, 3);	// each beam collider as wide as its own beam
+			Assert.Equal(gate.beamHotWidth, ((BoxCollider2D)gate.laserHot).size.x, 3);
 			Assert.Equal("On", gate.GetComponent<Animator>().currentState);
 			Loop.Run(65, 1f / 60f);	// its timer's frame 2, half a second a frame
 			Assert.False(gate.on);
@@ -1131,6 +1133,16 @@ namespace Game.Tests
 			Assert.Equal(-2, anim.GetInteger("Horizontal"));	// the player is level with it
 			Assert.Equal(-1, bot.ahk.GetLookDirection());	// to its left
 			Loop.Run(60 * 3, 1f / 60f);	// its first shot went the way it faced before it aimed; the next goes at the player
+			Assert.Equal(9f, player.baseStats.health);
+		}
+
+		[Fact]
+		public void CycloneBotAtPointBlankHurtsThePlayerWithAShotThatComesOutInsideHim()
+		{
+			PlayerController player = Level();
+			Place<Enemies.CycloneBot>("CycloneBot", new Vector3(-0.8f, 0f, 0f));	// its fire point on the player
+			for (int i = 0; i < 60 * 3 && player.baseStats.health == 10f; i++) Loop.Step(1f / 60f);
+			Assert.True(Debug.Errors.Count == 0, string.Join("\n", Debug.Errors));
 			Assert.Equal(9f, player.baseStats.health);
 		}
 
