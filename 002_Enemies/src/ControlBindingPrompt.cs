@@ -109,7 +109,7 @@ public class ControlBindingPrompt : UIWindow
         MainMenu menu = GameUI.instance as MainMenu;
         menu.OpenWindow("InputPCWindow");
         menu.activeWindow = menu.GetWindow("InputPCWindow");
-        (menu.optionsInputWindow as OptionsInputWindow).SetInputNames();
+        (menu.activeWindow as InputPCMenu).SetInputNames();
 
 
         CloseWindow();

@@ -423,6 +423,7 @@ namespace Game.Tests
 			Assert.Equal("InputPCWindow/InputButton0", Selected(menu));
 			InputPCMenu window = (InputPCMenu)menu.activeWindow;
 			Assert.Equal("Q", window.activeSettings.GetBindingName(InputAction.Left));
+			Assert.Contains(">Q<", Label(menu, "InputLabel0"));	// its label shows the new key
 			Assert.Equal(window.activeSettings.GetExternal(), SaveManager.Load(window.activeSettings.GenerateKey()));
 			// Back from the prompt, the next binding can be edited too.
 			Press(KeyCode.DownArrow);
