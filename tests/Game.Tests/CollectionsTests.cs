@@ -21,11 +21,14 @@ namespace Game.Tests
 			base.Dispose();
 		}
 
-		protected void BootToMainMenu()
+		/// <param name="placed">run once the Menu scene's objects are placed, before their first frame</param>
+		protected void BootToMainMenu(System.Action placed = null)
 		{
 			Loop.SceneLoaded = scene =>
 			{
-				if (scene == "Menu") new GameObject("MenuStarter").AddComponent<MenuStarter>();
+				if (scene != "Menu") return;
+				new GameObject("MenuStarter").AddComponent<MenuStarter>();
+				if (placed != null) placed();
 			};
 			new GameObject("UI Controller").AddComponent<UIController>();
 			Application.LoadLevel("Menu");
@@ -97,20 +100,8 @@ namespace Game.Tests
 		public void PagingRightOnAFullLastPageStaysOnIt()
 		{
 			GameCollection.AddCollection(GameCollection.CollectionType.Art, "C21_COMIC001");
-			Loop.SceneLoaded = scene =>
-			{
-				if (scene != "Menu") return;
-				new GameObject("MenuStarter").AddComponent<MenuStarter>();
-				// Two rows of four: the eight pieces of the master list fill one page exactly.
-				((SubCollectionsWindow)GameUI.instance.GetWindow("CollectionsArtWindow")).collectionRows = 2;
-			};
-			new GameObject("UI Controller").AddComponent<UIController>();
-			Application.LoadLevel("Menu");
-			Loop.Run(2);
-			menu = (MainMenu)GameUI.instance;
-			Loop.Run(100);
-			Press(KeyCode.Return);
-			Loop.Run(600);
+			// Two rows of four: the eight pieces of the master list fill one page exactly.
+			BootToMainMenu(() => ((SubCollectionsWindow)GameUI.instance.GetWindow("CollectionsArtWindow")).collectionRows = 2);
 			Press(KeyCode.DownArrow);
 			Press(KeyCode.DownArrow);
 			Press(KeyCode.Return);

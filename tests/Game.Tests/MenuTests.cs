@@ -318,8 +318,7 @@ namespace Game.Tests
 			// The mouse leaves the resolution slider untouched.
 			foreach (string id in new[] { "UseFullScreenButton", "ApplyButton" })
 			{
-				Input.SetMouse(GameUI.display.WorldToScreenPoint(((Component)((UIWindow)menu.activeWindow).GetButton(id)).transform.position));
-				Press(KeyCode.Mouse0);
+				Click((UIWindow)menu.activeWindow, id);
 			}
 			Assert.True(Screen.fullScreen);
 			Assert.Equal(1280, Screen.width);
@@ -405,14 +404,28 @@ namespace Game.Tests
 			Assert.Equal("OptionsWindow", ((UIWindow)menu.activeWindow).ID);
 		}
 
-		[Fact]
-		public void ThePCInputMenuBindsTheNextKeyToTheChosenDeviceAndSavesIt()
+		/// <summary>Main menu, then the PC input window, opened as the binding prompt opens it (no menu entry leads there).</summary>
+		static InputPCMenu OpenPCInputWindow(out MainMenu menu)
 		{
-			MainMenu menu = BootToMainMenu();
+			menu = BootToMainMenu();
 			menu.menuState = 10;
 			menu.OpenWindow("InputPCWindow");
 			menu.activeWindow = menu.GetWindow("InputPCWindow");
 			Loop.Step();
+			return (InputPCMenu)menu.activeWindow;
+		}
+
+		/// <summary>A mouse click on the window's button.</summary>
+		static void Click(UIWindow window, string id)
+		{
+			Input.SetMouse(GameUI.display.WorldToScreenPoint(((Component)window.GetButton(id)).transform.position));
+			Press(KeyCode.Mouse0);
+		}
+
+		[Fact]
+		public void ThePCInputMenuBindsTheNextKeyToTheChosenDeviceAndSavesIt()
+		{
+			InputPCMenu window = OpenPCInputWindow(out MainMenu menu);
 			Assert.Equal("InputPCWindow/KeyboardButton", Selected(menu));
 			Press(KeyCode.Return);
 			Assert.Equal("InputPCWindow/InputButton0", Selected(menu));
@@ -421,7 +434,6 @@ namespace Game.Tests
 			Press(KeyCode.Q);
 			Loop.Run(2);
 			Assert.Equal("InputPCWindow/InputButton0", Selected(menu));
-			InputPCMenu window = (InputPCMenu)menu.activeWindow;
 			Assert.Equal("Q", window.activeSettings.GetBindingName(InputAction.Left));
 			Assert.Contains(">Q<", Label(menu, "InputLabel0"));	// its label shows the new key
 			Assert.Equal(window.activeSettings.GetExternal(), SaveManager.Load(window.activeSettings.GenerateKey()));
@@ -439,15 +451,9 @@ namespace Game.Tests
 		public void ThePCInputMenuSelectsAPadShownAfterAnEmptySlot()
 		{
 			Input.joystickNames = new[] { "", "Controller (XBOX 360 For Windows)" };
-			MainMenu menu = BootToMainMenu();
-			menu.menuState = 10;
-			menu.OpenWindow("InputPCWindow");
-			menu.activeWindow = menu.GetWindow("InputPCWindow");
-			Loop.Step();
-			InputPCMenu window = (InputPCMenu)menu.activeWindow;
+			InputPCMenu window = OpenPCInputWindow(out MainMenu menu);
 			Assert.False(((Component)window.GetButton("Controller0Button")).gameObject.activeSelf);
-			Input.SetMouse(GameUI.display.WorldToScreenPoint(((Component)window.GetButton("Controller1Button")).transform.position));
-			Press(KeyCode.Mouse0);
+			Click(window, "Controller1Button");
 			Assert.Equal("InputPCWindow/InputButton0", Selected(menu));
 			Assert.Equal(ControllerType.Xbox360, window.activeSettings.controllerType);
 		}
@@ -455,17 +461,7 @@ namespace Game.Tests
 		[Fact]
 		public void ThePCInputMenuResetsAndSwitchesPlayersBeforeAndAfterADeviceIsChosen()
 		{
-			MainMenu menu = BootToMainMenu();
-			menu.menuState = 10;
-			menu.OpenWindow("InputPCWindow");
-			menu.activeWindow = menu.GetWindow("InputPCWindow");
-			Loop.Step();
-			InputPCMenu window = (InputPCMenu)menu.activeWindow;
-			void Click(string id)
-			{
-				Input.SetMouse(GameUI.display.WorldToScreenPoint(((Component)window.GetButton(id)).transform.position));
-				Press(KeyCode.Mouse0);
-			}
+			InputPCMenu window = OpenPCInputWindow(out MainMenu menu);
 			// Before any device is chosen: a confirmed reset, then a player switch.
 			Press(KeyCode.DownArrow);
 			Assert.Equal("InputPCWindow/ResetButton", Selected(menu));
@@ -474,19 +470,19 @@ namespace Game.Tests
 			Press(KeyCode.Return);
 			Assert.Empty(Debug.Errors);
 			Assert.Equal("InputPCWindow/KeyboardButton", Selected(menu));
-			Click("PlayerButton");
+			Click(window, "PlayerButton");
 			Assert.Empty(Debug.Errors);
 			Assert.Contains(">Player 2<", Label(menu, "SwitchPlayerLabel"));
 			// Player two binds Q on the keyboard; each switch then shows that player's binding for it.
-			Click("KeyboardButton");
+			Click(window, "KeyboardButton");
 			Assert.Equal("InputPCWindow/InputButton0", Selected(menu));
 			Press(KeyCode.Return);
 			Press(KeyCode.Q);
 			Loop.Run(2);
-			Click("PlayerButton");
+			Click(window, "PlayerButton");
 			Assert.Contains(">Player 1<", Label(menu, "SwitchPlayerLabel"));
 			Assert.Contains(">Button7<", Label(menu, "InputLabel0"));
-			Click("PlayerButton");
+			Click(window, "PlayerButton");
 			Assert.Contains(">Player 2<", Label(menu, "SwitchPlayerLabel"));
 			Assert.Contains(">Q<", Label(menu, "InputLabel0"));
 		}

@@ -142,10 +142,9 @@ namespace Game.Tests
 			}
 		}
 
-		[Fact]
-		public void WorldEventsSetBoundsAndCheckpointRunTheElevatorAndEndTheLevel()
+		/// <summary>The level's elevator, with its sounds, as the level's LevelInfo holds it.</summary>
+		static ElevatorSequence Elevator()
 		{
-			PlayerController player = PlayerTests.Spawn();
 			SoundPlayer.LoadShared();
 			Timer.AttachToLateUpdate(SoundPlayer.PlayBuffer, true);
 			GameObject lift = new GameObject("Elevator");
@@ -156,6 +155,15 @@ namespace Game.Tests
 			elevator.stopSFX = "Enemy_CrystalTower_destroy";
 			elevator.backgrounds = new ElevatorSequence.ScrollingBackgroundInfo[0];
 			LevelInfo.instance.elevator = elevator;
+			return elevator;
+		}
+
+		[Fact]
+		public void WorldEventsSetBoundsAndCheckpointRunTheElevatorAndEndTheLevel()
+		{
+			PlayerController player = PlayerTests.Spawn();
+			ElevatorSequence elevator = Elevator();
+			GameObject lift = elevator.gameObject;
 			EventList list = Run(
 				new EventList.ScriptedEvent { eventType = TypeOf<WorldSetBoundaries>(), value2 = new Vector2(5f, 20f) },
 				new EventList.ScriptedEvent { eventType = TypeOf<WorldCheckpoint>(), value2 = new Vector2(7f, 1f) },
@@ -181,21 +189,12 @@ namespace Game.Tests
 		public void WorldStartElevatorRunsAHorizontalElevatorAlongItsTrack()
 		{
 			PlayerTests.Spawn();
-			SoundPlayer.LoadShared();
-			Timer.AttachToLateUpdate(SoundPlayer.PlayBuffer, true);
-			GameObject lift = new GameObject("Elevator");
-			lift.AddComponent<Rigidbody2D>().gravityScale = 0f;
-			ElevatorSequence elevator = lift.AddComponent<ElevatorSequence>();
-			elevator.startSFX = "Enemy_CrystalTower_shoot";
-			elevator.loopSFX = "Enemy_CrystalTower_Rise";
-			elevator.stopSFX = "Enemy_CrystalTower_destroy";
+			ElevatorSequence elevator = Elevator();
 			elevator.elevatorDirection = Direction.Horizontal;
-			elevator.backgrounds = new ElevatorSequence.ScrollingBackgroundInfo[0];
-			LevelInfo.instance.elevator = elevator;
 			Run(new EventList.ScriptedEvent { eventType = TypeOf<WorldStartElevator>() });
 			Loop.Run(90);
-			Assert.True(lift.transform.position.x < -0.5f);
-			Assert.Equal(0f, lift.transform.position.y);
+			Assert.True(elevator.transform.position.x < -0.5f);
+			Assert.Equal(0f, elevator.transform.position.y);
 		}
 
 		[Fact]
