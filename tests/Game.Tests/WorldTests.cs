@@ -248,6 +248,7 @@ namespace Game.Tests
 		public void SoundEventsPlayTheirSoundsAndKillFXRemovesTheEffect()
 		{
 			SoundPlayer.LoadShared();
+			SoundPlayer.LoadLevel();	// as a level's start does
 			Timer.AttachToLateUpdate(SoundPlayer.PlayBuffer, true);
 			GameObject fx = new GameObject("Sparkles");
 			EventList list = Run(
