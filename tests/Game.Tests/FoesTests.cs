@@ -764,15 +764,21 @@ namespace Game.Tests
 
 		// ---- Projectiles ----
 
+		/// <summary>A turret at (5, 1) with its muzzle and a pattern spawner of its own settings.</summary>
+		static ProjectilePatternSpawner Turret(out GameObject muzzle)
+		{
+			var turret = new GameObject("Turret");
+			turret.transform.position = new Vector3(5f, 1f, 0f);
+			muzzle = Child(turret, "Muzzle");
+			return turret.AddComponent<ProjectilePatternSpawner>();
+		}
+
 		[Fact]
 		public void PatternSpawnerFiresAShotThatHitsThePlayer()
 		{
 			PlayerController player = Level();
-			var turret = new GameObject("Turret");
-			turret.transform.position = new Vector3(5f, 1f, 0f);
-			var muzzle = Child(turret, "Muzzle");
+			var spawner = Turret(out GameObject muzzle);
 			muzzle.transform.rotation = Quaternion.Euler(0f, 0f, 90f);	// up points left, at the player
-			var spawner = turret.AddComponent<ProjectilePatternSpawner>();
 			spawner.isAttacking = false;
 			spawner.spawnPattern = new[] { new ProjectilePatternSpawner.ProjectilePattern {
 				spawners = new[] { new ProjectilePatternSpawner.ProjectileSpawner {
@@ -821,10 +827,7 @@ namespace Game.Tests
 		public void PatternSpawnerWaitsForItsAttackAimsAtThePlayerStopsWhenSuspendedAndChainsAdditivePatternsOnce()
 		{
 			Level();
-			var turret = new GameObject("Turret");
-			turret.transform.position = new Vector3(5f, 1f, 0f);
-			var muzzle = Child(turret, "Muzzle");
-			var spawner = turret.AddComponent<ProjectilePatternSpawner>();	// its own settings: attacking, no auto-run
+			var spawner = Turret(out GameObject muzzle);	// its own settings: attacking, no auto-run
 			spawner.spawnPattern = new[] { Pattern(muzzle, 1f, false, ProjectilePatternSpawner.ProjectilePattern.PatternBehavior.Target) };
 			var shots = new System.Collections.Generic.HashSet<Projectile>();
 			RunCounting(shots, 30);
@@ -842,7 +845,7 @@ namespace Game.Tests
 			RunCounting(shots, 70);
 			Assert.Equal(6, shots.Count);	// the four volleys of one pattern, no second pattern beside it
 
-			spawner.spawnPattern = new[] { Pattern(muzzle, 0f, true), Pattern(Child(turret, "Second"), 0f, true) };
+			spawner.spawnPattern = new[] { Pattern(muzzle, 0f, true), Pattern(Child(spawner.gameObject, "Second"), 0f, true) };
 			spawner.Attack();
 			RunCounting(shots, 5);
 			Assert.Equal(6 + 2, shots.Count);	// each additive pattern once, side by side
@@ -853,10 +856,7 @@ namespace Game.Tests
 		public void PatternSpawnerOnAutoRunWithNoCooldownStartsItsNextPatternAtOnce()
 		{
 			Level();
-			var turret = new GameObject("Turret");
-			turret.transform.position = new Vector3(5f, 1f, 0f);
-			var muzzle = Child(turret, "Muzzle");	// up, away from the player
-			var spawner = turret.AddComponent<ProjectilePatternSpawner>();
+			var spawner = Turret(out GameObject muzzle);	// its muzzle up, away from the player
 			spawner.autoRun = true;
 			spawner.spawnPattern = new[] { Pattern(muzzle, 0.5f) };
 			var shots = new System.Collections.Generic.HashSet<Projectile>();
