@@ -1,7 +1,4 @@
 using UnityEngine;
-using Component = UnityEngine.Component;
-using System.ComponentModel;
-using System.Collections.Generic;
 
 
 /// <summary>
@@ -16,7 +13,6 @@ public class GrayscaleEffect : ImageEffectBase
 	#endregion
 
 	public static GrayscaleEffect Instance;
-	public static GrayscaleEffect instance { get { return Instance; } }
 
 	#region Serialize Variables
 

@@ -32,7 +32,7 @@ public class PauseHandler : MonoBehaviour {
         if (cInput.GetButtonDown("Pause1") || cInput.GetButtonDown("Pause2") || Input.GetKeyDown(KeyCode.Escape)) {
             if (!CheckPauseMenus()) {
                 if (PauseManager.IsPaused(PauseManager.EntityMask.AllEntities)) {
-                    GrayscaleEffect.instance.FadeOut();
+                    GrayscaleEffect.Instance.FadeOut();
                     PauseManager.UnpauseAll();
                     // Unpausing puts back the partial pause mask that was active before the full
                     // pause, rather than leaving everything running.

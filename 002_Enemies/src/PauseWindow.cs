@@ -20,7 +20,7 @@ public class PauseWindow : UIWindow
 			MomoInput.isMenuOpen = true;
 		
 		// Fades the greyscale effect in on open; ReturnToGame fades it out again.
-		GrayscaleEffect.instance.FadeIn();
+		GrayscaleEffect.Instance.FadeIn();
 		
 		string resumeButton = "ResumeGameButton";
 		string optionsButton = "OptionsButton";
@@ -93,7 +93,7 @@ public class PauseWindow : UIWindow
 	/// </summary>
 	public void ReturnToGame()
 	{
-		GrayscaleEffect.instance.FadeOut();
+		GrayscaleEffect.Instance.FadeOut();
 
 		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 				

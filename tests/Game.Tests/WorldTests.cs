@@ -680,13 +680,13 @@ namespace Game.Tests
 			cam.AddComponent<Camera>();
 			GrayscaleEffect effect = cam.AddComponent<GrayscaleEffect>();
 			Assert.False(effect.enabled);
-			GrayscaleEffect.instance.FadeIn();
+			GrayscaleEffect.Instance.FadeIn();
 			Loop.Run(15);
 			Assert.InRange(effect.Ratio, 0.2f, 0.8f);
 			Loop.Run(20);
 			Assert.Equal(1f, effect.Ratio);
 			Assert.True(effect.enabled);
-			GrayscaleEffect.instance.FadeOut();
+			GrayscaleEffect.Instance.FadeOut();
 			Loop.Run(35);
 			Assert.Equal(0f, effect.Ratio);
 			Assert.False(effect.enabled);
