@@ -129,7 +129,7 @@ static class Program
 		Console.WriteLine("[" + after + "] frame " + Time.frameCount + ", scene " + Application.loadedLevelName + ", UI " + state
 			+ ", windows: " + (open.Count > 0 ? string.Join(" ", open) : "-") + ", selected: " + selected);
 		if (!PlayerSpawner.PlayerExists) return;
-		foreach (PlayerController p in new[] { PlayerSpawner.player, PlayerSpawner.player2 })
+		foreach (PlayerController p in new[] { PlayerSpawner.Momoko, PlayerSpawner.MomoMom })
 			if (p != null)
 				Console.WriteLine("  player " + p.playerID + ": x " + p.transform.position.x.ToString("0.00") + " y " + p.transform.position.y.ToString("0.00")
 					+ ", health " + p.baseStats.health + "/" + p.baseStats.maxHealth + ", " + p._playerState

@@ -25,19 +25,6 @@ public class AmazonaEnemy : BossEnemy
 
   public GameObject deathSource;
 
-  // Names the Amazona files use for the members above and the entity's components. She dashes
-  // to the centre (bottom) anchor and faces right only at the left (top) one.
-  public GameObject targetAnchor { get { return nextAnchor; } set { nextAnchor = value; } }
-  public GameObject bottomAnchor { get { return anchorCenter; } }
-  public GameObject topAnchor { get { return anchorLeft; } }
-  public Transform firePoint { get { return projectileSpawnPoint; } }
-  public Transform _transformObject { get { return projectileSpawnPoint; } }
-  public bool shoot { get { return fireCheck; } set { fireCheck = value; } }
-  public bool canSpawn { get { return fireCheck; } }
-  AnimatorBase animationController { get { return animatorBase; } }
-  AnimatorBase animationEvents { get { return animatorBase; } }
-  MoverBase entityBox { get { return moverBase; } }
-
   protected override void Awake()
   {
     base.Awake();
@@ -52,8 +39,8 @@ public class AmazonaEnemy : BossEnemy
     GetComponent<LookerBase>().SetLookDirection(-1);
     currentAnchor = anchorRight;
 
-    fsm.RegisterIdleState(AmazonaStates.IdleTag);
-    animationController.SetFloat("Robo", 0);
+    fsm.RegisterIdleState(AmazonaStates.Idle);
+    animatorBase.SetFloat("Robo", 0);
 
     // Resets the shared static sound table to this boss's entries.
     AmazonaSounds.SetupAmazona();
@@ -62,12 +49,12 @@ public class AmazonaEnemy : BossEnemy
   protected override void Start()
   {
     base.Start();
-    this.ChangeState(AmazonaStates.AIInitial);
+    this.ChangeState(AmazonaStates.Intro);
 
     // Snaps horizontally to the starting anchor; height is kept.
     transform.setX(currentAnchor.transform.position.x);
-    animationEvents.RegisterForAnimationEvent("AllowShot", AllowShot);
-    animationEvents.RegisterForAnimationEvent("PlaySwordSwipe", PlaySwordSwipe);
+    animatorBase.RegisterForAnimationEvent("AllowShot", AllowShot);
+    animatorBase.RegisterForAnimationEvent("PlaySwordSwipe", PlaySwordSwipe);
   }
 
   protected override void TakeDamage(float damage)
@@ -76,11 +63,11 @@ public class AmazonaEnemy : BossEnemy
     // Every hit deals exactly 1 damage, whatever the attack's strength.
     damage = 1f;
 
-    // No damage during the RockTrap state, though the hit voice above still plays.
-    if (fsm.GetCurrentState().GetType().ToString() == AmazonaStates.RockTrap)
+    // No damage during the Defeated state, though the hit voice above still plays.
+    if (fsm.GetCurrentState().GetType().ToString() == AmazonaStates.Defeated)
       return;
 
-    Animator fAnimator = animationController.Animator;
+    Animator fAnimator = animatorBase._animator;
 
     // Hits landing while the getHit animation plays are ignored, giving a short invulnerability
     // window.
@@ -88,7 +75,7 @@ public class AmazonaEnemy : BossEnemy
     {
       // Damage applies if the entity box allows it or more than 1 HP remains; the flash and sound
       // play either way.
-      if (entityBox.CanTakeDamage || baseStats.currentHp > 1)
+      if (moverBase.CanTakeDamage || baseStats.health > 1)
         base.TakeDamage(damage);
       
         StartFlash(Color.red, DAMAGE_FLASH_TIME);
@@ -99,16 +86,16 @@ public class AmazonaEnemy : BossEnemy
 
   protected override void Die()
   {
-    // Death is ignored while already in RockTrap, so the death sequence starts only once.
-    if (fsm.GetCurrentState().GetType().ToString() == AmazonaStates.RockTrap)
+    // Death is ignored while already Defeated, so the death sequence starts only once.
+    if (fsm.GetCurrentState().GetType().ToString() == AmazonaStates.Defeated)
       return;
     
-    if (entityBox.CanTakeDamage)
+    if (moverBase.CanTakeDamage)
     {
-      isDying = true;
+      Dead = true;
       vfx.StopDashTrail();
       vfx.StartDeath();
-      this.ChangeState(AmazonaStates.RockTrap);
+      this.ChangeState(AmazonaStates.Defeated);
     }
 
     RemoveMeter();
@@ -128,13 +115,13 @@ public class AmazonaEnemy : BossEnemy
 
   private void StartFlash(Color color, float time)
   {
-    animationController.SetFlash(color, time);
+    animatorBase.SetFlash(color, time);
   }
 
   private void StopFlash()
   {
-    if (animationEvents != null)
-      animationController.StopFlash();
+    if (animatorBase != null)
+      animatorBase.StopFlash();
   }
 
   /// <summary>
@@ -162,7 +149,7 @@ public class AmazonaEnemy : BossEnemy
   public Vector3 LimitShotAngle(Vector3 shotDir)
   {
     //Gets a sprite-direction-based Vector, which is the Vector to the right or to the left
-    Vector3 finalDir = Looker.IsLookingLeft() ? new Vector3(-1, 0, 0) : new Vector3(1, 0, 0);
+    Vector3 finalDir = lookerBase.IsLookingLeft() ? new Vector3(-1, 0, 0) : new Vector3(1, 0, 0);
     // Forward is 180 degrees when facing left and 0 when facing right.
     float vForwardsAngle = Mathf.Atan2(finalDir.y, finalDir.x) * Mathf.Rad2Deg;
     float totalAngle = Vector3.Angle(finalDir, shotDir);
@@ -194,6 +181,6 @@ public class AmazonaEnemy : BossEnemy
   private void PlaySwordSwipe()
   {
     vfx.StartSwordSwipe();
-    GameCamera.Instance.ShakeScreen(0.2f, 1.0f);
+    GameCamera.instance.ShakeScreen(0.2f, 1.0f);
   }
 }

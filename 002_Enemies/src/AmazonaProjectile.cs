@@ -29,7 +29,7 @@ public class AmazonaProjectile : Projectile
   protected override void TakeDamage(float damage)
   {
     //Instantiate vfx
-    PickupSpawner.SpawnPickups(hitBox.baseCollider.center, DropTypes.WonderDrops);
+    PickupSpawner.SpawnPickups(movement.baseCollider.center, DropTypes.WonderDrops);
     VfxHelper.StartVfx(bulletDeath, transform.position, 0);
     base.TakeDamage(damage);
   }
@@ -40,7 +40,7 @@ public class AmazonaProjectile : Projectile
     // Raises the impact effect 0.2 units so it isn't buried in the ground.
     groundHitPos.y += 0.2f;
     VfxHelper.StartVfx(attacks[0].hitPrefab, groundHitPos, 0);
-    PickupSpawner.SpawnPickups(hitBox.baseCollider.center, DropTypes.WonderDrops);
+    PickupSpawner.SpawnPickups(movement.baseCollider.center, DropTypes.WonderDrops);
     base.GroundHit();
   }
 }

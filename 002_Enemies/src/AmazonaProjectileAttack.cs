@@ -4,17 +4,17 @@ public class AmazonaProjectileAttack : ProjectileAttack
 {
   public override void FireAttack(ProxyCollider col)
   {
-    if (col.entity.HitByAttack(attacks, _id))
+    if (col.entity.HitByAttack(currentAttack, AttackingEntity))
     {
       // With a cooldown the entity is recorded as hit; a zero cooldown leaves it unrecorded.
-      if (attacks.attackStats.cooldown > 0f)
-        hitEntities.Add(col.entity.GetInstanceID());
+      if (currentAttack.attackStats.cooldown > 0f)
+        entitiesHit.Add(col.entity.GetInstanceID());
       GameObject vfxOverride = col.entity.GetOverrideHitPrefab();
-      if (attacks.hitPrefab || vfxOverride)
+      if (currentAttack.hitPrefab || vfxOverride)
       {
         // Narrows the projectile's bounds to the overlap with the target, so the effect appears
         // inside the contact area.
-        Rect bounds = enemyBox.bounds;
+        Rect bounds = attackCollider.bounds;
         if (col.bounds.xMin > bounds.xMin)
           bounds.xMin = col.bounds.xMin;
 
@@ -28,13 +28,13 @@ public class AmazonaProjectileAttack : ProjectileAttack
           bounds.yMax = col.bounds.yMax;
 
         // The target's override wins over the attack's own hit prefab.
-        GameObject hitVfx = (vfxOverride) ? vfxOverride : attacks.hitPrefab;
+        GameObject hitVfx = (vfxOverride) ? vfxOverride : currentAttack.hitPrefab;
 
         Vector2 vfxPos = new Vector2(Random.Range(bounds.xMin, bounds.xMax),
                                      Random.Range(bounds.yMin, bounds.yMax));
         GameObject obj = Instantiate(hitVfx, vfxPos, Quaternion.identity) as GameObject;
         // The effect lives for the cooldown but at least half a second.
-        Destroy(obj, Mathf.Max(attacks.attackStats.cooldown, 0.5f));
+        Destroy(obj, Mathf.Max(currentAttack.attackStats.cooldown, 0.5f));
       }
     }
   }

@@ -7,8 +7,6 @@ using UnityEngine;
 public class AmazonaSlice : Projectile {
 	public GameObject effect;
 	public bool mirror;
-	public bool flip { get { return mirror; } set { mirror = value; } }
-	public bool rotateGraphic { get { return mirror; } set { mirror = value; } }
 	private GameObject vfx;
 	
 	protected override void Awake() {

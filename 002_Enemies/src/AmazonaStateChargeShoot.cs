@@ -37,7 +37,7 @@ public class AmazonaStateChargeShoot : BossState {
     
     protected override void Awake() {
         base.Awake();
-        enemy = model as AmazonaEnemy;
+        enemy = _theBossEntity as AmazonaEnemy;
     }
     
     protected override void Update() {
@@ -64,79 +64,79 @@ public class AmazonaStateChargeShoot : BossState {
 	
     
     private void OnEnable() {
-        time = 0f;
+        _time = 0f;
         paused = false;
         StartChargeAntic();
     }
     
     private void StartChargeAntic () {
         stage = Stage.ChargeAntic;
-        animator.SetTrigger("OnDashAntic");
-        ((AmazonaVfx)vfx).StartDashAntic();
+        _animator.SetTrigger("OnDashAntic");
+        ((AmazonaVfx)_vfxHelper).StartDashAntic();
         CreateTimer(0.55f, () => {
 			StartCharge();
 		});
     }
     
     private void StartCharge () {
-        time = 0f;
+        _time = 0f;
         // The current anchor is saved so the jump can return to it after the dash.
         landPoint = enemy.currentAnchor;
-        enemy.targetAnchor = enemy.bottomAnchor;
-        animator.SetTrigger("OnDash");
+        enemy.nextAnchor = enemy.anchorCenter;
+        _animator.SetTrigger("OnDash");
         stage = Stage.Charge;
-        ((AmazonaVfx)vfx).StartDashTrail();
+        ((AmazonaVfx)_vfxHelper).StartDashTrail();
         AmazonaSounds.PlaySound( AmazonaSounds.Actions.Dash );
-        GameCamera.Instance.ShakeScreen(0.2f, 1f);
+        GameCamera.instance.ShakeScreen(0.2f, 1f);
     }
 
     private void UpdateCharge () {
-        Vector2 pos = owner.transform.position;
+        Vector2 pos = _bossObject.transform.position;
         // She moves at a fixed speed toward the anchor; the sign only picks the direction.
-        pos.x = owner.transform.position.x + Mathf.Sign(enemy.targetAnchor.transform.position.x - owner.transform.position.x) * chargeSpeed * Time.deltaTime;
-        body.SetPosition( pos );
+        pos.x = _bossObject.transform.position.x + Mathf.Sign(enemy.nextAnchor.transform.position.x - _bossObject.transform.position.x) * chargeSpeed * Time.deltaTime;
+        _mover.SetPosition( pos );
         // The 0.2 margin stops her overshooting at high speed; at 10 units/s and 60 fps one frame
         // moves her about 0.17.
-        if ( Mathf.Abs(enemy.targetAnchor.transform.position.x - owner.transform.position.x) <= 0.2f ) {
+        if ( Mathf.Abs(enemy.nextAnchor.transform.position.x - _bossObject.transform.position.x) <= 0.2f ) {
             StartSlowDown();
         }
     }
     
     private void StartSlowDown () {
-        time = 0f;
-        animator.SetTrigger("OnGround");
+        _time = 0f;
+        _animator.SetTrigger("OnGround");
         stage = Stage.SlowDown;
-        ((AmazonaVfx)vfx).StopDashTrail();
-        ((AmazonaVfx)vfx).StartDashSkid();
-        GameCamera.Instance.ShakeScreen(0.2f, 1f);
+        ((AmazonaVfx)_vfxHelper).StopDashTrail();
+        ((AmazonaVfx)_vfxHelper).StartDashSkid();
+        GameCamera.instance.ShakeScreen(0.2f, 1f);
     }
     
     private void UpdateSlowDown() {
-        Vector2 pos = owner.transform.position;
+        Vector2 pos = _bossObject.transform.position;
         // Lerp with time as t covers more of the remaining gap each frame, and the whole gap once
         // time reaches 1.
-        pos.x = Mathf.Lerp( owner.transform.position.x, enemy.targetAnchor.transform.position.x, time );
-        body.SetPosition( pos );
+        pos.x = Mathf.Lerp( _bossObject.transform.position.x, enemy.nextAnchor.transform.position.x, _time );
+        _mover.SetPosition( pos );
         // She has to both reach the anchor and skid for at least 0.5 s before she snaps into place
         // and jumps.
-        if ( ( Mathf.Abs(enemy.targetAnchor.transform.position.x - owner.transform.position.x) <= 0.01f ) && ( time >= 0.5f ) ) {
-            owner.transform.setX( enemy.targetAnchor.transform.position.x );
+        if ( ( Mathf.Abs(enemy.nextAnchor.transform.position.x - _bossObject.transform.position.x) <= 0.01f ) && ( _time >= 0.5f ) ) {
+            _bossObject.transform.setX( enemy.nextAnchor.transform.position.x );
             StartJumpLoad();
         }
     }
     
     private void DoShot() {
-        Vector3 position = enemy.firePoint.transform.position;
+        Vector3 position = enemy.projectileSpawnPoint.transform.position;
         var shot = Instantiate( bullet, position, Quaternion.identity) as GameObject;
         // The shot aims 1.5 units above the farthest player's origin.
-        Transform target = PlayerSpawner.GetFurthestPlayer( owner.transform.position ).transform;
+        Transform target = PlayerSpawner.GetFurthestPlayer( _bossObject.transform.position ).transform;
         Vector3 targetPosition = target.position + new Vector3( 0f, 1.5f, 0f );
         Vector3 headingPos = (targetPosition - shot.transform.position).normalized;
         // The aim direction is clamped before speed is applied, so the bullet travels at
         // bulletSpeed whatever the angle.
-        headingPos = (model as AmazonaEnemy).LimitShotAngle( headingPos );
+        headingPos = (_theBossEntity as AmazonaEnemy).LimitShotAngle( headingPos );
         shot.rigidbody2D.velocity = headingPos * bulletSpeed;
-        ((AmazonaVfx)vfx).StartBulletFire( position );
+        ((AmazonaVfx)_vfxHelper).StartBulletFire( position );
         AmazonaSounds.PlaySound( AmazonaSounds.Actions.Shoot );
         PauseShot();
     }
@@ -157,13 +157,13 @@ public class AmazonaStateChargeShoot : BossState {
     }
 
     private void StartJumpLoad () {
-       enemy.targetAnchor = landPoint;
-       animator.SetTrigger("OnJump");
+       enemy.nextAnchor = landPoint;
+       _animator.SetTrigger("OnJump");
        stage = Stage.JumpLoad;
-       startPoint = owner.transform.position;
+       startPoint = _bossObject.transform.position;
        // The jump lasts as long as it takes to cross the horizontal gap, for example 10 units at
        // jumpSpeed 10 is 1 s.
-       jumpTime = Mathf.Abs( enemy.targetAnchor.transform.position.x - startPoint.x ) / jumpSpeed;
+       jumpTime = Mathf.Abs( enemy.nextAnchor.transform.position.x - startPoint.x ) / jumpSpeed;
        // The expression simplifies to -0.5 * jumpGravity * jumpTime, the launch speed that brings
        // her back to startPoint.y after jumpTime. With gravity -20 and 1 s, that is 10 units/s
        // upward.
@@ -175,20 +175,20 @@ public class AmazonaStateChargeShoot : BossState {
     
     private void StartJumpLaunch () {
         stage = Stage.JumpLaunch;
-        animator.SetTrigger("OnJumpLaunch");
-        ((AmazonaVfx)vfx).StartJump();
+        _animator.SetTrigger("OnJumpLaunch");
+        ((AmazonaVfx)_vfxHelper).StartJump();
         AmazonaSounds.PlaySound( AmazonaSounds.Actions.Jump );
         StartJump();
     }
     
     private void StartJump () {
-        time = 0f;
+        _time = 0f;
         startTime = 0f;
         stage = Stage.Jump;
-        startShot = owner.transform.position;
+        startShot = _bossObject.transform.position;
         hasShot = false;
-        animator.SetTrigger("OnShoot");
-        GameCamera.Instance.ShakeScreen(0.2f, 2f);
+        _animator.SetTrigger("OnShoot");
+        GameCamera.instance.ShakeScreen(0.2f, 2f);
     }
     
     private void UpdateJump() {
@@ -196,38 +196,38 @@ public class AmazonaStateChargeShoot : BossState {
             return;
 		// startTime is used instead of time so the arc does not move on during a shot pause.
 		startTime += Time.deltaTime;
-        Vector2 velocity = owner.transform.position;
-        velocity.x = owner.transform.position.x + Mathf.Sign(enemy.targetAnchor.transform.position.x - owner.transform.position.x) * jumpSpeed * Time.deltaTime;
+        Vector2 velocity = _bossObject.transform.position;
+        velocity.x = _bossObject.transform.position.x + Mathf.Sign(enemy.nextAnchor.transform.position.x - _bossObject.transform.position.x) * jumpSpeed * Time.deltaTime;
         // The height follows y0 + v*t + g*t^2/2 from the launch point.
         velocity.y = startPoint.y + startJumpTime * startTime + 0.5f * jumpGravity * startTime * startTime;
-        body.SetPosition( velocity );
+        _mover.SetPosition( velocity );
         float jumpVelocity = startJumpTime + jumpGravity * startTime;
-        animator.SetFloat( "JumpVelocity", jumpVelocity);
+        _animator.SetFloat( "JumpVelocity", jumpVelocity);
         // The shoot flag is set outside this state, probably by an animation event; hasShot allows
         // at most one shot per jump.
-        if ( !hasShot && (model as AmazonaEnemy).shoot ) {
+        if ( !hasShot && (_theBossEntity as AmazonaEnemy).fireCheck ) {
             hasShot = true;
             DoShot();
         }
         // The 0.1 s wait keeps her from "landing" on the frame she leaves the ground.
-        if ( body.onGround && startTime > 0.1f) {
-            Vector2 finalPos = enemy.targetAnchor.transform.position;
+        if ( _mover.TouchingGround && startTime > 0.1f) {
+            Vector2 finalPos = enemy.nextAnchor.transform.position;
             // She lands on the anchor's x but keeps her height from take-off.
             finalPos.y = startShot.y;
-            owner.transform.position = finalPos;
-            enemy.currentAnchor = enemy.targetAnchor;
+            _bossObject.transform.position = finalPos;
+            enemy.currentAnchor = enemy.nextAnchor;
             StartLand();
         }
     }
     
     private void StartLand () {
-        animator.SetTrigger("OnGround");
+        _animator.SetTrigger("OnGround");
         stage = Stage.Land;
-        ((AmazonaVfx)vfx).StartJumpLand();
+        ((AmazonaVfx)_vfxHelper).StartJumpLand();
         AmazonaSounds.PlaySound( AmazonaSounds.Actions.Land );
 		CreateTimer( 0.25f, () => {
 			ChangeToIdle();
 		} );
-		GameCamera.Instance.ShakeScreen(0.2f, 2f);
+		GameCamera.instance.ShakeScreen(0.2f, 2f);
 	}
 }

@@ -10,7 +10,7 @@ public class AmazonaStateDefeated : BossState {
 
     protected override void Awake() {
         base.Awake();
-        enemy = model as AmazonaEnemy;
+        enemy = _theBossEntity as AmazonaEnemy;
     }
     
     private void OnEnable() {
@@ -24,7 +24,7 @@ public class AmazonaStateDefeated : BossState {
 	}
 	
 	private void StartGetHit() {
-		animator.SetTrigger("OnGetHit");
+		_animator.SetTrigger("OnGetHit");
 		crystals.SetActive( false );
 		CreateTimer( 0.5f, () => {
 			StartHurtIdle();

@@ -13,7 +13,7 @@ public class AmazonaStateIdle : BossState {
             return;
 		base.Update();
 		
-        if ( time >= idleTimeLimit ) {
+        if ( _time >= idleTimeLimit ) {
             string state = AmazonaStates.JumpAttack;
             // The cycle runs 0 then 1 then 2; steps 1 and 2 each pick one of two attacks at
             // random.
@@ -38,17 +38,17 @@ public class AmazonaStateIdle : BossState {
 					}
                     break;
             }
-            model.ChangeState( state );
+            _theBossEntity.ChangeState( state );
             // The option advances after ChangeState, and wraps from 2 back to 0.
             attackOption = attackOption + 1 < 3 ? attackOption + 1 : 0;
         }
     }
 	
 	private void OnEnable() {
-		time = 0f;
-		body.SetVelocity( Vector2.zero );
-		animator.SetTrigger("OnIdle");
-		(model as AmazonaEnemy).shoot = false;
+		_time = 0f;
+		_mover.SetVelocity( Vector2.zero );
+		_animator.SetTrigger("OnIdle");
+		(_theBossEntity as AmazonaEnemy).fireCheck = false;
 		// Facing is set 0.1 s later rather than straight away.
 		CreateTimer( 0.1f, () => {
 			SetLookDir();
@@ -57,14 +57,14 @@ public class AmazonaStateIdle : BossState {
 	
 	protected override void OnDisable() {
 		// The trigger is reset so a pending OnIdle cannot fire after she leaves this state.
-		if ( animator != null )
-			animator.ResetTrigger("OnIdle");
+		if ( _animator != null )
+			_animator.ResetTrigger("OnIdle");
 	}
 	
 	private void SetLookDir() {
-		LookerBase looker = owner.GetComponent<LookerBase>();
+		LookerBase looker = _bossObject.GetComponent<LookerBase>();
 		// At the top anchor she faces direction 1, and anywhere else direction -1.
-		if ( (model as AmazonaEnemy).currentAnchor == (model as AmazonaEnemy).topAnchor ) {
+		if ( (_theBossEntity as AmazonaEnemy).currentAnchor == (_theBossEntity as AmazonaEnemy).anchorLeft ) {
 			looker.SetLookDirection( 1 );
 		} else {
 			looker.SetLookDirection( -1 );

@@ -45,7 +45,7 @@ public class AmazonaStateJumpAttack : BossState {
 	}
 	
 	private void StartJumpLoad() {
-		animator.SetTrigger("OnJump");
+		_animator.SetTrigger("OnJump");
 		stage = Stage.JumpLoad;
 		CreateTimer(0.5f, () => {
 			StartJumpLaunch();					
@@ -54,19 +54,19 @@ public class AmazonaStateJumpAttack : BossState {
 	
 	private void StartJumpLaunch() {
 		stage = Stage.JumpLaunch;
-		animator.SetTrigger("OnJumpLaunch");
+		_animator.SetTrigger("OnJumpLaunch");
 		StartJump();
 	}
 	
 	private void StartJump() {
 		stage = Stage.Jump;
-		time = 0f;
+		_time = 0f;
 		startTime = 0f;
 		hasShot = false;
-		((AmazonaVfx)vfx).StartJump();
+		((AmazonaVfx)_vfxHelper).StartJump();
 		AmazonaSounds.PlaySound( AmazonaSounds.Actions.Jump );
-		animator.SetTrigger("OnShoot");
-		GameCamera.Instance.ShakeScreen(0.2f, 2f);
+		_animator.SetTrigger("OnShoot");
+		GameCamera.instance.ShakeScreen(0.2f, 2f);
 	}
 	
 	private void UpdateJump() {
@@ -78,27 +78,27 @@ public class AmazonaStateJumpAttack : BossState {
 		// Speed falls in a straight line from jumpSpeed, so with 3 and 5 she turns to fall after
 		// 0.6 s.
 		speed.y = jumpSpeed - startTime * jumpGravity;
-		body.useVelocity = true;
-		body.SetVelocity( speed );
-		animator.SetFloat( "JumpVelocity", speed.y);
-		if ( !hasShot && (model as AmazonaEnemy).shoot ) {
+		_mover.useVelocity = true;
+		_mover.SetVelocity( speed );
+		_animator.SetFloat( "JumpVelocity", speed.y);
+		if ( !hasShot && (_theBossEntity as AmazonaEnemy).fireCheck ) {
 			hasShot = true;
-			Vector3 position = (model as AmazonaEnemy).firePoint.transform.position;
+			Vector3 position = (_theBossEntity as AmazonaEnemy).projectileSpawnPoint.transform.position;
 			var shot = Instantiate( bullet,
 				position,
 				Quaternion.identity) as GameObject;
-			Transform target = PlayerSpawner.GetFurthestPlayer( owner.transform.position ).transform;
+			Transform target = PlayerSpawner.GetFurthestPlayer( _bossObject.transform.position ).transform;
 			Vector3 targetPosition = target.position + new Vector3( 0f, 1.5f, 0f );
 			Vector3 headingPos = (targetPosition - shot.transform.position).normalized;
-			headingPos = (model as AmazonaEnemy).LimitShotAngle( headingPos );
+			headingPos = (_theBossEntity as AmazonaEnemy).LimitShotAngle( headingPos );
 	        shot.rigidbody2D.velocity = headingPos * bulletSpeed;
-			((AmazonaVfx)vfx).StartBulletFire( position );
+			((AmazonaVfx)_vfxHelper).StartBulletFire( position );
 			AmazonaSounds.PlaySound( AmazonaSounds.Actions.Shoot );
 			PauseShot();
 		}
 		// Landing only counts once she is falling, so the take-off frame on the ground is not
 		// mistaken for a landing.
-		if ( body.onGround && speed.y < 0f) {
+		if ( _mover.TouchingGround && speed.y < 0f) {
 			StartLand();
 		}
 	}
@@ -108,23 +108,23 @@ public class AmazonaStateJumpAttack : BossState {
         CreateTimer( 0.4f, () => {
             UnPauseShot();
         });
-        model.gameObject.rigidbody2D.isKinematic = true;
+        _theBossEntity.gameObject.rigidbody2D.isKinematic = true;
         paused = true;
     }
     
     private void UnPauseShot () {
-        model.gameObject.rigidbody2D.isKinematic = false;
+        _theBossEntity.gameObject.rigidbody2D.isKinematic = false;
         paused = false;
     }
 	
 	private void StartLand() {
 		stage = Stage.Land;
-		animator.SetTrigger("OnGround");
-		((AmazonaVfx)vfx).StartJumpLand();
+		_animator.SetTrigger("OnGround");
+		((AmazonaVfx)_vfxHelper).StartJumpLand();
 		AmazonaSounds.PlaySound( AmazonaSounds.Actions.Land );
 		CreateTimer( 0.45f, () => {
 			ChangeToIdle();
 		} );
-		GameCamera.Instance.ShakeScreen(0.2f, 2f);
+		GameCamera.instance.ShakeScreen(0.2f, 2f);
 	}
 }

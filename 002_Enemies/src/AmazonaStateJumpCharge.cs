@@ -30,7 +30,7 @@ public class AmazonaStateJumpCharge : BossState {
 
 	protected override void Awake() {
 		base.Awake();
-		enemy = model as AmazonaEnemy;
+		enemy = _theBossEntity as AmazonaEnemy;
 	}
 
     protected override void Update() {
@@ -51,58 +51,58 @@ public class AmazonaStateJumpCharge : BossState {
 	}
 	
 	private void OnEnable() {
-		time = 0f;
+		_time = 0f;
 	    StartJumpLoad();
 	}
 	
     private void StartChargeAntic () {
         stage = Stage.ChargeAntic;
-        animator.SetTrigger("OnDashAntic");
-        ((AmazonaVfx)vfx).StartDashAntic();
+        _animator.SetTrigger("OnDashAntic");
+        ((AmazonaVfx)_vfxHelper).StartDashAntic();
         CreateTimer(0.55f, () => {
 			StartCharge();
 		});
     }
     
     private void StartCharge () {
-        time = 0f;
-        enemy.targetAnchor = landPoint;
-        animator.SetTrigger("OnDash");
+        _time = 0f;
+        enemy.nextAnchor = landPoint;
+        _animator.SetTrigger("OnDash");
         stage = Stage.Charge;
-        ((AmazonaVfx)vfx).StartDashTrail();
+        ((AmazonaVfx)_vfxHelper).StartDashTrail();
 		AmazonaSounds.PlaySound( AmazonaSounds.Actions.Dash );
-        GameCamera.Instance.ShakeScreen(0.2f, 1f);
+        GameCamera.instance.ShakeScreen(0.2f, 1f);
     }
 
     private void UpdateCharge () {
-        Vector2 pos = owner.transform.position;
-        pos.x = owner.transform.position.x + Mathf.Sign(enemy.targetAnchor.transform.position.x - owner.transform.position.x) * chargeSpeed * Time.deltaTime;
-        body.SetPosition( pos );
-        if ( Mathf.Abs(enemy.targetAnchor.transform.position.x - owner.transform.position.x) <= 0.2f ) {
+        Vector2 pos = _bossObject.transform.position;
+        pos.x = _bossObject.transform.position.x + Mathf.Sign(enemy.nextAnchor.transform.position.x - _bossObject.transform.position.x) * chargeSpeed * Time.deltaTime;
+        _mover.SetPosition( pos );
+        if ( Mathf.Abs(enemy.nextAnchor.transform.position.x - _bossObject.transform.position.x) <= 0.2f ) {
             StartSlowDown();
         }
     }
     
     private void StartSlowDown () {
-        time = 0f;
-        animator.SetTrigger("OnGround");
+        _time = 0f;
+        _animator.SetTrigger("OnGround");
         stage = Stage.SlowDown;
-		LookerBase looker = owner.GetComponent<LookerBase>();
+		LookerBase looker = _bossObject.GetComponent<LookerBase>();
 		// She is turned to face the other way for the skid.
 		int oppositeDir = looker.IsLookingLeft() ? 1 : -1;
 		looker.SetLookDirection( oppositeDir );
-        ((AmazonaVfx)vfx).StopDashTrail();
-        ((AmazonaVfx)vfx).StartDashSkid();
-        GameCamera.Instance.ShakeScreen(0.2f, 1f);
+        ((AmazonaVfx)_vfxHelper).StopDashTrail();
+        ((AmazonaVfx)_vfxHelper).StartDashSkid();
+        GameCamera.instance.ShakeScreen(0.2f, 1f);
     }
     
     private void UpdateSlowDown() {
-        Vector2 pos = owner.transform.position;
-        pos.x = Mathf.Lerp( owner.transform.position.x, enemy.targetAnchor.transform.position.x, time );
-        body.SetPosition( pos );
+        Vector2 pos = _bossObject.transform.position;
+        pos.x = Mathf.Lerp( _bossObject.transform.position.x, enemy.nextAnchor.transform.position.x, _time );
+        _mover.SetPosition( pos );
         // Unlike ChargeShoot there is no minimum skid time, and the check has a 0.05 margin.
-        if ( Mathf.Abs(enemy.targetAnchor.transform.position.x - owner.transform.position.x) <= 0.05f ) {
-	        owner.transform.setX( enemy.targetAnchor.transform.position.x );
+        if ( Mathf.Abs(enemy.nextAnchor.transform.position.x - _bossObject.transform.position.x) <= 0.05f ) {
+	        _bossObject.transform.setX( enemy.nextAnchor.transform.position.x );
 	        enemy.currentAnchor = landPoint;
 	        // Leaving SlowDown, so the idle timer is queued once.
 	        stage = Stage.Land;
@@ -116,11 +116,11 @@ public class AmazonaStateJumpCharge : BossState {
 	private void StartJumpLoad() {
 		// The dash target is chosen before the jump target is set to the bottom anchor.
 		landPoint = enemy.GetOppositeAnchor();
-		enemy.targetAnchor = enemy.bottomAnchor;
-		animator.SetTrigger("OnJump");
+		enemy.nextAnchor = enemy.anchorCenter;
+		_animator.SetTrigger("OnJump");
 		stage = Stage.JumpLoad;
-		startPoint = owner.transform.position;
-       jumpTime = Mathf.Abs( enemy.targetAnchor.transform.position.x - startPoint.x ) / jumpSpeed;
+		startPoint = _bossObject.transform.position;
+       jumpTime = Mathf.Abs( enemy.nextAnchor.transform.position.x - startPoint.x ) / jumpSpeed;
        // Same launch-speed formula as ChargeShoot, equal to -0.5 * jumpGravity * jumpTime.
        startJumpTime = -0.5f * jumpGravity * jumpTime * jumpTime / jumpTime;
 		CreateTimer(0.4f, () => {
@@ -130,50 +130,50 @@ public class AmazonaStateJumpCharge : BossState {
 	
 	private void StartJumpLaunch() {
 		stage = Stage.JumpLaunch;
-		animator.SetTrigger("OnJumpLaunch");
-		((AmazonaVfx)vfx).StartJump();
+		_animator.SetTrigger("OnJumpLaunch");
+		((AmazonaVfx)_vfxHelper).StartJump();
 		AmazonaSounds.PlaySound( AmazonaSounds.Actions.Jump );
 		StartJump();
 	}
 	
 	private void StartJump() {
-		time = 0f;
+		_time = 0f;
 		stage = Stage.Jump;
-        startShot = owner.transform.position;
-		GameCamera.Instance.ShakeScreen(0.2f, 2f);
+        startShot = _bossObject.transform.position;
+		GameCamera.instance.ShakeScreen(0.2f, 2f);
 	}
 	
 	private void UpdateJump() {
-		Vector2 velocity = owner.transform.position;
-		velocity.x = owner.transform.position.x + Mathf.Sign(enemy.targetAnchor.transform.position.x - owner.transform.position.x) * jumpSpeed * Time.deltaTime;
+		Vector2 velocity = _bossObject.transform.position;
+		velocity.x = _bossObject.transform.position.x + Mathf.Sign(enemy.nextAnchor.transform.position.x - _bossObject.transform.position.x) * jumpSpeed * Time.deltaTime;
 		// This arc uses time from base.Update, which StartJump reset to 0, and it has no shot
 		// pause.
-		velocity.y = startPoint.y + startJumpTime * time + 0.5f * jumpGravity * time * time;
-		body.SetPosition( velocity );
-		float jumpVelocity = startJumpTime + jumpGravity * time;
-		animator.SetFloat( "JumpVelocity", jumpVelocity);
-		if ( body.onGround && time > 0.1f) {
-			Vector2 finalPos = enemy.targetAnchor.transform.position;
+		velocity.y = startPoint.y + startJumpTime * _time + 0.5f * jumpGravity * _time * _time;
+		_mover.SetPosition( velocity );
+		float jumpVelocity = startJumpTime + jumpGravity * _time;
+		_animator.SetFloat( "JumpVelocity", jumpVelocity);
+		if ( _mover.TouchingGround && _time > 0.1f) {
+			Vector2 finalPos = enemy.nextAnchor.transform.position;
 			finalPos.y = startShot.y;
-			owner.transform.position = finalPos;
-			enemy.currentAnchor = enemy.targetAnchor;
+			_bossObject.transform.position = finalPos;
+			enemy.currentAnchor = enemy.nextAnchor;
 			StartLand();
 		}
 	}
 	
 	private void StartLand() {
-		animator.SetTrigger("OnGround");
+		_animator.SetTrigger("OnGround");
 		stage = Stage.Land;
-		((AmazonaVfx)vfx).StartJumpLand();
+		((AmazonaVfx)_vfxHelper).StartJumpLand();
 		AmazonaSounds.PlaySound( AmazonaSounds.Actions.Land );
 		CreateTimer( 0.25f, () => {
 			StartChargeAntic();
 		} );
-		GameCamera.Instance.ShakeScreen(0.2f, 2f);
+		GameCamera.instance.ShakeScreen(0.2f, 2f);
 	}
 	
 	private void IdleAnim() {
-		animator.SetTrigger("OnIdle");
+		_animator.SetTrigger("OnIdle");
 	}
 
 }

@@ -84,12 +84,12 @@ public class AmazonaStateShootJump : BossState
         _time = 0f;
         // The target anchor is set again in StartJumpLoad; the jump always heads for the anchor
         // opposite the one current at that point.
-        _theAmazonaEnemy.targetAnchor = _theAmazonaEnemy.GetOppositeAnchor();
+        _theAmazonaEnemy.nextAnchor = _theAmazonaEnemy.GetOppositeAnchor();
     }
 
     void UpdateShoot()
     {
-        if (!spawnAllowed && (_theBossEntity as AmazonaEnemy).canSpawn)
+        if (!spawnAllowed && (_theBossEntity as AmazonaEnemy).fireCheck)
         {
             spawnAllowed = true;
             DoShot();
@@ -98,7 +98,7 @@ public class AmazonaStateShootJump : BossState
 
     void DoShot()
     {
-        Vector3 missilePos = _theAmazonaEnemy._transformObject.transform.position;
+        Vector3 missilePos = _theAmazonaEnemy.projectileSpawnPoint.transform.position;
         GameObject missile = Instantiate(missilePrefab, missilePos, Quaternion.identity) as GameObject;
 
         // The missile flies horizontally along the facing direction at missileSpeed, e.g. 10
@@ -122,14 +122,14 @@ public class AmazonaStateShootJump : BossState
     void StartJumpLoad()
     {
         _time = 0f;
-        _theAmazonaEnemy.targetAnchor = _theAmazonaEnemy.GetOppositeAnchor();
+        _theAmazonaEnemy.nextAnchor = _theAmazonaEnemy.GetOppositeAnchor();
         _animator.SetTrigger("OnJump");
 
         jumpOriginPos = _bossObject.transform.position;
 
         // Time to cover the horizontal gap at jumpSpeed, e.g. 12 units apart at 10 units/s gives
         // 1.2s.
-        jumpApexTime = Mathf.Abs( _theAmazonaEnemy.targetAnchor.transform.position.x - jumpOriginPos.x ) / jumpSpeed;
+        jumpApexTime = Mathf.Abs( _theAmazonaEnemy.nextAnchor.transform.position.x - jumpOriginPos.x ) / jumpSpeed;
         // Reduces to -0.5 * jumpAccel * jumpApexTime; with jumpAccel -20 and 1.2s this is 12, so
         // the arc is back at origin height after 1.2s, matching the horizontal travel. A zero gap
         // gives 0/0 here.
@@ -164,7 +164,7 @@ public class AmazonaStateShootJump : BossState
 
         // Steps toward the target at constant speed; the sign flips if the boss passes the anchor,
         // so landing is decided by grounding, not by reaching it.
-        pos.x = _bossObject.transform.position.x + (Mathf.Sign(_theAmazonaEnemy.targetAnchor.transform.position.x - _bossObject.transform.position.x) * jumpSpeed * Time.deltaTime);
+        pos.x = _bossObject.transform.position.x + (Mathf.Sign(_theAmazonaEnemy.nextAnchor.transform.position.x - _bossObject.transform.position.x) * jumpSpeed * Time.deltaTime);
         // Height follows the closed-form arc from the launch point, not integrated velocity, so
         // frame-rate jitter cannot accumulate.
         pos.y = jumpOriginPos.y + (jumpVelocity * _time) + 0.5f * jumpAccel * _time * _time;
@@ -175,15 +175,15 @@ public class AmazonaStateShootJump : BossState
 
         // The 0.1s guard keeps the grounded flag from the launch frame from ending the jump
         // immediately.
-        if ( _mover.isGrounded && _time > 0.1f )
+        if ( _mover.TouchingGround && _time > 0.1f )
         {
-            Vector2 p = _theAmazonaEnemy.targetAnchor.transform.position;
+            Vector2 p = _theAmazonaEnemy.nextAnchor.transform.position;
             p.y = jumpStartPos.y;
             // Snaps straight onto the anchor at launch height so small overshoot or undershoot
             // never accumulates between jumps.
             _bossObject.transform.position = p;
 
-            _theAmazonaEnemy.currentAnchor = _theAmazonaEnemy.targetAnchor;
+            _theAmazonaEnemy.currentAnchor = _theAmazonaEnemy.nextAnchor;
 
             StartLand();
         }

@@ -72,7 +72,7 @@ public class AmazonaStateSliceCharge : BossState
     void StartCharge()
     {
         _time = 0f;
-        _theAmazonaEnemy.targetAnchor = _theAmazonaEnemy.GetOppositeAnchor();
+        _theAmazonaEnemy.nextAnchor = _theAmazonaEnemy.GetOppositeAnchor();
         _animator.SetTrigger("OnDash");
         stage = Stage.Charge;
         (_vfxHelper as AmazonaVfx).StartDashTrail();
@@ -83,12 +83,12 @@ public class AmazonaStateSliceCharge : BossState
     void UpdateCharge()
     {
         Vector2 pos = _bossObject.transform.position;
-        pos.x = _bossObject.transform.position.x + (Mathf.Sign(_theAmazonaEnemy.targetAnchor.transform.position.x - _bossObject.transform.position.x) * speed * Time.deltaTime);
+        pos.x = _bossObject.transform.position.x + (Mathf.Sign(_theAmazonaEnemy.nextAnchor.transform.position.x - _bossObject.transform.position.x) * speed * Time.deltaTime);
         _mover.SetPosition(pos);
 
         // The 0.2 threshold must exceed one frame's step (speed * deltaTime) or the boss can
         // oscillate around the anchor.
-        if ( Mathf.Abs(_theAmazonaEnemy.targetAnchor.transform.position.x - _bossObject.transform.position.x) <= 0.2f )
+        if ( Mathf.Abs(_theAmazonaEnemy.nextAnchor.transform.position.x - _bossObject.transform.position.x) <= 0.2f )
         {
            StartSlowDown();
         }
@@ -115,15 +115,15 @@ public class AmazonaStateSliceCharge : BossState
         Vector2 pos = _bossObject.transform.position;
         // Uses the live position as the lerp start, so the approach eases out; _time grows from 0
         // so the pull strengthens until snapping.
-        pos.x = Mathf.Lerp(_bossObject.transform.position.x, _theAmazonaEnemy.targetAnchor.transform.position.x, _time);
+        pos.x = Mathf.Lerp(_bossObject.transform.position.x, _theAmazonaEnemy.nextAnchor.transform.position.x, _time);
         _mover.SetPosition(pos);
 
         // Leaving SlowDown on arrival, so the idle timer is queued once.
-        if ( Mathf.Abs(_theAmazonaEnemy.targetAnchor.transform.position.x - _bossObject.transform.position.x) <= 0.05f )
+        if ( Mathf.Abs(_theAmazonaEnemy.nextAnchor.transform.position.x - _bossObject.transform.position.x) <= 0.05f )
         {
-            _bossObject.transform.position = new Vector3(_theAmazonaEnemy.targetAnchor.transform.position.x, _bossObject.transform.position.y, _bossObject.transform.position.z);
+            _bossObject.transform.position = new Vector3(_theAmazonaEnemy.nextAnchor.transform.position.x, _bossObject.transform.position.y, _bossObject.transform.position.z);
 
-            _theAmazonaEnemy.currentAnchor = _theAmazonaEnemy.targetAnchor;
+            _theAmazonaEnemy.currentAnchor = _theAmazonaEnemy.nextAnchor;
             stage = Stage.Land;
             CreateTimer(0.25f, delegate 
                 { 

@@ -12,9 +12,4 @@ public static class AmazonaStates {
 	public static string ShootJump = "AmazonaStateShootJump";
 	public static string SliceCharge = "AmazonaStateSliceCharge";
 	public static string Defeated = "AmazonaStateDefeated";
-
-	// Names AmazonaEnemy uses for the same state names.
-	public static string AIInitial { get { return Intro; } }
-	public static string IdleTag { get { return Idle; } }
-	public static string RockTrap { get { return Defeated; } }
 }

@@ -264,10 +264,4 @@ public class AnimatorBase : MonoBehaviour, IAnimator
 			animationEvents[name]();
 		}
 	}
-
-	// Names the enemy and boss files use for the Animator.
-	public Animator Animator { get { return _animator; } }
-	public Animator anim { get { return _animator; } }
-	public Animator graph { get { return _animator; } }
-	public Animator ࢎ { get { return _animator; } }
 }

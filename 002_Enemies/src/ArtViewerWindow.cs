@@ -44,11 +44,11 @@ public class ArtViewerWindow : UIWindow
     {
         // Read before the base open, most likely because opening can change activeWindowName;
         // Cancel reopens this window.
-        previousWindow = GameUI.current.activeWindowName;
+        previousWindow = GameUI.instance.lastWindowOpen;
         base.OnOpen();
         init = true;
         base.OnOpen();
-        main = GameUI.current as MainMenu;
+        main = GameUI.instance as MainMenu;
 
         // imageName must be set before the window opens; ActivatePanel in the collection windows
         // does this.

@@ -46,8 +46,6 @@ public class AttackBase : MonoBehaviour, IAttack
 
     // Used to determine if the entity is already using an attack
     public bool isAttacking { get { return (currentAttack != null) || _isAttacking; } }
-    public bool doAttack { get { return isAttacking; } }
-    public bool inAction { get { return isAttacking; } }
     public bool isUltimate { get { return currentAttack != null && (currentAttack.attackName == PlayerAttacks.WonderWave || currentAttack.attackName == PlayerAttacks.Typhoon); } }
 
     public float attackDuration { get { return ((currentAttack != null) ? currentAttack.duration : -1); } }

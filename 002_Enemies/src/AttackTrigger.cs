@@ -9,7 +9,7 @@ public class AttackTrigger : MonoBehaviour
 
 	private void TriggerAttack(Entity attacker)
 	{
-		if (attacker.isDying)
+		if (attacker.Dead)
 			return;
 
 		entity.TriggerAttack(attackName, attacker);

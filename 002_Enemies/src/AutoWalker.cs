@@ -66,9 +66,6 @@ public class AutoWalker {
 	private Vector2 JumpArcOrigin { get { return jumpArcOrigin; } set { jumpArcOrigin = value; } }
 	private Vector2 JumpArcDestination { get { return jumpArcDestination; } set { jumpArcDestination = value; } }
 	public float Distance { get { return currentDistance; } private set { currentDistance = value; } }
-	public float ࠈ { get { return Progress; } }
-	// True while a path is being followed; a new advance waits for its end, which calls back.
-	public bool m_jumping { get { return IsWalking; } }
 	/// <summary>Displacement per step of the positions the walker gave the parent's body.</summary>
 	public Vector2 velocity { get { return Parent.MoverBase.MovementDelta; } }
 	private System.Action DestinationCallback { get { return endPath; } set { endPath = value; } }

@@ -7,7 +7,7 @@ public class BGMEffect : BaseEvent {
 	
 	public override void StartEvent ()
 	{
-		MusicPlayer.PlayMusic (Resources.Load ("Prefabs/Music/" + audioName) as GameObject, musicLoop);
-		Timer.CreateTimer (musicLoop, Finished);
+		MusicPlayer.PlayMusic (Resources.Load ("Prefabs/Music/" + Target) as GameObject, Duration);
+		Timer.CreateTimer (Duration, Finished);
 	}
 }

@@ -123,12 +123,5 @@ public class BaseEvent : IEvent
 	public string text { get { return conditionalTarget; } }
 	public GameObject obj { get { return objRef; } }
 	Action<BaseEvent> IEvent.finishCallback { get { return finishCallback; } }
-	protected string audioName { get { return eventTarget; } }
-	protected float musicLoop { get { return seconds; } }
-	protected Vector2 position { get { return value; } set { this.value = value; } }
-	protected int ValueInt { get { return duration; } }
-	protected bool valueLoop { get { return conditional; } }
-	protected string ValueString { get { return conditionalTarget; } }
-	protected GameObject entityObject { get { return objRef; } set { objRef = value; } }
 	#endregion	
 }

@@ -142,7 +142,7 @@ public class BattleSpawner : MonoBehaviour {
 			// destination.
 			float defaultSpeed = enemy.moveSpeed;
 			enemy.SetMovePosition(spawnPoint + push);
-			enemy.myMovement.AddDestinationCallback(delegate {
+			enemy.Walker.AddDestinationCallback(delegate {
 				enemy.moveSpeed = defaultSpeed;
 			});
 			enemy.moveSpeed *= chance.entrySpeed;

@@ -17,12 +17,6 @@ public static class EnemyExtensions
 public class BossEnemy : MobileEntity 
 {
     public BossFSM fsm;
-    // Names the boss files use for the state machine and the looker.
-    public BossFSM _stateMachine { get { return fsm; } }
-    public BossFSM stateMachine { get { return fsm; } }
-    public LookerBase _newLooker { get { return lookerBase; } }
-    public LookerBase Looker { get { return lookerBase; } }
-    public LookerBase ࡱ { get { return lookerBase; } }
     private BossMeter _bossMeter;
 
     protected override void Awake()
@@ -41,13 +35,13 @@ public class BossEnemy : MobileEntity
         {
             // Doubles maxHealth and refills currentHealth to the new maximum, e.g. 50 becomes
             // 100/100.
-            this.baseStats.currentHealth =  this.baseStats.maxHealth *= 2;;
+            this.baseStats.health =  this.baseStats.maxHealth *= 2;;
         }
     }
 
     protected virtual void OnEnable()
     {
-        GameHUDBase hud = GameUI.MainHUD as GameHUDBase;
+        GameHUDBase hud = GameUI.instance as GameHUDBase;
         // Opens the meter on every enable; SetOwner only binds the first owner, so later bosses
         // reuse the existing binding.
         hud.OpenWindow("BossMeter");
@@ -68,7 +62,7 @@ public class BossEnemy : MobileEntity
         Vector3 pPos = PlayerSpawner.GetPlayer(player).transform.position;
 
         //Set the look direction
-        _newLooker.SetLookDirection(System.Math.Sign(pPos.x - transform.position.x));
+        lookerBase.SetLookDirection(System.Math.Sign(pPos.x - transform.position.x));
     }
 
     public override bool HitByAttack(Attack attack, Entity source)

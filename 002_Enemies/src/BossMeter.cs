@@ -41,7 +41,7 @@ public class BossMeter : UIWindow
         }
 
         // Stored as a 0..1 fraction of max health for the meter.
-        float hp = _bossEnemy.baseStats.currentHealth / _bossEnemy.baseStats.maxHealth;
+        float hp = _bossEnemy.baseStats.health / _bossEnemy.baseStats.maxHealth;
 
         _bossTempHealth = hp;
 

@@ -13,49 +13,6 @@ public class BossState : MonoBehaviour
     protected MoverBase _mover;
     protected List<Timer> _timerList;
 
-    // The names the boss state files use for the members above.
-    protected float time { get { return _time; } set { _time = value; } }
-    protected float timeInState { get { return _time; } set { _time = value; } }
-    protected float mTimer { get { return _time; } set { _time = value; } }
-    protected float m_stateTime { get { return _time; } set { _time = value; } }
-    protected float _tick { get { return _time; } set { _time = value; } }
-    protected float mn { get { return _time; } set { _time = value; } }
-    protected GameObject owner { get { return _bossObject; } }
-    protected GameObject bd { get { return _bossObject; } }
-    protected GameObject amazonaRoot { get { return _bossObject; } }
-    protected GameObject _boss { get { return _bossObject; } }
-    protected GameObject ࡽ { get { return _bossObject; } }
-    protected BossEnemy model { get { return _theBossEntity; } }
-    protected BossEnemy mp { get { return _theBossEntity; } }
-    protected BossEnemy mEntity { get { return _theBossEntity; } }
-    protected BossEnemy boss { get { return _theBossEntity; } }
-    protected BossEnemy enemy { get { return _theBossEntity; } }
-    protected BossEnemy _enemy { get { return _theBossEntity; } }
-    protected BossEnemy m_bossEnemy { get { return _theBossEntity; } }
-    protected Animator animator { get { return _animator; } }
-    protected Animator bag { get { return _animator; } }
-    protected Animator mAnim { get { return _animator; } }
-    protected Animator amazonaAnimator { get { return _animator; } }
-    protected Animator _anim { get { return _animator; } }
-    protected Animator m_animator { get { return _animator; } }
-    protected Animator mq { get { return _animator; } }
-    protected VfxHelper vfx { get { return _vfxHelper; } }
-    protected VfxHelper avfx { get { return _vfxHelper; } }
-    protected VfxHelper mVfx { get { return _vfxHelper; } }
-    protected VfxHelper amazonaVfx { get { return _vfxHelper; } }
-    protected VfxHelper _vfx { get { return _vfxHelper; } }
-    protected VfxHelper m_vfx { get { return _vfxHelper; } }
-    protected VfxHelper mr { get { return _vfxHelper; } }
-    protected MoverBase body { get { return _mover; } }
-    protected MoverBase bb { get { return _mover; } }
-    protected MoverBase mMover { get { return _mover; } }
-    protected MoverBase amazonaController { get { return _mover; } }
-    protected MoverBase controller { get { return _mover; } }
-    protected MoverBase _body { get { return _mover; } }
-    protected MoverBase _movement { get { return _mover; } }
-    protected MoverBase m_physicsCharacter { get { return _mover; } }
-    protected MoverBase ࡺ { get { return _mover; } }
-
 
     protected virtual void Awake()
     {

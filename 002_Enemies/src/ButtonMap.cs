@@ -44,10 +44,4 @@ public class ButtonMap  {
 		BtnUp = btnup;
 		BtnDown = btndown;
 	}
-
-	// The neighbours under the obfuscated names.
-	public IButton ࠂ { get { return left; } set { left = value; } }
-	public IButton bso { get { return right; } set { right = value; } }
-	public IButton ࡵ { get { return up; } set { up = value; } }
-	public IButton ࡕ { get { return down; } set { down = value; } }
 }

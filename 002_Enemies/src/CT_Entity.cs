@@ -110,7 +110,7 @@ public class CT_Entity : MobileEntity {
 	protected override void Die()
 	{
 		Vector3 spawnPos = transform.position;
-		float pathHeight = LevelInfo.Instance.pathData.GetPathHeight(spawnPos);
+		float pathHeight = LevelInfo.instance.pathData.GetPathHeight(spawnPos);
 		// Keeps drops at least 0.5 units above the path height.
 		spawnPos.y = Mathf.Max(spawnPos.y, pathHeight + 0.5f);
 

@@ -63,9 +63,9 @@ public class CT_ProjectileAttack : MonoBehaviour
 			}
 
 			//find if we're in the zone
-			float dist = Mathf.Abs(transform.position.x - GameCamera.Instance.currentPosition.x);
+			float dist = Mathf.Abs(transform.position.x - GameCamera.instance.cameraCenterPoint.x);
 			// Fires only within the camera's frustum width plus 4 units, measured on x only.
-			float range = GameCamera.Instance.frustumW + rangeMargin;
+			float range = GameCamera.instance.halfWidth + rangeMargin;
 			if (dist < range)
 			{
 

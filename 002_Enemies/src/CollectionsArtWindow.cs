@@ -13,7 +13,7 @@ public class CollectionsArtWindow : SubCollectionsWindow
 
         // Saved unlocks are loaded in Awake so they exist before OnStart builds the panels.
         if (SaveManager.HasData("ArtCollection"))
-            m_collection = GameCollection.UnpackCollection(SaveManager.Load("ArtCollection") as string);
+            collectionsInDataFiles = GameCollection.UnpackCollection(SaveManager.Load("ArtCollection") as string);
     }
 
     protected override void OnStart()
@@ -24,7 +24,7 @@ public class CollectionsArtWindow : SubCollectionsWindow
         base.OnStart();
 
         // Panels are built only when SetCollection returns true.
-        if (SetCollection(collectionsWindow.ArtCollection))
+        if (SetCollection(masterCollection.ArtCollection))
         {
             PopulateCollectionWindow();
             UpdatePanelPositions();
@@ -36,7 +36,7 @@ public class CollectionsArtWindow : SubCollectionsWindow
         base.OnOpen();
         if (optionWindow) return;
 
-        artWindow = mainMenu.artViewerWindow as ArtViewerWindow;
+        artWindow = menu.artViewerWindow as ArtViewerWindow;
 
         if (!optionWindow)
         {
@@ -45,7 +45,7 @@ public class CollectionsArtWindow : SubCollectionsWindow
         }
 
         BuildButtonMap();
-        SetActiveButton(currentButton);
+        SetActiveButton(activeButton);
     }
 
     public override void ActivatePanel(string fileName, GameObject obj)
@@ -54,9 +54,9 @@ public class CollectionsArtWindow : SubCollectionsWindow
 
         // The viewer is made active and given its path before it opens, because OnOpen loads the
         // image at once.
-        mainMenu.activeWindow = mainMenu.artViewerWindow;
+        menu.activeWindow = menu.artViewerWindow;
         artWindow.imageName = "Collections/artwork/" + fileName;
-        mainMenu.OpenWindow(MainMenu.ART_VIEWER_WINDOW);
+        menu.OpenWindow(MainMenu.ART_VIEWER_WINDOW);
         CloseWindow();
     }
 }

@@ -10,7 +10,7 @@ public class CollectionsMusicWindow : SubCollectionsWindow
         base.OnAwake();
 
         if (SaveManager.HasData("MusicCollection"))
-            m_collection = GameCollection.UnpackCollection(SaveManager.Load("MusicCollection") as string);
+            collectionsInDataFiles = GameCollection.UnpackCollection(SaveManager.Load("MusicCollection") as string);
     }
 
     protected override void OnStart()
@@ -20,7 +20,7 @@ public class CollectionsMusicWindow : SubCollectionsWindow
 
         base.OnStart();
 
-        if (SetCollection(collectionsWindow.MusicCollection))
+        if (SetCollection(masterCollection.MusicCollection))
         {
             PopulateCollectionWindow();
             UpdatePanelPositions();
@@ -38,7 +38,7 @@ public class CollectionsMusicWindow : SubCollectionsWindow
         }
 
         BuildButtonMap();
-        SetActiveButton(currentButton);
+        SetActiveButton(activeButton);
     }
 
     public override void ActivatePanel(string fileName, GameObject obj)

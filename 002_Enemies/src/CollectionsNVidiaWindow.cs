@@ -18,9 +18,9 @@ public class CollectionsNVidiaWindow : SubCollectionsWindow
     {
         // Set before base.OnAwake so availability checks are off while the base class sets up.
         checkAvailability = false;
-        m_completeCollection = m_collection;
+        collections = collectionsInDataFiles;
         base.OnAwake();
-        m_collection = bonus;
+        collectionsInDataFiles = bonus;
     }
 
     protected override void OnStart()
@@ -31,8 +31,8 @@ public class CollectionsNVidiaWindow : SubCollectionsWindow
         base.OnStart();
 
         // The collection is reassigned here because base.OnStart may replace it.
-        m_collection = bonus;
-        m_completeCollection = m_collection;
+        collectionsInDataFiles = bonus;
+        collections = collectionsInDataFiles;
         PopulateCollectionWindow();
         UpdatePanelPositions();
     }
@@ -43,7 +43,7 @@ public class CollectionsNVidiaWindow : SubCollectionsWindow
 
         if (optionWindow) return;
 
-        artWindow = mainMenu.artViewerWindow as ArtViewerWindow;
+        artWindow = menu.artViewerWindow as ArtViewerWindow;
 
         if (!optionWindow)
         {
@@ -52,17 +52,17 @@ public class CollectionsNVidiaWindow : SubCollectionsWindow
         }
 
         BuildButtonMap();
-        SetActiveButton(currentButton);
+        SetActiveButton(activeButton);
     }
 
     public override GameObject BuildCollectionsPanel(string _fileName)
     {
         Vector3 position = Vector3.one * 1000f;
-        GameObject created = Instantiate(panelPrefab, position, Quaternion.identity) as GameObject;
+        GameObject created = Instantiate(collectionsPanel, position, Quaternion.identity) as GameObject;
 
         UICollectionsPanel panel = created.GetComponent<UICollectionsPanel>();
         created.transform.parent = transform;
-        m_allPanels.Add(created);
+        collectionObjs.Add(created);
 
         // Every bonus panel is marked available, so its thumbnail and button are always live.
         panel.isAvailable = true;
@@ -72,7 +72,7 @@ public class CollectionsNVidiaWindow : SubCollectionsWindow
         panel.thumbSprite.sprite = image;
 
         // Button keys are "k" plus the file name, so each name in bonus must be unique.
-        m_uiButtonMap.Add("k" + _fileName, created.GetComponent<UIButton>());
+        buttonMap.Add("k" + _fileName, created.GetComponent<UIButton>());
         AddButtonListener("k" + _fileName, delegate
         {
             ActivatePanel(panel.targetAsset, created);
@@ -85,10 +85,10 @@ public class CollectionsNVidiaWindow : SubCollectionsWindow
     {
         base.ActivatePanel(fileName, obj);
 
-        mainMenu.activeWindow = mainMenu.artViewerWindow;
+        menu.activeWindow = menu.artViewerWindow;
         // Bonus images come from the special folder, not artwork.
         artWindow.imageName = "Collections/special/" + fileName;
-        mainMenu.OpenWindow(MainMenu.ART_VIEWER_WINDOW);
+        menu.OpenWindow(MainMenu.ART_VIEWER_WINDOW);
         CloseWindow();
     }
 }

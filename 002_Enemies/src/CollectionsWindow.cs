@@ -30,13 +30,13 @@ public class CollectionsWindow : SubMenuWindow
         // from the main menu, which already plays it.
         if (!SubCollectionsWindow.musicOpen)
         {
-            if (gameUI.previousWindowName != "MenuWindow")
+            if (gameUIs.lastWindowOpen != "MenuWindow")
             {
                 MusicPlayer.PlayMusic(Resources.Load("Prefabs/Music/MenuMusic") as GameObject, 1f);
             }
         }
 
-        gameUI.activeWindow = this;
+        gameUIs.activeWindow = this;
 
 
         AddButtonListener("CollectionsArt", OpenArtCollectionsWindow, HitPhase.up);
@@ -117,6 +117,4 @@ public class CollectionsWindow : SubMenuWindow
 	    mainMenu.ChangeMenuState(5);
 	}
     }
-
-    GameUI gameUI { get { return gameUIs; } }
 }

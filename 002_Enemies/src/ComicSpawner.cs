@@ -348,9 +348,4 @@ public class ComicSpawner : MonoBehaviour {
 			Object.Destroy(previousWrapper);
 		}
 	}
-
-    /// <summary>
-    /// The name the Loader reads for FinalComic.
-    /// </summary>
-    public bool isMobileApart { get { return FinalComic; } }
 }

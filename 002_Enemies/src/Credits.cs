@@ -131,7 +131,7 @@ public class Credits : MonoBehaviour {
 
     void End() {
         // Destroys the in-game UI before the loader scene runs.
-        GameObject.Destroy( UIController.instance.gameObject );
+        GameObject.Destroy( UIController.current.gameObject );
 
 		// The calls below run in this order: the level is reset to the default, SetCurrentMode(0)
 		// then saves and resets stats while not playing, and finally the menu is made the next

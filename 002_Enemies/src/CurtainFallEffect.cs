@@ -7,13 +7,13 @@ public class CurtainFallEffect : BaseEvent {
 	
 	public override void StartEvent ()
 	{
-		if (valueLoop) {
+		if (IsConditional) {
 			Vector2 pos = GameCamera.instance.transform.position;
 			// Half the base camera height above the camera centre puts the curtain at the top of
 			// the view.
 			pos.y += (GameCamera.instance.baseCameraHeight / 2);
-			position = pos;
+			Value = pos;
 		}
-		ScreenFader.RunCurtainFall (position, musicLoop, Finished);
+		ScreenFader.RunCurtainFall (Value, Duration, Finished);
 	}
 }

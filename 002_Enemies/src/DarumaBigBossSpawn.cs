@@ -53,7 +53,7 @@ public class DarumaBigBossSpawn : MonoBehaviour
         }
 
         DarumaBossEnemy boss = _enemyTemp.GetComponent<DarumaBossEnemy>();
-        EnemyExtensions.ChangeState(boss, DarumaBossStates.stateMove);
+        EnemyExtensions.ChangeState(boss, DarumaBossStates.intro);
         _enemyTemp.transform.position = position;
         Transform train = _enemyTemp.transform.FindChild("sprite/BaseCollider");
 		// Retags the base collider with HoopPassThrough on every enable.
@@ -64,7 +64,7 @@ public class DarumaBigBossSpawn : MonoBehaviour
 
     void TransitionToMenu()
     {
-        Destroy(UIController.instance.gameObject);
+        Destroy(UIController.current.gameObject);
 
         GameInfo.SetNextLevel();
         GameInfo.SetCurrentMode(GameInfo.ModeType.Normal);

@@ -17,22 +17,13 @@ public class DarumaBossEnemy : BossEnemy
     #endregion References
     #region Private Members
     private bool _deathFlag = false;
-    // Names the Daruma files use for the members above and the entity's components.
-    public DarumaBossPhaseManager m_phaseManager { get { return darumaBossPhaseManager; } }
-    public DarumaBossPhaseManager _phase { get { return darumaBossPhaseManager; } }
-    public DarumaBossTowerManager m_tower { get { return darumaBossTowerManager; } }
-    public DarumaBossTowerManager _tower { get { return darumaBossTowerManager; } }
-    public DarumaBossSpawner _spawner { get { return darumaBossSpawner; } }
-    AnimatorBase _animComponent { get { return animatorBase; } }
-    AnimatorBase visibleSpriteAnim { get { return animatorBase; } }
-    MoverBase _mover { get { return moverBase; } }
     #endregion Private Members
     #region MonoBehaviour Member Functions
 	protected override void Awake ()
     {
         base.Awake();
 
-        fsm.RegisterIdleState(DarumaBossStates.stateIdle);
+        fsm.RegisterIdleState(DarumaBossStates.idle);
 
 		// Requires a scene object named DarumaBossManager holding the phase, tower and spawner
 		// components; Find throws if it is missing.
@@ -49,7 +40,7 @@ public class DarumaBossEnemy : BossEnemy
     {
         base.Start();
 
-        EnemyExtensions.ChangeState(this, DarumaBossStates.stateMove);
+        EnemyExtensions.ChangeState(this, DarumaBossStates.intro);
     }
 
     public override bool HitByAttack(Attack attack, Entity source)
@@ -68,7 +59,7 @@ public class DarumaBossEnemy : BossEnemy
     {
         // Compares the state's type name with the dying state name, so the state class name must
         // match that constant.
-        if (fsm.GetCurrentState().GetType().ToString() == DarumaBossStates.stateDying)
+        if (fsm.GetCurrentState().GetType().ToString() == DarumaBossStates.death)
         {
             return;
         }
@@ -80,7 +71,7 @@ public class DarumaBossEnemy : BossEnemy
 
 		StartFlash(Color.red, HIT_FLASH_RATE);
 
-        _animComponent.SetTrigger("GetHitTrigger");
+        animatorBase.SetTrigger("GetHitTrigger");
 
         // Flash lasts 0.15s; this timer is not tied to a boss state, so it survives state changes.
         Timer.CreateTimer(0.15f, delegate() { StopFlash(); });
@@ -89,14 +80,14 @@ public class DarumaBossEnemy : BossEnemy
     protected override void Die()
     {
         // Guard combined with _deathFlag so the teardown below only runs once.
-        if (fsm.GetCurrentState().GetType().ToString() == DarumaBossStates.stateDying && !_deathFlag) 
+        if (fsm.GetCurrentState().GetType().ToString() == DarumaBossStates.death && !_deathFlag) 
         {
 			return;
 		}
 
 		_deathFlag = true;
 
-        EnemyExtensions.ChangeState(this, DarumaBossStates.stateDying);
+        EnemyExtensions.ChangeState(this, DarumaBossStates.death);
 
 		darumaBossSpawner.Deactivate();
 		darumaBossSpawner.KillAll();
@@ -105,7 +96,7 @@ public class DarumaBossEnemy : BossEnemy
         // Disabling the FSM object disables every state, destroying their pending timers.
         fsm.gameObject.SetActive(false);
 
-        _mover.SetVelocity(Vector2.zero);
+        moverBase.SetVelocity(Vector2.zero);
         
         GameObject death = transform.FindChild("DarumaFinale").gameObject;
         death.SetActive(true);
@@ -125,14 +116,14 @@ public class DarumaBossEnemy : BossEnemy
     #region Private Member Functions
     private void StartFlash(Color color, float blinkrate )
     {
-        _animComponent.SetFlash(color, blinkrate);
+        animatorBase.SetFlash(color, blinkrate);
     }
 
     private void StopFlash()
     {
-        if (visibleSpriteAnim != null)
+        if (animatorBase != null)
         {
-            _animComponent.StopFlash();
+            animatorBase.StopFlash();
         }
     }
     #endregion Private Member Functions

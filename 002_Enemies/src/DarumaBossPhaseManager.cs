@@ -4,8 +4,6 @@ public class DarumaBossPhaseManager : MonoBehaviour
 {
     #region Public Member
     public int currentBossPhase = 0;
-    public int phase { get { return currentBossPhase; } }
-    public int m_phase { get { return currentBossPhase; } }
     #endregion Public Members
     #region Private Members
     private GameObject _bossObject;
@@ -33,7 +31,7 @@ public class DarumaBossPhaseManager : MonoBehaviour
 
     public bool ReadyForTransition()
     {
-        float bossHPpct = _bossScript.baseStats.currentHealth / _bossScript.baseStats.maxHealth;
+        float bossHPpct = _bossScript.baseStats.health / _bossScript.baseStats.maxHealth;
 
         // Transition only when health is at or below this phase's threshold, and at most two
         // transitions (phases 0 and 1); the phase is checked first, so bossHPsPerPhase needs two entries.

@@ -114,7 +114,7 @@ public class DarumaBossSpawner : MonoBehaviour {
 
     // Spawning and cleanup alternate: dead entries are pruned only on frames with no spawn, so the
     // count can briefly include destroyed minions.
-    if (activeDaruma.Count < maxAtOnce[_phaseManager.phase] && _spawnTimer >= 1.3f) {
+    if (activeDaruma.Count < maxAtOnce[_phaseManager.currentBossPhase] && _spawnTimer >= 1.3f) {
       Spawn();
       _spawnTimer = 0f;
     } else {
@@ -125,7 +125,7 @@ public class DarumaBossSpawner : MonoBehaviour {
       }
       // Finishes the phase only after the quota is reached and the list is empty, so the minions
       // still alive hold off the big boss.
-      if (_numSpawned >= maxSpawned[_phaseManager.phase] && activeDaruma.Count == 0) {
+      if (_numSpawned >= maxSpawned[_phaseManager.currentBossPhase] && activeDaruma.Count == 0) {
         GoBigBoss();
       }
     }
@@ -134,7 +134,7 @@ public class DarumaBossSpawner : MonoBehaviour {
   void Spawn() {
     // Guard is checked when the portal opens, but the count rises only when the timed SpawnDaruma
     // fires, so a floor portal still waiting on its 1 s delay is not counted yet.
-    if (_numSpawned >= maxSpawned[_phaseManager.phase]) return;
+    if (_numSpawned >= maxSpawned[_phaseManager.currentBossPhase]) return;
 
     Vector2 spawnPos = (Vector2)leftSpawn.position;
     float random = Random.Range(0f, 1f);
@@ -194,9 +194,9 @@ public class DarumaBossSpawner : MonoBehaviour {
 
     if(enemy != null) {
       EnemyMove patrol = new EnemyMove(enemy);
-      enemy.motion = Enemy.MotionType.Patrol;
-      enemy.patrol = patrol;
-      enemy.randomizeMovement = false;
+      enemy.m_motionType = Enemy.MotionType.Patrol;
+      enemy.stateOverride = patrol;
+      enemy.m_randomTransition = false;
       enemy.SetMovePosition(destination);
 
       // The walking speed gets a random sign and is stored for after the jump, then the speed is
@@ -206,16 +206,16 @@ public class DarumaBossSpawner : MonoBehaviour {
       // newest spawn applies to every minion that lands afterwards.
       _jumpSpeed = enemy.moveSpeed;
       enemy.moveSpeed = UnityEngine.Random.Range(0,2) != 0 ? -3 : 3;
-      enemy.behavior.AddJumpEndCallback(() => JumpFinished(enemy));
+      enemy.Walker.AddJumpEndCallback(() => JumpFinished(enemy));
 
       daru.GetComponent<LookerBase>().SetLookDirection(enemy.moveSpeed < 0 ? -1 : 1);
 
-      enemy.drop_type = DropTypes.WonderDrops;
+      enemy.m_dropType = DropTypes.WonderDrops;
       enemy.attacks[0].attackStats.cooldown = 3f;
       // Patrol motion carries the minion to the ground point first, and 0.25 s later it switches
       // to jumping.
       Timer.CreateTimer(0.25f, delegate () {
-        enemy.motion = Enemy.MotionType.Jumper;
+        enemy.m_motionType = Enemy.MotionType.Jumper;
       });
     }
 

@@ -28,16 +28,16 @@ public class DarumaBossStateAttackCharge : BossState {
 
 	// Use this for initialization
 	void Start () {
-    DarumaBossEnemy enemy = (_enemy as DarumaBossEnemy);
+    DarumaBossEnemy enemy = (_theBossEntity as DarumaBossEnemy);
 
     // Uses the spawner markers as arena walls when a spawner exists, otherwise the level bounds,
     // taking x only.
-    if (enemy._spawner) {
-      _leftLimit = enemy._spawner.leftSpawn.transform.position;
-      _rightLimit = enemy._spawner.rightSpawn.transform.position;
+    if (enemy.darumaBossSpawner) {
+      _leftLimit = enemy.darumaBossSpawner.leftSpawn.transform.position;
+      _rightLimit = enemy.darumaBossSpawner.rightSpawn.transform.position;
     } else {
-      _leftLimit = Vector3.right * LevelInfo.instance.levelBounds.lowerX;
-      _rightLimit = Vector3.right * LevelInfo.instance.levelBounds.upperX;
+      _leftLimit = Vector3.right * LevelInfo.instance.levelBounds.Left;
+      _rightLimit = Vector3.right * LevelInfo.instance.levelBounds.Right;
     }
   }
 	
@@ -59,7 +59,7 @@ public class DarumaBossStateAttackCharge : BossState {
 	}
 
   void OnEnable() {
-    _tick = 0f;
+    _time = 0f;
 
     
     // The short delay before the wind-up begins.
@@ -70,50 +70,50 @@ public class DarumaBossStateAttackCharge : BossState {
 
   void StartChargeAntic() {
     _stage = Stage.ChargeAntic;
-    _anim.SetTrigger("OnChargeAntic");
+    _animator.SetTrigger("OnChargeAntic");
 
-    _player = PlayerSpawner.GetFurthestPlayer(_boss.transform.position);
-    _enemy.FacePlayer(_player.playerID);
+    _player = PlayerSpawner.GetFurthestPlayer(_bossObject.transform.position);
+    _theBossEntity.FacePlayer(_player.playerID);
 
     CreateTimer(1.25f, delegate () {
       StartCharge();
     });
 
-    (_vfx as DarumaBossVfx).StartDashChargeUp();
+    (_vfxHelper as DarumaBossVfx).StartDashChargeUp();
   }
 
   void StartCharge() {
-    _tick = 0f;
-    _anim.SetTrigger("OnCharge");
+    _time = 0f;
+    _animator.SetTrigger("OnCharge");
     _stage = Stage.Charge;
 
       PlayerController player = _player;
-      _enemy.FacePlayer(player.playerID);
+      _theBossEntity.FacePlayer(player.playerID);
 
     
     _dest = (Vector2)player.transform.position;
 
     // Overshoots the player by 2 units so the charge carries through them.
-    _dest.x += Mathf.Sign(_dest.x - _boss.transform.position.x) * 2f;
+    _dest.x += Mathf.Sign(_dest.x - _bossObject.transform.position.x) * 2f;
 
-    float distance = Mathf.Abs(_dest.x - _boss.transform.position.x);
+    float distance = Mathf.Abs(_dest.x - _bossObject.transform.position.x);
 
     // Caps the dash at 12 units from the boss. For example, boss at x=0 and target at x=20 gives a
     // destination of x=12.
     if(distance > 12f) {
-      _dest.x = _boss.transform.position.x + Mathf.Sign(_dest.x - _boss.transform.position.x) * 12f;
+      _dest.x = _bossObject.transform.position.x + Mathf.Sign(_dest.x - _bossObject.transform.position.x) * 12f;
     }
-    (_vfx as DarumaBossVfx).StopDashChargeUp();
-    (_vfx as DarumaBossVfx).StartDashTrail();
+    (_vfxHelper as DarumaBossVfx).StopDashChargeUp();
+    (_vfxHelper as DarumaBossVfx).StartDashTrail();
   }
 
   void UpdateCharge() {
 
-    Vector2 pos = (Vector2)_boss.transform.position;
+    Vector2 pos = (Vector2)_bossObject.transform.position;
 
-    float side = Mathf.Sign(_dest.x - _boss.transform.position.x);
+    float side = Mathf.Sign(_dest.x - _bossObject.transform.position.x);
 
-    pos.x = _boss.transform.position.x + side * _chargeSpeed * Time.deltaTime;
+    pos.x = _bossObject.transform.position.x + side * _chargeSpeed * Time.deltaTime;
 
     // Hitting a wall moves the destination to the wall so the slowdown check below can end the
     // charge.
@@ -127,34 +127,34 @@ public class DarumaBossStateAttackCharge : BossState {
       _dest.x = _rightLimit.x;
     }
 
-    _movement.SetPosition(pos);
+    _mover.SetPosition(pos);
 
     // Switches to slowing down 1.5 units early, and the lerp covers the remaining distance.
-    if (Mathf.Abs(_dest.x - _boss.transform.position.x) <= 1.5f) {
+    if (Mathf.Abs(_dest.x - _bossObject.transform.position.x) <= 1.5f) {
       StartSlowDown();
     }
   }
 
   void StartSlowDown() {
-    _anim.SetTrigger("OnGroundTrigger");
-    _tick = 0f;
+    _animator.SetTrigger("OnGroundTrigger");
+    _time = 0f;
     _stage = Stage.SlowDown;
-    (_vfx as DarumaBossVfx).StopDashTrail();
+    (_vfxHelper as DarumaBossVfx).StopDashTrail();
   }
 
   void UpdateSlowDown() {
-    Vector2 pos = (Vector2)_boss.transform.position;
+    Vector2 pos = (Vector2)_bossObject.transform.position;
 
     // _tick is reset in StartSlowDown, so the lerp factor grows from 0. The step is taken from the
     // current position, which makes the stop ease out.
-    pos.x = Mathf.Lerp(_boss.transform.position.x, _dest.x, _tick * 0.5f);
+    pos.x = Mathf.Lerp(_bossObject.transform.position.x, _dest.x, _time * 0.5f);
 
-    _movement.SetPosition(pos);
+    _mover.SetPosition(pos);
 
     // Snaps exactly to the destination once within 0.05 units, then idles after 0.25 s.
-    if (Mathf.Abs(_dest.x - _boss.transform.position.x) <= 0.05f) {
+    if (Mathf.Abs(_dest.x - _bossObject.transform.position.x) <= 0.05f) {
       _stage = Stage.DelayToIdle;
-      _boss.transform.setX(_dest.x);
+      _bossObject.transform.setX(_dest.x);
       CreateTimer(0.25f, delegate () {
         ChangeToIdle();
       });

@@ -24,14 +24,14 @@ public class DarumaBossStateAttackJump : BossState {
 
   // Use this for initialization
   void Start () {
-    DarumaBossEnemy enemy = (_enemy as DarumaBossEnemy);
+    DarumaBossEnemy enemy = (_theBossEntity as DarumaBossEnemy);
 
-    if (enemy._spawner) {
-      _leftLimit = enemy._spawner.leftSpawn.transform.position;
-      _rightLimit = enemy._spawner.rightSpawn.transform.position;
+    if (enemy.darumaBossSpawner) {
+      _leftLimit = enemy.darumaBossSpawner.leftSpawn.transform.position;
+      _rightLimit = enemy.darumaBossSpawner.rightSpawn.transform.position;
     } else {
-      _leftLimit = Vector3.right * LevelInfo.instance.levelBounds.lowerX;
-      _rightLimit = Vector3.right * LevelInfo.instance.levelBounds.upperX;
+      _leftLimit = Vector3.right * LevelInfo.instance.levelBounds.Left;
+      _rightLimit = Vector3.right * LevelInfo.instance.levelBounds.Right;
     }
   }
 
@@ -57,15 +57,15 @@ public class DarumaBossStateAttackJump : BossState {
 
   void StartJump() {
     _stage = Stage.Jump;
-    _tick = 0f;
+    _time = 0f;
 
     GameCamera.instance.ShakeScreen(0.20f, 3f);
 
-    PlayerController player = PlayerSpawner.GetClosestPlayer(_boss.transform.position);
-    _enemy.FacePlayer(player.playerID);
+    PlayerController player = PlayerSpawner.GetClosestPlayer(_bossObject.transform.position);
+    _theBossEntity.FacePlayer(player.playerID);
 
     // Horizontal speed is a fixed 2 units per second, signed toward the player.
-    _jumpSpeed = 2f * Mathf.Sign(player.transform.position.x - _boss.transform.position.x); ;
+    _jumpSpeed = 2f * Mathf.Sign(player.transform.position.x - _bossObject.transform.position.x); ;
 
     SoundPlayer.PlaySound("giant_daruma_jump");
   }
@@ -77,47 +77,47 @@ public class DarumaBossStateAttackJump : BossState {
 
     move.x = _jumpSpeed;
     // Vertical velocity starts at 9 and falls by 10 per second, so the peak comes at 0.9 s.
-    move.y = velocity - _tick * gravity;
+    move.y = velocity - _time * gravity;
 
-    _body.useVelocity = true;
+    _mover.useVelocity = true;
 
     // At a wall the horizontal push reverses to 0.25 back into the arena instead of stopping.
-    if (_boss.transform.position.x <= _leftLimit.x && move.x < 0) {
+    if (_bossObject.transform.position.x <= _leftLimit.x && move.x < 0) {
       move.x = 0.25f;
     }
 
-    if (_boss.transform.position.x >= _rightLimit.x && move.x > 0) {
+    if (_bossObject.transform.position.x >= _rightLimit.x && move.x > 0) {
       move.x = -0.25f;
     }
 
-    _movement.SetVelocity(move);
+    _mover.SetVelocity(move);
 
-    _anim.SetFloat("JumpVelocity", move.y);
+    _animator.SetFloat("JumpVelocity", move.y);
 
     // The 0.1 s minimum keeps the grounded flag from the takeoff frame from ending the jump at
     // once.
-    if (_body.isGrounded && _tick >= 0.1f) {
+    if (_mover.TouchingGround && _time >= 0.1f) {
       StartLand();
     }
   }
 
   void StartLand() {
     _stage = Stage.Land;
-    _anim.SetTrigger("BigLandTrigger");
+    _animator.SetTrigger("BigLandTrigger");
 
     GameCamera.instance.ShakeScreen(1f, 7f);
     CreateTimer(1f, delegate () {
       ChangeToIdle();
     });
 
-    if ((_enemy as DarumaBossEnemy)._phase.phase >= 1) {
-      (_enemy as DarumaBossEnemy)._tower.StartTower();
+    if ((_theBossEntity as DarumaBossEnemy).darumaBossPhaseManager.currentBossPhase >= 1) {
+      (_theBossEntity as DarumaBossEnemy).darumaBossTowerManager.StartTower();
     }
 
-    if ((_enemy as DarumaBossEnemy)._phase.phase >= 2) {
-      (_enemy as DarumaBossEnemy)._spawner.SpawnDarumaLastPhase();
+    if ((_theBossEntity as DarumaBossEnemy).darumaBossPhaseManager.currentBossPhase >= 2) {
+      (_theBossEntity as DarumaBossEnemy).darumaBossSpawner.SpawnDarumaLastPhase();
     }
 
-    (_vfx as DarumaBossVfx).StartLand();
+    (_vfxHelper as DarumaBossVfx).StartLand();
   }
 }

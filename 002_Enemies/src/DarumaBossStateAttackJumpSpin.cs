@@ -49,16 +49,16 @@ public class DarumaBossStateAttackJumpSpin : BossState {
 
   void StartJump() {
     _stage = Stage.Jump;
-    _tick = 0f;
+    _time = 0f;
 
     GameCamera.instance.ShakeScreen(0.20f, 3f);
 
-    PlayerController player = PlayerSpawner.GetFurthestPlayer(_boss.transform.position);
-    _enemy.FacePlayer(player.playerID);
+    PlayerController player = PlayerSpawner.GetFurthestPlayer(_bossObject.transform.position);
+    _theBossEntity.FacePlayer(player.playerID);
 
     _dest = (Vector2)player.transform.position;
 
-    _start = (Vector2)_boss.transform.position;
+    _start = (Vector2)_bossObject.transform.position;
 
     // Flight time is horizontal distance over speed. For example, 12 units at 6 per second gives 2
     // s.
@@ -72,41 +72,41 @@ public class DarumaBossStateAttackJumpSpin : BossState {
   }
 
   void UpdateJump() {
-    Vector2 pos = (Vector2)_boss.transform.position;
+    Vector2 pos = (Vector2)_bossObject.transform.position;
 
-    pos.x = _boss.transform.position.x + Mathf.Sign(_dest.x - _boss.transform.position.x) * _horizontalSpeed * Time.deltaTime;
+    pos.x = _bossObject.transform.position.x + Mathf.Sign(_dest.x - _bossObject.transform.position.x) * _horizontalSpeed * Time.deltaTime;
 
-    pos.y = _start.y + (_velocity * _tick) + (0.5f * _gravity * (_tick * _tick));
+    pos.y = _start.y + (_velocity * _time) + (0.5f * _gravity * (_time * _time));
 
-    _movement.SetPosition(pos);
+    _mover.SetPosition(pos);
 
-    float jumpVelocity = _velocity + (_gravity * _tick);
+    float jumpVelocity = _velocity + (_gravity * _time);
 
-    _anim.SetFloat("JumpVelocity", jumpVelocity);
+    _animator.SetFloat("JumpVelocity", jumpVelocity);
 
     // The 0.1 s minimum stops the grounded check from firing on the takeoff frame.
-    if (_body.isGrounded && _tick >= 0.1f) {
+    if (_mover.TouchingGround && _time >= 0.1f) {
       StartLand();
     }
   }
 
   void StartLand() {
     _stage = Stage.Land;
-    _anim.SetTrigger("BigLandTrigger");
+    _animator.SetTrigger("BigLandTrigger");
 
     GameCamera.instance.ShakeScreen(1f, 7f);
     CreateTimer(1f, delegate () {
       ChangeToIdle();
     });
 
-    if((_enemy as DarumaBossEnemy)._phase.phase >= 1) {
-      (_enemy as DarumaBossEnemy)._tower.StartTower();
+    if((_theBossEntity as DarumaBossEnemy).darumaBossPhaseManager.currentBossPhase >= 1) {
+      (_theBossEntity as DarumaBossEnemy).darumaBossTowerManager.StartTower();
     }
 
-    if ((_enemy as DarumaBossEnemy)._phase.phase >= 2) {
-      (_enemy as DarumaBossEnemy)._spawner.SpawnDarumaLastPhase();
+    if ((_theBossEntity as DarumaBossEnemy).darumaBossPhaseManager.currentBossPhase >= 2) {
+      (_theBossEntity as DarumaBossEnemy).darumaBossSpawner.SpawnDarumaLastPhase();
     }
 
-    (_vfx as DarumaBossVfx).StartLand();
+    (_vfxHelper as DarumaBossVfx).StartLand();
   }
 }

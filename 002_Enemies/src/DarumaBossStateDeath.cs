@@ -9,14 +9,14 @@ public class DarumaBossStateDeath : BossState {
   }
 
   void DoDeath() {
-    _anim.SetTrigger("OnDeath");
+    _animator.SetTrigger("OnDeath");
 
     CreateTimer(1f, delegate () {
-      (_enemy as DarumaBossEnemy).FinishDeath();
+      (_theBossEntity as DarumaBossEnemy).FinishDeath();
     });
 
-    _movement.SetVelocity(Vector2.zero);
+    _mover.SetVelocity(Vector2.zero);
     // Kinematic so physics cannot move the body during the death animation.
-    _boss.rigidbody2D.isKinematic = true;
+    _bossObject.rigidbody2D.isKinematic = true;
   }
 }

@@ -12,19 +12,19 @@ public class DarumaBossStateIdle : BossState {
 
     base.Update();
     // Waits 0.25 s in idle before choosing.
-    if(_tick >= 0.25f) {
+    if(_time >= 0.25f) {
       ChooseNextState();
     }
 	}
 
   void OnEnable() {
-    _tick = 0f;
-    _anim.SetTrigger("OnIdle");
+    _time = 0f;
+    _animator.SetTrigger("OnIdle");
   }
 
   protected override void OnDisable() {
-    if (_anim != null)
-      _anim.ResetTrigger("OnIdle");
+    if (_animator != null)
+      _animator.ResetTrigger("OnIdle");
   }
 
 
@@ -32,12 +32,12 @@ public class DarumaBossStateIdle : BossState {
     string state = DarumaBossStates.idle;
 
     // A pending phase transition takes priority over attacking.
-    if((_enemy as DarumaBossEnemy)._phase.ReadyForTransition()) {
+    if((_theBossEntity as DarumaBossEnemy).darumaBossPhaseManager.ReadyForTransition()) {
       state = DarumaBossStates.jumpout;
     } else {
       state = ChooseAttack();
     }
-    _enemy.ChangeState(state);
+    _theBossEntity.ChangeState(state);
   }
 
   /// <summary>
@@ -50,8 +50,8 @@ public class DarumaBossStateIdle : BossState {
 
     bool isPlayerFar = false;
     //check if player is close
-    PlayerController player = PlayerSpawner.GetFurthestPlayer(_boss.transform.position);
-    if (UnityEngine.Mathf.Abs(player.transform.position.x - _boss.transform.position.x) >= 10f) {
+    PlayerController player = PlayerSpawner.GetFurthestPlayer(_bossObject.transform.position);
+    if (UnityEngine.Mathf.Abs(player.transform.position.x - _bossObject.transform.position.x) >= 10f) {
       isPlayerFar = true;
     }
 

@@ -15,7 +15,6 @@ public class DarumaBossStateIntro : BossState
 
 
     public float m_delay = 2.0f;
-    public float idleDuration { get { return m_delay; } set { m_delay = value; } }
 
 
     private Stage m_stage;
@@ -103,25 +102,25 @@ public class DarumaBossStateIntro : BossState
         m_stage = Stage.Fall;
 
         // Reset so base-class timing for the fall counts from this moment.
-        m_stateTime = 0.0f;
+        _time = 0.0f;
 
         Vector2 velocity = Vector2.zero;
         // Constant downward speed; landing is detected by the ground check, not by distance.
         velocity.y = -10.0f;
 
-        m_physicsCharacter.useVelocity = true;
-        m_physicsCharacter.SetVelocity(velocity);
+        _mover.useVelocity = true;
+        _mover.SetVelocity(velocity);
 
         // A negative value selects the falling branch of the jump animation.
-        m_animator.SetFloat("JumpVelocity", -1.0f);
-        m_bossEnemy.FacePlayer(Players.One);
+        _animator.SetFloat("JumpVelocity", -1.0f);
+        _theBossEntity.FacePlayer(Players.One);
     }
 
     private void UpdateFall()
     {
         // Polled every unpaused frame, so the landing happens on the first frame the character
         // touches ground.
-        if (m_physicsCharacter.onGround == true)
+        if (_mover.TouchingGround == true)
         {
             StartLand();
         }
@@ -130,7 +129,7 @@ public class DarumaBossStateIntro : BossState
     private void StartLand()
     {
         m_stage = Stage.Land;
-        m_animator.SetTrigger("BigLandTrigger");
+        _animator.SetTrigger("BigLandTrigger");
 
         GameCamera.GetSingletonInstance().ShakeScreen(1.0f, 7.0f, null);
 
@@ -142,12 +141,12 @@ public class DarumaBossStateIntro : BossState
 
         // The tower starts only from phase 1 onward, so the first landing in phase 0 leaves it
         // idle.
-        if (((DarumaBossEnemy)m_bossEnemy).m_phaseManager.m_phase >= 1)
+        if (((DarumaBossEnemy)_theBossEntity).darumaBossPhaseManager.currentBossPhase >= 1)
         {
-            ((DarumaBossEnemy)m_bossEnemy).m_tower.StartTower();
+            ((DarumaBossEnemy)_theBossEntity).darumaBossTowerManager.StartTower();
         }
 
-        ((DarumaBossVfx)m_vfx).StartDustKickUp();
-        ((DarumaBossVfx)m_vfx).StartLand();
+        ((DarumaBossVfx)_vfxHelper).StartDustKickUp();
+        ((DarumaBossVfx)_vfxHelper).StartLand();
     }
 }

@@ -63,7 +63,7 @@ public class DarumaBossStateJumpOut : BossState
     private void StartJumpAntic()
     {
         m_stage = Stage.JumpAntic;
-        m_animator.SetTrigger("OnJumpAntic");
+        _animator.SetTrigger("OnJumpAntic");
         CreateTimer(2.2f, delegate
             {
                 StartJump();
@@ -74,7 +74,7 @@ public class DarumaBossStateJumpOut : BossState
     private void StartJump()
     {
         m_stage = Stage.Jump;
-        m_stateTime = 0.0f;
+        _time = 0.0f;
         // A short, light shake for take-off, unlike the heavier landing shake in the intro.
         GameCamera.GetSingletonInstance().ShakeScreen(0.2f, 3.0f, null);
 
@@ -84,7 +84,7 @@ public class DarumaBossStateJumpOut : BossState
             }
         );
 
-        ((DarumaBossVfx)m_vfx).StartJumpOff();
+        ((DarumaBossVfx)_vfxHelper).StartJumpOff();
     }
 
     private void UpdateJump()
@@ -95,22 +95,22 @@ public class DarumaBossStateJumpOut : BossState
         Vector2 velocity = Vector2.zero;
         velocity.y = jumpVelocity;
 
-        m_physicsCharacter.useVelocity = true;
-        m_physicsCharacter.SetVelocity(velocity);
+        _mover.useVelocity = true;
+        _mover.SetVelocity(velocity);
 
-        m_animator.SetFloat("JumpVelocity", velocity.y);
+        _animator.SetFloat("JumpVelocity", velocity.y);
     }
 
     private void StartFreeze()
     {
-        m_physicsCharacter.useVelocity = true;
+        _mover.useVelocity = true;
         // Zero velocity with useVelocity set holds the boss in the air where the rise ended.
-        m_physicsCharacter.SetVelocity(Vector2.zero);
+        _mover.SetVelocity(Vector2.zero);
 
         // The stage changes before NextPhase so Update stops pushing the boss upward from here on.
         m_stage = Stage.Freeze;
-        ((DarumaBossEnemy)m_bossEnemy).m_phaseManager.NextPhase();
+        ((DarumaBossEnemy)_theBossEntity).darumaBossPhaseManager.NextPhase();
 
-        ((DarumaBossVfx)m_vfx).StopJumpOff();
+        ((DarumaBossVfx)_vfxHelper).StopJumpOff();
     }
 }

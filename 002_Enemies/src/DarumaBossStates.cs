@@ -12,10 +12,4 @@ public static class DarumaBossStates {
 	public static string charge = "DarumaBossStateAttackCharge";
 	public static string jumpout = "DarumaBossStateJumpOut";
 	public static string death = "DarumaBossStateDeath";
-
-	// Names the Daruma files use for the same state names.
-	public static string Intro { get { return intro; } }
-	public static string stateMove { get { return intro; } }
-	public static string stateIdle { get { return idle; } }
-	public static string stateDying { get { return death; } }
 }

@@ -125,8 +125,8 @@ public class DialogBubble : MonoBehaviour
 			// Completely skip if any input is touched
 			if( Input.anyKeyDown
 				&& UIController.current.state != GameState.MomoCatcher
-				&& PlayerSpawner.mainPlayer != null
-				&& !PlayerSpawner.mainPlayer.isDead)
+				&& PlayerSpawner.Momoko != null
+				&& !PlayerSpawner.Momoko.Dead)
 			{
 				timeLeft = 0f;
 			}
@@ -187,8 +187,8 @@ public class DialogBubble : MonoBehaviour
 			// Completely skip if any input is touched
 			if( Input.anyKeyDown
 				&& UIController.current.state != GameState.MomoCatcher
-				&& PlayerSpawner.mainPlayer != null
-				&& !PlayerSpawner.mainPlayer.isDead)
+				&& PlayerSpawner.Momoko != null
+				&& !PlayerSpawner.Momoko.Dead)
 			{
 				timeLeft = 1f;
 			}
@@ -213,7 +213,7 @@ public class DialogBubble : MonoBehaviour
 			bubbleRender.transform.localPosition = Vector3.Lerp(srcPos, dstPos, animCurve.Evaluate(timeLeft));
 			bubbleRender._width = currWidth;
 			bubbleRender._inside = new Vector4(xLeftSide, 0f, pivot, 0f);
-			bubbleRender.uvs = new Vector4(1f/2, 0f, 1f/2, 0f);
+			bubbleRender.border = new Vector4(1f/2, 0f, 1f/2, 0f);
 			
 			yield return null;
 		}
@@ -246,8 +246,8 @@ public class DialogBubble : MonoBehaviour
 			// Completely skip if any input is touched
 			if( Input.anyKeyDown 
 				&& UIController.current.state != GameState.MomoCatcher 
-				&& PlayerSpawner.mainPlayer != null 
-				&& !PlayerSpawner.mainPlayer.isDead)
+				&& PlayerSpawner.Momoko != null 
+				&& !PlayerSpawner.Momoko.Dead)
 			{
 				// Append all
 				idx = fullText.Length;
@@ -310,8 +310,8 @@ public class DialogBubble : MonoBehaviour
 			// Skip the wait after repeated input
 			if( Input.anyKeyDown 
 				&& UIController.current.state != GameState.MomoCatcher 
-				&& PlayerSpawner.mainPlayer 
-				&& !PlayerSpawner.mainPlayer.isDead)
+				&& PlayerSpawner.Momoko 
+				&& !PlayerSpawner.Momoko.Dead)
 			{
 				// Three presses in total, counting a skip while typing, are needed to cut the
 				// 3.5-second wait short.
@@ -336,7 +336,7 @@ public class DialogBubble : MonoBehaviour
 	{
 		if(source)
 		{
-			source.PlayOneShot(source.clip,SoundPlayer.sfxVol);
+			source.PlayOneShot(source.clip,SoundPlayer.Volume);
 		}
 	}
 	

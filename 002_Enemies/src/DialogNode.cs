@@ -44,11 +44,6 @@ public class DialogNode : ScriptableObject
   /// <summary>Side the dialog bubble opens on: 1 or -1.</summary>
   public int time = 1;
 
-  public DialogNode nextNode { get { return next; } }
-  public string dialog { get { return Text; } }
-  public Texture2D leftPortrait { get { return Portrait; } }
-  public Texture2D rightPortrait { get { return Intercom; } }
-
   /// <summary>
   /// Cached after first load; a null result is not cached, so missing portraits are looked up again
   /// on every access.

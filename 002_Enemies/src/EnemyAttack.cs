@@ -6,10 +6,6 @@ using Enemies;
 /// </summary>
 public class EnemyAttack : AttackBase
 {
-	// The attack running and its attacker, as AttackBase holds them.
-	protected Attack attack { get { return currentAttack; } }
-	protected Entity baseEntity { get { return AttackingEntity; } }
-
 	//
 	// Methods
 	//
@@ -41,7 +37,7 @@ public class EnemyAttack : AttackBase
 	{
 		if (proxyCollider)
 		{
-			Enemies.Enemy enabledEnemy = baseEntity as Enemy;
+			Enemies.Enemy enabledEnemy = AttackingEntity as Enemy;
             Vector3 position = enabledEnemy.projectileSpawnPoint.position;
 			Quaternion rotation = enabledEnemy.projectileSpawnPoint.rotation;
 			GameObject projectileInstance = (Instantiate(proxyCollider, position, rotation) as ProxyCollider).gameObject;
@@ -54,42 +50,42 @@ public class EnemyAttack : AttackBase
 
 	private void DelayedProjectileAttack()
 	{
-        if (attack.attackCollider)
+        if (currentAttack.attackCollider)
         {
-            Enemy enemy = baseEntity as Enemy;
+            Enemy enemy = AttackingEntity as Enemy;
             // The projectile spawns on the animation's FireProjectile event, not at once. Each
             // attack registers the handler again.
-            enemy.m_animator.RegisterForAnimationEvent("FireProjectile", FireProjectile);  
+            enemy.AnimatorBase.RegisterForAnimationEvent("FireProjectile", FireProjectile);  
         }
 	}
     
     private void FireProjectile()
     {
 		// The event can fire after the attack has ended and been cleared.
-		if (attack == null)
+		if (currentAttack == null)
 		{
 			return;
 		}
 
-        Enemy enemy = baseEntity as Enemy;
+        Enemy enemy = AttackingEntity as Enemy;
         Vector3 position = enemy.projectileSpawnPoint.position;
 		Quaternion rotation = enemy.projectileSpawnPoint.rotation;
 
-        if (attack.attackCollider)
+        if (currentAttack.attackCollider)
         {
-            GameObject projectileInstance = (Instantiate(attack.attackCollider, position, rotation) as ProxyCollider).gameObject;
+            GameObject projectileInstance = (Instantiate(currentAttack.attackCollider, position, rotation) as ProxyCollider).gameObject;
             Projectile projectile = projectileInstance.GetComponent<Projectile>();
 
             projectile.SetVelocity(enemy.projectileSpawnPoint.up);
             // Deregistered after the shot, so each registration fires one projectile.
-            enemy.m_animator.DeregisterForAnimationEvent("FireProjectile", FireProjectile);     
+            enemy.AnimatorBase.DeregisterForAnimationEvent("FireProjectile", FireProjectile);     
         }
     }
 
 	private void DoProjectilePatternAttack(ProxyCollider srcCollider)
 	{
-		Enemy enabledEnemy = baseEntity as Enemy;
-		ProjectilePatternSpawner projectilePatternSpawner = enabledEnemy.m_projectilePatternSpawner;
+		Enemy enabledEnemy = AttackingEntity as Enemy;
+		ProjectilePatternSpawner projectilePatternSpawner = enabledEnemy.ProjectileSpawner;
 		projectilePatternSpawner.Attack();
 	}
 }

@@ -22,7 +22,6 @@ public class Entity : MonoBehaviour, IEntity {
 	
 	public bool Dead { get { return _dead; } protected set { _dead = value; } }
 	private bool _dead = false;
-	public bool isDying { get { return Dead; } protected set { Dead = value; } }
 
 	//Methods
 	protected virtual void Awake() {
@@ -104,7 +103,7 @@ public class Entity : MonoBehaviour, IEntity {
 	public virtual void TriggerAttack(string triggerName, Entity emitter)
 	{
 		// An attack already running blocks a new one rather than replacing it.
-		if(baseStats.attack.doAttack)
+		if(baseStats.attack.isAttacking)
 			return;
 		Attack(triggerName);
 	}
@@ -142,8 +141,6 @@ public class Entity : MonoBehaviour, IEntity {
 public class EntityStats {
 	public float maxHealth;
 	public float health;
-	public float currentHealth { get { return health; } set { health = value; } }
-	public float currentHp { get { return health; } set { health = value; } }
 
 	//Action
 	public AttackBase attack;

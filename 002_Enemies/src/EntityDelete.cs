@@ -8,11 +8,11 @@ public class EntityDelete : BaseEvent {
 	public override void Init(string audio, float time, Vector2 position, int wait, bool loop, string entity, GameObject child)
 	{
 		base.Init (audio, time, position, wait, loop, entity, child);
-		entityObject = GameObject.Find (ValueString);
+		ObjRef = GameObject.Find (ConditionalTarget);
 	}
 	
 	public override void StartEvent ()
 	{
-		GameObject.Destroy (entityObject);
+		GameObject.Destroy (ObjRef);
 	}
 }

@@ -64,7 +64,7 @@ public class SetCameraLocked : BaseEvent
 		else
 		{
 			// Default locked is to target player, unless it's specified otherwise.
-			GameCamera.instance.SetFollowTarget( PlayerSpawner.player.transform, Finished );
+			GameCamera.instance.SetFollowTarget( PlayerSpawner.Momoko.transform, Finished );
 		}
 	}
 }
@@ -76,7 +76,7 @@ public class SetCameraFollow : BaseEvent
 		// if it's empty
 		if( string.IsNullOrEmpty( Target ) )
 		{
-			GameCamera.instance.SetFollowTarget( PlayerSpawner.player.transform, Finished );
+			GameCamera.instance.SetFollowTarget( PlayerSpawner.Momoko.transform, Finished );
 		}
 		else // if it's not, make sure such object exists
 		{

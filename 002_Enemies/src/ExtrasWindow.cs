@@ -18,14 +18,14 @@ public class ExtrasWindow : SubMenuWindow
 
         // Vertical wrap: comic and staff roll both link to Back, and left and right are cleared so
         // focus stays in this column.
-        comicButton.navigation.up = backButton;
-        backButton.navigation.down = comicButton;
-        comicButton.navigation.left = null;
-        comicButton.navigation.right = null;
-        staffButton.navigation.left = null;
-        staffButton.navigation.right = null;
-        staffButton.navigation.down = backButton;
-        backButton.navigation.up = staffButton;
+        comicButton.map.up = backButton;
+        backButton.map.down = comicButton;
+        comicButton.map.left = null;
+        comicButton.map.right = null;
+        staffButton.map.left = null;
+        staffButton.map.right = null;
+        staffButton.map.down = backButton;
+        backButton.map.up = staffButton;
 
 
         AddButtonListener("ComicButton", OnComicButtonListener, HitPhase.up);
@@ -44,7 +44,7 @@ public class ExtrasWindow : SubMenuWindow
 
     private void OpenStaffRoll()
     {
-        mainMenu.OpenWindow(((IElement)mainMenu.creditsWindow).elementName);
+        mainMenu.OpenWindow(((IElement)mainMenu.creditsWindow).ID);
         mainMenu.activeWindow = mainMenu.creditsWindow;
         CloseWindow();
     }

@@ -9,6 +9,6 @@ public class FadeBGM : BaseEvent {
 	{
 		MusicFader music = MusicPlayer.GetMusic();
 		if (music)
-			music.FadeOut(musicLoop);
+			music.FadeOut(Duration);
 	}
 }

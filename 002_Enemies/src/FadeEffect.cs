@@ -8,8 +8,8 @@ public class FadeEffect : BaseEvent {
 	public override void StartEvent ()
 	{
 		byte r, g, b, a;
-		ColorUtil.UnpackInt (ValueInt, out r, out g, out b, out a);
+		ColorUtil.UnpackInt (Priority, out r, out g, out b, out a);
 		// Only the colour channels are used; alpha is 0 when valueLoop is set, otherwise 255.
-		ScreenFader.FadeScreen (new Color32 (r, g, b, (byte)(valueLoop ? 0 : 255)), musicLoop, Finished);
+		ScreenFader.FadeScreen (new Color32 (r, g, b, (byte)(IsConditional ? 0 : 255)), Duration, Finished);
 	}
 }

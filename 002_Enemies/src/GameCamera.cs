@@ -26,10 +26,6 @@ public class GameCamera : MonoBehaviour {
 	public Vector2 targetOffset = Vector3.right;
 	
 	public static GameCamera instance;
-	public static GameCamera Instance { get { return instance; } }
-	public static GameCamera GameCameraInstance { get { return instance; } }
-	public static GameCamera Singleton { get { return instance; } }
-	public static GameCamera iq { get { return instance; } }
 	public static GameCamera GetSingletonInstance() { return instance; }
 	
 	private Transform myTransform;
@@ -53,9 +49,6 @@ public class GameCamera : MonoBehaviour {
 		private set { _cameraCenterPoint = value; }
 	}
 	private Vector2 _cameraCenterPoint;
-	public Vector2 cameraPos { get { return cameraCenterPoint; } }
-	public Vector2 currentPosition { get { return cameraCenterPoint; } }
-	public Vector2 position { get { return cameraCenterPoint; } }
 
 	private List<IShakeEffect> shakers = new List<IShakeEffect>();
 
@@ -64,12 +57,6 @@ public class GameCamera : MonoBehaviour {
 	public float halfWidth {
 		get { return this.camera.aspect * camera.orthographicSize; }
 	}
-	public float cameraHalfWidth { get { return halfWidth; } }
-	public float cameraSize { get { return halfWidth; } }
-	public float frustumW { get { return halfWidth; } }
-	public float cullRange { get { return halfWidth; } }
-	public float offscreenDistance { get { return halfWidth; } }
-	public float BASE_CAMERA_WIDTH { get { return halfWidth; } }
 	// Half the diagonal of the view: a circle of this radius at the camera covers the screen.
 	public float screenDiagonal { get { return new Vector2(halfWidth, camera.orthographicSize).magnitude; } }
 	
@@ -83,7 +70,6 @@ public class GameCamera : MonoBehaviour {
 			return 1 - (maxX - myTransform.position.x) / (maxX - minX);
 		}
 	}
-	public float distanceSmooth { get { return positionThatPlayerExitsTheScreen; } }
 
 	/// <summary>
 	/// Returns a viewport rect for the given aspect. The width is capped at the full screen, and
@@ -153,8 +139,8 @@ public class GameCamera : MonoBehaviour {
 	}
 
 	private void Start() {
-		if(PlayerSpawner.instance) {
-			followTarget = PlayerSpawner.playerOne.transform;
+		if(PlayerSpawner._instance) {
+			followTarget = PlayerSpawner.Momoko.transform;
 		}
 	}
 	

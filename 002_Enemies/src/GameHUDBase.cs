@@ -50,7 +50,7 @@ public class GameHUDBase : GameUI
 	{
 		base.Start();
 
-		if (!LevelInfo.currentLevel.enableLevelIntro)
+		if (!LevelInfo.instance.enableLevelIntro)
 			playerMessagePrompt.gameObject.SetActive(false);
 
 		PauseManager.RegisterPauseHandler(OnPause);
@@ -78,7 +78,7 @@ public class GameHUDBase : GameUI
 				OpenWindow(PauseWindow);
 				SoundPlayer.PlaySound("Menu_Pause");
 				activeWindow = GetWindow(PauseWindow);
-				MomoInput.isMenuOpen = true;
+				MomoInput._suspended = true;
 				pauseOpen = true;
 			}
 		}
@@ -93,7 +93,7 @@ public class GameHUDBase : GameUI
 			Timer.CreateTimer(.01f, delegate
 			{
 				if (!pauseOpen)
-					MomoInput.isMenuOpen = false;
+					MomoInput._suspended = false;
 			});
 		}
 	}
@@ -105,30 +105,30 @@ public class GameHUDBase : GameUI
 			// Voice is panned toward the only portrait shown; with both or neither it stays
 			// centred.
 			float panPos = 0;
-			if (dialogNode.leftPortrait && !dialogNode.rightPortrait)	panPos = -0.8f;
-			else if (dialogNode.rightPortrait && !dialogNode.leftPortrait)	panPos = 0.8f;
+			if (dialogNode.Portrait && !dialogNode.Intercom)	panPos = -0.8f;
+			else if (dialogNode.Intercom && !dialogNode.Portrait)	panPos = 0.8f;
 			SoundPlayer.PlayVoice(dialogNode.voiceClip, panPos);
 		}
 		
 		// A missing portrait hides its side, so a portrait from an earlier node never lingers.
-		if (dialogNode.leftPortrait == null)
+		if (dialogNode.Portrait == null)
 			HideWindow(PortraitLeft);
 		else 
 		{
 			if (!IsWindowOpen(PortraitLeft))
 				OpenWindow(PortraitLeft);
-			portraitLeft.SetValue("Portrait", dialogNode.leftPortrait);
+			portraitLeft.SetValue("Portrait", dialogNode.Portrait);
 		}
-		if (dialogNode.rightPortrait == null)
+		if (dialogNode.Intercom == null)
 			HideWindow(PortraitRight);
 		else
 		{
 			if (!IsWindowOpen(PortraitRight))
 				OpenWindow(PortraitRight);
-			portraitRight.SetValue("Portrait", dialogNode.rightPortrait);
+			portraitRight.SetValue("Portrait", dialogNode.Intercom);
 		}
 		OpenWindow(DialogWindow);
-		dialogBubble.ShowDialog(dialogNode.dialog, dialogLength, dialogStart);
+		dialogBubble.ShowDialog(dialogNode.Text, dialogLength, dialogStart);
 	}
 	
 	public void HideDialog()
@@ -192,6 +192,6 @@ public class GameHUDBase : GameUI
 	private void UnpauseCursor()
 	{
 		if (!pauseOpen)
-			MomoInput.isMenuOpen = false;
+			MomoInput._suspended = false;
 	}
 }

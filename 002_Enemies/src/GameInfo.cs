@@ -111,8 +111,8 @@ public static class GameInfo {
     public static void LoadLanguage() {
         if (SaveManager.HasData("LanguageSelection")) {
             SystemLanguage loadedLanguage = (SystemLanguage)(int)SaveManager.Load("LanguageSelection");
-            if (Localizer.language != loadedLanguage) {
-                Localizer.language = loadedLanguage;
+            if (Localizer.currentLanguage != loadedLanguage) {
+                Localizer.currentLanguage = loadedLanguage;
             }
         }
     }
@@ -125,7 +125,7 @@ public static class GameInfo {
     }
 
     public static void SaveLanguage() {
-        SaveManager.Save("LanguageSelection", Localizer.language);
+        SaveManager.Save("LanguageSelection", Localizer.currentLanguage);
     }
 
     public static void UnlockLevelSelect() {
@@ -135,8 +135,8 @@ public static class GameInfo {
     }
 
     public static void LoadAudioSettings(){
-        MusicPlayer.bgmVolume = (float)SaveManager.Load("MusicVolume");
-        SoundPlayer.sfxVolume = (float)SaveManager.Load("SoundVolume");
+        MusicPlayer.volume = (float)SaveManager.Load("MusicVolume");
+        SoundPlayer.volume = (float)SaveManager.Load("SoundVolume");
     }
 
     public static void LoadGraphicsSettings(){
@@ -258,33 +258,23 @@ public static class GameInfo {
         Application.LoadLevel(LOADER_SCENE);
     }
 
-    // Names the callers read for the members above.
-    public static int credits { get { return creditCount; } }
-    public static int Credits { get { return creditCount; } }
-    public static int Tokens { get { return tokenCount; } }
-    public static bool levelSelectUnlocked { get { return updatedScreen; } set { updatedScreen = value; } }
-
     /// <summary>
     /// The menu starts a game with its player count as the mode, so mode 2 is the two-player game,
     /// where MomoMom joins Momoko.
     /// </summary>
     public static int numPlayers { get { return type == 2 ? 2 : 1; } }
     public static bool isCoop { get { return numPlayers == 2; } }
-    public static bool twoPlayer { get { return isCoop; } }
-    public static bool IsMultiplayer { get { return isCoop; } }
-    public static bool HasMomom { get { return isCoop; } }
 
     /// <summary>
     /// One bit per player in the game (1 Momoko, 2 MomoMom), matched against a dialog node's flags.
     /// </summary>
-    public static int PlayerFlags { get { return HasMomom ? 3 : 1; } }
+    public static int PlayerFlags { get { return isCoop ? 3 : 1; } }
 
     public static class ModeType {
         public const byte Normal = GameType.ARCADE;
     }
 
     public static bool hardEnemies;
-    public static bool isHardMode { get { return hardEnemies; } }
     public static bool bsa;
 
     /// <summary>

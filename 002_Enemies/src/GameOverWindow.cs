@@ -30,7 +30,7 @@ public class GameOverWindow : UIWindow
 	private TextMesh[] textMeshes;
 	
 	private int currentTokens
-	{ get { return GameInfo.credits; } }
+	{ get { return GameInfo.creditCount; } }
 	
 	protected override void OnStart()
 	{
@@ -46,7 +46,7 @@ public class GameOverWindow : UIWindow
 		if (currentTokens <= 0 || GameInfo.numTokensAdded <= 0)
 			return;
 
-		if (GameInfo.credits <= 8 && !fadedOut && !insertTokens && countdown > 0)
+		if (GameInfo.creditCount <= 8 && !fadedOut && !insertTokens && countdown > 0)
 		{
 			countdownTimer = COUNTDOWN_TIME;
 			insertTokens = false;
@@ -121,10 +121,10 @@ public class GameOverWindow : UIWindow
 			
 			insertTokens = true;
 			
-			MomoInput.isMenuOpen = false;
-			PlayerSpawner.p1Controller.SetControl(true);
-			if (PlayerSpawner.p2Controller)
-				PlayerSpawner.p2Controller.SetControl(true);
+			MomoInput._suspended = false;
+			PlayerSpawner.Momoko.SetControl(true);
+			if (PlayerSpawner.MomoMom)
+				PlayerSpawner.MomoMom.SetControl(true);
 			
 			CloseWindow();
 		}

@@ -336,19 +336,7 @@ public class GameUI : MonoBehaviour, IDisplay {
 	public static Camera			display{ get { return displayCamera;} private set { displayCamera = value; } }
 	private static Camera displayCamera;
 
-	public static GameUI current { get { return instance; } set { instance = value; } }
-	public static GameUI UI { get { return instance; } }
-	public static GameUI hud { get { return instance; } }
-	public static GameUI MainHUD { get { return instance; } }
-	public static GameUI singleton { get { return instance; } }
-	public static GameUI bbb { get { return instance; } }
-	public static Camera UICamera { get { return display; } }
-	public static Camera _2DCamera { get { return display; } }
 	GameObject IDisplay.camera { get { return display.gameObject; } }
 	public Dictionary<string, IWindow> uiElements { get { return windows; } }
 	public bool hasButtonMapper { get { foreach (IWindow w in windows.Values) if (w.main != null) return true; return false; } }
-
-	// The window opened last, as a window opening reads it in its OnOpen: the one it came from.
-	public string activeWindowName { get { return lastWindowOpen; } }
-	public string previousWindowName { get { return lastWindowOpen; } }
 }

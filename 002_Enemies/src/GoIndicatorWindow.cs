@@ -24,7 +24,7 @@ public class GoIndicatorWindow : UIWindow
 	protected override void OnStart ()
 	{
 		base.OnStart();
-		player = PlayerSpawner.p1Controller;
+		player = PlayerSpawner.Momoko;
 	}
 
 	protected override void OnUpdate()

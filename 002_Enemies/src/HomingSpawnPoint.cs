@@ -6,7 +6,7 @@ public class HomingSpawnPoint : MonoBehaviour
     {
         // Points this transform at the closest player's base collider centre each frame.
         PlayerController closestPlayer = PlayerSpawner.GetClosestPlayer(transform.position);
-        Vector3 position = closestPlayer.movement.baseCollider.center;
+        Vector3 position = closestPlayer.MoverBase.baseCollider.center;
 
         transform.up = position - transform.position;
     }

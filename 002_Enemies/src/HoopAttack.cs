@@ -8,14 +8,14 @@ public class HoopAttack : AttackBase {
 		// next line throws.
 		WonderHoop wonderHoop = AttackingEntity as WonderHoop;
 		if (!wonderHoop.isThrown) return;
-		if (!wonderHoop.bodyCollider.baseCollider.collider2D.enabled) return;
+		if (!wonderHoop.MoverBase.baseCollider.collider2D.enabled) return;
 
 		// Collection is checked before the attack gates, so the owner can pick the hoop up even
 		// when it is not attacking. A collector whose entity is not a PlayerController makes the
 		// cast null and throws.
 		if (col.CompareTag("HoopCollector")) {
 			ProxyCollider proxyCol = col.gameObject.GetComponent<ProxyCollider>();
-			if((proxyCol.entity as PlayerController).owner == wonderHoop) {
+			if((proxyCol.entity as PlayerController).hoop == wonderHoop) {
 				(proxyCol.entity as PlayerController).CollectHoop();
 			}
 		}

@@ -128,7 +128,7 @@ public class InputAssignWindow : SubMenuWindow
 
             int playerEnum = (int)player;
 
-            MomoInput.battleControllers[playerEnum].AssignInput(controllerNumber, player, true);
+            MomoInput.playerControls[playerEnum].AssignInput(controllerNumber, player, true);
             taken[playerEnum] = controllerNumber;
             playersReady[playerEnum] = true;
             OnAssignPlayer(playerEnum);
@@ -196,7 +196,7 @@ public class InputAssignWindow : SubMenuWindow
 
         ScreenFader.FadeScreen(c, 1f, delegate
         {
-            UIController.instance.SetState(GameState.Loader);
+            UIController.current.SetState(GameState.Loader);
             // Copied to a local so the fade callback uses the count captured at the call.
             GameInfo.SetCurrentMode(num1);
             Timer.CreateTimer(1f, delegate

@@ -24,10 +24,6 @@ public class InputPCMenu : SubMenuWindow
 
 	private IButton[] inputButtons = new IButton[10];
 
-	private IButton ࢎ { get { return activeButton; } }
-
-	private MainMenu ࡘ { get { return mainMenu; } }
-
 	protected override void OnAwake()
 	{
 		this.keyboardButton = (base.GetButton("KeyboardButton") as IButton);
@@ -54,7 +50,7 @@ public class InputPCMenu : SubMenuWindow
 			this.ToggleInputButtons(false);
 			this.FetchDefaultInputs();
 			this.SetActiveButton(base.GetButton(this.firstButton) as IButton);
-			this.ࢎ.SetState(ButtonStates.Selected);
+			this.activeButton.SetState(ButtonStates.Selected);
 		}
 		else
 		{
@@ -76,10 +72,10 @@ public class InputPCMenu : SubMenuWindow
 		base.OnUpdate();
 		// While editing, moving the selection to a button whose name lacks "Input" leaves edit
 		// mode and returns focus to the device button chosen earlier.
-		if (!this.ࢎ.ࠊ.Contains("Input") && this.isEditingBindings)
+		if (!this.activeButton.ID.Contains("Input") && this.isEditingBindings)
 		{
 			this.ToggleInputButtons(false);
-			if (this.ࢎ != this.previousButton)
+			if (this.activeButton != this.previousButton)
 			{
 				this.SetActiveButton(this.previousButton);
 			}
@@ -160,7 +156,7 @@ public class InputPCMenu : SubMenuWindow
 			// Copied so each delegate keeps its own index; the loop variable is shared by all
 			// iterations.
 			int num = i;
-			base.AddButtonListener(this.controllerButtons[i].ࠊ, delegate
+			base.AddButtonListener(this.controllerButtons[i].ID, delegate
 			{
 				this.SelectInput(num);
 			}, HitPhase.up);
@@ -251,7 +247,7 @@ public class InputPCMenu : SubMenuWindow
 		{
 			button.SetState(ButtonStates.Normal);
 			InputAction bindAction = button.gameObject.GetComponent<InputButtonInfo>().bindAction;
-			base.AddButtonListener(button.ࠊ, delegate
+			base.AddButtonListener(button.ID, delegate
 			{
 				this.SetInputBinding(bindAction);
 			}, HitPhase.down);
@@ -264,7 +260,7 @@ public class InputPCMenu : SubMenuWindow
 		foreach (IButton button in this.inputButtons)
 		{
 			button.SetState(ButtonStates.Disabled);
-			base.ClearButtonListeners(button.ࠊ, HitPhase.down);
+			base.ClearButtonListeners(button.ID, HitPhase.down);
 		}
 	}
 
@@ -294,28 +290,28 @@ public class InputPCMenu : SubMenuWindow
 		IButton button = base.GetButton("ResetButton") as IButton;
 		IButton button2 = base.GetButton("BackButton") as IButton;
 		IButton button3 = base.GetButton("PlayerButton") as IButton;
-		button.bsn.ࠂ = button2;
-		button.bsn.ࡕ = button2;
-		button2.bsn.bso = null;
-		button2.bsn.ࡵ = button;
+		button.map.left = button2;
+		button.map.down = button2;
+		button2.map.right = null;
+		button2.map.up = button;
 		if (this.controllerButtons[0].gameObject.activeInHierarchy)
 		{
-			button3.bsn.ࡕ = this.controllerButtons[0];
+			button3.map.down = this.controllerButtons[0];
 		}
 		else if (this.keyboardButton.gameObject.activeInHierarchy)
 		{
-			button3.bsn.ࡕ = this.keyboardButton;
+			button3.map.down = this.keyboardButton;
 		}
 		else
 		{
-			button3.bsn.ࡕ = button;
+			button3.map.down = button;
 		}
 		// With the keyboard button shown, ResetButton links to it and the keyboard links on to the
 		// controller. Without it, ResetButton links straight to the controller.
 		bool activeInHierarchy = this.keyboardButton.gameObject.activeInHierarchy;
 		if (activeInHierarchy)
 		{
-			button.bsn.ࡵ = this.keyboardButton;
+			button.map.up = this.keyboardButton;
 		}
 		// Walks from the last button down, so the lowest-index active controller is assigned last
 		// and wins. With controllers 0 and 2 active, the link ends on controller 0.
@@ -325,11 +321,11 @@ public class InputPCMenu : SubMenuWindow
 			{
 				if (!activeInHierarchy)
 				{
-					button.bsn.ࡵ = this.controllerButtons[i];
+					button.map.up = this.controllerButtons[i];
 				}
 				else
 				{
-					this.keyboardButton.bsn.ࡵ = this.controllerButtons[i];
+					this.keyboardButton.map.up = this.controllerButtons[i];
 				}
 			}
 		}
@@ -337,12 +333,12 @@ public class InputPCMenu : SubMenuWindow
 
 	private void SetInputButtonMap()
 	{
-		this.inputButtons[this.inputButtons.Length - 1].bsn.ࡕ = null;
+		this.inputButtons[this.inputButtons.Length - 1].map.down = null;
 		IButton button = base.GetButton("PlayerButton") as IButton;
 		for (int i = 0; i < this.inputButtons.Length; i++)
 		{
-			this.inputButtons[i].bsn.bso = null;
-			this.inputButtons[i].bsn.ࠂ = button;
+			this.inputButtons[i].map.right = null;
+			this.inputButtons[i].map.left = button;
 		}
 	}
 
@@ -369,7 +365,7 @@ public class InputPCMenu : SubMenuWindow
 	{
 		MonoBehaviour.print("Choosing an input setting");
 		// Remembered so Cancel and OnUpdate can return focus here.
-		this.previousButton = this.ࢎ;
+		this.previousButton = this.activeButton;
 		PlayerInputSettings[] array;
 		// Any player value other than Two uses player one's settings.
 		if (this.currentPlayer != Players.One)
@@ -466,7 +462,7 @@ public class InputPCMenu : SubMenuWindow
 
 	private void OpenScanningPrompt(InputAction action)
 	{
-		ControlBindingPrompt controlBindingPrompt = ࡘ.GetWindow("ControlPrompt") as ControlBindingPrompt;
+		ControlBindingPrompt controlBindingPrompt = mainMenu.GetWindow("ControlPrompt") as ControlBindingPrompt;
 		controlBindingPrompt.OpenControlPrompt(action, this.activeSettings);
 	}
 
@@ -482,7 +478,7 @@ public class InputPCMenu : SubMenuWindow
 			base.ClearButtonListeners("KeyboardButton", HitPhase.up);
 			foreach (IButton button in this.controllerButtons)
 			{
-				base.ClearButtonListeners(button.ࠊ, HitPhase.up);
+				base.ClearButtonListeners(button.ID, HitPhase.up);
 			}
 		}
 		base.OnClose();

@@ -7,7 +7,7 @@ public class KillFX : BaseEvent
 {
 	public override void StartEvent()
 	{
-		GameObject killFXObj = GameObject.Find (ValueString);
+		GameObject killFXObj = GameObject.Find (ConditionalTarget);
 		if (killFXObj != null)
 		{
 			GameObject.Destroy (killFXObj);

@@ -122,9 +122,9 @@ public class LaserGate : MobileEntity
 
         // Gate is treated as in range when the camera is within its own margin, the camera margin
         // and the beam span; e.g. 0.5 + 2 + 3 gives 5.5 units.
-        float coneOffscreenDistance = offscreenDistance + GameCamera.instance.offscreenDistance + spriteX;
+        float coneOffscreenDistance = offscreenDistance + GameCamera.instance.halfWidth + spriteX;
 
-        if (Mathf.Abs(GameCamera.instance.currentPosition.x - transform.position.x) < coneOffscreenDistance)
+        if (Mathf.Abs(GameCamera.instance.cameraCenterPoint.x - transform.position.x) < coneOffscreenDistance)
             _activeInRange = true;
         else
         {

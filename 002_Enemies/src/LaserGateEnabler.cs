@@ -19,8 +19,8 @@ public class LaserGateEnabler : MonoBehaviour
     }
     private void Update()
     {
-        float coneOffscreenDistance = offscreenDistance + GameCamera.instance.offscreenDistance + _gate.spriteX;
-        if (Mathf.Abs(GameCamera.instance.currentPosition.x - transform.position.x) < coneOffscreenDistance){
+        float coneOffscreenDistance = offscreenDistance + GameCamera.instance.halfWidth + _gate.spriteX;
+        if (Mathf.Abs(GameCamera.instance.cameraCenterPoint.x - transform.position.x) < coneOffscreenDistance){
             _gate.enabled = true;
         }
         else {

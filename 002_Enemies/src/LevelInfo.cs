@@ -17,7 +17,7 @@ public class LevelInfo : MonoBehaviour {
         if (GameInfo.type == GameInfo.GameType.ARCADE) {
             GameInfo.SetCurrentMode(GameInfo.GameType.STORY);
         }
-        UIController.instance.SetState(GameState.Game);
+        UIController.current.SetState(GameState.Game);
         instance = this;
         GoogleAnalytics.LogScreenTracking("Level: " + Application.loadedLevelName);
         // A level may name its own sound folders; otherwise the default set is loaded.
@@ -50,9 +50,5 @@ public class LevelInfo : MonoBehaviour {
     }
 
     // Names the callers use for instance.
-    public static LevelInfo Instance { get { return instance; } }
-    public static LevelInfo staticLevelInfo { get { return instance; } }
-    public static LevelInfo currentLevel { get { return instance; } }
-    public static LevelInfo axj { get { return instance; } }
     public static LevelInfo GetLevelInfo() { return instance; }
 }

@@ -6,7 +6,6 @@ using UnityEngine;
 /// </summary>
 public class LevelSelectWindow : SubMenuWindow {
     public int mode;
-    public int playerCount { get { return mode; } set { mode = value; } }
     public override void OnOpen(){
         base.OnOpen();
         // These listeners use HitPhase.up, so a level starts when the button is released.
@@ -36,24 +35,24 @@ public class LevelSelectWindow : SubMenuWindow {
         IButton l5Button = GetButton("L5Button") as IButton;
 
         //Keys
-        l1Button.buttonData.keyOverrideSettings[0] = null;
-        l1Button.buttonData.keyOverrideSettings[1] = null;
+        l1Button.map.keyOverrideSettings[0] = null;
+        l1Button.map.keyOverrideSettings[1] = null;
         // Slots 2 and 3 act as an opposite pair. L1's slot 2 and L5's slot 3 lead to Back, and
         // Back's slot 3 leads to L1, so repeated slot-3 moves cycle L5, Back, L1.
-        l1Button.buttonData.keyOverrideSettings[2] = backButton;
-        backButton.buttonData.keyOverrideSettings[3] = l1Button;
-        backButton.buttonData.keyOverrideSettings[1] = null;
-        backButton.buttonData.keyOverrideSettings[0] = null;
-        l2Button.buttonData.keyOverrideSettings[0] = null;
-        l3Button.buttonData.keyOverrideSettings[0] = null;
-        l4Button.buttonData.keyOverrideSettings[0] = null;
-        l5Button.buttonData.keyOverrideSettings[0] = null;
-        l2Button.buttonData.keyOverrideSettings[1] = null;
-        l3Button.buttonData.keyOverrideSettings[1] = null;
-        l4Button.buttonData.keyOverrideSettings[1] = null;
-        l5Button.buttonData.keyOverrideSettings[1] = null;
-        l5Button.buttonData.keyOverrideSettings[3] = backButton;
-        l5Button.buttonData.keyOverrideSettings[0] = null;
+        l1Button.map.keyOverrideSettings[2] = backButton;
+        backButton.map.keyOverrideSettings[3] = l1Button;
+        backButton.map.keyOverrideSettings[1] = null;
+        backButton.map.keyOverrideSettings[0] = null;
+        l2Button.map.keyOverrideSettings[0] = null;
+        l3Button.map.keyOverrideSettings[0] = null;
+        l4Button.map.keyOverrideSettings[0] = null;
+        l5Button.map.keyOverrideSettings[0] = null;
+        l2Button.map.keyOverrideSettings[1] = null;
+        l3Button.map.keyOverrideSettings[1] = null;
+        l4Button.map.keyOverrideSettings[1] = null;
+        l5Button.map.keyOverrideSettings[1] = null;
+        l5Button.map.keyOverrideSettings[3] = backButton;
+        l5Button.map.keyOverrideSettings[0] = null;
     }
 
     /// <summary>

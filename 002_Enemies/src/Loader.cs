@@ -40,7 +40,7 @@ public class Loader : MonoBehaviour {
         LoadNextLevel();
         comicObject = gameObject.GetComponent<ComicSpawner>();
         if (comicObject != null) {
-            if (comicObject.isMobileApart) {
+            if (comicObject.FinalComic) {
                 hasInput = true;
                 RunLevel();
             } else {
@@ -81,7 +81,7 @@ public class Loader : MonoBehaviour {
         }
         if (Advance()) {
             if (comicObject) {
-                if (comicObject.isMobileApart) {
+                if (comicObject.FinalComic) {
                     hasInput = true;
                     ScreenFader.FadeScreen(Color.clear, 0.25f, RunLevel);
                 } 

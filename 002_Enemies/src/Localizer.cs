@@ -17,12 +17,6 @@ public static class Localizer
 		set { _language = value; table = null; }
 	}
 
-	public static SystemLanguage language
-	{
-		get { return currentLanguage; }
-		set { currentLanguage = value; }
-	}
-
 	public static string GetCurrentLanguageName()
 	{
 		return _language.ToString();

@@ -20,7 +20,7 @@ public class LowHPsFlash : MonoBehaviour
     void Start()
     {
         _mobileEntityComponent = gameObject.GetComponent<MobileEntity>();
-        _animComponent = _mobileEntityComponent.visibleSpriteAnim;
+        _animComponent = _mobileEntityComponent.AnimatorBase;
 
         _flashing = false;
 
@@ -34,7 +34,7 @@ public class LowHPsFlash : MonoBehaviour
     void Update()
     {
 
-        if(_mobileEntityComponent.baseStats.currentHealth <= 0f)
+        if(_mobileEntityComponent.baseStats.health <= 0f)
         {
             if (_animComponent.IsFlashing())
             {
@@ -42,7 +42,7 @@ public class LowHPsFlash : MonoBehaviour
                 _animComponent.StopFlash();
             }
         }
-        else if(_mobileEntityComponent.baseStats.currentHealth / _mobileEntityComponent.baseStats.maxHealth <= flashPct)
+        else if(_mobileEntityComponent.baseStats.health / _mobileEntityComponent.baseStats.maxHealth <= flashPct)
         {
             if (!_flashing)
             {

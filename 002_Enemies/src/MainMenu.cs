@@ -74,7 +74,6 @@ public class MainMenu : GameUI
     /// </summary>
     public int menuState;
     string activeWindowName;
-    public string lastOpenedWindow { get { return lastWindowOpen; } }
 
     public static class MenuState
     {
@@ -285,11 +284,11 @@ public class MainMenu : GameUI
         //do button setup
         mainWindow.AddButtonListener("OnePlayerButton", delegate
         {
-            StartGame(1, GameInfo.levelSelectUnlocked);
+            StartGame(1, GameInfo.updatedScreen);
         }, HitPhase.up);
         mainWindow.AddButtonListener("TwoPlayerButton", delegate
         {
-            StartGame(2, GameInfo.levelSelectUnlocked);
+            StartGame(2, GameInfo.updatedScreen);
         }, HitPhase.up);
         mainWindow.AddButtonListener("CollectionsButton", OpenCollectionsMenu, HitPhase.up);
         mainWindow.AddButtonListener("OptionsButton", OpenOptionsMenu, HitPhase.up);
@@ -311,7 +310,7 @@ public class MainMenu : GameUI
             menuState = 10;
             OpenWindow(SELECT_STAGE_WINDOW);
             activeWindow = levelSelectWindow;
-            ((LevelSelectWindow)levelSelectWindow).playerCount = playerAmount;
+            ((LevelSelectWindow)levelSelectWindow).mode = playerAmount;
         }
         else if (playerAmount == 2)
         {
@@ -469,29 +468,29 @@ public class MainMenu : GameUI
         IButton extrasButton = mainWindow.GetButton("ExtrasButton") as IButton;
         IButton quitButton = mainWindow.GetButton(QUIT_BUTTON) as IButton;
 
-        playButton1.navData.down = optionsButton;
-        playButton1.navData.left = null;
-        playButton1.navData.right = null;
+        playButton1.map.down = optionsButton;
+        playButton1.map.left = null;
+        playButton1.map.right = null;
 
         // Without a second player button, Up from the first play button wraps to Collections.
         if (playButton2 == null)
-            playButton1.navData.up = collectionsButton;
+            playButton1.map.up = collectionsButton;
 
         if (playButton2 != null)
         {
-            playButton2.navData.left = null;
-            playButton2.navData.right = null;
+            playButton2.map.left = null;
+            playButton2.map.right = null;
         }
 
-        collectionsButton.navData.left = null;
-        collectionsButton.navData.right = null;
-        collectionsButton.navData.up = optionsButton;
+        collectionsButton.map.left = null;
+        collectionsButton.map.right = null;
+        collectionsButton.map.up = optionsButton;
 
-        quitButton.navData.up = playButton1;
-        optionsButton.navData.up = playButton1;
+        quitButton.map.up = playButton1;
+        optionsButton.map.up = playButton1;
 
-        extrasButton.navData.up = playButton1;
-        creditsButton.navData.up = playButton1;
+        extrasButton.map.up = playButton1;
+        creditsButton.map.up = playButton1;
     }
 
     void StartGame(byte playerAmount)
@@ -569,7 +568,7 @@ public class MainMenu : GameUI
         // Defaults are restored after the cInput bindings are cleared so controls remain usable.
         MomoInput.InitDefaults();
 
-        GameInfo.levelSelectUnlocked = false;
+        GameInfo.updatedScreen = false;
         // After a wipe the player starts with 4 tokens and 0 credits.
         GameInfo.SetTokensAndCredits(4, 0);
         GameInfo.Save();
@@ -622,7 +621,7 @@ public class MainMenu : GameUI
         ((IElement)mainWindow).gameObject.SetActive(false);
         activeWindow = null;
         // Clearing GameUI.current leaves no UI handling input during the quit fade.
-        GameUI.current = null;
+        GameUI.instance = null;
 
         Color square = Color.black;
         square.a = 0f;

@@ -8,6 +8,6 @@ public class MenuStarter : MonoBehaviour
 	void Awake () 
 	{
 		PauseManager.UnpauseAll();
-		UIController.inst.SetState(GameState.MainMenu);
+		UIController.current.SetState(GameState.MainMenu);
 	}
 }

@@ -45,7 +45,6 @@ public class MobileEntity : Entity {
 
 	//Accessors
 	internal AnimatorBase AnimatorBase { get { return animatorBase; } }
-	public AnimatorBase visibleSpriteAnim { get { return animatorBase; } }
 	internal MoverBase MoverBase { get { return moverBase; } }	
 	internal LookerBase LookerBase { get { return lookerBase; } }
 	internal AutoWalker Walker { get { return walker; } }

@@ -268,9 +268,6 @@ public static class MomoInput
 
     public static PlayerInputSettings[] playerControls = new PlayerInputSettings[] { new PlayerInputSettings(), new PlayerInputSettings() };
     public static bool _suspended = false;
-    public static PlayerInputSettings[] battleControllers { get { return playerControls; } }
-    // Player actions are suspended while a menu is open.
-    public static bool isMenuOpen { get { return _suspended; } set { _suspended = value; } }
     public static bool canPause;
 	
 	public class ControllerDefinition

@@ -327,14 +327,6 @@ public class MoverBase : MonoBehaviour, IMover
 		}
 	}
 
-	// Names the enemy and boss files use for the body and its ground test.
-	public Rigidbody2D rigidbody2d { get { return mover; } }
-	public bool onGround { get { return TouchingGround; } }
-	public bool isGrounded { get { return TouchingGround; } }
-	public bool IsGrounded { get { return TouchingGround; } }
-	public bool m_Grounded { get { return TouchingGround; } }
-	public bool mOnGround { get { return TouchingGround; } }
-	public bool brc { get { return TouchingGround; } }
 	// A boss can take its last hit only while its body can be hit.
 	public bool CanTakeDamage { get { return baseCollider && baseCollider.collider2D.enabled; } }
 }

@@ -18,7 +18,7 @@ public class MusicFader : MonoBehaviour
 		DontDestroyOnLoad(this.gameObject);
 
 		src = gameObject.GetComponent<AudioSource>();
-		src.volume = MusicPlayer.Vol;
+		src.volume = MusicPlayer.Volume;
 		
 		src.playOnAwake = false;
 		src.Stop();
@@ -78,11 +78,11 @@ public class MusicFader : MonoBehaviour
 	// Update is called once per frame
 	private void Update () 
 	{
-		src.volume = MusicPlayer.Vol;
+		src.volume = MusicPlayer.Volume;
 		if (useTransformAudio)
 		{
-			transformation.wonderMomoSource.volume = Mathf.Min(transformation.wonderMomoSource.volume, MusicPlayer.Vol) ;	
-			transformation.momokoSource.volume = Mathf.Min(transformation.momokoSource.volume, MusicPlayer.Vol) ;	
+			transformation.wonderMomoSource.volume = Mathf.Min(transformation.wonderMomoSource.volume, MusicPlayer.Volume) ;	
+			transformation.momokoSource.volume = Mathf.Min(transformation.momokoSource.volume, MusicPlayer.Volume) ;	
 		}
 	}
 
@@ -167,14 +167,14 @@ public class MusicFader : MonoBehaviour
 			if (lerpRule > 0f)
 			{
 				transitioning = true;
-				momokoSource.volume = (1f - frac) * MusicPlayer.Vol;
-				wonderMomoSource.volume = frac * MusicPlayer.Vol;
+				momokoSource.volume = (1f - frac) * MusicPlayer.Volume;
+				wonderMomoSource.volume = frac * MusicPlayer.Volume;
 			}
 
 			if (lerpRule >= 1.0f)
 			{
 				momokoSource.volume = 0;
-				wonderMomoSource.volume = MusicPlayer.Vol;
+				wonderMomoSource.volume = MusicPlayer.Volume;
 				Timer.UnAttach (CrossfadeToTransform);
 				transitioning = false;
 			}
@@ -188,14 +188,14 @@ public class MusicFader : MonoBehaviour
 			if (lerpRule > 0f)
 			{
 				transitioning = true;
-				wonderMomoSource.volume = (1f - frac) * MusicPlayer.Vol;
-				momokoSource.volume = frac * MusicPlayer.Vol;
+				wonderMomoSource.volume = (1f - frac) * MusicPlayer.Volume;
+				momokoSource.volume = frac * MusicPlayer.Volume;
 			}
 			
 			if (lerpRule >= 1.0f)
 			{
 				wonderMomoSource.volume = 0;
-				momokoSource.volume = MusicPlayer.Vol;
+				momokoSource.volume = MusicPlayer.Volume;
 				Timer.UnAttach(CrossfadeToRegular);
 				transitioning = false;
 			}

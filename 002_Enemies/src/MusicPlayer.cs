@@ -2,8 +2,6 @@ using UnityEngine;
 
 public static class MusicPlayer {
 	public static float volume = 0.8f;
-	public static float bgmVolume { get { return volume; } set { volume = value; } }
-	public static float playerMusicVolume { get { return volume; } set { volume = value; } }
 
 	static MusicFader currentTrack;
 	static MusicFader tempTrack;
@@ -23,7 +21,6 @@ public static class MusicPlayer {
 			return volume * Audio.volume;
 		}
 	}
-	public static float Vol { get { return Volume; } }
 
 	public static bool IsFading {
 		get {

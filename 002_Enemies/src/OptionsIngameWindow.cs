@@ -4,7 +4,6 @@ public class OptionsIngameWindow : OptionsWindowBase
 {
 	private GameUI ui;
 	public UIButton voiceSlider, musicArrowController, effectArrowController, voiceArrowController;
-	protected IButton musicSlider { get { return musicSliderButton; } }
 	public override void OnOpen()
 	{
 		base.OnOpen();
@@ -18,9 +17,9 @@ public class OptionsIngameWindow : OptionsWindowBase
 	/// </summary>
 	public override void SetMobileAndConsoleMenuMap()
 	{
-		musicSlider.buttonMap.SetButtonMap(null, null, effectArrowController, voiceArrowController);
-		effectArrowController.buttonMap.SetButtonMap(null, null, voiceArrowController, musicSlider);
-		voiceArrowController.buttonMap.SetButtonMap(null, null, musicSlider, effectArrowController);
+		musicSliderButton.map.SetButtonMap(null, null, effectArrowController, voiceArrowController);
+		effectArrowController.buttonMap.SetButtonMap(null, null, voiceArrowController, musicSliderButton);
+		voiceArrowController.buttonMap.SetButtonMap(null, null, musicSliderButton, effectArrowController);
 	}
 
 	public override void SetPCMenuMap()
@@ -30,7 +29,7 @@ public class OptionsIngameWindow : OptionsWindowBase
 		voiceSlider.buttonMap.SetButtonMap(null, null, backButton, voiceArrowController);
 		voiceArrowController.buttonMap.SetButtonMap(null, null, voiceSlider, effectArrowController);
 
-		backButton.buttonMap.SetButtonMap(null, null, musicArrowController, voiceSlider);
+		backButton.map.SetButtonMap(null, null, musicArrowController, voiceSlider);
 	}
 
 	protected override void OnUpdate ()

@@ -28,8 +28,6 @@ public class OptionsInputWindow : SubOptionsWindow{
     }
 
     HardwareInputType curHardware = HardwareInputType.Keyboard;
-    MainMenu controller { get { return mainMenu; } }
-    IButton mActiveButton { get { return activeButton; } }
     IButton lastHardware;
 
     public override void OnOpen(){
@@ -48,7 +46,7 @@ public class OptionsInputWindow : SubOptionsWindow{
         // selection stays.
         if(!inputsOpen){
             SetActiveButton(GetButton(firstButton) as IButton);
-            mActiveButton.SetState(ButtonStates.Selected);
+            activeButton.SetState(ButtonStates.Selected);
         }
     }
     
@@ -58,9 +56,9 @@ public class OptionsInputWindow : SubOptionsWindow{
         // Any button whose name lacks "Input" counts as outside the action list. Leaving the list
         // closes it and moves selection back to the hardware button that opened it, which
         // ToggleInput always sets.
-        if(!mActiveButton.elementName.Contains("Input") && inputsOpen){
+        if(!activeButton.ID.Contains("Input") && inputsOpen){
             ToggleInputButtons(false);
-            if(mActiveButton != lastHardware){
+            if(activeButton != lastHardware){
                 SetActiveButton(lastHardware);
             }
         }
@@ -111,8 +109,8 @@ public class OptionsInputWindow : SubOptionsWindow{
 
     void OpenScanningPrompt(InputAction action, Players player, HardwareInputType hardware){
         // activeWindow is switched to the prompt before the prompt opens.
-        controller.activeWindow = controller.controlBindWindow;
-        ControlBindingPrompt controlWindow = controller.controlBindWindow as ControlBindingPrompt;
+        mainMenu.activeWindow = mainMenu.controlBindWindow;
+        ControlBindingPrompt controlWindow = mainMenu.controlBindWindow as ControlBindingPrompt;
         controlWindow.OpenControlPrompt(action, player, hardware);
     }
 
@@ -311,31 +309,31 @@ public class OptionsInputWindow : SubOptionsWindow{
         IButton playerButton = GetButton("PlayerButton") as IButton;
     
         //Keys
-        resetButton.buttonData.keyOverrideSettings[0] = backButton;
+        resetButton.map.keyOverrideSettings[0] = backButton;
         // Reset's slots 0 and 3 both lead to Back, and Back's slot 2 returns to Reset.
-        resetButton.buttonData.keyOverrideSettings[3] = backButton;
+        resetButton.map.keyOverrideSettings[3] = backButton;
 
-        backButton.buttonData.keyOverrideSettings[1] = null;
-        backButton.buttonData.keyOverrideSettings[2] = resetButton;
+        backButton.map.keyOverrideSettings[1] = null;
+        backButton.map.keyOverrideSettings[2] = resetButton;
 
-        gamepadButton.buttonData.keyOverrideSettings[1] = null;
-        keyboardButton.buttonData.keyOverrideSettings[1] = null;
+        gamepadButton.map.keyOverrideSettings[1] = null;
+        keyboardButton.map.keyOverrideSettings[1] = null;
         // Without a Player button, Keyboard's slot 2 is cleared in its place.
         if(playerButton == null)
-            keyboardButton.buttonData.keyOverrideSettings[2] = null;
+            keyboardButton.map.keyOverrideSettings[2] = null;
         if(playerButton != null)
-            playerButton.buttonData.keyOverrideSettings[2] = null;
+            playerButton.map.keyOverrideSettings[2] = null;
 
-        resetButton.buttonData.keyOverrideSettings[1] = null;
+        resetButton.map.keyOverrideSettings[1] = null;
         if(playerButton != null)
-            playerButton.buttonData.keyOverrideSettings[1] = null;
+            playerButton.map.keyOverrideSettings[1] = null;
     
     }
 
     void SetInputButtonMap(){
         IButton pauseButton = GetButton("InputPauseButton") as IButton;
         // Pause is the last action button, so its slot 3 is cleared.
-        pauseButton.buttonData.keyOverrideSettings[3] = null;
+        pauseButton.map.keyOverrideSettings[3] = null;
     }
 
     /// <summary>

@@ -7,10 +7,6 @@ public class OptionsSoundAndVideoWindow : OptionsWindowBase{
     private MainMenu mainMenu;
     protected IButton toggleLanguageButton;
     public UITextField languageLabel;
-    protected IButton fullScreenButton { get { return useFullScreenButton; } }
-    protected IButton soundButton { get { return soundSliderButton; } }
-    protected IButton displayModesButton { get { return resolutionSliderButton; } }
-    protected IButton rightToggleButton { get { return resolutionSliderButton; } }
 
 
     protected SystemLanguage language = SystemLanguage.English;
@@ -35,17 +31,17 @@ public class OptionsSoundAndVideoWindow : OptionsWindowBase{
 
      public override void SetMobileAndConsoleMenuMap(){
         base.SetMobileAndConsoleMenuMap();
-        displayModesButton.buttonData.SetButtonMap(null, null, backButton, toggleLanguageButton);
-        toggleLanguageButton.buttonData.SetButtonMap(null, null, displayModesButton, applyButton);
-        applyButton.buttonData.SetButtonMap(null, null, toggleLanguageButton, soundButton);
+        resolutionSliderButton.map.SetButtonMap(null, null, backButton, toggleLanguageButton);
+        toggleLanguageButton.map.SetButtonMap(null, null, resolutionSliderButton, applyButton);
+        applyButton.map.SetButtonMap(null, null, toggleLanguageButton, soundSliderButton);
     
     }
     public override void SetPCMenuMap(){
         base.SetPCMenuMap();
-        applyButton.buttonData.SetButtonMap(null, null, toggleLanguageButton, soundButton);
-        soundButton.buttonData.SetButtonMap(null, applyButton,applyButton, backButton);
-        fullScreenButton.buttonData.SetButtonMap(null, toggleLanguageButton, rightToggleButton, applyButton);
-        toggleLanguageButton.buttonData.SetButtonMap(fullScreenButton, null, rightToggleButton, applyButton);
+        applyButton.map.SetButtonMap(null, null, toggleLanguageButton, soundSliderButton);
+        soundSliderButton.map.SetButtonMap(null, applyButton,applyButton, backButton);
+        useFullScreenButton.map.SetButtonMap(null, toggleLanguageButton, resolutionSliderButton, applyButton);
+        toggleLanguageButton.map.SetButtonMap(useFullScreenButton, null, resolutionSliderButton, applyButton);
     }
 
    

@@ -4,7 +4,6 @@ using UnityEngine;
 /// Options hub that opens the input and sound/video sub-windows.
 /// </summary>
 public class OptionsWindow : SubMenuWindow{
-    MainMenu menuController { get { return mainMenu; } }
     bool BlockInput { get { return CheckOpen(); } }
 
     public override void OnOpen(){
@@ -26,17 +25,17 @@ public class OptionsWindow : SubMenuWindow{
         IButton audioButton = GetButton("AudioOptions") as IButton;
 
         // Input's slot 2 and Audio's slot 3 lead to Back, and Back's slot 3 leads to Input.
-        inputButton.buttonData.keyOverrideSettings[0] = null;
-        inputButton.buttonData.keyOverrideSettings[2] = backButton;
-        inputButton.buttonData.keyOverrideSettings[1] = null;
+        inputButton.map.keyOverrideSettings[0] = null;
+        inputButton.map.keyOverrideSettings[2] = backButton;
+        inputButton.map.keyOverrideSettings[1] = null;
 
-        audioButton.buttonData.keyOverrideSettings[1] = null;
-        audioButton.buttonData.keyOverrideSettings[0] = null;
-        audioButton.buttonData.keyOverrideSettings[3] = backButton;
+        audioButton.map.keyOverrideSettings[1] = null;
+        audioButton.map.keyOverrideSettings[0] = null;
+        audioButton.map.keyOverrideSettings[3] = backButton;
 
-        backButton.buttonData.keyOverrideSettings[3] = inputButton;
-        backButton.buttonData.keyOverrideSettings[0] = null;
-        backButton.buttonData.keyOverrideSettings[1] = null;
+        backButton.map.keyOverrideSettings[3] = inputButton;
+        backButton.map.keyOverrideSettings[0] = null;
+        backButton.map.keyOverrideSettings[1] = null;
     }
 
     /// <summary>
@@ -47,13 +46,13 @@ public class OptionsWindow : SubMenuWindow{
         IButton audioButton = GetButton("AudioOptions") as IButton;
         IButton backButton = GetButton("BackButton") as IButton;
 
-        audioButton.buttonData.keyOverrideSettings[0] = backButton;
-        audioButton.buttonData.keyOverrideSettings[3] = backButton;
-        audioButton.buttonData.keyOverrideSettings[2] = backButton;
+        audioButton.map.keyOverrideSettings[0] = backButton;
+        audioButton.map.keyOverrideSettings[3] = backButton;
+        audioButton.map.keyOverrideSettings[2] = backButton;
 
 
-        backButton.buttonData.keyOverrideSettings[2] = audioButton;
-        backButton.buttonData.keyOverrideSettings[3] = audioButton;
+        backButton.map.keyOverrideSettings[2] = audioButton;
+        backButton.map.keyOverrideSettings[3] = audioButton;
     }
 
     void OpenInputSettings(){
@@ -61,33 +60,33 @@ public class OptionsWindow : SubMenuWindow{
         if(!BlockInput)
             return;
         CloseWindow();
-        menuController.OpenWindow("OptionsInputWindow");
-        menuController.activeWindow = menuController.optionsInputWindow;
+        mainMenu.OpenWindow("OptionsInputWindow");
+        mainMenu.activeWindow = mainMenu.optionsInputWindow;
     }
 
     void OpenVideoSettings(){
         if(!BlockInput)
             return;
         CloseWindow();
-        menuController.OpenWindow("OptionsVideoWindow");
-        menuController.activeWindow = menuController.optionsVideoWindow;
+        mainMenu.OpenWindow("OptionsVideoWindow");
+        mainMenu.activeWindow = mainMenu.optionsVideoWindow;
     }
 
     void OpenAudioSettings(){
         if(!BlockInput)
             return;
         CloseWindow();
-        menuController.OpenWindow("OptionsAudioWindow");
-        menuController.activeWindow = menuController.optionsAudioWindow;
+        mainMenu.OpenWindow("OptionsAudioWindow");
+        mainMenu.activeWindow = mainMenu.optionsAudioWindow;
     }
 
     void OpenSoundAndVideoSettings(){
         if(!BlockInput)
             return;
         CloseWindow();
-        menuController.OpenWindow("OptionsSoundandVideo");
+        mainMenu.OpenWindow("OptionsSoundandVideo");
         // The window is fetched by the same name it was opened with.
-        menuController.activeWindow = menuController.GetWindow("OptionsSoundandVideo");
+        mainMenu.activeWindow = mainMenu.GetWindow("OptionsSoundandVideo");
     }
 
     public override void OnClose(){

@@ -60,8 +60,8 @@ public class OptionsWindowBase : UIWindow
 		soundSliderButton = base.GetButton("SoundSliderButton") as IButton;
 		musicVolumeScroller = base.GetValue("MusicVolumeScroller") as UIScrollbar;
 		soundVolumeScroller = base.GetValue("SoundVolumeScroller") as UIScrollbar;
-		musicVolumeScroller.SetValue( MusicPlayer.playerMusicVolume );
-		soundVolumeScroller.SetValue( SoundPlayer.playerSoundVolume );
+		musicVolumeScroller.SetValue( MusicPlayer.volume );
+		soundVolumeScroller.SetValue( SoundPlayer.volume );
 	}
 	
 	public override void OnOpen ()
@@ -69,31 +69,31 @@ public class OptionsWindowBase : UIWindow
 		base.OnOpen ();
 		SetPCMenuMap();
 		
-		soundVolumeScroller.SetValue( SoundPlayer.playerSoundVolume );
-		musicVolumeScroller.SetValue( MusicPlayer.playerMusicVolume );
+		soundVolumeScroller.SetValue( SoundPlayer.volume );
+		musicVolumeScroller.SetValue( MusicPlayer.volume );
 		// Added on every open and cleared in OnClose, so it is registered once per open.
 		AddButtonListener( "ApplyButton", ApplyGraphics, HitPhase.up );
 	}
 	
 	public virtual void SetPCMenuMap()
 	{
-		backButton.currentMap.SetButtonMap(null, null, applyButton, soundSliderButton);
+		backButton.map.SetButtonMap(null, null, applyButton, soundSliderButton);
 		
 		useFullScreenButton.buttonMap.SetButtonMap(backButton      , null, resolutionSliderButton, applyButton);
-		applyButton        .currentMap.SetButtonMap(backButton      , null, useFullScreenButton, backButton);
-		resolutionSliderButton.currentMap.SetButtonMap(null         , null, musicSliderButton, useFullScreenButton);
-		musicSliderButton.currentMap.SetButtonMap(null              , null, soundSliderButton, resolutionSliderButton);
-		soundSliderButton .currentMap.SetButtonMap(null             , null, backButton, musicSliderButton);
+		applyButton        .map.SetButtonMap(backButton      , null, useFullScreenButton, backButton);
+		resolutionSliderButton.map.SetButtonMap(null         , null, musicSliderButton, useFullScreenButton);
+		musicSliderButton.map.SetButtonMap(null              , null, soundSliderButton, resolutionSliderButton);
+		soundSliderButton .map.SetButtonMap(null             , null, backButton, musicSliderButton);
 		
 		resolutionScroller.SetValue( resolutionRatio );
 	}
 	
 	public virtual void SetMobileAndConsoleMenuMap()
 	{
-		backButton.currentMap.SetButtonMap(null, null, applyButton, soundSliderButton);
+		backButton.map.SetButtonMap(null, null, applyButton, soundSliderButton);
 		
-		musicSliderButton.currentMap.SetButtonMap(null, null, soundSliderButton, backButton);
-		soundSliderButton.currentMap.SetButtonMap(null, null, backButton, musicSliderButton);
+		musicSliderButton.map.SetButtonMap(null, null, soundSliderButton, backButton);
+		soundSliderButton.map.SetButtonMap(null, null, backButton, musicSliderButton);
 	}
 	
 	public override void PostOpen()
@@ -172,15 +172,15 @@ public class OptionsWindowBase : UIWindow
 		// Saves to SaveManager on every frame of a drag. Writing to disk happens only in OnClose.
 		if(musicVolumeScroller.IsDragging)
 		{
-			MusicPlayer.playerMusicVolume = (float)musicVolumeScroller.GetValue();
-			if( MusicPlayer.GetMusic() != null ) MusicPlayer.GetMusic().SetVolume( MusicPlayer.playerMusicVolume );
-			SaveManager.Save("MusicVolume", MusicPlayer.playerMusicVolume);
+			MusicPlayer.volume = (float)musicVolumeScroller.GetValue();
+			if( MusicPlayer.GetMusic() != null ) MusicPlayer.GetMusic().SetVolume( MusicPlayer.volume );
+			SaveManager.Save("MusicVolume", MusicPlayer.volume);
 		}
 		
 		if(soundVolumeScroller.IsDragging)
 		{
-			SoundPlayer.playerSoundVolume = (float)soundVolumeScroller.GetValue();
-			SaveManager.Save("SoundVolume", SoundPlayer.playerSoundVolume);
+			SoundPlayer.volume = (float)soundVolumeScroller.GetValue();
+			SaveManager.Save("SoundVolume", SoundPlayer.volume);
 		}
 		
 		if(musicSliderButton.InState( ButtonStates.Selected ))
@@ -323,7 +323,7 @@ public class OptionsWindowBase : UIWindow
 		Screen.SetResolution(SetResolution.width, SetResolution.height, useFullScreenButton.isToggled); 
 		// Updates the camera aspect on a zero-delay timer, not right away, so it runs after the
 		// resolution change has been handled.
-		Timer.CreateTimer(0f, ()=>{ GameUI.UI.UpdateCameraAspect(); });
+		Timer.CreateTimer(0f, ()=>{ GameUI.instance.UpdateCameraAspect(); });
 	}
 	
 	/// <summary>
@@ -336,12 +336,12 @@ public class OptionsWindowBase : UIWindow
 		vol += inc;
 		vol = Mathf.Clamp(vol, 0f, 1f);
 		musicVolumeScroller.SetValue(vol);
-		MusicPlayer.playerMusicVolume = (float)musicVolumeScroller.GetValue();
+		MusicPlayer.volume = (float)musicVolumeScroller.GetValue();
 		if((bool)MusicPlayer.GetMusic())
 		{
-			MusicPlayer.GetMusic().SetVolume( MusicPlayer.playerMusicVolume );
+			MusicPlayer.GetMusic().SetVolume( MusicPlayer.volume );
 		}
-		SaveManager.Save("MusicVolume",MusicPlayer.playerMusicVolume);
+		SaveManager.Save("MusicVolume",MusicPlayer.volume);
 	}
 	
 	protected void AddSoundVol(float inc)
@@ -350,8 +350,8 @@ public class OptionsWindowBase : UIWindow
 		vol += inc;
 		vol = Mathf.Clamp(vol, 0f, 1f);
 		soundVolumeScroller.SetValue(vol);
-		SoundPlayer.playerSoundVolume = (float)soundVolumeScroller.GetValue();
-		SaveManager.Save("SoundVolume", SoundPlayer.playerSoundVolume);
+		SoundPlayer.volume = (float)soundVolumeScroller.GetValue();
+		SaveManager.Save("SoundVolume", SoundPlayer.volume);
 	}
 	
 	/// <summary>

@@ -63,10 +63,10 @@ public class ParallaxSet : MonoBehaviour
 		width = bounds.size.x;
 
 		// Set the left bounds to be the camera left bounds - the size of the bg  / 2 + editor offset
-		leftEnd = GameCamera.instance.minX + ( width / 2f ) - GameCamera.instance.cameraHalfWidth;
+		leftEnd = GameCamera.instance.minX + ( width / 2f ) - GameCamera.instance.halfWidth;
 
 		// Set the right bounds to be the camera right bounds + the size of the bg / 2 + editor offset
-		rightEnd = GameCamera.instance.maxX - ( width / 2f ) + GameCamera.instance.cameraHalfWidth;
+		rightEnd = GameCamera.instance.maxX - ( width / 2f ) + GameCamera.instance.halfWidth;
 
 		leftEnd -= leftXAdjust;
 		rightEnd += rightXAdjust;
@@ -99,7 +99,7 @@ public class ParallaxSet : MonoBehaviour
 			SetScale();
 
 		// inverse 
-		SetPosition( 1 - gameCamera.distanceSmooth );
+		SetPosition( 1 - gameCamera.positionThatPlayerExitsTheScreen );
 	}
 
 	void SetPosition( float i )

@@ -17,11 +17,11 @@ public class PauseHandler : MonoBehaviour {
         if (GameInfo.type == GameInfo.GameType.ARCADE) {
             return;
         }
-        if (!PlayerSpawner.instance || !PlayerSpawner.primaryPlayer) {
+        if (!PlayerSpawner._instance || !PlayerSpawner.Momoko) {
             return;
         }
         // Pausing is blocked for remote players and while the player is falling into a pit.
-        if (!PlayerSpawner.primaryPlayer.isLocalPlayer|| PlayerSpawner.primaryPlayer._playerState == PlayerState.Pit) {
+        if (!PlayerSpawner.Momoko.isLocalPlayer|| PlayerSpawner.Momoko._playerState == PlayerState.Pit) {
             return;
         }
         CheckPause();

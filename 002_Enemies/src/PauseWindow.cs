@@ -16,8 +16,8 @@ public class PauseWindow : UIWindow
 	{
 		base.OnOpen();
 		
-		if (MomoInput.isMenuOpen)
-			MomoInput.isMenuOpen = true;
+		if (MomoInput._suspended)
+			MomoInput._suspended = true;
 		
 		// Fades the greyscale effect in on open; ReturnToGame fades it out again.
 		GrayscaleEffect.Instance.FadeIn();
@@ -76,7 +76,7 @@ public class PauseWindow : UIWindow
 		GameUI.instance.activeWindow = null;
 		Object.Destroy(UIController.current.gameObject);
 		GameInfo.SetNextLevel();
-		MomoInput.isMenuOpen = false;
+		MomoInput._suspended = false;
 		GameInfo.SetCurrentMode(0);
 
 		Color fadeColor = Color.white;
@@ -102,7 +102,7 @@ public class PauseWindow : UIWindow
 		SoundPlayer.ClearMenuSounds();
 		Timer.CreateTimer(0.05f, delegate
 		{
-			MomoInput.isMenuOpen = false;
+			MomoInput._suspended = false;
 		});
 		
 		

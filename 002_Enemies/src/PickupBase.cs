@@ -62,7 +62,7 @@ public class PickupBase : MonoBehaviour
 			Vector2 pos = (Vector2)transform.position + mCollider.center - Vector2.one * mCollider.radius; // (bottomLeft), move to centered pixel
 			Rect collisionRect = new Rect(pos.x, pos.y, mCollider.radius * 2f, mCollider.radius * 2f);
 			
-			if (!GameCamera.Instance.GetScreenRect().Overlaps(collisionRect))
+			if (!GameCamera.instance.GetScreenRect().Overlaps(collisionRect))
 				Object.Destroy(gameObject);
 		}
 	}

@@ -7,6 +7,6 @@ public class PlayVoice : BaseEvent {
 	
 	public override void StartEvent ()
 	{		
-		SoundPlayer.PlayVoice (audioName, 0);
+		SoundPlayer.PlayVoice (Target, 0);
 	}
 }

@@ -7,6 +7,6 @@ public class PlayerAnimation : BaseEvent {
 	
 	public override void StartEvent ()
 	{
-		PlayerSpawner.player.animator.SetTrigger(audioName);
+		PlayerSpawner.Momoko.animator.SetTrigger(Target);
 	}
 }

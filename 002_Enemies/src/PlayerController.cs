@@ -42,16 +42,7 @@ public class PlayerController : MobileEntity
 
 	#region Accessors
 	public bool isMomoko { get { return form == PlayerForms.MOMOKO || form == PlayerForms.WONDER_MOMO; } }
-	public byte playerForm { get { return form; } }
-	public float wonderMeter { get { return wonder; } }
-	public WonderHoop owner { get { return hoop; } }
-	public bool isDead { get { return Dead; } }
 	public Animator animator { get { return animatorBase.animator; } }
-	public LookerBase Looker { get { return lookerBase; } }
-	public MoverBase movement { get { return moverBase; } }
-	public MoverBase bodyCollider { get { return moverBase; } }
-	public MoverBase m_physicsCharacter { get { return moverBase; } }
-	public MoverBase ࡰ { get { return moverBase; } }
 	public ProxyCollider baseCollider { get { return moverBase.baseCollider; } }
 	#endregion
 

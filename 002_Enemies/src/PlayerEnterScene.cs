@@ -7,10 +7,10 @@ public class PlayerEnterScene : BaseEvent {
 	
 	public override void StartEvent ()
 	{
-		PlayerSpawner.player.EnterScene (false);
-		if (PlayerSpawner.player2 != null)
+		PlayerSpawner.Momoko.EnterScene (false);
+		if (PlayerSpawner.MomoMom != null)
 		{
-			PlayerSpawner.player2.EnterScene (false);
+			PlayerSpawner.MomoMom.EnterScene (false);
 		}
 	}
 }

@@ -7,7 +7,7 @@ public class PlayerEvent : BaseEvent {
 	
 	public override void StartEvent ()
 	{
-		PlayerSpawner.play.SetEvent (Players.One, (PlayerMessages)ValueInt);
+		PlayerSpawner._instance.SetEvent (Players.One, (PlayerMessages)Priority);
 		Timer.CreateModalTimer(0, Finished);
 	}
 }

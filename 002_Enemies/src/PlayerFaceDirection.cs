@@ -7,10 +7,10 @@ public class PlayerFaceDirection : BaseEvent {
 	
 	public override void StartEvent ()
 	{
-		PlayerSpawner.player.FaceDirection (ValueInt);
-		if (PlayerSpawner.player2)
+		PlayerSpawner.Momoko.FaceDirection (Priority);
+		if (PlayerSpawner.MomoMom)
 		{
-			PlayerSpawner.player2.FaceDirection (ValueInt);
+			PlayerSpawner.MomoMom.FaceDirection (Priority);
 		}
 		Finished();
 	}

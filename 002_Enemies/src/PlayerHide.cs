@@ -7,10 +7,10 @@ public class PlayerHide : BaseEvent {
 	
 	public override void StartEvent ()
 	{
-		PlayerSpawner.player.transform.GetChild(0).renderer.enabled = valueLoop;
-		if (PlayerSpawner.player2 != null)
+		PlayerSpawner.Momoko.transform.GetChild(0).renderer.enabled = IsConditional;
+		if (PlayerSpawner.MomoMom != null)
 		{
-			PlayerSpawner.player2.transform.GetChild(0).renderer.enabled = valueLoop;
+			PlayerSpawner.MomoMom.transform.GetChild(0).renderer.enabled = IsConditional;
 		}
 	}
 }

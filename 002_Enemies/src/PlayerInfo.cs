@@ -44,11 +44,11 @@ public class PlayerInfo : UIWindow
 
         // Only the panel bound to player one or player two becomes the matching static instance;
         // any other player sets neither.
-        if (playerController == PlayerSpawner.player)
+        if (playerController == PlayerSpawner.Momoko)
         {
             instance = this;
         }
-        else if (playerController == PlayerSpawner.player2)
+        else if (playerController == PlayerSpawner.MomoMom)
         {
             instance2 = this;
         }
@@ -66,7 +66,7 @@ public class PlayerInfo : UIWindow
     {
         // Divides by player one's maxHealth for every panel, so a second player's bar is scaled
         // against player one's maximum.
-        float currentPercentage = playerController.baseStats.health / PlayerSpawner.player.baseStats.maxHealth;
+        float currentPercentage = playerController.baseStats.health / PlayerSpawner.Momoko.baseStats.maxHealth;
 
         // A drop below the last stored fraction plays the hit flash; a rise or no change does not.
         if (currentPercentage < healthCurrantage)
@@ -82,18 +82,18 @@ public class PlayerInfo : UIWindow
 
     private void SetWonderMeter()
     {
-        float wonderPercentage = playerController.wonderMeter / 100f;
+        float wonderPercentage = playerController.wonder / 100f;
 
         // Maps the 0..100 meter onto 8 segments, e.g. a meter of 40 gives 3.2, which crosses the
         // threshold of 3.
         float wonderInt = wonderPercentage * 8;
 
         // Forms 1 and 3 get no ready flash or sound here; only other forms reach the checks below.
-        if ((byte)playerController.playerForm != 3 && (byte)playerController.playerForm != 1)    
+        if ((byte)playerController.form != 3 && (byte)playerController.form != 1)    
         {
             // Fires only on the update that first reaches exactly 100, because wonderStorage still
             // holds the previous value.
-            if (playerController.wonderMeter == 100f && wonderStorage < 100f)
+            if (playerController.wonder == 100f && wonderStorage < 100f)
             {
                 FlashAllWonder();
                 SoundPlayer.PlaySound("wonder_meter_full");
@@ -108,7 +108,7 @@ public class PlayerInfo : UIWindow
         }
 
         wonderAnimDelay = wonderInt;
-        wonderStorage = playerController.wonderMeter;
+        wonderStorage = playerController.wonder;
         SetValue("WonderDisplay", wonderPercentage);
     }
 
@@ -123,7 +123,7 @@ public class PlayerInfo : UIWindow
     public void FlashWonder()
     {
         UISpriteMeter meter = GetValue("WonderDisplay") as UISpriteMeter;
-        if (playerController.wonderMeter > 0 && meter.currentSprite != null)
+        if (playerController.wonder > 0 && meter.currentSprite != null)
         {
             StartCoroutine("LimitedFlash");
         }
@@ -157,7 +157,7 @@ public class PlayerInfo : UIWindow
     {
         // Loops by starting a new copy of itself every 0.3 seconds while the meter stays at 100 or
         // more; once it drops, the chain ends with the sticks off.
-        if (playerController.wonderMeter >= 100)
+        if (playerController.wonder >= 100)
         {
             AllWonderOn();
             yield return new WaitForSeconds(0.2f);

@@ -7,10 +7,10 @@ public class PlayerInvincible : BaseEvent {
 	
 	public override void StartEvent ()
 	{
-		PlayerSpawner.player.SetInvulnerable (valueLoop);
-		if (PlayerSpawner.player2 != null)
+		PlayerSpawner.Momoko.SetInvulnerable (IsConditional);
+		if (PlayerSpawner.MomoMom != null)
 		{
-			PlayerSpawner.player2.SetInvulnerable (valueLoop);
+			PlayerSpawner.MomoMom.SetInvulnerable (IsConditional);
 		}
 	}
 }

@@ -7,10 +7,10 @@ public class PlayerJump : BaseEvent {
 	
 	public override void StartEvent ()
 	{
-		PlayerSpawner.player.SetAutoJump (position, Finished);
-		if (PlayerSpawner.player2) 
+		PlayerSpawner.Momoko.SetAutoJump (Value, Finished);
+		if (PlayerSpawner.MomoMom) 
 		{
-			PlayerSpawner.player2.SetAutoJump (position-Vector2.right, null);
+			PlayerSpawner.MomoMom.SetAutoJump (Value-Vector2.right, null);
 		}
 	}
 }

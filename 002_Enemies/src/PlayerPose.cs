@@ -7,10 +7,10 @@ public class PlayerPose : BaseEvent {
 	
 	public override void StartEvent ()
 	{
-		PlayerSpawner.player.Pose ();
-		if (PlayerSpawner.player2 != null)
+		PlayerSpawner.Momoko.Pose ();
+		if (PlayerSpawner.MomoMom != null)
 		{
-			PlayerSpawner.player2.Pose ();
+			PlayerSpawner.MomoMom.Pose ();
 		}
 		Timer.CreateTimer (1, Finished);
 	}

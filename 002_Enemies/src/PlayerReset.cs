@@ -7,10 +7,10 @@ public class PlayerReset : BaseEvent {
 	
 	public override void StartEvent ()
 	{
-		PlayerSpawner.player.ResetPosition();
-		if (PlayerSpawner.player2)
+		PlayerSpawner.Momoko.ResetPosition();
+		if (PlayerSpawner.MomoMom)
 		{
-			PlayerSpawner.player2.ResetPosition();
+			PlayerSpawner.MomoMom.ResetPosition();
 		}
 		Finished();
 	}

@@ -7,13 +7,13 @@ public class PlayerRestrictLevelBounds : BaseEvent {
 	
 	public override void StartEvent ()
 	{
-		PlayerMover mover = PlayerSpawner.player.movement as PlayerMover;
-		mover.SetRestrictLevelBounds (valueLoop);
+		PlayerMover mover = PlayerSpawner.Momoko.MoverBase as PlayerMover;
+		mover.SetRestrictLevelBounds (IsConditional);
 		
-		if (PlayerSpawner.player2) 
+		if (PlayerSpawner.MomoMom) 
 		{
-			PlayerMover mover2 = PlayerSpawner.player2.movement as PlayerMover;
-			mover2.SetRestrictLevelBounds (valueLoop);
+			PlayerMover mover2 = PlayerSpawner.MomoMom.MoverBase as PlayerMover;
+			mover2.SetRestrictLevelBounds (IsConditional);
 		}
 		// Finishing goes through a zero-length modal timer, not a direct call.
 		Timer.CreateModalTimer(0, Finished);

@@ -7,12 +7,12 @@ public class PlayerSetHealth : BaseEvent {
 	
 	public override void StartEvent ()
 	{
-		PlayerSpawner.player.Heal(musicLoop);
-		if (PlayerSpawner.player2)
+		PlayerSpawner.Momoko.Heal(Duration);
+		if (PlayerSpawner.MomoMom)
 		{
-			PlayerSpawner.player2.Heal(musicLoop);
+			PlayerSpawner.MomoMom.Heal(Duration);
 		}
-		PlayerSpawner.play.UpdateStats();
+		PlayerSpawner._instance.UpdateStats();
 		Finished();
 	}
 }

@@ -43,18 +43,6 @@ public class PlayerSpawner : MonoBehaviour
     public static PlayerController Momoko { get { return _instance._playerOne; } }
     public static PlayerController MomoMom { get { return _instance._playerTwo; } }
 
-    // Names the callers use for the same players and spawner.
-    public static PlayerController player { get { return Momoko; } }
-    public static PlayerController playerOne { get { return Momoko; } }
-    public static PlayerController PlayerOne { get { return Momoko; } }
-    public static PlayerController p1Controller { get { return Momoko; } }
-    public static PlayerController mainPlayer { get { return Momoko; } }
-    public static PlayerController primaryPlayer { get { return Momoko; } }
-    public static PlayerController player2 { get { return MomoMom; } }
-    public static PlayerController PlayerTwo { get { return MomoMom; } }
-    public static PlayerController p2Controller { get { return MomoMom; } }
-    public static PlayerSpawner instance { get { return _instance; } }
-    public static PlayerSpawner play { get { return _instance; } }
     public static bool PlayerExists { get { return _instance != null; } }
 
     public static Renderer[] renderers { get { return _renderers.ToArray(); } }
@@ -100,11 +88,11 @@ public class PlayerSpawner : MonoBehaviour
 
     /// <summary>
     /// Fills _stats with full health and zero wonder. Index 0 is player one and index 1 is player
-    /// two; the second entry exists only when GameInfo.HasMomom is true.
+    /// two; the second entry exists only when GameInfo.isCoop is true.
     /// </summary>
     void InitializeStats()
     {
-        if (GameInfo.HasMomom)
+        if (GameInfo.isCoop)
         {
             PlayerStats statsMK = new PlayerStats{ health = Momoko.baseStats.maxHealth };
             PlayerStats statsMM = new PlayerStats{ health = MomoMom.baseStats.maxHealth };
@@ -158,7 +146,7 @@ public class PlayerSpawner : MonoBehaviour
     }
 
     /// <summary>
-    /// Index 1 is written only when GameInfo.HasMomom is true, which keeps it in line with the
+    /// Index 1 is written only when GameInfo.isCoop is true, which keeps it in line with the
     /// array length from InitializeStats.
     /// </summary>
     public void UpdateStats()
@@ -166,7 +154,7 @@ public class PlayerSpawner : MonoBehaviour
         _stats[0].health = Momoko.baseStats.health;
         _stats[0].wonder = Momoko.wonder;
 
-        if (GameInfo.HasMomom)
+        if (GameInfo.isCoop)
         {
             _stats[1].health = MomoMom.baseStats.health;
             _stats[1].wonder = MomoMom.wonder;
@@ -401,7 +389,7 @@ public class PlayerSpawner : MonoBehaviour
             // Spawn the hoop.
             WonderHoop hoop = PlayerProjectile.SpawnHoop(who.playerID);
             who.hoop = hoop;
-            hoop.owner = who.playerID;
+            hoop.enteredPlayer = who.playerID;
             // The hoop spawns at the origin; a zero localPosition is relative to whatever parent
             // it has.
             hoop.transform.localPosition = Vector3.zero;
@@ -434,7 +422,7 @@ public class PlayerSpawner : MonoBehaviour
             // Spawn the hoop.
             WonderHoop hoop = PlayerProjectile.SpawnHoop(PC.playerID);
             PC.hoop = hoop;
-            hoop.owner = PC.playerID;
+            hoop.enteredPlayer = PC.playerID;
             hoop.transform.localPosition = Vector3.zero;
             WonderHoopTracker tracker = GetHoopTracker(PC.playerID);
             tracker.AssignHoop(hoop.gameObject);
@@ -593,9 +581,9 @@ public class PlayerSpawner : MonoBehaviour
                 return Momoko.form == PlayerForms.WONDER_MOMO;
 
             case Players.Two:
-                // HasMomom is checked first so that MomoMom is not read when there is no second
+                // isCoop is checked first so that MomoMom is not read when there is no second
                 // player.
-                return GameInfo.HasMomom && MomoMom.form == PlayerForms.WONDER_MAMA;
+                return GameInfo.isCoop && MomoMom.form == PlayerForms.WONDER_MAMA;
 
             case Players.Any:
                 return PlayerInWonderForm(Players.One) || PlayerInWonderForm(Players.Two);
@@ -604,7 +592,7 @@ public class PlayerSpawner : MonoBehaviour
 
     public static PlayerController GetClosestPlayer(Vector3 from)
     {
-        if (GameInfo.HasMomom)
+        if (GameInfo.isCoop)
         {
             // If the distance for MomoMom is less than Little, she's closer.
             if ((from - MomoMom.transform.position).sqrMagnitude <
@@ -619,7 +607,7 @@ public class PlayerSpawner : MonoBehaviour
 
     public static PlayerController GetFurthestPlayer(Vector3 from)
     {
-        if (GameInfo.HasMomom)
+        if (GameInfo.isCoop)
         {
             // If the distance for MomoMom is greater than Little, she's further.
             if ((from - MomoMom.transform.position).sqrMagnitude >

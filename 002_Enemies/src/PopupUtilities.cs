@@ -13,7 +13,7 @@ public static class PopupUtilities
 	// Opens a popup, stacking it over the active window
 	public static UIPopupWindow OpenPopup(string popupText, PopupType popupType = PopupType.ConfirmationPrompt)
 	{
-		GameUI ui = GameUI.current;
+		GameUI ui = GameUI.instance;
 		// Each PopupType value must match the name of a window registered in the GameUI.
 		string popupName = popupType.ToString();
 		
@@ -41,7 +41,7 @@ public static class PopupUtilities
 		// Open and readjust screen position
 		ui.OpenWindow(popupName);
 		// Placed after OpenWindow so the position is not overridden when the window is shown.
-		windowDst.transform.position = GameUI.current.GetViewportPosition(windowDst.screenPosition, 2.5f);
+		windowDst.transform.position = GameUI.instance.GetViewportPosition(windowDst.screenPosition, 2.5f);
 		
 		// Register text
 		windowDst.RegisterString(popupText);

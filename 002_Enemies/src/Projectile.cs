@@ -15,10 +15,6 @@ public class Projectile : Entity
 
     protected float timer;
     protected MoverBase movement;
-    // Names the projectile files use for the body.
-    protected MoverBase hitBox { get { return movement; } }
-    protected MoverBase hitPoints { get { return movement; } }
-    protected MoverBase controller { get { return movement; } }
 
 
     //Members
@@ -97,8 +93,8 @@ public class Projectile : Entity
         // than 2 units beyond the camera half-size from its centre.
         if (lifeTime <= 0.0f)
         {
-            float cameraCenter = GameCamera.instance.cameraPos.x;
-            if (Mathf.Abs(cameraCenter - transform.position.x) > (GameCamera.instance.cameraSize + 2.0f))
+            float cameraCenter = GameCamera.instance.cameraCenterPoint.x;
+            if (Mathf.Abs(cameraCenter - transform.position.x) > (GameCamera.instance.halfWidth + 2.0f))
             {
                 Die();
             }

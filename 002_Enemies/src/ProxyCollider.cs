@@ -54,11 +54,6 @@ public class ProxyCollider : MonoBehaviour
 		}
 	}
 
-	public bool inViewRegion
-	{
-		get { return isVisible; }
-	}
-
 	void Awake()
 	{
 		// A collider on an entity's body belongs to the nearest entity above it unless one is set.

@@ -38,15 +38,6 @@ public class RAmazonaEnemy : BossEnemy
   // Set once she is beaten.
   public bool visitedTeleport;
 
-  // Names the RAmazona files use for the anchors and the entity's animator.
-  public GameObject currentAnchor { get { return destination; } set { destination = value; } }
-  public GameObject pw { get { return destination; } set { destination = value; } }
-  public GameObject px { get { return furtherDestination; } set { furtherDestination = value; } }
-  public bool py { get { return allowShot; } }
-  public GameObject pz { get { return swordAnchor; } }
-  AnimatorBase aData { get { return animatorBase; } }
-  AnimatorBase animEvents { get { return animatorBase; } }
-
   /// <summary>
   /// The anchors are found by name in the scene. SetupAnchorsBasedOnBattlePosition later replaces
   /// them with new objects.
@@ -60,8 +51,8 @@ public class RAmazonaEnemy : BossEnemy
     anchorR = GameObject.Find("AnchorRight");
     GetComponent<LookerBase>().SetLookDirection(-1);
     destination = anchorR;
-    stateMachine.RegisterIdleState(RAmazonaStates.Idle);
-    aData.SetFloat("Robo", 1);
+    fsm.RegisterIdleState(RAmazonaStates.Idle);
+    animatorBase.SetFloat("Robo", 1);
     AmazonaSounds.SetupRAmazona();
   }
 
@@ -70,8 +61,8 @@ public class RAmazonaEnemy : BossEnemy
     base.Start();
     this.ChangeState(RAmazonaStates.Intro);
     transform.setX(destination.transform.position.x);
-    animEvents.RegisterForAnimationEvent("AllowShot", AllowShot);
-    animEvents.RegisterForAnimationEvent("PlaySwordSwipe", PlaySwordSwipe);
+    animatorBase.RegisterForAnimationEvent("AllowShot", AllowShot);
+    animatorBase.RegisterForAnimationEvent("PlaySwordSwipe", PlaySwordSwipe);
   }
 
   /// <summary>
@@ -82,11 +73,11 @@ public class RAmazonaEnemy : BossEnemy
     damage = 1f;
     // Once the defeat state is active, further hits are ignored entirely, including the flash and
     // sounds.
-    if (stateMachine.GetCurrentState().GetType().ToString() == RAmazonaStates.Defeated)
+    if (fsm.GetCurrentState().GetType().ToString() == RAmazonaStates.Defeated)
     {
       return;
     }
-    var animator = aData.animator;
+    var animator = animatorBase.animator;
     // Hits that land while the getHit animation is playing cause no damage or feedback. This gives
     // a short window of invulnerability.
     if (!animator.GetCurrentAnimatorStateInfo(0).IsName("getHit"))
@@ -112,7 +103,7 @@ public class RAmazonaEnemy : BossEnemy
     /// </summary>
     protected override void Die()
     {
-      if (stateMachine.GetCurrentState().GetType().ToString() == RAmazonaStates.Defeated)
+      if (fsm.GetCurrentState().GetType().ToString() == RAmazonaStates.Defeated)
       {
           return;
       }
@@ -139,13 +130,13 @@ public class RAmazonaEnemy : BossEnemy
 
     private void StartFlash(Color color, float flashMaskStatus)
     {
-        aData.SetFlash(color, flashMaskStatus);
+        animatorBase.SetFlash(color, flashMaskStatus);
     }
     private void StopFlash()
     {
-        if (animEvents != null)
+        if (animatorBase != null)
         {
-            aData.StopFlash();
+            animatorBase.StopFlash();
         }
     }
     /// <summary>
@@ -224,7 +215,7 @@ public class RAmazonaEnemy : BossEnemy
     gameObject.rigidbody2D.velocity = zero * 4f;
     if ( base.gameObject.GetComponent<LookerBase>().IsLookingLeft() )
     {
-      gameObject.GetComponent<AmazonaSlice>().flip = true;
+      gameObject.GetComponent<AmazonaSlice>().mirror = true;
     }
   }
 }

@@ -25,7 +25,7 @@ public class RAmazonaStateChargeShoot : BossState
     protected override void Awake()
     {
         base.Awake();
-        enemy = (mp as RAmazonaEnemy);
+        enemy = (_theBossEntity as RAmazonaEnemy);
     }
 
     protected override void Update()
@@ -53,7 +53,7 @@ public class RAmazonaStateChargeShoot : BossState
 
     private void OnEnable()
     {
-        timeInState = 0f;
+        _time = 0f;
         paused = false;
         StartChargeAntic();
     }
@@ -61,58 +61,58 @@ public class RAmazonaStateChargeShoot : BossState
     private void StartChargeAntic()
     {
         stage = Stage.ChargeAntic;
-        bag.SetTrigger("OnDashAntic");
-        (avfx as AmazonaVfx).StartDashAntic();
+        _animator.SetTrigger("OnDashAntic");
+        (_vfxHelper as AmazonaVfx).StartDashAntic();
         CreateTimer(0.55f, () => StartCharge());
     }
     private void StartCharge()
     {
-        timeInState = 0f;
+        _time = 0f;
         // The start anchor is remembered, because furtherDestination is pointed at the centre for
         // the dash and only reset to this anchor before the jump.
         selectedDestination = enemy.destination;
         enemy.furtherDestination = enemy.anchorC;
-        bag.SetTrigger("OnDash");
+        _animator.SetTrigger("OnDash");
         stage = Stage.Charge;
-        (avfx as AmazonaVfx).StartDashTrail();
+        (_vfxHelper as AmazonaVfx).StartDashTrail();
         AmazonaSounds.PlaySound(AmazonaSounds.Actions.Dash);
         GameCamera.instance.ShakeScreen(0.2f, 1f);
     }
 
     private void UpdateCharge()
     {
-        var vec2 = (Vector2)bd.transform.position;
+        var vec2 = (Vector2)_bossObject.transform.position;
         // Horizontal speed in this dash comes from jumpSpeed, not dashSpeed. dashSpeed sets the
         // bullet speed instead.
-        vec2.x = bd.transform.position.x + Mathf.Sign(enemy.furtherDestination.transform.position.x - bd.transform.position.x) * jumpSpeed * Time.deltaTime;
+        vec2.x = _bossObject.transform.position.x + Mathf.Sign(enemy.furtherDestination.transform.position.x - _bossObject.transform.position.x) * jumpSpeed * Time.deltaTime;
 
-        bb.SetPosition(vec2);
-        if (Mathf.Abs(enemy.furtherDestination.transform.position.x - bd.transform.position.x) <= 0.2f)
+        _mover.SetPosition(vec2);
+        if (Mathf.Abs(enemy.furtherDestination.transform.position.x - _bossObject.transform.position.x) <= 0.2f)
         {
             StartSlowDown();
         }
     }
     private void StartSlowDown()
     {
-        timeInState = 0f;
-        bag.SetTrigger("OnGround");
+        _time = 0f;
+        _animator.SetTrigger("OnGround");
         stage = Stage.SlowDown;
-        (avfx as AmazonaVfx).StopDashTrail();
-        (avfx as AmazonaVfx).StartDashSkid();
+        (_vfxHelper as AmazonaVfx).StopDashTrail();
+        (_vfxHelper as AmazonaVfx).StartDashSkid();
         GameCamera.instance.ShakeScreen(0.2f, 1f);
     }
 
     private void UpdateSlowDown()
     {
-        var vec2 = (Vector2)bd.transform.position;
+        var vec2 = (Vector2)_bossObject.transform.position;
         // Using timeInState as the lerp factor makes the blend grow over time. By 1 second it
         // snaps to the target.
-        vec2.x = Mathf.Lerp(bd.transform.position.x, enemy.furtherDestination.transform.position.x, timeInState);
-        bb.SetPosition(vec2);
+        vec2.x = Mathf.Lerp(_bossObject.transform.position.x, enemy.furtherDestination.transform.position.x, _time);
+        _mover.SetPosition(vec2);
         // The skid lasts at least 0.5 s, even when the target is already reached.
-        if (Mathf.Abs(enemy.furtherDestination.transform.position.x - bd.transform.position.x) <= 0.01f && timeInState >= 0.5f)
+        if (Mathf.Abs(enemy.furtherDestination.transform.position.x - _bossObject.transform.position.x) <= 0.01f && _time >= 0.5f)
         {
-            bd.transform.setX(enemy.furtherDestination.transform.position.x);
+            _bossObject.transform.setX(enemy.furtherDestination.transform.position.x);
             StartJumpLoad();
         }
     }
@@ -124,12 +124,12 @@ public class RAmazonaStateChargeShoot : BossState
     private void DoShot()
     {
         float spread = 20f;
-        Vector3 position = (mp as RAmazonaEnemy).swordAnchor.transform.position;
-        GameObject player = PlayerSpawner.GetFurthestPlayer(bd.transform.position).gameObject;
+        Vector3 position = (_theBossEntity as RAmazonaEnemy).swordAnchor.transform.position;
+        GameObject player = PlayerSpawner.GetFurthestPlayer(_bossObject.transform.position).gameObject;
         // Aims 1.5 units above the player's position.
         Vector3 vector = player.transform.position + new Vector3(0f, 1.5f, 0);
         Vector3 vector2 = (vector - position).normalized;
-        vector2 = (mp as RAmazonaEnemy).LimitShotAngle(vector2);
+        vector2 = (_theBossEntity as RAmazonaEnemy).LimitShotAngle(vector2);
         GameObject gameObject = UnityEngine.Object.Instantiate(shotPrefab, position, Quaternion.identity) as GameObject;
         gameObject.rigidbody2D.velocity = vector2 * dashSpeed;
         gameObject = (UnityEngine.Object.Instantiate(this.shotPrefab, position, Quaternion.identity) as GameObject);
@@ -144,7 +144,7 @@ public class RAmazonaStateChargeShoot : BossState
         rotation = Quaternion.AngleAxis(num, Vector3.forward);
         v = rotation * Vector3.right;
         gameObject.rigidbody2D.velocity = v * dashSpeed;
-        (avfx as AmazonaVfx).StartBulletFire(position);
+        (_vfxHelper as AmazonaVfx).StartBulletFire(position);
         AmazonaSounds.PlaySound(AmazonaSounds.Actions.Shoot);
         // The jump freezes for 0.2 s after shooting. UpdateJump skips while paused, and the body
         // is made kinematic.
@@ -154,21 +154,21 @@ public class RAmazonaStateChargeShoot : BossState
     private void PauseShot()
     {
         CreateTimer(0.2f, () => UnPauseShot());
-        mp.gameObject.rigidbody2D.isKinematic = true;
+        _theBossEntity.gameObject.rigidbody2D.isKinematic = true;
         paused = true;
     }
     private void UnPauseShot()
     {
-        mp.gameObject.rigidbody2D.isKinematic = false;
+        _theBossEntity.gameObject.rigidbody2D.isKinematic = false;
         paused = false;
     }
     
     private void StartJumpLoad()
     {
         enemy.furtherDestination = selectedDestination;
-        bag.SetTrigger("OnJump");
+        _animator.SetTrigger("OnJump");
         stage = Stage.JumpLoad;
-        jumpStartPos = bd.transform.position;
+        jumpStartPos = _bossObject.transform.position;
         ascentTime = Mathf.Abs(enemy.furtherDestination.transform.position.x - jumpStartPos.x) / jumpHorizontalSpeed;
         // This simplifies to -0.5·gravity·ascentTime. For example, 7.5 units at speed 10 gives t
         // 0.75 and an upward speed of 7.5. It divides by zero when the distance is zero.
@@ -179,20 +179,20 @@ public class RAmazonaStateChargeShoot : BossState
     private void StartJumpLaunch()
     {
         stage = Stage.JumpLaunch;
-        bag.SetTrigger("OnJumpLaunch");
-        (avfx as AmazonaVfx).StartJump();
+        _animator.SetTrigger("OnJumpLaunch");
+        (_vfxHelper as AmazonaVfx).StartJump();
         AmazonaSounds.PlaySound(AmazonaSounds.Actions.Jump);
         StartJump();
     }
 
     private void StartJump()
     {
-        timeInState = 0f;
+        _time = 0f;
         jumpTime = 0f;
         stage = Stage.Jump;
-        startPos = bd.transform.position;
+        startPos = _bossObject.transform.position;
         chargeStarted = false;
-        bag.SetTrigger("OnShoot");
+        _animator.SetTrigger("OnShoot");
         GameCamera.instance.ShakeScreen(0.2f, 2f);
     }
 
@@ -202,12 +202,12 @@ public class RAmazonaStateChargeShoot : BossState
         // after the pause.
         if (paused) return;
         jumpTime += Time.deltaTime;
-        var vec2 = (Vector2)bd.transform.position;
-        vec2.x = bd.transform.position.x + Mathf.Sign(enemy.furtherDestination.transform.position.x - bd.transform.position.x) * jumpHorizontalSpeed * Time.deltaTime;
+        var vec2 = (Vector2)_bossObject.transform.position;
+        vec2.x = _bossObject.transform.position.x + Mathf.Sign(enemy.furtherDestination.transform.position.x - _bossObject.transform.position.x) * jumpHorizontalSpeed * Time.deltaTime;
         vec2.y = jumpStartPos.y + ascentGravity * jumpTime + ((0.5f * jumpGravitySpeed * jumpTime) * jumpTime);
-        bb.SetPosition(vec2);
+        _mover.SetPosition(vec2);
         var vel = ascentGravity + jumpGravitySpeed * jumpTime;
-        bag.SetFloat("JumpVelocity", vel);
+        _animator.SetFloat("JumpVelocity", vel);
         // Only one volley is fired per jump.
         if (!chargeStarted && (enemy as RAmazonaEnemy).allowShot)
         {
@@ -215,12 +215,12 @@ public class RAmazonaStateChargeShoot : BossState
             DoShot();
         }
         // The 0.1 s delay stops the grounded flag from the takeoff frame ending the jump at once.
-        if (bb.m_Grounded && jumpTime > 0.1f)
+        if (_mover.TouchingGround && jumpTime > 0.1f)
         {
             var position = (Vector2)enemy.furtherDestination.transform.position;
             position.y = startPos.y;
             // Snaps to the target anchor at the starting height, so small drift cannot build up.
-            bd.transform.position = position;
+            _bossObject.transform.position = position;
             enemy.destination = enemy.furtherDestination;
             StartLand();
         }
@@ -228,9 +228,9 @@ public class RAmazonaStateChargeShoot : BossState
 
     private void StartLand()
     {
-        bag.SetTrigger("OnGround");
+        _animator.SetTrigger("OnGround");
         stage = Stage.Land;
-        (avfx as AmazonaVfx).StartJumpLand();
+        (_vfxHelper as AmazonaVfx).StartJumpLand();
         AmazonaSounds.PlaySound(AmazonaSounds.Actions.Land);
         CreateTimer(0.25f, () => ChangeToIdle());
         GameCamera.instance.ShakeScreen(0.2f, 2f);

@@ -11,7 +11,7 @@ public class RAmazonaStateDefeated : BossState
     protected override void Awake()
     {
         base.Awake();  
-        enemy = (mp as RAmazonaEnemy);
+        enemy = (_theBossEntity as RAmazonaEnemy);
     }
 
     void OnEnable()
@@ -30,7 +30,7 @@ public class RAmazonaStateDefeated : BossState
 
     void StartGetHit()
     {
-        bag.SetTrigger("OnGetHit");
+        _animator.SetTrigger("OnGetHit");
         aVulnerable.SetActive(false);
         // Called in the same frame as the trigger, so the hit animation does not delay base.Die.
         FinishDeath();

@@ -16,7 +16,7 @@ public class RAmazonaStateIdle : BossState
             return;
         }
         base.Update();
-        if (timeInState >= idleTime)
+        if (_time >= idleTime)
         {
             var state = RAmazonaStates.SliceJumpShoot;
             switch(skillIdx)
@@ -47,7 +47,7 @@ public class RAmazonaStateIdle : BossState
                     }
                     break;
             }
-            mp.ChangeState(state);
+            _theBossEntity.ChangeState(state);
             // Wraps the index back to 0 after 2.
             skillIdx = ++skillIdx < 3 ? skillIdx : 0;
         }
@@ -55,26 +55,26 @@ public class RAmazonaStateIdle : BossState
 
     private void OnEnable()
     {
-        timeInState = 0f;
-        bb.SetVelocity(Vector2.zero);
-        bag.SetTrigger("OnIdle");
-        (mp as RAmazonaEnemy).allowShot = false;
+        _time = 0f;
+        _mover.SetVelocity(Vector2.zero);
+        _animator.SetTrigger("OnIdle");
+        (_theBossEntity as RAmazonaEnemy).allowShot = false;
         // Delayed by 0.1 s. The boss faces right at the left anchor and left anywhere else.
         CreateTimer(0.1f, () => SetLookDir());
     }
 
     protected override void OnDisable()
     {
-        if (bag != null)
+        if (_animator != null)
         {
-            bag.ResetTrigger("OnIdle");
+            _animator.ResetTrigger("OnIdle");
         }
     }
 
     private void SetLookDir()
     {
-        var lookerBase = bd.GetComponent<LookerBase>();
-        if ((mp as RAmazonaEnemy).destination == (mp as RAmazonaEnemy).anchorL)
+        var lookerBase = _bossObject.GetComponent<LookerBase>();
+        if ((_theBossEntity as RAmazonaEnemy).destination == (_theBossEntity as RAmazonaEnemy).anchorL)
         {
             lookerBase.SetLookDirection(1);
         }

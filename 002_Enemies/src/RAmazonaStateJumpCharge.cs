@@ -20,7 +20,7 @@ public class RAmazonaStateJumpCharge : BossState
     protected override void Awake()
     {
         base.Awake();
-        enemy = (mp as RAmazonaEnemy);
+        enemy = (_theBossEntity as RAmazonaEnemy);
     }
 
     protected override void Update()
@@ -48,62 +48,62 @@ public class RAmazonaStateJumpCharge : BossState
 
     private void OnEnable()
     {
-        timeInState = 0f;
+        _time = 0f;
         StartJumpLoad();
     }
 
     private void StartChargeAntic()
     {
         stage = Stage.ChargeAntic;
-        bag.SetTrigger("OnDashAntic");
-        (avfx as AmazonaVfx).StartDashAntic();
+        _animator.SetTrigger("OnDashAntic");
+        (_vfxHelper as AmazonaVfx).StartDashAntic();
         CreateTimer(0.55f, () => StartCharge());
     }
     private void StartCharge()
     {
-        timeInState = 0f;
+        _time = 0f;
         enemy.furtherDestination = selDestination;
-        bag.SetTrigger("OnDash");
+        _animator.SetTrigger("OnDash");
         stage = Stage.Charge;
-        (avfx as AmazonaVfx).StartDashTrail();
+        (_vfxHelper as AmazonaVfx).StartDashTrail();
         AmazonaSounds.PlaySound(AmazonaSounds.Actions.Dash);
         GameCamera.instance.ShakeScreen(0.2f, 1f);
     }
 
     private void UpdateCharge()
     {
-        var vec2 = (Vector2)bd.transform.position;
-        vec2.x = bd.transform.position.x + Mathf.Sign(enemy.furtherDestination.transform.position.x - bd.transform.position.x) * dashSpeed * Time.deltaTime;
+        var vec2 = (Vector2)_bossObject.transform.position;
+        vec2.x = _bossObject.transform.position.x + Mathf.Sign(enemy.furtherDestination.transform.position.x - _bossObject.transform.position.x) * dashSpeed * Time.deltaTime;
 
-        bb.SetPosition(vec2);
-        if (Mathf.Abs(enemy.furtherDestination.transform.position.x - bd.transform.position.x) <= 0.2f)
+        _mover.SetPosition(vec2);
+        if (Mathf.Abs(enemy.furtherDestination.transform.position.x - _bossObject.transform.position.x) <= 0.2f)
         {
             StartSlowDown();
         }
     }
     private void StartSlowDown()
     {
-        timeInState = 0f;
-        bag.SetTrigger("OnGround");
+        _time = 0f;
+        _animator.SetTrigger("OnGround");
         stage = Stage.SlowDown;
-        var lookerBase = bd.GetComponent<LookerBase>();
+        var lookerBase = _bossObject.GetComponent<LookerBase>();
         // Reverses the current facing direction.
         int lookDir = lookerBase.IsLookingLeft() ? 1 : -1;
         lookerBase.SetLookDirection(lookDir);
-        (avfx as AmazonaVfx).StopDashTrail();
-        (avfx as AmazonaVfx).StartDashSkid();
+        (_vfxHelper as AmazonaVfx).StopDashTrail();
+        (_vfxHelper as AmazonaVfx).StartDashSkid();
         GameCamera.instance.ShakeScreen(0.2f, 1f);
     }
 
     private void UpdateSlowDown()
     {
-        var vec2 = (Vector2)bd.transform.position;
-        vec2.x = Mathf.Lerp(bd.transform.position.x, enemy.furtherDestination.transform.position.x, timeInState);
-        bb.SetPosition(vec2);
+        var vec2 = (Vector2)_bossObject.transform.position;
+        vec2.x = Mathf.Lerp(_bossObject.transform.position.x, enemy.furtherDestination.transform.position.x, _time);
+        _mover.SetPosition(vec2);
         // The stage changes to Land on arrival, so only one Idle timer is created.
-        if (Mathf.Abs(enemy.furtherDestination.transform.position.x - bd.transform.position.x) <= 0.05f)
+        if (Mathf.Abs(enemy.furtherDestination.transform.position.x - _bossObject.transform.position.x) <= 0.05f)
         {
-            bd.transform.setX(enemy.furtherDestination.transform.position.x);
+            _bossObject.transform.setX(enemy.furtherDestination.transform.position.x);
             enemy.destination = selDestination;
             stage = Stage.Land;
             CreateTimer(0.25f, () => ChangeToIdle());
@@ -116,9 +116,9 @@ public class RAmazonaStateJumpCharge : BossState
         // landing changes to the centre.
         selDestination = enemy.GetOppositeAnchor();
         enemy.furtherDestination = enemy.anchorC;
-        bag.SetTrigger("OnJump");
+        _animator.SetTrigger("OnJump");
         stage = Stage.JumpLoad;
-        jumpStartPos = bd.transform.position;
+        jumpStartPos = _bossObject.transform.position;
         // If the boss is already at the centre, ascentTime is 0 and ascentGravity becomes NaN.
         ascentTime = Mathf.Abs(enemy.furtherDestination.transform.position.x - jumpStartPos.x) / horizontalJumpSpeed;
         ascentGravity = (-0.5f * jumpGravity * ascentTime * ascentTime) / ascentTime;
@@ -128,34 +128,34 @@ public class RAmazonaStateJumpCharge : BossState
     private void StartJumpLaunch()
     {
         stage = Stage.JumpLaunch;
-        bag.SetTrigger("OnJumpLaunch");
-        (avfx as AmazonaVfx).StartJump();
+        _animator.SetTrigger("OnJumpLaunch");
+        (_vfxHelper as AmazonaVfx).StartJump();
         AmazonaSounds.PlaySound(AmazonaSounds.Actions.Jump);
         StartJump();
     }
 
     private void StartJump()
     {
-        timeInState = 0f;
+        _time = 0f;
         stage = Stage.Jump;
-        startPos = bd.transform.position;
+        startPos = _bossObject.transform.position;
         GameCamera.instance.ShakeScreen(0.2f, 2f);
     }
 
     private void UpdateJump()
     {
-        var vec2 = (Vector2)bd.transform.position;
-        vec2.x = bd.transform.position.x + Mathf.Sign(enemy.furtherDestination.transform.position.x - bd.transform.position.x) * horizontalJumpSpeed * Time.deltaTime;
-        vec2.y = jumpStartPos.y + ascentGravity * timeInState + ((0.5f * jumpGravity * timeInState) * timeInState);
-        bb.SetPosition(vec2);
-        var vel = ascentGravity + jumpGravity * timeInState;
+        var vec2 = (Vector2)_bossObject.transform.position;
+        vec2.x = _bossObject.transform.position.x + Mathf.Sign(enemy.furtherDestination.transform.position.x - _bossObject.transform.position.x) * horizontalJumpSpeed * Time.deltaTime;
+        vec2.y = jumpStartPos.y + ascentGravity * _time + ((0.5f * jumpGravity * _time) * _time);
+        _mover.SetPosition(vec2);
+        var vel = ascentGravity + jumpGravity * _time;
 
-        bag.SetFloat("JumpVelocity", vel);
-        if (bb.m_Grounded && timeInState > 0.1f)
+        _animator.SetFloat("JumpVelocity", vel);
+        if (_mover.TouchingGround && _time > 0.1f)
         {
             var position = (Vector2)enemy.furtherDestination.transform.position;
             position.y = startPos.y;
-            bd.transform.position = position;
+            _bossObject.transform.position = position;
             enemy.destination = enemy.furtherDestination;
             StartLand();
         }
@@ -163,9 +163,9 @@ public class RAmazonaStateJumpCharge : BossState
 
     private void StartLand()
     {
-        bag.SetTrigger("OnGround");
+        _animator.SetTrigger("OnGround");
         stage = Stage.Land;
-        (avfx as AmazonaVfx).StartJumpLand();
+        (_vfxHelper as AmazonaVfx).StartJumpLand();
         AmazonaSounds.PlaySound(AmazonaSounds.Actions.Land);
         CreateTimer(0.25f, () => StartChargeAntic());
         GameCamera.instance.ShakeScreen(0.2f, 2f);
@@ -184,6 +184,6 @@ public class RAmazonaStateJumpCharge : BossState
 
     private void IdleAnim()
   {
-    bag.SetTrigger("OnIdle");
+    _animator.SetTrigger("OnIdle");
   }
 }

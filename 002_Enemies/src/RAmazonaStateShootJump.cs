@@ -20,7 +20,7 @@ public class RAmazonaStateShootJump : BossState
     protected override void Awake()
     {
         base.Awake();
-        enemy = (mp as RAmazonaEnemy);
+        enemy = (_theBossEntity as RAmazonaEnemy);
     }
 
     protected override void Update()
@@ -45,8 +45,8 @@ public class RAmazonaStateShootJump : BossState
 
     private void OnEnable()
     {
-        timeInState = 0f;
-        bag.SetTrigger("OnShoot");
+        _time = 0f;
+        _animator.SetTrigger("OnShoot");
         stage = Stage.Shoot;
         shotStarted = false;
         CreateTimer(0.25f, () => StartShoot());
@@ -54,7 +54,7 @@ public class RAmazonaStateShootJump : BossState
 
     private void StartShoot()
     {
-        timeInState = 0f;
+        _time = 0f;
         // Replaced again in StartJumpLoad, which recalculates the same anchor.
         enemy.furtherDestination = enemy.GetOppositeAnchor();
     }
@@ -62,7 +62,7 @@ public class RAmazonaStateShootJump : BossState
     private void UpdateShoot()
     {
         // Waits for the AllowShot animation event, so the shot matches the animation frame.
-        if (!shotStarted && (mp as RAmazonaEnemy).allowShot)
+        if (!shotStarted && (_theBossEntity as RAmazonaEnemy).allowShot)
         {
             shotStarted = true;
             DoShot();
@@ -73,12 +73,12 @@ public class RAmazonaStateShootJump : BossState
     {
         Vector3 position = enemy.swordAnchor.transform.position;
         var gameObject = Instantiate(this.shotPrefab, position, Quaternion.identity) as GameObject;
-        float shootDir = bd.GetComponent<LookerBase>().IsLookingLeft() ? -1 : 1;
+        float shootDir = _bossObject.GetComponent<LookerBase>().IsLookingLeft() ? -1 : 1;
         var velVec = Vector2.zero;
         velVec.x = shootDir * shootSpeed;
         gameObject.rigidbody2D.velocity = velVec;
 
-        (avfx as AmazonaVfx).StartBulletFire(position);
+        (_vfxHelper as AmazonaVfx).StartBulletFire(position);
         AmazonaSounds.PlaySound(AmazonaSounds.Actions.Shoot);
 
         // The 0.65 s delay leaves the stage at Shoot. Because shotStarted is already set, no
@@ -88,11 +88,11 @@ public class RAmazonaStateShootJump : BossState
 
     private void StartJumpLoad()
     {
-        timeInState = 0f;
+        _time = 0f;
 
         enemy.furtherDestination = enemy.GetOppositeAnchor();
-        bag.SetTrigger("OnJump");
-        jumpStartPos = bd.transform.position;
+        _animator.SetTrigger("OnJump");
+        jumpStartPos = _bossObject.transform.position;
         ascentTime = Mathf.Abs(enemy.furtherDestination.transform.position.x - jumpStartPos.x) / horizontalJumpSpeed;
         // Upward speed is -0.5·gravity·t. For example, 15 units at speed 10 gives t 1.5 and a
         // speed of 15.
@@ -103,34 +103,34 @@ public class RAmazonaStateShootJump : BossState
     private void StartJumpLaunch()
     {
         stage = Stage.JumpLaunch;
-        bag.SetTrigger("OnJumpLaunch");
-        (avfx as AmazonaVfx).StartJump();
+        _animator.SetTrigger("OnJumpLaunch");
+        (_vfxHelper as AmazonaVfx).StartJump();
         AmazonaSounds.PlaySound(AmazonaSounds.Actions.Jump);
         StartJump();
     }
 
     private void StartJump()
     {
-        timeInState = 0f;
+        _time = 0f;
         stage = Stage.Jump;
-        startPos = bd.transform.position;
+        startPos = _bossObject.transform.position;
         GameCamera.instance.ShakeScreen(0.2f, 2f);
     }
 
     private void UpdateJump()
     {
-        var vec2 = (Vector2)bd.transform.position;
-        vec2.x = bd.transform.position.x + Mathf.Sign(enemy.furtherDestination.transform.position.x - bd.transform.position.x) * horizontalJumpSpeed * Time.deltaTime;
-        vec2.y = jumpStartPos.y + ascentGravity * timeInState + ((0.5f * jumpGravity * timeInState) * timeInState);
-        bb.SetPosition(vec2);
-        var vel = ascentGravity + jumpGravity * timeInState;
+        var vec2 = (Vector2)_bossObject.transform.position;
+        vec2.x = _bossObject.transform.position.x + Mathf.Sign(enemy.furtherDestination.transform.position.x - _bossObject.transform.position.x) * horizontalJumpSpeed * Time.deltaTime;
+        vec2.y = jumpStartPos.y + ascentGravity * _time + ((0.5f * jumpGravity * _time) * _time);
+        _mover.SetPosition(vec2);
+        var vel = ascentGravity + jumpGravity * _time;
 
-        bag.SetFloat("JumpVelocity", vel);
-        if (bb.m_Grounded && timeInState > 0.1f)
+        _animator.SetFloat("JumpVelocity", vel);
+        if (_mover.TouchingGround && _time > 0.1f)
         {
             var position = (Vector2)enemy.furtherDestination.transform.position;
             position.y = startPos.y;
-            bd.transform.position = position;
+            _bossObject.transform.position = position;
             enemy.destination = enemy.furtherDestination;
             StartLand();
         }
@@ -138,9 +138,9 @@ public class RAmazonaStateShootJump : BossState
 
     private void StartLand()
     {
-        bag.SetTrigger("OnGround");
+        _animator.SetTrigger("OnGround");
         stage = Stage.Land;
-        (avfx as AmazonaVfx).StartJumpLand();
+        (_vfxHelper as AmazonaVfx).StartJumpLand();
         AmazonaSounds.PlaySound(AmazonaSounds.Actions.Land);
         // The boss now faces back across the arena toward the side it came from.
         DoFlip();
@@ -150,7 +150,7 @@ public class RAmazonaStateShootJump : BossState
 
     private void DoFlip()
     {
-        var lookerBase = bd.GetComponent<LookerBase>();
+        var lookerBase = _bossObject.GetComponent<LookerBase>();
         int lookDir = lookerBase.IsLookingLeft() ? 1 : -1;
         lookerBase.SetLookDirection(lookDir);
     }

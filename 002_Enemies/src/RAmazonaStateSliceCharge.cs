@@ -23,7 +23,7 @@ public class RAmazonaStateSliceCharge : BossState
     protected override void Awake()
     {
         base.Awake();
-        amazona = mp as RAmazonaEnemy;
+        amazona = _theBossEntity as RAmazonaEnemy;
     }
 
     protected override void Update()
@@ -48,8 +48,8 @@ public class RAmazonaStateSliceCharge : BossState
     void OnEnable()
     {
         // Resetting mn here matters because the slow-down lerp uses it as its blend factor.
-        mn = 0;
-        mq.SetTrigger("OnSlice");
+        _time = 0;
+        _animator.SetTrigger("OnSlice");
         stage = Stage.Slice;
         CreateTimer(0.95f, () => { StartChargeAntic(); });
     }
@@ -57,8 +57,8 @@ public class RAmazonaStateSliceCharge : BossState
     void StartChargeAntic()
     {
         stage = Stage.ChargeAntic;
-        mq.SetTrigger("OnDashAntic");
-        (mr as AmazonaVfx).StartDashAntic();
+        _animator.SetTrigger("OnDashAntic");
+        (_vfxHelper as AmazonaVfx).StartDashAntic();
         // The dash begins 0.65 seconds after the wind-up, which itself starts 0.95 seconds after
         // the slice.
         CreateTimer(0.65f, () => { StartCharge(); });
@@ -66,55 +66,55 @@ public class RAmazonaStateSliceCharge : BossState
 
     void StartCharge()
     {
-        mn = 0;
+        _time = 0;
         // The destination is read every frame while dashing, so it must be set before the stage
         // switches to Charge.
-        amazona.px = amazona.GetOppositeAnchor();
-        mq.SetTrigger("OnDash");
+        amazona.furtherDestination = amazona.GetOppositeAnchor();
+        _animator.SetTrigger("OnDash");
         stage = Stage.Charge;
-        (mr as AmazonaVfx).StartDashTrail();
+        (_vfxHelper as AmazonaVfx).StartDashTrail();
         AmazonaSounds.PlaySound(AmazonaSounds.Actions.Dash);
-        GameCamera.iq.ShakeScreen(0.2f, 1f, null);
+        GameCamera.instance.ShakeScreen(0.2f, 1f, null);
     }
 
     void UpdateCharge()
     {
-        Vector2 position = (Vector2)ࡽ.transform.position;
+        Vector2 position = (Vector2)_bossObject.transform.position;
         // Moves at a fixed ࣈ units per second toward the target; at ࣈ = 10 and 60 fps that is
         // about 0.17 units a frame, under the 0.2 stop threshold, so the dash cannot overshoot at
         // that rate.
-        position.x = ࡽ.transform.position.x + Mathf.Sign(amazona.px.transform.position.x - ࡽ.transform.position.x) * ࣈ * Time.deltaTime;
-        ࡺ.SetPosition(position);
-        if (Mathf.Abs(amazona.px.transform.position.x - ࡽ.transform.position.x) <= 0.2f)
+        position.x = _bossObject.transform.position.x + Mathf.Sign(amazona.furtherDestination.transform.position.x - _bossObject.transform.position.x) * ࣈ * Time.deltaTime;
+        _mover.SetPosition(position);
+        if (Mathf.Abs(amazona.furtherDestination.transform.position.x - _bossObject.transform.position.x) <= 0.2f)
             StartSlowDown();
     }
 
     void StartSlowDown()
     {
-        var looker = ࡽ.GetComponent<LookerBase>();
+        var looker = _bossObject.GetComponent<LookerBase>();
         // Flips the facing so the skid plays facing back across the arena.
         int direction = looker.IsLookingLeft() ? 1 : -1;
         looker.SetLookDirection(direction);
-        mq.SetTrigger("OnGround");
-        mn = 0;
+        _animator.SetTrigger("OnGround");
+        _time = 0;
         stage = Stage.SlowDown;
-        (mr as AmazonaVfx).StopDashTrail();
-        (mr as AmazonaVfx).StartDashSkid();
-        GameCamera.iq.ShakeScreen(0.2f, 2, null);
+        (_vfxHelper as AmazonaVfx).StopDashTrail();
+        (_vfxHelper as AmazonaVfx).StartDashSkid();
+        GameCamera.instance.ShakeScreen(0.2f, 2, null);
     }
 
     void UpdateSlowDown()
     {
-        Vector2 position = (Vector2)ࡽ.transform.position;
+        Vector2 position = (Vector2)_bossObject.transform.position;
         // Lerps from the current position each frame, so the approach eases out as mn grows.
-        position.x = Mathf.Lerp(ࡽ.transform.position.x, amazona.px.transform.position.x, mn);
-        ࡺ.SetPosition(position);
-        if (Mathf.Abs(amazona.px.transform.position.x - ࡽ.transform.position.x) <= 0.05f)
+        position.x = Mathf.Lerp(_bossObject.transform.position.x, amazona.furtherDestination.transform.position.x, _time);
+        _mover.SetPosition(position);
+        if (Mathf.Abs(amazona.furtherDestination.transform.position.x - _bossObject.transform.position.x) <= 0.05f)
         {
             // Snaps exactly onto the anchor and records it as the current one, so the next
             // GetOppositeAnchor picks the other side.
-            ࡽ.transform.setX(amazona.px.transform.position.x);
-            amazona.pw = amazona.px;
+            _bossObject.transform.setX(amazona.furtherDestination.transform.position.x);
+            amazona.destination = amazona.furtherDestination;
             // Leaving SlowDown, so the idle timer is queued once.
             stage = Stage.Land;
             CreateTimer(0.25f, () => { ChangeToIdle(); });

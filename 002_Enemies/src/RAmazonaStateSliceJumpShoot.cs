@@ -36,7 +36,7 @@ public class RAmazonaStateSliceJumpShoot : BossState
     protected override void Awake()
     {
         base.Awake();
-        amazona = mp as RAmazonaEnemy;
+        amazona = _theBossEntity as RAmazonaEnemy;
     }
 
     protected override void Update()
@@ -70,15 +70,15 @@ public class RAmazonaStateSliceJumpShoot : BossState
 
     void StartSlice()
     {
-        mn = 0;
-        mq.SetTrigger("OnSlice");
+        _time = 0;
+        _animator.SetTrigger("OnSlice");
         stage = Stage.Slice;
         CreateTimer(0.95f, () => { StartJumpLoad(); });
     }
 
     void StartJumpLoad()
     {
-        mq.SetTrigger("OnJump");
+        _animator.SetTrigger("OnJump");
         stage = Stage.JumpLoad;
         CreateTimer(0.5f, () => { StartJumpLaunch(); });
     }
@@ -86,20 +86,20 @@ public class RAmazonaStateSliceJumpShoot : BossState
     void StartJumpLaunch()
     {
         stage = Stage.JumpLaunch;
-        mq.SetTrigger("OnJumpLaunch");
+        _animator.SetTrigger("OnJumpLaunch");
         StartJump();
     }
 
     void StartJump()
     {
         stage = Stage.Jump;
-        mn = 0;
+        _time = 0;
         stageTime = 0;
         hasShot = false;
-        (mr as AmazonaVfx).StartJump();
+        (_vfxHelper as AmazonaVfx).StartJump();
         AmazonaSounds.PlaySound(AmazonaSounds.Actions.Jump);
-        mq.SetTrigger("OnShoot");
-        GameCamera.iq.ShakeScreen(0.2f, 2, null);
+        _animator.SetTrigger("OnShoot");
+        GameCamera.instance.ShakeScreen(0.2f, 2, null);
     }
 
     void UpdateJump()
@@ -114,11 +114,11 @@ public class RAmazonaStateSliceJumpShoot : BossState
         // Linear deceleration: with ࡡ = 3 and rr = 5 the upward speed reaches zero after 0.6
         // seconds and then turns into a fall.
         velocity.y = ࡡ - stageTime * rr;
-        ࡺ.useVelocity = true;
-        ࡺ.SetVelocity(velocity);
-        mq.SetFloat("JumpVelocity", velocity.y);
+        _mover.useVelocity = true;
+        _mover.SetVelocity(velocity);
+        _animator.SetFloat("JumpVelocity", velocity.y);
         // Fires once per jump, only when the enemy reports py.
-        if (!hasShot && (mp as RAmazonaEnemy).py)
+        if (!hasShot && (_theBossEntity as RAmazonaEnemy).allowShot)
         {
             hasShot = true;
             DoShot();
@@ -126,7 +126,7 @@ public class RAmazonaStateSliceJumpShoot : BossState
         }
         // Requiring downward velocity stops the grounded check from ending the jump on the takeoff
         // frame.
-        if (ࡺ.brc && velocity.y < 0.0)
+        if (_mover.TouchingGround && velocity.y < 0.0)
             StartLand();
     }
 
@@ -134,12 +134,12 @@ public class RAmazonaStateSliceJumpShoot : BossState
     {
         // Side bullets are offset by 20 degrees either way from the clamped centre direction.
         float spreadAngle = 20;
-        var pos = (mp as RAmazonaEnemy).pz.transform.position;
-        var target = PlayerSpawner.GetFurthestPlayer(ࡽ.transform.position).gameObject;
+        var pos = (_theBossEntity as RAmazonaEnemy).swordAnchor.transform.position;
+        var target = PlayerSpawner.GetFurthestPlayer(_bossObject.transform.position).gameObject;
         // Aims 1.5 units above the target's pivot.
         var aim = target.transform.position + new Vector3(0, 1.5f, 0);
         Vector3 dir = (aim - pos).normalized;
-        dir = (mp as RAmazonaEnemy).LimitShotAngle(dir);
+        dir = (_theBossEntity as RAmazonaEnemy).LimitShotAngle(dir);
         GameObject bullet = Instantiate(ࣇ, pos, Quaternion.identity) as GameObject;
         bullet.rigidbody2D.velocity = (Vector2)(dir * ࠐ);
 
@@ -160,7 +160,7 @@ public class RAmazonaStateSliceJumpShoot : BossState
         bulletDir = quaternion * Vector3.right;
         bullet.rigidbody2D.velocity = (Vector2)(bulletDir * ࠐ);
 
-        (mr as AmazonaVfx).StartBulletFire(pos);
+        (_vfxHelper as AmazonaVfx).StartBulletFire(pos);
         AmazonaSounds.PlaySound(AmazonaSounds.Actions.Shoot);
     }
 
@@ -180,13 +180,13 @@ public class RAmazonaStateSliceJumpShoot : BossState
     {
         CreateTimer(0.4f, () => { UnPauseShot(); });
         // Kinematic holds the boss in place in the air for the 0.4 second shot pause.
-        ࡽ.rigidbody2D.isKinematic = true;
+        _bossObject.rigidbody2D.isKinematic = true;
         shotPaused = true;
     }
 
     void UnPauseShot()
     {
-        mp.gameObject.rigidbody2D.isKinematic = false;
+        _theBossEntity.gameObject.rigidbody2D.isKinematic = false;
         shotPaused = false;
         CheckAirCharge();
     }
@@ -194,57 +194,57 @@ public class RAmazonaStateSliceJumpShoot : BossState
     void StartHover()
     {
         stage = Stage.Hover;
-        ࡺ.SetVelocity(Vector2.zero);
+        _mover.SetVelocity(Vector2.zero);
         // Stays kinematic through hover, air charge, slow down and fall delay; StartFall restores
         // physics.
-        ࡽ.rigidbody2D.isKinematic = true;
-        mq.SetTrigger("OnHover");
+        _bossObject.rigidbody2D.isKinematic = true;
+        _animator.SetTrigger("OnHover");
         CreateTimer(1, () => { StartAirCharge(); });
     }
 
     void StartAirCharge()
     {
         stage = Stage.AirCharge;
-        mn = 0;
-        amazona.px = amazona.GetOppositeAnchor();
-        (mr as AmazonaVfx).StartDashTrail();
+        _time = 0;
+        amazona.furtherDestination = amazona.GetOppositeAnchor();
+        (_vfxHelper as AmazonaVfx).StartDashTrail();
         AmazonaSounds.PlaySound(AmazonaSounds.Actions.Fly);
-        GameCamera.iq.ShakeScreen(0.2f, 1f, null);
+        GameCamera.instance.ShakeScreen(0.2f, 1f, null);
     }
 
     void UpdateAirCharge()
     {
-        Vector2 position = (Vector2)ࡽ.transform.position;
+        Vector2 position = (Vector2)_bossObject.transform.position;
         // Same fixed-speed step as the ground dash but using ࠊ; the 0.2 stop threshold assumes the
         // per-frame step stays smaller than it.
-        position.x = ࡽ.transform.position.x + Mathf.Sign(amazona.px.transform.position.x - ࡽ.transform.position.x) * ࠊ * Time.deltaTime;
-        ࡺ.SetPosition(position);
-        if (Mathf.Abs(amazona.px.transform.position.x - ࡽ.transform.position.x) <= 0.2f)
+        position.x = _bossObject.transform.position.x + Mathf.Sign(amazona.furtherDestination.transform.position.x - _bossObject.transform.position.x) * ࠊ * Time.deltaTime;
+        _mover.SetPosition(position);
+        if (Mathf.Abs(amazona.furtherDestination.transform.position.x - _bossObject.transform.position.x) <= 0.2f)
             StartSlowDown();
     }
 
     void StartSlowDown()
     {
-        var looker = ࡽ.GetComponent<LookerBase>();
+        var looker = _bossObject.GetComponent<LookerBase>();
         int dir = looker.IsLookingLeft() ? 1 : -1;
         looker.SetLookDirection(dir);
-        mn = 0;
+        _time = 0;
         stageTime = 0;
         stage = Stage.SlowDown;
-        (mr as AmazonaVfx).StopDashTrail();
-        (mr as AmazonaVfx).StartDashSkid();
-        GameCamera.iq.ShakeScreen(0.2f, 2, null);
+        (_vfxHelper as AmazonaVfx).StopDashTrail();
+        (_vfxHelper as AmazonaVfx).StartDashSkid();
+        GameCamera.instance.ShakeScreen(0.2f, 2, null);
     }
 
     void UpdateSlowDown()
     {
-        Vector2 position = (Vector2)ࡽ.transform.position;
-        position.x = Mathf.Lerp(ࡽ.transform.position.x, amazona.px.transform.position.x, mn);
-        ࡺ.SetPosition(position);
-        if (Mathf.Abs(amazona.px.transform.position.x - ࡽ.transform.position.x) <= 0.05f)
+        Vector2 position = (Vector2)_bossObject.transform.position;
+        position.x = Mathf.Lerp(_bossObject.transform.position.x, amazona.furtherDestination.transform.position.x, _time);
+        _mover.SetPosition(position);
+        if (Mathf.Abs(amazona.furtherDestination.transform.position.x - _bossObject.transform.position.x) <= 0.05f)
         {
-            ࡽ.transform.setX(amazona.px.transform.position.x);
-            amazona.pw = amazona.px;
+            _bossObject.transform.setX(amazona.furtherDestination.transform.position.x);
+            amazona.destination = amazona.furtherDestination;
             // The branch may repeat on later frames before the stage changes, queueing additional
             // fall timers.
             StartFallDelay();
@@ -260,9 +260,9 @@ public class RAmazonaStateSliceJumpShoot : BossState
     void StartFall()
     {
         stage = Stage.Fall;
-        mn = 0;
+        _time = 0;
         stageTime = 0;
-        mp.gameObject.rigidbody2D.isKinematic = false;
+        _theBossEntity.gameObject.rigidbody2D.isKinematic = false;
     }
 
     void UpdateFall()
@@ -271,21 +271,21 @@ public class RAmazonaStateSliceJumpShoot : BossState
         var velocity = Vector2.zero;
         // Falls from rest, accelerating at rr per second squared.
         velocity.y = -(stageTime * rr);
-        ࡺ.useVelocity = true;
-        ࡺ.SetVelocity(velocity);
-        mq.SetFloat("JumpVelocity", velocity.y);
-        if (ࡺ.brc && velocity.y < 0.0)
+        _mover.useVelocity = true;
+        _mover.SetVelocity(velocity);
+        _animator.SetFloat("JumpVelocity", velocity.y);
+        if (_mover.TouchingGround && velocity.y < 0.0)
             StartLand();
     }
 
     void StartLand()
     {
         stage = Stage.Land;
-        mq.SetTrigger("OnGround");
-        (mr as AmazonaVfx).StartJumpLand();
+        _animator.SetTrigger("OnGround");
+        (_vfxHelper as AmazonaVfx).StartJumpLand();
         AmazonaSounds.PlaySound(AmazonaSounds.Actions.Land);
         // The landing animation gets 0.45 seconds before the state hands back to idle.
         CreateTimer(0.45f, () => { ChangeToIdle(); });
-        GameCamera.iq.ShakeScreen(0.2f, 2, null);
+        GameCamera.instance.ShakeScreen(0.2f, 2, null);
     }
 }

@@ -8,7 +8,7 @@ public class SFXEffect : BaseEvent {
 	public override void StartEvent ()
 	{
 		AudioSource audioClip;
-		float soundLength = SoundPlayer.PlaySound (audioName, position, out audioClip, valueLoop);
+		float soundLength = SoundPlayer.PlaySound (Target, Value, out audioClip, IsConditional);
 		Timer.CreateTimer (soundLength, Finished);
 	}
 }

@@ -22,7 +22,6 @@ public class ScreenFader : MonoBehaviour
 	private Material material;
 
 	public Color color { get { return material.color; } }
-	public bool isFading { get { return running; } }
 
 	private static ScreenFader Fader
 	{

@@ -49,7 +49,7 @@ public class SequenceCounter : MonoBehaviour {
 			PlayerController player1 = PlayerSpawner.GetPlayer(Players.One);
 			player1.SetControl(false);
 			player1.Pose();
-			if (GameInfo.twoPlayer) {
+			if (GameInfo.isCoop) {
 				PlayerController player2 = PlayerSpawner.GetPlayer(Players.Two);
 				player2.SetControl(false);
 				player2.Pose();

@@ -9,12 +9,12 @@ public class SetEntityAnim : BaseEvent {
 	{
 		base.Init (audio, time, position, wait, loop, entity, child);
 		// The actor is looked up once at Init, so it must exist by then.
-		entityObject = GameObject.Find (ValueString);
+		ObjRef = GameObject.Find (ConditionalTarget);
 	}
 	
 	public override void StartEvent ()
 	{
-		Animator animator = entityObject.GetComponent<Animator> ();
-		animator.SetTrigger (audioName);
+		Animator animator = ObjRef.GetComponent<Animator> ();
+		animator.SetTrigger (Target);
 	}
 }

@@ -9,12 +9,12 @@ public class SetEntityMove : BaseEvent {
 	{
 		base.Init (audio, time, position, wait, loop, entity, child);
 		// The actor is looked up once at Init, so it must exist by then.
-		entityObject = GameObject.Find (ValueString);
+		ObjRef = GameObject.Find (ConditionalTarget);
 	}
 	
 	public override void StartEvent ()
 	{
-		CinematicMover mover = entityObject.GetComponent<CinematicMover>();
-		mover.MoveTo(position, musicLoop, Finished);
+		CinematicMover mover = ObjRef.GetComponent<CinematicMover>();
+		mover.MoveTo(Value, Duration, Finished);
 	}
 }

@@ -9,13 +9,13 @@ public class SetEntityTurn : BaseEvent {
 	{
 		base.Init (audio, time, position, wait, loop, entity, child);
 		// The actor is looked up once at Init, so it must exist by then.
-		entityObject = GameObject.Find (ValueString);
+		ObjRef = GameObject.Find (ConditionalTarget);
 	}
 	
 	public override void StartEvent ()
 	{
-		CinematicMover mover = entityObject.GetComponent<CinematicMover>();
-		mover.TurnTowards (musicLoop);
+		CinematicMover mover = ObjRef.GetComponent<CinematicMover>();
+		mover.TurnTowards (Duration);
 		Finished();
 	}
 }

@@ -7,10 +7,10 @@ public class SetPlayerControl : BaseEvent {
 	
 	public override void StartEvent ()
 	{
-		PlayerSpawner.player.SetControl (valueLoop);
-		if (PlayerSpawner.player2) 
+		PlayerSpawner.Momoko.SetControl (IsConditional);
+		if (PlayerSpawner.MomoMom) 
 		{
-			PlayerSpawner.player2.SetControl (valueLoop);
+			PlayerSpawner.MomoMom.SetControl (IsConditional);
 		}
 		Finished();
 	}

@@ -7,11 +7,11 @@ public class SetPlayerMove : BaseEvent {
 	
 	public override void StartEvent ()
 	{
-		PlayerSpawner.player.SetSlide(position, Finished);
-		if (PlayerSpawner.player2)
+		PlayerSpawner.Momoko.SetSlide(Value, Finished);
+		if (PlayerSpawner.MomoMom)
 		{
 			// Both slides call Finished, so with two players it runs twice.
-			PlayerSpawner.player2.SetSlide(position-Vector2.right, Finished);
+			PlayerSpawner.MomoMom.SetSlide(Value-Vector2.right, Finished);
 		}
 	}
 }

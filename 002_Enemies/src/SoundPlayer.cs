@@ -3,8 +3,6 @@ using System.Collections.Generic;
 
 public static class SoundPlayer {
 	public static float volume = 0.8f;
-	public static float sfxVolume { get { return volume; } set { volume = value; } }
-	public static float playerSoundVolume { get { return volume; } set { volume = value; } }
 
 	static Dictionary<string, SoundBufferObject> soundBuffer = new Dictionary<string, SoundBufferObject>( );
 
@@ -34,8 +32,6 @@ public static class SoundPlayer {
 			return volume * Audio.volume;
 		}
 	}
-	public static float clipVolume { get { return Volume; } }
-	public static float sfxVol { get { return Volume; } }
 
 	public static bool IsFading {
 		get {

@@ -32,13 +32,13 @@ public class Splash : GameUI
 		splashes[2] = null;
 		splashes[3] = bookSplash;
 		
-		GameUI.UI.RegisterCallback(HitPhase.up, CloseSplash);
+		GameUI.instance.RegisterCallback(HitPhase.up, CloseSplash);
 		
 		splashWindow = GetWindow(CS_SPLASH_WINDOW);
 		
 		
-		float camHeight = GameUI.UICamera.orthographicSize*2f;
-		float camWidth = camHeight*GameUI.UICamera.aspect;
+		float camHeight = GameUI.display.orthographicSize*2f;
+		float camWidth = camHeight*GameUI.display.aspect;
 		
 		UIIcon icon = (UIIcon)splashWindow.GetValue(CS_SPLASH_ICON_ELEMENT);
 		// Widens the icon to fill the camera width and keeps its aspect. For example, 16x9 on a
@@ -95,7 +95,7 @@ public class Splash : GameUI
 				source = icon.AddComponent<AudioSource>();
 			
 			source.clip = (splashes[splashIndex] as MovieTexture).audioClip;
-			source.audio.volume = SoundPlayer.clipVolume;
+			source.audio.volume = SoundPlayer.Volume;
 			
 			(splashes[splashIndex] as MovieTexture).Stop();
 			(splashes[splashIndex] as MovieTexture).Play();
@@ -122,7 +122,7 @@ public class Splash : GameUI
 	/// </summary>
 	private void CloseSplash()
 	{
-		GameUI.UI.UnregisterCallback(HitPhase.up, CloseSplash);
+		GameUI.instance.UnregisterCallback(HitPhase.up, CloseSplash);
 		playing = false;
 		Color c = Color.white;
 		c.a = 0f;

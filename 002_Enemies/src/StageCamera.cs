@@ -68,12 +68,12 @@ public class StageCamera : MonoBehaviour
     if (akiho)
       akihoPopRend = akiho.GetComponentInChildren<SpriteRenderer>();
 
-    playerOne = PlayerSpawner.PlayerOne;
+    playerOne = PlayerSpawner.Momoko;
     popRend_1 = playerOne.GetComponentInChildren<SpriteRenderer>();
 
-    if (GameInfo.IsMultiplayer)
+    if (GameInfo.isCoop)
     {
-      playerTwo = PlayerSpawner.PlayerTwo;
+      playerTwo = PlayerSpawner.MomoMom;
       popRend_2 = playerTwo.GetComponentInChildren<SpriteRenderer>();
     }
 
@@ -94,26 +94,26 @@ public class StageCamera : MonoBehaviour
     switch (target)
     {
       case Target.Boss:
-        eigenVec = amazona.entityBox.baseCollider.center;
+        eigenVec = amazona.MoverBase.baseCollider.center;
         // The transformed boss form is taller, so the camera aims 1.3 units up instead of 0.8.
-        if (amazona.fsm.GetCurrentState().GetType().ToString().Equals(TAmazonaStates.TForm))
+        if (amazona.fsm.GetCurrentState().GetType().ToString().Equals(TAmazonaStates.TAmazonaStateIntro))
           eigenVec += Vector3.up * 1.3f;
         else
           eigenVec += Vector3.up * 0.8f;
         eigenVec.x = amazona.transform.position.x;
         // Leads the camera a quarter unit in the facing direction; the look direction is used as a
         // sign.
-        eigenVec.x += amazona.Looker.GetLookDirection() * 0.25f;
+        eigenVec.x += amazona.LookerBase.GetLookDirection() * 0.25f;
         break;
       case Target.PlayerOne:
         eigenVec = CalculateCameraPosition(popRend_1.bounds);
         eigenVec.x = playerOne.transform.position.x;
-        eigenVec.x += playerOne.Looker.GetLookDirection() * 0.25f;
+        eigenVec.x += playerOne.LookerBase.GetLookDirection() * 0.25f;
         break;
       case Target.PlayerTwo:
         eigenVec = CalculateCameraPosition(popRend_2.bounds);
         eigenVec.x = playerTwo.transform.position.x;
-        eigenVec.x += playerTwo.Looker.GetLookDirection() * 0.25f;
+        eigenVec.x += playerTwo.LookerBase.GetLookDirection() * 0.25f;
         break;
       case Target.Natsuhiko:
         eigenVec = CalculateCameraPosition(akihoPopRend.bounds);
@@ -142,7 +142,7 @@ public class StageCamera : MonoBehaviour
         case Target.Boss:
           // Once the story fight is finished, the story character takes priority over everyone
           // else.
-          if (akiho != null && akiho.fightFinished)
+          if (akiho != null && akiho.busy)
             SwitchTarget(Target.Natsuhiko);
 
           else if (playerTwo != null && !playerTwo.InState(PlayerState.Hit)
@@ -156,7 +156,7 @@ public class StageCamera : MonoBehaviour
           
           break;
         case Target.PlayerOne:
-          if (akiho != null && akiho.fightFinished)
+          if (akiho != null && akiho.busy)
           {
             SwitchTarget(Target.Natsuhiko);
           }
@@ -170,7 +170,7 @@ public class StageCamera : MonoBehaviour
           }
           break;
         case Target.PlayerTwo:
-          if (akiho != null && akiho.fightFinished)
+          if (akiho != null && akiho.busy)
             SwitchTarget(Target.Natsuhiko);
           else if (playerOne.InState(PlayerState.Hit) || playerOne.InState(PlayerState.Dead))
             SwitchTarget(Target.Boss);
@@ -184,7 +184,7 @@ public class StageCamera : MonoBehaviour
         // Leaving the story character: an inactive boss force field or a player in trouble cuts to
         // the boss; otherwise to a random player.
         case Target.Natsuhiko:
-          if (amazona && !amazona.forceField.IsActive())
+          if (amazona && !amazona.damageShield.IsActive())
           {
             SwitchTarget(Target.Boss);
           }

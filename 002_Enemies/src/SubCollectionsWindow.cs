@@ -44,7 +44,7 @@ public class SubCollectionsWindow : UIWindow
 	
 	protected bool tutorialDone = true;
 	
-	protected UICollectionsPanel activePanel { get { return selectButton.gameObject.GetComponent<UICollectionsPanel>(); } }
+	protected UICollectionsPanel activePanel { get { return activeButton.gameObject.GetComponent<UICollectionsPanel>(); } }
 	
 	protected GameObject activePage { get { return pageObjs[m_currentPageIdx]; } }
 	
@@ -73,7 +73,7 @@ public class SubCollectionsWindow : UIWindow
 	public override void OnOpen ()
 	{
 		base.OnOpen ();
-		if(menu == null) menu = GameUI.UI as MainMenu;
+		if(menu == null) menu = GameUI.instance as MainMenu;
 		
 		// Switches to the M02 track on first open unless it is already playing or a tutorial is
 		// running. This assumes music is already playing, since GetMusic() is dereferenced.
@@ -82,8 +82,8 @@ public class SubCollectionsWindow : UIWindow
 		
 		AddButtonListener( "BackButton", Cancel, HitPhase.up );
 		
-		((base.GetButton("BackButton") as IButton)).currentMap.BtnLeft = null;
-		((base.GetButton("BackButton") as IButton)).currentMap.BtnRight = null;
+		((base.GetButton("BackButton") as IButton)).map.BtnLeft = null;
+		((base.GetButton("BackButton") as IButton)).map.BtnRight = null;
 	}
 	
 	protected override void OnSetActiveButton(IButton button)
@@ -98,8 +98,8 @@ public class SubCollectionsWindow : UIWindow
 		else
 		{
 			BuildButtonMap();
-			((base.GetButton("BackButton") as IButton)).currentMap.BtnLeft = null;
-			((base.GetButton("BackButton") as IButton)).currentMap.BtnRight = null;
+			((base.GetButton("BackButton") as IButton)).map.BtnLeft = null;
+			((base.GetButton("BackButton") as IButton)).map.BtnRight = null;
 			SetText("$MenuBack");
 		}
 	}
@@ -254,7 +254,7 @@ public class SubCollectionsWindow : UIWindow
 	
 	public void GetCameraBounds(out float top, out float bottom, out float left, out float right)
 	{
-		Camera cam = GameUI.UICamera;
+		Camera cam = GameUI.display;
         Vector3 camPos = cam.transform.position;
 		float ySize = cam.orthographicSize;
 		float xSize = cam.orthographicSize*cam.aspect;
@@ -394,8 +394,8 @@ public class SubCollectionsWindow : UIWindow
 		if(m_currentPageIdx > 0)
 		{
 			m_currentPageIdx -= 1;
-			selectButton.SetState(ButtonStates.Normal);
-			selectButton.SetMode(ButtonModes.Up);
+			activeButton.SetState(ButtonStates.Normal);
+			activeButton.SetMode(ButtonModes.Up);
 			desiredMasterPagePosition += new Vector3(deltaPage, 0f, 0f);
 			if(build)
 				BuildPageMap(-1);
@@ -408,8 +408,8 @@ public class SubCollectionsWindow : UIWindow
 		{
 			m_currentPageIdx += 1;
 			
-			selectButton.SetState(ButtonStates.Normal);
-			selectButton.SetMode(ButtonModes.Up);
+			activeButton.SetState(ButtonStates.Normal);
+			activeButton.SetMode(ButtonModes.Up);
 			desiredMasterPagePosition -= new Vector3(deltaPage, 0f, 0f);
 			if(build)
 				BuildPageMap(1);
@@ -454,8 +454,8 @@ public class SubCollectionsWindow : UIWindow
 		if(!CheckOpen())
 			return;
 		
-		selectButton.SetState(ButtonStates.Normal);
-		selectButton.SetMode(ButtonModes.Up);
+		activeButton.SetState(ButtonStates.Normal);
+		activeButton.SetMode(ButtonModes.Up);
 		
 		isFirst = true;
 		CloseWindow();
@@ -469,11 +469,11 @@ public class SubCollectionsWindow : UIWindow
 	/// </summary>
 	protected void BuildPageMap(int change = 0)
 	{
-		IButton button = selectButton;
+		IButton button = activeButton;
 		
 		BuildButtonMap();
-		((base.GetButton("BackButton") as IButton)).currentMap.BtnLeft = null;
-		((base.GetButton("BackButton") as IButton)).currentMap.BtnRight = null;
+		((base.GetButton("BackButton") as IButton)).map.BtnLeft = null;
+		((base.GetButton("BackButton") as IButton)).map.BtnRight = null;
 		
 		if( change == 0 )
 		{
@@ -504,14 +504,5 @@ public class SubCollectionsWindow : UIWindow
 	public static bool musicOpen;
 	public bool optionWindow;
 	protected bool checkAvailability = true;
-	protected MainMenu mainMenu { get { return menu; } }
-	protected GameCollection collectionsWindow { get { return masterCollection; } }
-	protected string[] m_collection { get { return collectionsInDataFiles; } set { collectionsInDataFiles = value; } }
-	protected string[] m_completeCollection { get { return collections; } set { collections = value; } }
-	protected List<GameObject> m_allPanels { get { return collectionObjs; } }
-	protected GameObject panelPrefab { get { return collectionsPanel; } }
-	protected Dictionary<string, IHitZone> m_uiButtonMap { get { return buttonMap; } }
-	protected IButton selectButton { get { return activeButton; } }
-	protected IButton currentButton { get { return activeButton; } }
 	protected void AddButtonListenerObject(string key, UIButton button) { buttonMap.Add(key, button); }
 }

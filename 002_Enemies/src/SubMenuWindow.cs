@@ -8,7 +8,7 @@ public class SubMenuWindow : UIWindow
 	
 	public override void OnOpen ()
 	{
-		gameUIs = GameUI.UI;
+		gameUIs = GameUI.instance;
 		mainMenu = gameUIs as MainMenu;
 		
 		AddButtonListener("BackButton", Cancel, HitPhase.up);
@@ -19,7 +19,7 @@ public class SubMenuWindow : UIWindow
 	/// </summary>
 	public override void PostOpen()
 	{
-		if(mainMenu.lastOpenedWindow == "MenuWindow")
+		if(mainMenu.lastWindowOpen == "MenuWindow")
 		{
 			print("Last opened window is the main menu");
 			base.PostOpen();

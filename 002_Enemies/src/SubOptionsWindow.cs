@@ -9,8 +9,8 @@ public class SubOptionsWindow : UIWindow
 	public override void OnOpen ()
 	{
 		base.OnOpen ();
-		gameUIs = GameUI.UI;
-		mainMenu = GameUI.UI as MainMenu;
+		gameUIs = GameUI.instance;
+		mainMenu = GameUI.instance as MainMenu;
 		AddButtonListener("BackButton", Cancel, HitPhase.up);
 	}
 	

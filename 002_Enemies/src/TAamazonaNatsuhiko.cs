@@ -24,9 +24,6 @@ public class TAamazonaNatsuhiko : MonoBehaviour
         }
     }
 
-    /// <summary>The camera turns to him while he takes the photo that ends the fight.</summary>
-    public bool fightFinished { get { return busy; } }
-
     void Awake()
     {
         anim = GetComponent<Animator>();

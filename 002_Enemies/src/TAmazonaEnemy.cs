@@ -28,29 +28,6 @@ public class TAmazonaEnemy : BossEnemy
     public GameObject target;
     public bool isInvincible;
 
-    // Names the TAmazona files use for the members above and the entity's components.
-    public GameObject mTargetAnchor { get { return target; } set { target = value; } }
-    public GameObject oppositeAnchor { get { return target; } set { target = value; } }
-    public GameObject origin { get { return startAnchor; } set { startAnchor = value; } }
-    public GameObject currentAnchor { get { return startAnchor; } set { startAnchor = value; } }
-    public GameObject mFloorAnchor { get { return startAnchor; } set { startAnchor = value; } }
-    public GameObject mCenterAnchor { get { return anchorCenter; } }
-    public GameObject faceCenter { get { return anchorCenter; } }
-    public GameObject mDownAnchor { get { return anchorLeft; } }
-    // The sub-bosses come in at the side anchors (the two RAmazonas) and the centre one.
-    public GameObject subBossStart1 { get { return anchorLeft; } }
-    public GameObject subBossStart2 { get { return anchorRight; } }
-    public GameObject subBossStart3 { get { return anchorCenter; } }
-    public Transform shootPoint { get { return projectileSpawnPoint; } }
-    public Transform bubbleCenter { get { return projectileSpawnPoint; } }
-    public Transform mMuzzleSocket { get { return projectileSpawnPoint; } }
-    public bool halfJump { get { return allowShooting; } }
-    public bool isFurthestPlayer { get { return allowShooting; } }
-    public bool mFacingLeft { get { return allowShooting; } set { allowShooting = value; } }
-    public bool mIsStabbing { get { return playerHitReceived; } set { playerHitReceived = value; } }
-    public TAmazonaShield forceField { get { return damageShield; } }
-    public MoverBase entityBox { get { return moverBase; } }
-    AnimatorBase animGraph { get { return animatorBase; } }
     // She can be finished only in the hard-enemies challenge, as RAmazona (LocalProgress.hardMode).
     public class PlayerLoot { public bool hasTakenChallenge { get { return LocalProgress.hardMode; } } }
     PlayerLoot playerLoot = new PlayerLoot();
@@ -79,7 +56,7 @@ public class TAmazonaEnemy : BossEnemy
         GetComponent<LookerBase>().SetLookDirection(-1);
 
         startAnchor = anchorRight;
-        _stateMachine.RegisterIdleState(TAmazonaStates.TAmazonaStateIdle);
+        fsm.RegisterIdleState(TAmazonaStates.TAmazonaStateIdle);
 
         damageShield = GetComponent<TAmazonaShield>();
         // Starts shielded: the shield component is enabled and isInvincible is set.
@@ -96,9 +73,9 @@ public class TAmazonaEnemy : BossEnemy
         transform.setX(startAnchor.transform.position.x);
 
         // These handlers run only when the animation clips raise events with these exact names.
-        animGraph.RegisterForAnimationEvent("AllowShot", AllowShot);
-        animGraph.RegisterForAnimationEvent("PlaySwordSwipe", PlaySwordSwipe);
-        animGraph.RegisterForAnimationEvent("PlaySwordSlam", PlaySwordSlam);
+        animatorBase.RegisterForAnimationEvent("AllowShot", AllowShot);
+        animatorBase.RegisterForAnimationEvent("PlaySwordSwipe", PlaySwordSwipe);
+        animatorBase.RegisterForAnimationEvent("PlaySwordSlam", PlaySwordSlam);
     }
 
     protected override void TakeDamage(float amount)
@@ -115,12 +92,12 @@ public class TAmazonaEnemy : BossEnemy
         // Every unshielded hit counts as exactly 1, whatever damage was passed in.
         amount = 1f;// always take min amt for boss
 
-        if (_stateMachine.GetCurrentState().GetType().ToString() == TAmazonaStates.TAmazonaStateDefeated)
+        if (fsm.GetCurrentState().GetType().ToString() == TAmazonaStates.TAmazonaStateDefeated)
         {
             return;
         }
 
-        Animator animator = animGraph.graph;
+        Animator animator = animatorBase._animator;
         // Hits that land while the getHit animation plays are ignored, so one animation absorbs a
         // burst of hits.
         if (animator.GetCurrentAnimatorStateInfo(0).IsName("getHit"))
@@ -150,7 +127,7 @@ public class TAmazonaEnemy : BossEnemy
     protected override void Die()
     {
         // Die only acts once; if already defeated it returns early.
-        if (_stateMachine.GetCurrentState().GetType().ToString() == TAmazonaStates.TAmazonaStateDefeated)
+        if (fsm.GetCurrentState().GetType().ToString() == TAmazonaStates.TAmazonaStateDefeated)
         {
             return;
         }
@@ -182,14 +159,14 @@ public class TAmazonaEnemy : BossEnemy
 
     void StartFlash(Color color, float time = 0)
     {
-        animGraph.SetFlash(color, time);
+        animatorBase.SetFlash(color, time);
     }
 
     void StopFlash()
     {
-        if (animGraph != null)
+        if (animatorBase != null)
         {
-            animGraph.StopFlash();
+            animatorBase.StopFlash();
         }
     }
 
@@ -254,7 +231,7 @@ public class TAmazonaEnemy : BossEnemy
     void PlaySwordSwipe()
     {
         vfx.StartSwordSwipe();
-        GameCamera.Instance.ShakeScreen(0.2f, 1f);
+        GameCamera.instance.ShakeScreen(0.2f, 1f);
 
         DoSliceShot();
     }
@@ -262,7 +239,7 @@ public class TAmazonaEnemy : BossEnemy
     void PlaySwordSlam()
     {
         vfx.StartSwordSlam();
-        GameCamera.Instance.ShakeScreen(0.2f, 1f);
+        GameCamera.instance.ShakeScreen(0.2f, 1f);
 
         // The slam sets playerHitReceived; nothing in this class clears it.
         playerHitReceived = true;
@@ -282,7 +259,7 @@ public class TAmazonaEnemy : BossEnemy
 
         if (gameObject.GetComponent<LookerBase>().IsLookingLeft())
         {
-            slice.GetComponent<AmazonaSlice>().rotateGraphic = true;
+            slice.GetComponent<AmazonaSlice>().mirror = true;
         }
     }
 
@@ -298,7 +275,7 @@ public class TAmazonaEnemy : BossEnemy
 
 		GameObject slice = Instantiate(sparkPrefab, startPosition, Quaternion.identity) as GameObject;
 		slice.rigidbody2D.velocity = dir * 8f;
-		slice.GetComponent<AmazonaSlice>().rotateGraphic = true;
+		slice.GetComponent<AmazonaSlice>().mirror = true;
 
 		dir = new Vector3(1,0,0);
 		

@@ -20,7 +20,7 @@ public class TAmazonaSpark : Projectile
 
     protected override void TakeDamage(float amount)
     {
-		PickupSpawner.SpawnPickups(hitPoints.baseCollider.center, DropTypes.WonderDrops);
+		PickupSpawner.SpawnPickups(movement.baseCollider.center, DropTypes.WonderDrops);
         VfxHelper.StartVfx(sparkHitVfx, transform.position, 0f);
         base.TakeDamage(amount);
     }

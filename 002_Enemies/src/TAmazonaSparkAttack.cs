@@ -5,21 +5,21 @@ public class TAmazonaSparkAttack : ProjectileAttack
     public override void FireAttack(ProxyCollider hit)
     {
         // Hit effects only appear when the hit was accepted.
-        if (hit.entity.HitByAttack(attack, attackType))
+        if (hit.entity.HitByAttack(currentAttack, AttackingEntity))
         {
             // Only attacks with a cooldown remember who they hit, so a target is not hit again.
-            if (attack.attackStats.cooldown > 0)
+            if (currentAttack.attackStats.cooldown > 0)
             {
-                _damagedIDs.Add(hit.entity.GetInstanceID());
+                entitiesHit.Add(hit.entity.GetInstanceID());
             }
 
             GameObject overrideHitprefab = hit.entity.GetOverrideHitPrefab();
 
-            if (attack.hitPrefab || overrideHitprefab)
+            if (currentAttack.hitPrefab || overrideHitprefab)
             {
 				// Narrows this attack's bounds to the overlap with the target, then places the
 				// effect at a random point inside it.
-				Rect myBounds = bounds.bounds;
+				Rect myBounds = attackCollider.bounds;
 
 				if (hit.bounds.xMin > myBounds.xMin)
 				{
@@ -40,7 +40,7 @@ public class TAmazonaSparkAttack : ProjectileAttack
 				}
 
 				// The target's override wins over the attack's own hit prefab.
-				GameObject hitPrefab = overrideHitprefab != null ? overrideHitprefab : attack.hitPrefab;
+				GameObject hitPrefab = overrideHitprefab != null ? overrideHitprefab : currentAttack.hitPrefab;
 				Vector2 pos = new Vector2(Random.Range(myBounds.xMin, myBounds.xMax),
 				                          Random.Range(myBounds.yMin, myBounds.yMax));
 

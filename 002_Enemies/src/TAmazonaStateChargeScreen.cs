@@ -23,7 +23,7 @@ public class TAmazonaStateChargeScreen : BossState
     protected override void Awake()
     {
         base.Awake();
-        amazona = boss as TAmazonaEnemy;
+        amazona = _theBossEntity as TAmazonaEnemy;
     }
 
     protected override void Update()
@@ -49,7 +49,7 @@ public class TAmazonaStateChargeScreen : BossState
     /// </summary>
     void OnEnable()
     {
-        time = 0;
+        _time = 0;
         turn = 0;
         StartChargeAntic();
     }
@@ -57,36 +57,36 @@ public class TAmazonaStateChargeScreen : BossState
     void StartChargeAntic()
     {
         stage = Stage.ChargeAntic;
-        amazonaAnimator.SetTrigger("OnDashAntic");
-        (amazonaVfx as AmazonaVfx).StartDashAntic();
+        _animator.SetTrigger("OnDashAntic");
+        (_vfxHelper as AmazonaVfx).StartDashAntic();
         CreateTimer(0.65f, () => { StartCharge(); });
     }
 
     void StartCharge()
     {
-        time = 0;
+        _time = 0;
         // Process targets and velocities
         amazona.target = amazona.GetOppositeAnchor();
 
-        amazonaAnimator.SetTrigger("OnDash");
+        _animator.SetTrigger("OnDash");
 
         stage = Stage.Charge;
-        (amazonaVfx as AmazonaVfx).StartDashTrail();
+        (_vfxHelper as AmazonaVfx).StartDashTrail();
         AmazonaSounds.PlaySound(AmazonaSounds.Actions.Dash);
-        GameCamera.Instance.ShakeScreen(0.2f, 1);
+        GameCamera.instance.ShakeScreen(0.2f, 1);
     }
 
     void UpdateCharge()
     {
-        Vector2 position = amazonaRoot.transform.position;
+        Vector2 position = _bossObject.transform.position;
         // Moves at a fixed speed toward the target; Sign keeps the direction right even if it is
         // passed.
-        position.x += Mathf.Sign(amazona.target.transform.position.x - amazonaRoot.transform.position.x) * dashSpeed * Time.deltaTime;
-        amazonaController.SetPosition(position);
+        position.x += Mathf.Sign(amazona.target.transform.position.x - _bossObject.transform.position.x) * dashSpeed * Time.deltaTime;
+        _mover.SetPosition(position);
 
         // A 0.2 margin stops the dash before overshooting at high speed, and the slow-down covers
         // the rest.
-        if (Mathf.Abs(amazona.target.transform.position.x - amazonaRoot.transform.position.x) <= 0.2f)
+        if (Mathf.Abs(amazona.target.transform.position.x - _bossObject.transform.position.x) <= 0.2f)
         {
             StartSlowDown();
         }
@@ -95,17 +95,17 @@ public class TAmazonaStateChargeScreen : BossState
     void StartSlowDown()
     {
         // Stop to look at the player
-        LookerBase looker = amazonaRoot.GetComponent<LookerBase>();
+        LookerBase looker = _bossObject.GetComponent<LookerBase>();
         // Flips the current facing so the boss turns back after crossing the arena.
         int dir = looker.IsLookingLeft() ? 1 : -1;
         looker.SetLookDirection(dir);
 
-        amazonaAnimator.SetTrigger("OnGround");
-        time = 0;
+        _animator.SetTrigger("OnGround");
+        _time = 0;
         stage = Stage.SlowDown;
-        (amazonaVfx as AmazonaVfx).StopDashTrail();
-        (amazonaVfx as AmazonaVfx).StartDashSkid();
-        GameCamera.Instance.ShakeScreen(0.2f, 2);
+        (_vfxHelper as AmazonaVfx).StopDashTrail();
+        (_vfxHelper as AmazonaVfx).StartDashSkid();
+        GameCamera.instance.ShakeScreen(0.2f, 2);
         // Clearing the timer lets the arrival check in UpdateSlowDown schedule the next step
         // exactly once.
         easyTimer = null;
@@ -113,19 +113,19 @@ public class TAmazonaStateChargeScreen : BossState
 
     void UpdateSlowDown()
     {
-        Vector2 position = amazonaRoot.transform.position;
+        Vector2 position = _bossObject.transform.position;
         // time grows from 0 after the skid starts, so the lerp factor rises until the boss snaps
         // onto the target.
-        position.x = Mathf.Lerp(amazonaRoot.transform.position.x, amazona.target.transform.position.x, time);
+        position.x = Mathf.Lerp(_bossObject.transform.position.x, amazona.target.transform.position.x, _time);
         // Prevent overshooting
-        amazonaController.SetPosition(position);
+        _mover.SetPosition(position);
 
-        if (Mathf.Abs(amazona.target.transform.position.x - amazonaRoot.transform.position.x) <= 0.05f)
+        if (Mathf.Abs(amazona.target.transform.position.x - _bossObject.transform.position.x) <= 0.05f)
         {
-            amazonaRoot.transform.setX(amazona.target.transform.position.x);
+            _bossObject.transform.setX(amazona.target.transform.position.x);
 
             // Process state change
-            amazona.origin = amazona.target;
+            amazona.startAnchor = amazona.target;
 
             if (easyTimer == null)
             {

@@ -38,7 +38,7 @@ public class TAmazonaStateChargeShoot : BossState
     protected override void Awake()
     {
         base.Awake();
-        amazona = boss as TAmazonaEnemy;
+        amazona = _theBossEntity as TAmazonaEnemy;
     }
 
     protected override void Update()
@@ -64,61 +64,61 @@ public class TAmazonaStateChargeShoot : BossState
 
     void OnEnable()
     {
-        time = 0;
+        _time = 0;
         isHalted = false;
         StartChargeAntic();
     }
 
 	void StartChargeAntic() {
 		stage = Stage.ChargeAntic;
-		amazonaAnimator.SetTrigger("OnDashAntic");
-		(amazonaVfx as AmazonaVfx).StartDashAntic();
+		_animator.SetTrigger("OnDashAntic");
+		(_vfxHelper as AmazonaVfx).StartDashAntic();
 		CreateTimer(0.55f, () => { StartCharge(); });
 	}
 
     void StartCharge() {
-        time = 0;
+        _time = 0;
         // Process targets and velocities
-        originNode = amazona.origin;
-        amazona.target = amazona.faceCenter;
+        originNode = amazona.startAnchor;
+        amazona.target = amazona.anchorCenter;
 
-        amazonaAnimator.SetTrigger("OnDash");
+        _animator.SetTrigger("OnDash");
 
         stage = Stage.Charge;
-		(amazonaVfx as AmazonaVfx).StartDashTrail();
+		(_vfxHelper as AmazonaVfx).StartDashTrail();
 		AmazonaSounds.PlaySound(AmazonaSounds.Actions.Dash);
-		GameCamera.Instance.ShakeScreen(0.2f, 1);
+		GameCamera.instance.ShakeScreen(0.2f, 1);
     }
 
     void UpdateCharge() {
-        Vector2 position = amazonaRoot.transform.position;
-        position.x += Mathf.Sign(amazona.target.transform.position.x - amazonaRoot.transform.position.x) * dashSpeed * Time.deltaTime;
-        amazonaController.SetPosition(position);
+        Vector2 position = _bossObject.transform.position;
+        position.x += Mathf.Sign(amazona.target.transform.position.x - _bossObject.transform.position.x) * dashSpeed * Time.deltaTime;
+        _mover.SetPosition(position);
 
-        if (Mathf.Abs(amazona.target.transform.position.x - amazonaRoot.transform.position.x) <= 0.2f) {
+        if (Mathf.Abs(amazona.target.transform.position.x - _bossObject.transform.position.x) <= 0.2f) {
             StartSlowDown();
         }
     }
 
     void StartSlowDown() {
-        time = 0;
-        amazonaAnimator.SetTrigger("OnGround");
+        _time = 0;
+        _animator.SetTrigger("OnGround");
         stage = Stage.SlowDown;
-		(amazonaVfx as AmazonaVfx).StopDashTrail();
-		(amazonaVfx as AmazonaVfx).StartDashSkid();
-		GameCamera.Instance.ShakeScreen(0.2f, 1);
+		(_vfxHelper as AmazonaVfx).StopDashTrail();
+		(_vfxHelper as AmazonaVfx).StartDashSkid();
+		GameCamera.instance.ShakeScreen(0.2f, 1);
 	}
 
     void UpdateSlowDown() {
-        Vector2 position = amazonaRoot.transform.position;
-        position.x = Mathf.Lerp(amazonaRoot.transform.position.x, amazona.target.transform.position.x, time);
+        Vector2 position = _bossObject.transform.position;
+        position.x = Mathf.Lerp(_bossObject.transform.position.x, amazona.target.transform.position.x, _time);
         // Prevent overshooting
-        amazonaController.SetPosition(position);
+        _mover.SetPosition(position);
 
         // Besides being close, the skid must last at least 0.5 s so it always shows before the
         // jump.
-        if (Mathf.Abs(amazona.target.transform.position.x - amazonaRoot.transform.position.x) <= 0.01f && time >= 0.5f) {
-			amazonaRoot.transform.setX(amazona.target.transform.position.x);
+        if (Mathf.Abs(amazona.target.transform.position.x - _bossObject.transform.position.x) <= 0.01f && _time >= 0.5f) {
+			_bossObject.transform.setX(amazona.target.transform.position.x);
             StartJumpLoad();
         }
     }
@@ -130,14 +130,14 @@ public class TAmazonaStateChargeShoot : BossState
     void DoShot()
     {
         float angleAdition = 20;
-        Vector3 fromPos = (boss as TAmazonaEnemy).bubbleCenter.transform.position;
+        Vector3 fromPos = (_theBossEntity as TAmazonaEnemy).projectileSpawnPoint.transform.position;
 
-        GameObject player = PlayerSpawner.GetFurthestPlayer(amazonaRoot.transform.position).gameObject;
+        GameObject player = PlayerSpawner.GetFurthestPlayer(_bossObject.transform.position).gameObject;
         Vector3 playerPos = player.transform.position + new Vector3(0, 1.5f, 0);
         Vector3 dir = (playerPos - fromPos).normalized;
 
         // Limit the angle of the shot
-        dir = (boss as TAmazonaEnemy).LimitShotAngle(dir); 
+        dir = (_theBossEntity as TAmazonaEnemy).LimitShotAngle(dir); 
 
         GameObject shot = GameObject.Instantiate(bullet, fromPos, Quaternion.identity) as GameObject;
         shot.rigidbody2D.velocity = dir * shotSpeed;
@@ -160,7 +160,7 @@ public class TAmazonaStateChargeShoot : BossState
         newDir = rotation * Vector3.right;
         shot.rigidbody2D.velocity = newDir * shotSpeed;
 
-        (amazonaVfx as AmazonaVfx).StartBulletFire(fromPos);
+        (_vfxHelper as AmazonaVfx).StartBulletFire(fromPos);
         AmazonaSounds.PlaySound(AmazonaSounds.Actions.Shoot);
         PauseShot();
     }
@@ -170,12 +170,12 @@ public class TAmazonaStateChargeShoot : BossState
     /// </summary>
     void PauseShot() {
         CreateTimer(0.2f, () => { UnPauseShot(); });
-        boss.gameObject.rigidbody2D.isKinematic = true;
+        _theBossEntity.gameObject.rigidbody2D.isKinematic = true;
         isHalted = true;
     }
 
 	void UnPauseShot() {
-		boss.gameObject.rigidbody2D.isKinematic = false;
+		_theBossEntity.gameObject.rigidbody2D.isKinematic = false;
 		isHalted = false;
 	}
 
@@ -183,10 +183,10 @@ public class TAmazonaStateChargeShoot : BossState
     {
         amazona.target = originNode;
 
-        amazonaAnimator.SetTrigger("OnJump");
+        _animator.SetTrigger("OnJump");
 
         stage = Stage.JumpLoad;
-        jumpStartPosition = amazonaRoot.transform.position;
+        jumpStartPosition = _bossObject.transform.position;
         // Flight time follows from horizontal distance, e.g. 10 units at speed 10 takes 1 s.
         jumpDuration = Mathf.Abs(amazona.target.transform.position.x - jumpStartPosition.x) / jumpHorizontalSpeed;
         // Equals -0.5 * acceleration * duration, so with the default -20 and 1 s the start speed
@@ -197,21 +197,21 @@ public class TAmazonaStateChargeShoot : BossState
 
     void StartJumpLaunch() {
         stage = Stage.JumpLaunch;
-        amazonaAnimator.SetTrigger("OnJumpLaunch");
-		(amazonaVfx as AmazonaVfx).StartJump();
+        _animator.SetTrigger("OnJumpLaunch");
+		(_vfxHelper as AmazonaVfx).StartJump();
 		AmazonaSounds.PlaySound(AmazonaSounds.Actions.Jump);
 		StartJump();
     }
 
     void StartJump()
     {
-        time = 0;
+        _time = 0;
         jumpTime = 0;
         stage = Stage.Jump;
-		originY = amazonaRoot.transform.position.y;
+		originY = _bossObject.transform.position.y;
 		hasShot = false;
-        amazonaAnimator.SetTrigger("OnShoot");
-		GameCamera.Instance.ShakeScreen(0.2f, 2);
+        _animator.SetTrigger("OnShoot");
+		GameCamera.instance.ShakeScreen(0.2f, 2);
 	}
 
 	void UpdateJump()
@@ -221,32 +221,32 @@ public class TAmazonaStateChargeShoot : BossState
         }
 
         jumpTime += Time.deltaTime;
-		Vector2 position = amazonaRoot.transform.position;
-		position.x += Mathf.Sign(amazona.target.transform.position.x - amazonaRoot.transform.position.x) * jumpHorizontalSpeed * Time.deltaTime;
+		Vector2 position = _bossObject.transform.position;
+		position.x += Mathf.Sign(amazona.target.transform.position.x - _bossObject.transform.position.x) * jumpHorizontalSpeed * Time.deltaTime;
         // Parabola from the recorded start height; time spent halted is not counted because
         // jumpTime only advances here.
         position.y = jumpStartPosition.y + jumpInitialVelocity * jumpTime + 0.5f * jumpAcceleration * jumpTime * jumpTime;
-		amazonaController.SetPosition(position);
+		_mover.SetPosition(position);
 
         float velocity = jumpInitialVelocity + jumpAcceleration * jumpTime;
-        amazonaAnimator.SetFloat("JumpVelocity", velocity);
+        _animator.SetFloat("JumpVelocity", velocity);
 
 		// Shoot at half of the jump
-        if (!hasShot && (boss as TAmazonaEnemy).halfJump)
+        if (!hasShot && (_theBossEntity as TAmazonaEnemy).allowShooting)
         {
             hasShot = true;
             DoShot();
         }
 
         // The 0.1 s guard ignores the grounded flag on the launch frame.
-        if (amazonaController.isGrounded && jumpTime > 0.1f) {
+        if (_mover.TouchingGround && jumpTime > 0.1f) {
             // Reset position
             Vector2 originalPosition = amazona.target.transform.position;
             originalPosition.y = originY;
-            amazonaRoot.transform.position = originalPosition;
+            _bossObject.transform.position = originalPosition;
 
             // Process state change
-            amazona.origin = amazona.target;
+            amazona.startAnchor = amazona.target;
 
             StartLand();
         }
@@ -254,11 +254,11 @@ public class TAmazonaStateChargeShoot : BossState
 
     void StartLand()
     {
-        amazonaAnimator.SetTrigger("OnGround");
+        _animator.SetTrigger("OnGround");
         stage = Stage.Land;
-		(amazonaVfx as AmazonaVfx).StartJumpLand();
+		(_vfxHelper as AmazonaVfx).StartJumpLand();
 		AmazonaSounds.PlaySound(AmazonaSounds.Actions.Land);
 		CreateTimer(0.25f, () => { ChangeToIdle(); });
-		GameCamera.Instance.ShakeScreen(0.2f, 2);
+		GameCamera.instance.ShakeScreen(0.2f, 2);
 	}
 }

@@ -22,7 +22,7 @@ public class TAmazonaStateDefeated : BossState
     protected override void Awake ()
     {
         base.Awake();
-        mEnemy = mEntity as TAmazonaEnemy;
+        mEnemy = _theBossEntity as TAmazonaEnemy;
     }
 
 void     OnEnable()
@@ -47,7 +47,7 @@ void     OnEnable()
     /// </summary>
     void        StartGetHit()
     {
-        mAnim.SetTrigger("OnGetHit");
+        _animator.SetTrigger("OnGetHit");
         mTransManHitbox.SetActive(false);
 
         CreateTimer(0.5f, StartHurtIdle);
@@ -55,7 +55,7 @@ void     OnEnable()
 
     void        StartHurtIdle()
     {
-        mAnim.SetTrigger("OnHurtIdle");
+        _animator.SetTrigger("OnHurtIdle");
 
         // Total time from defeat to FinishDeath is 0.5 + 5 = 5.5 seconds.
         CreateTimer(5f, FinishDeath);

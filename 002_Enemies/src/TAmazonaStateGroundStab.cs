@@ -32,7 +32,7 @@ public class TAmazonaStateGroundStab : BossState {
 	protected override void Awake ()
     {
         base.Awake();
-        mEnemy = mEntity as TAmazonaEnemy;
+        mEnemy = _theBossEntity as TAmazonaEnemy;
     }
 
     protected override void Update()
@@ -56,14 +56,14 @@ public class TAmazonaStateGroundStab : BossState {
 
     void    OnEnable()
     {
-        mTimer = 0.0f;
+        _time = 0.0f;
         mJumpNum    = 0;
         // Taken once on enable, before the first jump changes the floor anchor, so it is opposite
         // the starting side.
         mEndLocation = mEnemy.GetOppositeAnchor();
         StartJumpLoad();
 
-        (mEntity as TAmazonaEnemy).mIsStabbing = false;
+        (_theBossEntity as TAmazonaEnemy).playerHitReceived = false;
     }
 
     protected override void OnDisable()
@@ -78,11 +78,11 @@ public class TAmazonaStateGroundStab : BossState {
     void    StartJumpLoad()
     {
         // mJumpNum 0 goes to the centre and any later jump goes to the stored end location.
-        mEnemy.mTargetAnchor = (mJumpNum == 0) ? mEnemy.mCenterAnchor : mEndLocation;
-        mAnim.SetTrigger("OnJump");
+        mEnemy.target = (mJumpNum == 0) ? mEnemy.anchorCenter : mEndLocation;
+        _animator.SetTrigger("OnJump");
         mStage      = Stage.JumpLoad;
         mJumpStartPos = transform.position;
-        mT          = Mathf.Abs(mEnemy.mTargetAnchor.transform.position.x - mJumpStartPos.x) / jumpSpeed;
+        mT          = Mathf.Abs(mEnemy.target.transform.position.x - mJumpStartPos.x) / jumpSpeed;
         // Reduces to -0.5 * gravity * mT, enough to return to the start height after mT. With a
         // gap of 5, jumpSpeed 5 and gravity -20, mT = 1 and mHeadV = 10. A zero gap gives mT = 0
         // and a NaN from 0/0.
@@ -94,8 +94,8 @@ public class TAmazonaStateGroundStab : BossState {
     void    StartJumpLaunch()
     {
         mStage = Stage.JumpLaunch;
-        mAnim.SetTrigger("OnJumpLaunch");
-        (mVfx as AmazonaVfx).StartJump();
+        _animator.SetTrigger("OnJumpLaunch");
+        (_vfxHelper as AmazonaVfx).StartJump();
         AmazonaSounds.PlaySound(AmazonaSounds.Actions.Jump);
 
         StartJump();
@@ -106,11 +106,11 @@ public class TAmazonaStateGroundStab : BossState {
 
     void    StartJump()
     {
-        mTimer      = 0.0f;
+        _time      = 0.0f;
         mStage      = Stage.Jump;
         mFloorLocation = transform.position;
 
-        GameCamera.Singleton.ShakeScreen(0.2f, 2f);
+        GameCamera.instance.ShakeScreen(0.2f, 2f);
     }
 
     void    UpdateJump()
@@ -118,30 +118,30 @@ public class TAmazonaStateGroundStab : BossState {
         Vector2 pos = transform.position;
         // Moves at a fixed speed toward the target and does not clamp, so x can overshoot by up to
         // one frame's step before landing snaps it.
-        pos.x       = transform.position.x + Mathf.Sign(mEnemy.mTargetAnchor.transform.position.x - transform.position.x) * jumpSpeed * Time.deltaTime;
-        pos.y       = mJumpStartPos.y + mHeadV * mTimer + 0.5f * gravity * mTimer * mTimer;
-        mMover.SetPosition(pos);
+        pos.x       = transform.position.x + Mathf.Sign(mEnemy.target.transform.position.x - transform.position.x) * jumpSpeed * Time.deltaTime;
+        pos.y       = mJumpStartPos.y + mHeadV * _time + 0.5f * gravity * _time * _time;
+        _mover.SetPosition(pos);
 
-        float vel   = mHeadV + gravity * mTimer;
-        mAnim.SetFloat("JumpVelocity", vel);
+        float vel   = mHeadV + gravity * _time;
+        _animator.SetFloat("JumpVelocity", vel);
         // The 0.1 s guard ignores the ground contact still present at take-off.
-        if (mMover.mOnGround && mTimer > 0.1f)
+        if (_mover.TouchingGround && _time > 0.1f)
         {
             // Snaps x onto the anchor and y back to the take-off floor height, which hides any
             // overshoot.
-            Vector2 p   = mEnemy.mTargetAnchor.transform.position;
+            Vector2 p   = mEnemy.target.transform.position;
             p.y         = mFloorLocation.y;
             transform.position = p;
-            mEnemy.mFloorAnchor = mEnemy.mTargetAnchor;
+            mEnemy.startAnchor = mEnemy.target;
             StartLand();
         }
     }
 
     void    StartLand()
     {
-        mAnim.SetTrigger("OnGround");
+        _animator.SetTrigger("OnGround");
         mStage      = Stage.Land;
-        (mVfx as AmazonaVfx).StartJumpLand();
+        (_vfxHelper as AmazonaVfx).StartJumpLand();
         AmazonaSounds.PlaySound(AmazonaSounds.Actions.Land);
         
         // Second landing ends the attack; the first one leads into the stab.
@@ -155,13 +155,13 @@ public class TAmazonaStateGroundStab : BossState {
             CreateTimer(0.75f, StartStab);    
         }
 
-        GameCamera.Singleton.ShakeScreen(0.2f, 2f);
+        GameCamera.instance.ShakeScreen(0.2f, 2f);
     }
 
     void    StartStab()
     {
         mStage  = Stage.Stab;
-        mAnim.SetTrigger("OnStab");
+        _animator.SetTrigger("OnStab");
         // The stab lasts 3.25 s. At a 0.75 s interval this leaves room for at most five wave
         // bursts, depending on when mIsStabbing is raised.
         CreateTimer(3.25f, EndStab);
@@ -193,13 +193,13 @@ public class TAmazonaStateGroundStab : BossState {
             }
             else
             {
-                if (!(mEntity as TAmazonaEnemy).mIsStabbing)
+                if (!(_theBossEntity as TAmazonaEnemy).playerHitReceived)
                 {
                     yield return null;
                 }
                 else
                 {
-                    (mEntity as TAmazonaEnemy).DoSlamWaves();
+                    (_theBossEntity as TAmazonaEnemy).DoSlamWaves();
                     AmazonaSounds.PlaySound(AmazonaSounds.Actions.Shoot);
                     yield return new WaitForSeconds(0.75f);
                 }

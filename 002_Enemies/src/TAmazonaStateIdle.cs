@@ -17,45 +17,45 @@ public class TAmazonaStateIdle : BossState {
         base.Update();
 
         // ChangeState is expected to disable this state, so this block runs once per idle.
-        if (mTimer >= mTimeBeforeNextAttack)
+        if (_time >= mTimeBeforeNextAttack)
         {
             // Index values with no case fall back to Attack0.
-            string stateName    = TAmazonaStates.Attack0;
+            string stateName    = TAmazonaStates.TAmazonaStateSliceJump;
 
             switch (mDecModifier)
             {
             case 0:
-                stateName = TAmazonaStates.Attack0;
+                stateName = TAmazonaStates.TAmazonaStateSliceJump;
                 break;
             case 1:
                 if (Random.Range(0,2) == 0)
                 {
-                    stateName   = TAmazonaStates.Attack1A;
+                    stateName   = TAmazonaStates.TAmazonaStateShootJump;
                 }
                 else
                 {
-                    stateName   = TAmazonaStates.Attack1B;
+                    stateName   = TAmazonaStates.TAmazonaStateJumpCharge;
                 }
                 break;
             case 2:
-                stateName   = TAmazonaStates.Attack2;
+                stateName   = TAmazonaStates.TAmazonaStateGroundStab;
                 break;
             case 3:
-                stateName   = TAmazonaStates.Attack3;
+                stateName   = TAmazonaStates.TAmazonaStateLaugh;
                 break;
             case 4:
-                stateName   = TAmazonaStates.Attack4;
+                stateName   = TAmazonaStates.TAmazonaStateChargeScreen;
                 break;
             case 5:
-                stateName   = TAmazonaStates.Attack5;
+                stateName   = TAmazonaStates.TAmazonaStateSliceJumpHell;
                 break;
             }
 
-            mEntity.ChangeState(stateName);
+            _theBossEntity.ChangeState(stateName);
 
             // Phase 2 cycles 0 to 5 and phase 1 cycles 0 to 3. An index above 3 left over from
             // phase 2 wraps straight to 0. The ++ assigns the same value twice, which is harmless.
-            if ((mEntity as TAmazonaEnemy).IsPhase2())
+            if ((_theBossEntity as TAmazonaEnemy).IsPhase2())
             {
                 mDecModifier = (mDecModifier < 5) ? ++mDecModifier : 0;
             }
@@ -68,10 +68,10 @@ public class TAmazonaStateIdle : BossState {
 
     void    OnEnable()
     {
-        mTimer = 0.0f;
-        mMover.SetVelocity(Vector2.zero);
-		mAnim.SetTrigger("OnIdle");   
-        (mEntity as TAmazonaEnemy).mFacingLeft = false;  
+        _time = 0.0f;
+        _mover.SetVelocity(Vector2.zero);
+		_animator.SetTrigger("OnIdle");   
+        (_theBossEntity as TAmazonaEnemy).allowShooting = false;  
 
         // Delayed by 0.1 s, presumably so the facing applies after the idle trigger.
         CreateTimer(0.1f, SetLookDir);
@@ -79,9 +79,9 @@ public class TAmazonaStateIdle : BossState {
 
     protected override void OnDisable()
     {
-        if (mAnim != null)
+        if (_animator != null)
         {
-            mAnim.ResetTrigger("OnIdle");
+            _animator.ResetTrigger("OnIdle");
         }
     }
 
@@ -89,7 +89,7 @@ public class TAmazonaStateIdle : BossState {
     {
         LookerBase lb   = gameObject.GetComponent<LookerBase>();
         // On the down anchor the boss faces direction 1; on any other anchor it faces -1.
-        if ((mEntity as TAmazonaEnemy).mFloorAnchor == (mEntity as TAmazonaEnemy).mDownAnchor)
+        if ((_theBossEntity as TAmazonaEnemy).startAnchor == (_theBossEntity as TAmazonaEnemy).anchorLeft)
         {
             lb.SetLookDirection(1);
         }

@@ -34,7 +34,7 @@ public class TAmazonaStateJumpCharge : BossState
     protected override void Awake ()
     {
         base.Awake();
-        mEnemy = mEntity as TAmazonaEnemy;
+        mEnemy = _theBossEntity as TAmazonaEnemy;
     }
 
     protected override void Update()
@@ -63,7 +63,7 @@ public class TAmazonaStateJumpCharge : BossState
 
     void    OnEnable()
     {
-        mTimer = 0.0f;
+        _time = 0.0f;
 
         StartJumpLoad();
     }
@@ -71,31 +71,31 @@ public class TAmazonaStateJumpCharge : BossState
     void    StartChargeAntic()
     {
         mStage  = Stage.ChargeAntic;
-        mAnim.SetTrigger("OnDashAntic");
-        (mVfx as AmazonaVfx).StartDashAntic();
+        _animator.SetTrigger("OnDashAntic");
+        (_vfxHelper as AmazonaVfx).StartDashAntic();
         CreateTimer(0.55f, StartCharge);
     }
 
     void    StartCharge()
     {
-        mTimer          = 0.0f;
-        mEnemy.mTargetAnchor  = mEndLocation;
-        mAnim.SetTrigger("OnDash");
+        _time          = 0.0f;
+        mEnemy.target  = mEndLocation;
+        _animator.SetTrigger("OnDash");
         mStage          = Stage.Charge;
 
-        (mVfx as AmazonaVfx).StartDashTrail();
+        (_vfxHelper as AmazonaVfx).StartDashTrail();
         AmazonaSounds.PlaySound(AmazonaSounds.Actions.Dash);
 
-        GameCamera.Singleton.ShakeScreen(0.2f, 1f);
+        GameCamera.instance.ShakeScreen(0.2f, 1f);
     }
 
     void    UpdateCharge()
     {
         Vector2 pos = transform.position;
-        pos.x       = transform.position.x + Mathf.Sign(mEnemy.mTargetAnchor.transform.position.x - transform.position.x) * mDashSpeed * Time.deltaTime;
-        mMover.SetPosition(pos);
+        pos.x       = transform.position.x + Mathf.Sign(mEnemy.target.transform.position.x - transform.position.x) * mDashSpeed * Time.deltaTime;
+        _mover.SetPosition(pos);
 
-        if (Mathf.Abs(mEnemy.mTargetAnchor.transform.position.x - transform.position.x) <= 0.2f)
+        if (Mathf.Abs(mEnemy.target.transform.position.x - transform.position.x) <= 0.2f)
         {
             StartSlowDown();
         }
@@ -104,18 +104,18 @@ public class TAmazonaStateJumpCharge : BossState
 
     void    StartSlowDown()
     {
-        mTimer          = 0.0f;
-        mAnim.SetTrigger("OnGround");
+        _time          = 0.0f;
+        _animator.SetTrigger("OnGround");
         mStage          = Stage.SlowDown;
 
         LookerBase lb   = gameObject.GetComponent<LookerBase>();
         int dir         = (!lb.IsLookingLeft()) ? -1 : 1;
         lb.SetLookDirection(dir);
 
-        (mVfx as AmazonaVfx).StopDashTrail();
-        (mVfx as AmazonaVfx).StartDashSkid();
+        (_vfxHelper as AmazonaVfx).StopDashTrail();
+        (_vfxHelper as AmazonaVfx).StartDashSkid();
 
-        GameCamera.Singleton.ShakeScreen(0.2f, 1f);
+        GameCamera.instance.ShakeScreen(0.2f, 1f);
     }
 
     void    UpdateSlowDown()
@@ -123,14 +123,14 @@ public class TAmazonaStateJumpCharge : BossState
         Vector2 pos = transform.position;
         // mTimer is used directly as the lerp factor. It grows from 0, so the approach speeds up
         // and reaches the anchor by about 1 s.
-        pos.x       = Mathf.Lerp(transform.position.x, mEnemy.mTargetAnchor.transform.position.x, mTimer);
-        mMover.SetPosition(pos);
+        pos.x       = Mathf.Lerp(transform.position.x, mEnemy.target.transform.position.x, _time);
+        _mover.SetPosition(pos);
 
         // Leaving SlowDown on arrival, so only one ChangeToIdle is queued.
-        if (Mathf.Abs(mEnemy.mTargetAnchor.transform.position.x - transform.position.x) <= 0.05f)
+        if (Mathf.Abs(mEnemy.target.transform.position.x - transform.position.x) <= 0.05f)
         {
-            gameObject.transform.setX(mEnemy.mTargetAnchor.transform.position.x);
-            mEnemy.mFloorAnchor = mEndLocation;
+            gameObject.transform.setX(mEnemy.target.transform.position.x);
+            mEnemy.startAnchor = mEndLocation;
             mStage = Stage.Land;
             CreateTimer(0.25f, ChangeToIdle);
         }
@@ -142,11 +142,11 @@ public class TAmazonaStateJumpCharge : BossState
         // starting side.
         mEndLocation = mEnemy.GetOppositeAnchor();
 
-        mEnemy.mTargetAnchor = mEnemy.mCenterAnchor;
-        mAnim.SetTrigger("OnJump");
+        mEnemy.target = mEnemy.anchorCenter;
+        _animator.SetTrigger("OnJump");
         mStage      = Stage.JumpLoad;
         mJumpStartPos = transform.position;
-        mT          = Mathf.Abs(mEnemy.mTargetAnchor.transform.position.x - mJumpStartPos.x) / jumpSpeed;
+        mT          = Mathf.Abs(mEnemy.target.transform.position.x - mJumpStartPos.x) / jumpSpeed;
         // Simplifies to -0.5 * gravity * mT. With a gap of 5 and jumpSpeed 10, mT = 0.5 and mHeadV
         // = 5. A zero gap gives NaN.
         mHeadV      = -0.5f * gravity * mT * mT / mT;
@@ -157,8 +157,8 @@ public class TAmazonaStateJumpCharge : BossState
     void    StartJumpLaunch()
     {
         mStage = Stage.JumpLaunch;
-        mAnim.SetTrigger("OnJumpLaunch");
-        (mVfx as AmazonaVfx).StartJump();
+        _animator.SetTrigger("OnJumpLaunch");
+        (_vfxHelper as AmazonaVfx).StartJump();
         AmazonaSounds.PlaySound(AmazonaSounds.Actions.Jump);
 
         StartJump();
@@ -166,46 +166,46 @@ public class TAmazonaStateJumpCharge : BossState
 
     void    StartJump()
     {
-        mTimer      = 0.0f;
+        _time      = 0.0f;
         mStage      = Stage.Jump;
         mFloorLocation = transform.position;
 
-        GameCamera.Singleton.ShakeScreen(0.2f, 2f);
+        GameCamera.instance.ShakeScreen(0.2f, 2f);
     }
 
     void    UpdateJump()
     {
         Vector2 pos = transform.position;
-        pos.x       = transform.position.x + Mathf.Sign(mEnemy.mTargetAnchor.transform.position.x - transform.position.x) * jumpSpeed * Time.deltaTime;
-        pos.y       = mJumpStartPos.y + mHeadV * mTimer + 0.5f * gravity * mTimer * mTimer;
-        mMover.SetPosition(pos);
+        pos.x       = transform.position.x + Mathf.Sign(mEnemy.target.transform.position.x - transform.position.x) * jumpSpeed * Time.deltaTime;
+        pos.y       = mJumpStartPos.y + mHeadV * _time + 0.5f * gravity * _time * _time;
+        _mover.SetPosition(pos);
 
-        float vel   = mHeadV + gravity * mTimer;
-        mAnim.SetFloat("JumpVelocity", vel);
+        float vel   = mHeadV + gravity * _time;
+        _animator.SetFloat("JumpVelocity", vel);
         // The 0.1 s guard skips the ground contact at take-off.
-        if (mMover.mOnGround && mTimer > 0.1f)
+        if (_mover.TouchingGround && _time > 0.1f)
         {
-            Vector2 p   = mEnemy.mTargetAnchor.transform.position;
+            Vector2 p   = mEnemy.target.transform.position;
             p.y         = mFloorLocation.y;
             transform.position = p;
-            mEnemy.mFloorAnchor = mEnemy.mTargetAnchor;
+            mEnemy.startAnchor = mEnemy.target;
             StartLand();
         }
     }
 
     void    StartLand()
     {
-        mAnim.SetTrigger("OnGround");
+        _animator.SetTrigger("OnGround");
         mStage      = Stage.Land;
-        (mVfx as AmazonaVfx).StartJumpLand();
+        (_vfxHelper as AmazonaVfx).StartJumpLand();
         AmazonaSounds.PlaySound(AmazonaSounds.Actions.Land);
 
         CreateTimer(0.25f, StartChargeAntic);
-        GameCamera.Singleton.ShakeScreen(0.2f, 2f);
+        GameCamera.instance.ShakeScreen(0.2f, 2f);
     }
 
     void    IdleAnim()
     {
-        mAnim.SetTrigger("OnIdle");
+        _animator.SetTrigger("OnIdle");
     }
 }

@@ -20,12 +20,12 @@ public class TAmazonaStateLaugh : BossState
 
     void    OnEnable()
     {
-        if (!(mEntity as TAmazonaEnemy).IsPhase2())
+        if (!(_theBossEntity as TAmazonaEnemy).IsPhase2())
         {
             PlayerSpawner.RegisterForEvent(Players.Any, PlayerMessages.PoseEnter, OnPlayerPose);
         }
 
-        mTimer = 0.0f;
+        _time = 0.0f;
 
         StartLaugh();
     }
@@ -36,17 +36,17 @@ public class TAmazonaStateLaugh : BossState
 
         // The mEntity check covers teardown order. The phase test must match the one used at
         // registration, or the handler stays registered.
-        if (mEntity && !(mEntity as TAmazonaEnemy).IsPhase2())
+        if (_theBossEntity && !(_theBossEntity as TAmazonaEnemy).IsPhase2())
         {
             PlayerSpawner.UnregisterForEvent(Players.Any, PlayerMessages.PoseEnter, OnPlayerPose);
         }
     }
     void    StartLaugh()
     {
-        mAnim.SetTrigger("OnLaugh");
-        if ((mEntity as TAmazonaEnemy).IsPhase2())
+        _animator.SetTrigger("OnLaugh");
+        if ((_theBossEntity as TAmazonaEnemy).IsPhase2())
         {
-            CreateTimer(laughTime, () => mEntity.ChangeState(TAmazonaStates.Phase2));
+            CreateTimer(laughTime, () => _theBossEntity.ChangeState(TAmazonaStates.TAmazonaStateSubBoss));
 
         }
         else
@@ -61,7 +61,7 @@ public class TAmazonaStateLaugh : BossState
     
     void    OnPlayerPose()
     {
-        mEntity.ChangeState(TAmazonaStates.PunishPose);
+        _theBossEntity.ChangeState(TAmazonaStates.TAmazonaStateStunned);
         return;
     }
 }

@@ -30,7 +30,7 @@ public class TAmazonaStateShootJump : BossState
     protected override void Awake ()
     {
         base.Awake();
-        mEnemy = mEntity as TAmazonaEnemy;
+        mEnemy = _theBossEntity as TAmazonaEnemy;
     }
 
     protected override void Update()
@@ -56,9 +56,9 @@ public class TAmazonaStateShootJump : BossState
 
     void    OnEnable()
     {
-        mTimer = 0.0f;
+        _time = 0.0f;
 
-        mAnim.SetTrigger("OnShoot");
+        _animator.SetTrigger("OnShoot");
         mStage      = Stage.Shoot;
         mShot       = false;
 
@@ -67,14 +67,14 @@ public class TAmazonaStateShootJump : BossState
 
     void    StartShoot()
     {
-        mTimer                  = 0.0f;
-        mEnemy.mTargetAnchor    = mEnemy.GetOppositeAnchor();
+        _time                  = 0.0f;
+        mEnemy.target    = mEnemy.GetOppositeAnchor();
     }
 
     void    UpdateShoot()
     {
         // The shot waits until mFacingLeft is set, which idle clears, so it fires once.
-        if (!mShot && (mEntity as TAmazonaEnemy).mFacingLeft)
+        if (!mShot && (_theBossEntity as TAmazonaEnemy).allowShooting)
         {
             mShot = true;
             DoShot();
@@ -83,14 +83,14 @@ public class TAmazonaStateShootJump : BossState
 
     void    DoShot()
     {
-        Vector3 pos         = mEnemy.mMuzzleSocket.transform.position;
+        Vector3 pos         = mEnemy.projectileSpawnPoint.transform.position;
         GameObject fireball = Instantiate(mFireball, pos, Quaternion.identity) as GameObject;
         // The fireball inherits the boss's facing. Its speed reuses mDashSpeed.
         int xdir    = (!gameObject.GetComponent<LookerBase>().IsLookingLeft()) ? 1 : -1;
         Vector2 vel    = Vector2.zero;
         vel.x       = xdir * mDashSpeed;
         fireball.rigidbody2D.velocity    = vel;
-        (mVfx as AmazonaVfx).StartBulletFire(pos);
+        (_vfxHelper as AmazonaVfx).StartBulletFire(pos);
 
         AmazonaSounds.PlaySound(AmazonaSounds.Actions.Shoot);
 
@@ -99,13 +99,13 @@ public class TAmazonaStateShootJump : BossState
 
     void    StartJumpLoad()
     {
-        mTimer              = 0.0f;
+        _time              = 0.0f;
         // Target is picked again at jump time. StartShoot already set it from the same floor
         // anchor.
-        mEnemy.mTargetAnchor  = mEnemy.GetOppositeAnchor();
-        mAnim.SetTrigger("OnJump");
+        mEnemy.target  = mEnemy.GetOppositeAnchor();
+        _animator.SetTrigger("OnJump");
         mJumpStartPos       = transform.position;
-        mT                  = Mathf.Abs(mEnemy.mTargetAnchor.transform.position.x - mJumpStartPos.x) / jumpSpeed;
+        mT                  = Mathf.Abs(mEnemy.target.transform.position.x - mJumpStartPos.x) / jumpSpeed;
         // Equals -0.5 * gravity * mT. A zero horizontal gap gives NaN.
         mHeadV              = -0.5f * gravity * mT * mT / mT;
 
@@ -115,8 +115,8 @@ public class TAmazonaStateShootJump : BossState
     void    StartJumpLaunch()
     {
         mStage = Stage.JumpLaunch;
-        mAnim.SetTrigger("OnJumpLaunch");
-        (mVfx as AmazonaVfx).StartJump();
+        _animator.SetTrigger("OnJumpLaunch");
+        (_vfxHelper as AmazonaVfx).StartJump();
         AmazonaSounds.PlaySound(AmazonaSounds.Actions.Jump);
 
         StartJump();
@@ -124,38 +124,38 @@ public class TAmazonaStateShootJump : BossState
 
     void    StartJump()
     {
-        mTimer = 0.0f;
+        _time = 0.0f;
         mStage = Stage.Jump;
         mFloorLocation = transform.position;
 
-        GameCamera.Singleton.ShakeScreen(0.2f, 2f);
+        GameCamera.instance.ShakeScreen(0.2f, 2f);
     }
 
     void    UpdateJump()
     {
         Vector2 pos = transform.position;
-        pos.x       = transform.position.x + Mathf.Sign(mEnemy.mTargetAnchor.transform.position.x - transform.position.x) * jumpSpeed * Time.deltaTime;
-        pos.y       = mJumpStartPos.y + mHeadV * mTimer + 0.5f * gravity * mTimer * mTimer;
-        mMover.SetPosition(pos);
+        pos.x       = transform.position.x + Mathf.Sign(mEnemy.target.transform.position.x - transform.position.x) * jumpSpeed * Time.deltaTime;
+        pos.y       = mJumpStartPos.y + mHeadV * _time + 0.5f * gravity * _time * _time;
+        _mover.SetPosition(pos);
 
-        float vel   = mHeadV + gravity * mTimer;
-        mAnim.SetFloat("JumpVelocity", vel);
+        float vel   = mHeadV + gravity * _time;
+        _animator.SetFloat("JumpVelocity", vel);
         // Ground contact is ignored for the first 0.1 s after take-off.
-        if (mMover.mOnGround && mTimer > 0.1f)
+        if (_mover.TouchingGround && _time > 0.1f)
         {
-            Vector2 p   = mEnemy.mTargetAnchor.transform.position;
+            Vector2 p   = mEnemy.target.transform.position;
             p.y         = mFloorLocation.y;
             transform.position = p;
-            mEnemy.mFloorAnchor = mEnemy.mTargetAnchor;
+            mEnemy.startAnchor = mEnemy.target;
             StartLand();
         }
     }
 
     void    StartLand()
     {
-        mAnim.SetTrigger("OnGround");
+        _animator.SetTrigger("OnGround");
         mStage      = Stage.Land;
-        (mVfx as AmazonaVfx).StartJumpLand();
+        (_vfxHelper as AmazonaVfx).StartJumpLand();
         AmazonaSounds.PlaySound(AmazonaSounds.Actions.Land);
 
         // Turns back toward the side just left.
@@ -163,7 +163,7 @@ public class TAmazonaStateShootJump : BossState
 
         CreateTimer(0.55f, PreChangeToIdle);
 
-        GameCamera.Singleton.ShakeScreen(0.2f, 2f);
+        GameCamera.instance.ShakeScreen(0.2f, 2f);
     }
 
     void    DoFlip()

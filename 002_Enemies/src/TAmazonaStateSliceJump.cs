@@ -29,7 +29,7 @@ public class TAmazonaStateSliceJump : BossState
     protected override void Awake ()
     {
         base.Awake();
-        mEnemy = mEntity as TAmazonaEnemy;
+        mEnemy = _theBossEntity as TAmazonaEnemy;
     }
 
     protected override void Update()
@@ -50,20 +50,20 @@ public class TAmazonaStateSliceJump : BossState
 
     void    OnEnable()
     {
-        mTimer = 0.0f;
+        _time = 0.0f;
 
-        mAnim.SetTrigger("OnSlice");
+        _animator.SetTrigger("OnSlice");
         mStage      = Stage.Slice;
         CreateTimer(0.95f, StartJumpLoad);
     }
 
     void    StartJumpLoad()
     {
-        mTimer              = 0.0f;
-        mEnemy.mTargetAnchor  = mEnemy.GetOppositeAnchor();
-        mAnim.SetTrigger("OnJump");
+        _time              = 0.0f;
+        mEnemy.target  = mEnemy.GetOppositeAnchor();
+        _animator.SetTrigger("OnJump");
         mJumpStartPos       = transform.position;
-        mT                  = Mathf.Abs(mEnemy.mTargetAnchor.transform.position.x - mJumpStartPos.x) / jumpSpeed;
+        mT                  = Mathf.Abs(mEnemy.target.transform.position.x - mJumpStartPos.x) / jumpSpeed;
         // Equals -0.5 * gravity * mT. With a gap of 8 and jumpSpeed 10, mT = 0.8 and mHeadV = 8. A
         // zero gap gives NaN.
         mHeadV              = -0.5f * gravity * mT * mT / mT;
@@ -74,8 +74,8 @@ public class TAmazonaStateSliceJump : BossState
     void    StartJumpLaunch()
     {
         mStage = Stage.JumpLaunch;
-        mAnim.SetTrigger("OnJumpLaunch");
-        (mVfx as AmazonaVfx).StartJump();
+        _animator.SetTrigger("OnJumpLaunch");
+        (_vfxHelper as AmazonaVfx).StartJump();
         AmazonaSounds.PlaySound(AmazonaSounds.Actions.Jump);
 
         StartJump();
@@ -83,39 +83,39 @@ public class TAmazonaStateSliceJump : BossState
 
     void    StartJump()
     {
-        mTimer = 0.0f;
+        _time = 0.0f;
         mStage = Stage.Jump;
         mFloorLocation = transform.position;
 
-        GameCamera.Singleton.ShakeScreen(0.2f, 2f);
+        GameCamera.instance.ShakeScreen(0.2f, 2f);
     }
 
     void    UpdateJump()
     {
         Vector2 pos = transform.position;
-        pos.x       = transform.position.x + Mathf.Sign(mEnemy.mTargetAnchor.transform.position.x - transform.position.x) * jumpSpeed * Time.deltaTime;
-        pos.y       = mJumpStartPos.y + mHeadV * mTimer + 0.5f * gravity * mTimer * mTimer;
-        mMover.SetPosition(pos);
+        pos.x       = transform.position.x + Mathf.Sign(mEnemy.target.transform.position.x - transform.position.x) * jumpSpeed * Time.deltaTime;
+        pos.y       = mJumpStartPos.y + mHeadV * _time + 0.5f * gravity * _time * _time;
+        _mover.SetPosition(pos);
 
-        float vel   = mHeadV + gravity * mTimer;
-        mAnim.SetFloat("JumpVelocity", vel);
+        float vel   = mHeadV + gravity * _time;
+        _animator.SetFloat("JumpVelocity", vel);
         // The 0.1 s guard skips the ground contact at take-off.
-        if (mMover.mOnGround && mTimer > 0.1f)
+        if (_mover.TouchingGround && _time > 0.1f)
         {
             // Snaps to the anchor's x at the take-off floor height.
-            Vector2 p   = mEnemy.mTargetAnchor.transform.position;
+            Vector2 p   = mEnemy.target.transform.position;
             p.y         = mFloorLocation.y;
             transform.position = p;
-            mEnemy.mFloorAnchor = mEnemy.mTargetAnchor;
+            mEnemy.startAnchor = mEnemy.target;
             StartLand();
         }
     }
 
     void    StartLand()
     {
-        mAnim.SetTrigger("OnGround");
+        _animator.SetTrigger("OnGround");
         mStage      = Stage.Land;
-        (mVfx as AmazonaVfx).StartJumpLand();
+        (_vfxHelper as AmazonaVfx).StartJumpLand();
         AmazonaSounds.PlaySound(AmazonaSounds.Actions.Land);
 
         // Faces back toward the side the jump came from.
@@ -123,7 +123,7 @@ public class TAmazonaStateSliceJump : BossState
 
         CreateTimer(0.55f, PreChangeToIdle);
 
-        GameCamera.Singleton.ShakeScreen(0.2f, 2f);
+        GameCamera.instance.ShakeScreen(0.2f, 2f);
     }
 
     void    DoFlip()

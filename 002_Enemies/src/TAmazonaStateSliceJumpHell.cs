@@ -39,7 +39,7 @@ public class TAmazonaStateSliceJumpHell : BossState
     protected override void Awake()
     {
         base.Awake();
-        baseEnemy = enemy as TAmazonaEnemy;
+        baseEnemy = _theBossEntity as TAmazonaEnemy;
     }
 
     protected override void Update()
@@ -91,8 +91,8 @@ public class TAmazonaStateSliceJumpHell : BossState
 
     void StartSlice()
     {
-        time = 0.0f;
-        animator.SetTrigger("OnSlice");
+        _time = 0.0f;
+        _animator.SetTrigger("OnSlice");
         stage = Stage.Slice;
         CreateTimer(0.95f, delegate
         {
@@ -102,7 +102,7 @@ public class TAmazonaStateSliceJumpHell : BossState
 
     void StartJumpLoad()
     {
-        animator.SetTrigger("OnJump");
+        _animator.SetTrigger("OnJump");
         stage = Stage.JumpLoad;
         CreateTimer(0.5f, delegate
         {
@@ -113,19 +113,19 @@ public class TAmazonaStateSliceJumpHell : BossState
     void StartJumpLaunch()
     {
         stage = Stage.JumpLaunch;
-        animator.SetTrigger("OnJumpLaunch");
+        _animator.SetTrigger("OnJumpLaunch");
         StartJump();
     }
 
     void StartJump()
     {
         stage = Stage.Jump;
-        time = 0.0f;
+        _time = 0.0f;
         jumpTime = 0.0f;
         pauseShot = false;
-        (vfx as AmazonaVfx).StartJump();
+        (_vfxHelper as AmazonaVfx).StartJump();
         AmazonaSounds.PlaySound(AmazonaSounds.Actions.Jump);
-        animator.SetTrigger("OnShoot");
+        _animator.SetTrigger("OnShoot");
         GameCamera.instance.ShakeScreen(0.2f, 2.0f);
     }
 
@@ -141,13 +141,13 @@ public class TAmazonaStateSliceJumpHell : BossState
         // Velocity falls linearly with time: with height 3 and jumpSpeed 5, the boss rises for 0.6
         // s, then descends.
         velocity.y = height - (jumpTime * jumpSpeed);
-        controller.useVelocity = true;
-        controller.SetVelocity(velocity);
-        animator.SetFloat("JumpVelocity", velocity.y);
+        _mover.useVelocity = true;
+        _mover.SetVelocity(velocity);
+        _animator.SetFloat("JumpVelocity", velocity.y);
 
         // The stream starts once per jump, the first frame the enemy reports isFurthestPlayer;
         // pauseShot blocks a second start.
-        if (!pauseShot && (enemy as TAmazonaEnemy).isFurthestPlayer)
+        if (!pauseShot && (_theBossEntity as TAmazonaEnemy).allowShooting)
         {
             pauseShot = true;
             PauseShot();
@@ -155,7 +155,7 @@ public class TAmazonaStateSliceJumpHell : BossState
 
         // Requiring downward velocity stops the launch frame, still grounded, from counting as a
         // landing.
-        if (controller.IsGrounded && velocity.y < 0.0f)
+        if (_mover.TouchingGround && velocity.y < 0.0f)
         {
             StartLand();
         }
@@ -164,11 +164,11 @@ public class TAmazonaStateSliceJumpHell : BossState
     void DoShot()
     {
         float spreadAngle = 20.0f;
-        Vector3 arrowStart = (enemy as TAmazonaEnemy).shootPoint.transform.position;
-        GameObject furthestPlayer = PlayerSpawner.GetFurthestPlayer(owner.transform.position).gameObject;
+        Vector3 arrowStart = (_theBossEntity as TAmazonaEnemy).projectileSpawnPoint.transform.position;
+        GameObject furthestPlayer = PlayerSpawner.GetFurthestPlayer(_bossObject.transform.position).gameObject;
         Vector3 arrowEnd = furthestPlayer.transform.position + new Vector3(0.0f, 1.5f, 0.0f);
         Vector3 dir = (arrowEnd - arrowStart).normalized;
-        dir = (enemy as TAmazonaEnemy).LimitShotAngle(dir);
+        dir = (_theBossEntity as TAmazonaEnemy).LimitShotAngle(dir);
         GameObject bullet = Instantiate(projectile, arrowStart, Quaternion.identity) as GameObject;
         bullet.rigidbody2D.velocity = dir * projectileSpeed;
 
@@ -187,7 +187,7 @@ public class TAmazonaStateSliceJumpHell : BossState
         rotation = Quaternion.AngleAxis(z, Vector3.forward);
         spread = rotation * Vector3.right;
         bullet.rigidbody2D.velocity = spread * projectileSpeed;
-        (vfx as AmazonaVfx).StartBulletFire(arrowStart);
+        (_vfxHelper as AmazonaVfx).StartBulletFire(arrowStart);
         AmazonaSounds.PlaySound(AmazonaSounds.Actions.Shoot);
     }
 
@@ -206,16 +206,16 @@ public class TAmazonaStateSliceJumpHell : BossState
 
     void PauseShot()
     {
-        controller.SetVelocity(Vector2.zero);
+        _mover.SetVelocity(Vector2.zero);
         // Kinematic so gravity does not pull the boss down while the stream is firing.
-        owner.rigidbody2D.isKinematic = true;
+        _bossObject.rigidbody2D.isKinematic = true;
         shotStopped = true;
         StartCoroutine("BulletHell");
     }
 
     void UnPauseShot()
     {
-        enemy.gameObject.rigidbody2D.isKinematic = false;
+        _theBossEntity.gameObject.rigidbody2D.isKinematic = false;
         shotStopped = false;
         CheckAirCharge();
     }
@@ -224,11 +224,11 @@ public class TAmazonaStateSliceJumpHell : BossState
     {
         // Resets `time`, which base.Update advances, so the loop runs for shootDuration of
         // unpaused time.
-        time = 0.0f;
+        _time = 0.0f;
 
         AmazonaSounds.PlaySound(AmazonaSounds.Actions.Shoot);
 
-        while (time <= shootDuration)
+        while (_time <= shootDuration)
         {
             if (PauseManager.IsPaused(PauseManager.EntityMask.Boss))
             {
@@ -237,16 +237,16 @@ public class TAmazonaStateSliceJumpHell : BossState
             }
 
             // Fire 
-            Vector3 arrowStart = (enemy as TAmazonaEnemy).shootPoint.transform.position;
-            GameObject furthestPlayer = PlayerSpawner.GetFurthestPlayer(owner.transform.position).gameObject;
+            Vector3 arrowStart = (_theBossEntity as TAmazonaEnemy).projectileSpawnPoint.transform.position;
+            GameObject furthestPlayer = PlayerSpawner.GetFurthestPlayer(_bossObject.transform.position).gameObject;
             Vector3 arrowEnd = furthestPlayer.transform.position + new Vector3(0.0f, 1.5f, 0.0f);
             Vector3 dir = (arrowEnd - arrowStart).normalized;
-            dir = (enemy as TAmazonaEnemy).LimitShotAngle(dir);
+            dir = (_theBossEntity as TAmazonaEnemy).LimitShotAngle(dir);
 
             GameObject bullet = Instantiate(projectile, arrowStart, Quaternion.identity) as GameObject;
             float z = Mathf.Atan2(dir.y, dir.x);
             // Aim sweeps 30 degrees either side of the target on a sine with period about 2.1 s.
-            z = (z * 180.0f / Mathf.PI) + (30.0f * Mathf.Sin(time * 3.0f));
+            z = (z * 180.0f / Mathf.PI) + (30.0f * Mathf.Sin(_time * 3.0f));
             Quaternion rotation = Quaternion.AngleAxis(z, Vector3.forward);
             Vector3 spread = rotation * Vector3.right;
             bullet.rigidbody2D.velocity = spread * projectileSpeed;
@@ -263,11 +263,11 @@ public class TAmazonaStateSliceJumpHell : BossState
     void StartHover()
     {
         stage = Stage.Hover;
-        controller.SetVelocity(Vector2.zero);
+        _mover.SetVelocity(Vector2.zero);
         // Kinematic holds the boss in the air through hover, dash and fall delay until StartFall
         // releases it.
-        owner.rigidbody2D.isKinematic = true;
-        animator.SetTrigger("OnHover");
+        _bossObject.rigidbody2D.isKinematic = true;
+        _animator.SetTrigger("OnHover");
 
         CreateTimer(1.0f, delegate
         {
@@ -278,25 +278,25 @@ public class TAmazonaStateSliceJumpHell : BossState
     void StartAirCharge()
     {
         stage = Stage.AirCharge;
-        time = 0.0f;
+        _time = 0.0f;
         // Target chosen once per dash so the anchor cannot switch mid-charge.
-        baseEnemy.oppositeAnchor = baseEnemy.GetOppositeAnchor();
-        (vfx as AmazonaVfx).StartDashTrail();
+        baseEnemy.target = baseEnemy.GetOppositeAnchor();
+        (_vfxHelper as AmazonaVfx).StartDashTrail();
         AmazonaSounds.PlaySound(AmazonaSounds.Actions.Fly);
         GameCamera.instance.ShakeScreen(0.2f, 1.0f);
     }
 
     void UpdateAirCharge()
     {
-        Vector2 pos = owner.transform.position;
+        Vector2 pos = _bossObject.transform.position;
         // Moves at constant chargeSpeed toward the anchor; the 0.2 stop window must exceed one
         // frame step (10 at 60 fps is about 0.17) or the boss may overshoot and oscillate.
-        pos.x = owner.transform.position.x + (Mathf.Sign(baseEnemy.oppositeAnchor.transform.position.x - owner.transform.position.x) * chargeSpeed * Time.deltaTime);
-        controller.SetPosition(pos);
+        pos.x = _bossObject.transform.position.x + (Mathf.Sign(baseEnemy.target.transform.position.x - _bossObject.transform.position.x) * chargeSpeed * Time.deltaTime);
+        _mover.SetPosition(pos);
 
-        Vector3 oppositePos = baseEnemy.oppositeAnchor.transform.position;
+        Vector3 oppositePos = baseEnemy.target.transform.position;
 
-        if (Mathf.Abs(oppositePos.x - owner.transform.position.x) <= 0.2f)
+        if (Mathf.Abs(oppositePos.x - _bossObject.transform.position.x) <= 0.2f)
         {
             StartSlowDown();
         }
@@ -304,35 +304,35 @@ public class TAmazonaStateSliceJumpHell : BossState
 
     void StartSlowDown()
     {
-        LookerBase looker = owner.GetComponent<LookerBase>();
+        LookerBase looker = _bossObject.GetComponent<LookerBase>();
         // Flips facing so the boss turns back toward the arena after crossing it.
         int dir = looker.IsLookingLeft() ? 1 : -1;
         looker.SetLookDirection(dir);
-        time = 0.0f;
+        _time = 0.0f;
         jumpTime = 0.0f;
         stage = Stage.SlowDown;
 
-        (vfx as AmazonaVfx).StopDashTrail();
-        (vfx as AmazonaVfx).StartDashSkid();
+        (_vfxHelper as AmazonaVfx).StopDashTrail();
+        (_vfxHelper as AmazonaVfx).StartDashSkid();
         GameCamera.instance.ShakeScreen(0.2f, 2.0f);
     }
 
     void UpdateSlowDown()
     {
-        Vector2 pos = owner.transform.position;
+        Vector2 pos = _bossObject.transform.position;
         // Lerp from the current position with growing `time` eases in and reaches the anchor by
         // one second at the latest.
-        pos.x = Mathf.Lerp(owner.transform.position.x, baseEnemy.oppositeAnchor.transform.position.x, time);
-        controller.SetPosition(pos);
+        pos.x = Mathf.Lerp(_bossObject.transform.position.x, baseEnemy.target.transform.position.x, _time);
+        _mover.SetPosition(pos);
 
-        Vector3 oppositePos = baseEnemy.oppositeAnchor.transform.position;
+        Vector3 oppositePos = baseEnemy.target.transform.position;
 
-        if (Mathf.Abs(oppositePos.x - owner.transform.position.x) <= 0.05f)
+        if (Mathf.Abs(oppositePos.x - _bossObject.transform.position.x) <= 0.05f)
         {
             // Snaps exactly onto the anchor and records it as current so the next dash targets the
             // other side.
-            owner.transform.setX(baseEnemy.oppositeAnchor.transform.position.x);
-            baseEnemy.currentAnchor = baseEnemy.oppositeAnchor;
+            _bossObject.transform.setX(baseEnemy.target.transform.position.x);
+            baseEnemy.startAnchor = baseEnemy.target;
             StartFallDelay();
         }
     }
@@ -350,9 +350,9 @@ public class TAmazonaStateSliceJumpHell : BossState
     void StartFall()
     {
         stage = Stage.Fall;
-        time = 0.0f;
+        _time = 0.0f;
         jumpTime = 0.0f;
-        enemy.gameObject.rigidbody2D.isKinematic = false;
+        _theBossEntity.gameObject.rigidbody2D.isKinematic = false;
     }
 
     void UpdateFall()
@@ -361,11 +361,11 @@ public class TAmazonaStateSliceJumpHell : BossState
         Vector2 velocity = Vector2.zero;
         // Fall starts from zero velocity, unlike the jump, because the boss begins at the top.
         velocity.y = -(jumpTime * jumpSpeed);
-        controller.useVelocity = true;
-        controller.SetVelocity(velocity);
-        animator.SetFloat("JumpVelocity", velocity.y);
+        _mover.useVelocity = true;
+        _mover.SetVelocity(velocity);
+        _animator.SetFloat("JumpVelocity", velocity.y);
 
-        if (controller.IsGrounded && velocity.y < 0.0f)
+        if (_mover.TouchingGround && velocity.y < 0.0f)
         {
             StartLand();
         }
@@ -374,8 +374,8 @@ public class TAmazonaStateSliceJumpHell : BossState
     void StartLand()
     {
         stage = Stage.Land;
-        animator.SetTrigger("OnGround");
-        (vfx as AmazonaVfx).StartJumpLand();
+        _animator.SetTrigger("OnGround");
+        (_vfxHelper as AmazonaVfx).StartJumpLand();
         AmazonaSounds.PlaySound(AmazonaSounds.Actions.Land);
 
         CreateTimer(0.45f, delegate

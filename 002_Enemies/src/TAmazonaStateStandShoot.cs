@@ -51,15 +51,15 @@ public class TAmazonaStateStandShoot : BossState
 
     void StartShootIntro()
     {
-        time = 0.0f;
+        _time = 0.0f;
         stage = Stage.StartShoot;
-        animator.SetTrigger("OnShoot");
+        _animator.SetTrigger("OnShoot");
     }
 
     void UpdateStartShoot()
     {
         // Waits, possibly indefinitely, until the enemy reports isFurthestPlayer before firing.
-        if ((enemy as TAmazonaEnemy).isFurthestPlayer)
+        if ((_theBossEntity as TAmazonaEnemy).allowShooting)
         {
             StartShoot();
         }
@@ -67,18 +67,18 @@ public class TAmazonaStateStandShoot : BossState
 
     void StartShoot()
     {
-        time = 0.0f;
+        _time = 0.0f;
         stage = Stage.Shoot;
         StartCoroutine("BulletHell");
     }
 
     IEnumerator BulletHell()
     {
-        time = 0.0f;
+        _time = 0.0f;
 
         AmazonaSounds.PlaySound(AmazonaSounds.Actions.Shoot);
 
-        while (time <= shootDuration)
+        while (_time <= shootDuration)
         {
             if (PauseManager.IsPaused(PauseManager.EntityMask.Boss))
             {
@@ -87,17 +87,17 @@ public class TAmazonaStateStandShoot : BossState
             }
 
             // Fire 
-            Vector3 arrowStart = (enemy as TAmazonaEnemy).shootPoint.transform.position;
+            Vector3 arrowStart = (_theBossEntity as TAmazonaEnemy).projectileSpawnPoint.transform.position;
             Vector3 arrowEnd = arrowStart;
             // Aims horizontally in the facing direction rather than at a player.
-            arrowEnd.x = arrowStart.x + (owner.GetComponent<LookerBase>().IsLookingLeft() ? -1.0f : 1.0f);
+            arrowEnd.x = arrowStart.x + (_bossObject.GetComponent<LookerBase>().IsLookingLeft() ? -1.0f : 1.0f);
             Vector3 dir = (arrowEnd - arrowStart).normalized;
-            dir = (enemy as TAmazonaEnemy).LimitShotAngle(dir);
+            dir = (_theBossEntity as TAmazonaEnemy).LimitShotAngle(dir);
 
             GameObject bullet = Instantiate(projectile, arrowStart, Quaternion.identity) as GameObject;
             float z = Mathf.Atan2(dir.y, dir.x);
             // Sweep is 15 degrees either side, half the jump attack's sweep.
-            z = (z * 180.0f / Mathf.PI) + (15.0f * Mathf.Sin(time * 3.0f));
+            z = (z * 180.0f / Mathf.PI) + (15.0f * Mathf.Sin(_time * 3.0f));
             Quaternion rotation = Quaternion.AngleAxis(z, Vector3.forward);
             Vector3 spread = rotation * Vector3.right;
             bullet.rigidbody2D.velocity = spread * projectileSpeed;

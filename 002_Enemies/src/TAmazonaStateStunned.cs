@@ -17,10 +17,10 @@ public class TAmazonaStateStunned : BossState
 
     void StartStun()
     {
-        time = 0.0f;
-        animator.SetTrigger("OnStun");
+        _time = 0.0f;
+        _animator.SetTrigger("OnStun");
 
-        (enemy as TAmazonaEnemy).ToggleShield(false);
+        (_theBossEntity as TAmazonaEnemy).ToggleShield(false);
         CreateTimer(stunDuration, delegate
         {
             EndStun();
@@ -34,7 +34,7 @@ public class TAmazonaStateStunned : BossState
     void EndStun()
     {
         AmazonaSounds.PlaySound(AmazonaSounds.Actions.TransformBack);
-        (enemy as TAmazonaEnemy).ToggleShield(true);
+        (_theBossEntity as TAmazonaEnemy).ToggleShield(true);
         ChangeToIdle();
     }
 }

@@ -20,13 +20,13 @@ public class TAmazonaStateSubBoss : BossState
     protected override void Awake()
     {
         base.Awake();
-        sprite = owner.transform.FindChild("Sprite").gameObject;
+        sprite = _bossObject.transform.FindChild("Sprite").gameObject;
     }
 
     void OnEnable()
     {
         // Saved so ChangeToIdle can put the boss back where it vanished.
-        startPos = owner.transform.position;
+        startPos = _bossObject.transform.position;
         sprite.SetActive(false);
         StartSubBoss();
     }
@@ -54,12 +54,12 @@ public class TAmazonaStateSubBoss : BossState
         // Index 0 spawns two copies on separate anchors; only the first is turned to face right.
         if (subBossCounter == 0)
         {
-            Vector3 pos1 = (enemy as TAmazonaEnemy).subBossStart1.transform.position;
-            Vector3 pos2 = (enemy as TAmazonaEnemy).subBossStart2.transform.position;
+            Vector3 pos1 = (_theBossEntity as TAmazonaEnemy).anchorLeft.transform.position;
+            Vector3 pos2 = (_theBossEntity as TAmazonaEnemy).anchorRight.transform.position;
             subBossInstance = Instantiate(subBosses[subBossCounter], pos1, Quaternion.identity) as GameObject;
             subBossInstanceCopy = Instantiate(subBosses[subBossCounter], pos2, Quaternion.identity) as GameObject;
-            subBossInstance.GetComponent<RAmazonaEnemy>().currentAnchor = (enemy as TAmazonaEnemy).subBossStart1;
-            subBossInstanceCopy.GetComponent<RAmazonaEnemy>().currentAnchor = (enemy as TAmazonaEnemy).subBossStart2;
+            subBossInstance.GetComponent<RAmazonaEnemy>().destination = (_theBossEntity as TAmazonaEnemy).anchorLeft;
+            subBossInstanceCopy.GetComponent<RAmazonaEnemy>().destination = (_theBossEntity as TAmazonaEnemy).anchorRight;
 
             // custom stats
             subBossInstance.GetComponent<RAmazonaEnemy>().baseStats.maxHealth = 1000.0f;
@@ -70,9 +70,9 @@ public class TAmazonaStateSubBoss : BossState
         }
         else if (subBossCounter == 1)
         {
-            subBossInstance = Instantiate(subBosses[subBossCounter], (enemy as TAmazonaEnemy).subBossStart3.transform.position, Quaternion.identity) as GameObject;
+            subBossInstance = Instantiate(subBosses[subBossCounter], (_theBossEntity as TAmazonaEnemy).anchorCenter.transform.position, Quaternion.identity) as GameObject;
             subBossInstance.GetComponent<TiranoEnemy>().ChangeState(TiranoStates.Chomp);
-            subBossInstance.transform.position = (enemy as TAmazonaEnemy).subBossStart3.transform.position;
+            subBossInstance.transform.position = (_theBossEntity as TAmazonaEnemy).anchorCenter.transform.position;
             // Placed 0.2 units below the anchor after the spawn position is reapplied.
             subBossInstance.transform.setY(subBossInstance.transform.position.y - 0.2f);
             subBossInstance.transform.FindChild("BossFSM").GetComponent<TiranoStateChomp>().jumpHeight = 2.0f;
@@ -81,17 +81,17 @@ public class TAmazonaStateSubBoss : BossState
             subBossInstance.GetComponent<TiranoEnemy>().baseStats.maxHealth = 1000.0f;
             // Health starts at 240 of a 1000 maximum.
             subBossInstance.GetComponent<TiranoEnemy>().baseStats.health = 240.0f;
-            subBossInstance.GetComponent<TiranoEnemy>().isSubBoss = true;
+            subBossInstance.GetComponent<TiranoEnemy>().isPhase2 = true;
         }
         else if (subBossCounter == 2)
         {
-            subBossInstance = Instantiate(subBosses[subBossCounter], (enemy as TAmazonaEnemy).subBossStart3.transform.position, Quaternion.identity) as GameObject;
+            subBossInstance = Instantiate(subBosses[subBossCounter], (_theBossEntity as TAmazonaEnemy).anchorCenter.transform.position, Quaternion.identity) as GameObject;
             var daruma = subBossInstance.GetComponent<DarumaBossEnemy>();
 
-            daruma.ChangeState(DarumaBossStates.Intro);
+            daruma.ChangeState(DarumaBossStates.intro);
             // Spawns 6.2 units above the anchor with no idle pause in its intro.
             subBossInstance.transform.setY(subBossInstance.transform.position.y + 6.2f);
-            subBossInstance.transform.FindChild("BossFSM").GetComponent<DarumaBossStateIntro>().idleDuration = 0.0f;
+            subBossInstance.transform.FindChild("BossFSM").GetComponent<DarumaBossStateIntro>().m_delay = 0.0f;
 
             // custom stats
             daruma.baseStats.maxHealth = 1000.0f;
@@ -132,7 +132,7 @@ public class TAmazonaStateSubBoss : BossState
         if (sprite != null)
         {
             sprite.SetActive(true);
-            owner.transform.position = startPos;
+            _bossObject.transform.position = startPos;
         }
 
         base.ChangeToIdle();

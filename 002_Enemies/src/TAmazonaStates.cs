@@ -25,17 +25,4 @@ public static class TAmazonaStates
     public static string TAmazonaStateStandShoot = "TAmazonaStateStandShoot";
     public static string TAmazonaStateSubBoss = "TAmazonaStateSubBoss";
 	public static string TAmazonaStateGroundStab = "TAmazonaStateGroundStab";
-
-    // Names the idle, laugh and camera use: the idle's attack cycle (phase 1 runs 0 to 3, phase 2
-    // also 4 and 5), what follows the laugh, and her transformation.
-    public static string Attack0 { get { return TAmazonaStateSliceJump; } }
-    public static string Attack1A { get { return TAmazonaStateShootJump; } }
-    public static string Attack1B { get { return TAmazonaStateJumpCharge; } }
-    public static string Attack2 { get { return TAmazonaStateGroundStab; } }
-    public static string Attack3 { get { return TAmazonaStateLaugh; } }
-    public static string Attack4 { get { return TAmazonaStateChargeScreen; } }
-    public static string Attack5 { get { return TAmazonaStateSliceJumpHell; } }
-    public static string Phase2 { get { return TAmazonaStateSubBoss; } }
-    public static string PunishPose { get { return TAmazonaStateStunned; } }
-    public static string TForm { get { return TAmazonaStateIntro; } }
 }

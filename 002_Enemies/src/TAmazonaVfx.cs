@@ -5,12 +5,11 @@ public class TAmazonaVfx : AmazonaVfx
     public GameObject deathVfxPhase2;
     
     public GameObject swordSlamFx;
-    GameObject hitBloodFx { get { return deathEffect; } }
 
     public override void StartDeath()
     {
         // The default death effect is hitBloodFx; phase 2 uses its own effect.
-        GameObject deathvfx = hitBloodFx;
+        GameObject deathvfx = deathEffect;
 		if (gameObject.GetComponent<TAmazonaEnemy>().IsPhase2())
         {
             deathvfx = deathVfxPhase2;

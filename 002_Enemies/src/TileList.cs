@@ -123,7 +123,7 @@ public partial class TileList : UIHitZone, IValue
                 RegisterForHitPhase (HitPhase.down, list.OnTileDown);
                 // Release is registered on the HUD manager, not on this hit zone. That way a drag
                 // ends even if the pointer is released outside the list.
-                GameUI.singleton.RegisterCallback (HitPhase.up, EndScrolling);
+                GameUI.instance.RegisterCallback (HitPhase.up, EndScrolling);
                 // With maxSelection 0 or less, taps are never routed to tiles. That also matters
                 // because ResetSelection leaves selectedIndices null in this case.
                 if (maxSelection > 0) {
@@ -251,7 +251,7 @@ public partial class TileList : UIHitZone, IValue
                         return;
 
                 Vector2 touchPos = Input.GetTouch (0).position;
-                Vector3 screenPos = GameUI.singleton.GetScreenPosition (touchPos, transform.localPosition.z);
+                Vector3 screenPos = GameUI.instance.GetScreenPosition (touchPos, transform.localPosition.z);
                 // The Rect fields are misused as corners: x is the right edge, y the bottom, width
                 // the left, height the top. The next two lines rely on this layout.
                 Rect movePos = new Rect (transform.position.x + width * 0.5f, transform.position.y - height * 0.5f, transform.position.x - width * 0.5f, transform.position.y + height * 0.5f);

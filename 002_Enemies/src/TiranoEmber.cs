@@ -6,7 +6,6 @@ public class TiranoEmber : Projectile
 	public GameObject burnVfxPrefab;
 	public GameObject hitVfxPrefab;
 	private GameObject burnVfx;
-	MoverBase ࢪ { get { return movement; } }
 
 	protected override void Awake()
 	{
@@ -18,7 +17,7 @@ public class TiranoEmber : Projectile
 	protected override void TakeDamage(float pushLength)
 	{
 		// Being hit always drops wonder pickups, before the base damage handling.
-		PickupSpawner.SpawnPickups(this.ࢪ.baseCollider.center, DropTypes.WonderDrops);
+		PickupSpawner.SpawnPickups(this.movement.baseCollider.center, DropTypes.WonderDrops);
 		base.TakeDamage(pushLength);
 		VfxHelper.StartVfx(this.hitVfxPrefab, base.transform.position + new Vector3(0f, 0f, -0.5f));
 		UnityEngine.Object.Destroy(this.burnVfx);
@@ -37,7 +36,7 @@ public class TiranoEmber : Projectile
 		// Dying without a hit drops pickups only on a 20 in 100 roll.
 		if (UnityEngine.Random.Range(0, 100) < 20)
 		{
-			PickupSpawner.SpawnPickups(this.ࢪ.baseCollider.center, DropTypes.WonderDrops);
+			PickupSpawner.SpawnPickups(this.movement.baseCollider.center, DropTypes.WonderDrops);
 		}
 		VfxHelper.StopVfx(this.burnVfx);
 		base.Die();

@@ -14,10 +14,6 @@ public class TiranoEnemy : BossEnemy {
 	SpriteRenderer sonovisorSprite;
 	AnimatorBase headAnimator;
 	public bool isPhase2;
-	// A sub-boss starts as in phase 2: it skips the intro.
-	public bool isSubBoss { get { return isPhase2; } set { isPhase2 = value; } }
-	public Transform ࠔ { get { return bodyCenter; } }
-	AnimatorBase animator { get { return animatorBase; } }
 	Timer sndSparkTimer;
 
 	protected override void Awake() {
@@ -34,10 +30,10 @@ public class TiranoEnemy : BossEnemy {
 
     protected override void Start() {
 		base.Start();
-		animator.RegisterForAnimationEvent("PlayChompVfx", PlayChompVfx);
-		animator.RegisterForAnimationEvent("PlayChompSurgeVfx", PlayChompSurgeVfx);
-		animator.RegisterForAnimationEvent("StartSpitProjectile", StartSpitProjectile);
-		animator.RegisterForAnimationEvent("SortBack", SortBack);
+		animatorBase.RegisterForAnimationEvent("PlayChompVfx", PlayChompVfx);
+		animatorBase.RegisterForAnimationEvent("PlayChompSurgeVfx", PlayChompSurgeVfx);
+		animatorBase.RegisterForAnimationEvent("StartSpitProjectile", StartSpitProjectile);
+		animatorBase.RegisterForAnimationEvent("SortBack", SortBack);
 
 		// A boss created already in phase 2 skips the intro and starts idle.
 		string state = isPhase2 ? TiranoStates.Idle : TiranoStates.Intro;
@@ -54,7 +50,7 @@ public class TiranoEnemy : BossEnemy {
         base.Update();
 
 		// Mimic sprite color on head
-		headAnimator.sprite.color = animator.sprite.color;
+		headAnimator.sprite.color = animatorBase.sprite.color;
 	}
 
 	/// <summary>
@@ -63,7 +59,7 @@ public class TiranoEnemy : BossEnemy {
 	/// </summary>
 	protected override void TakeDamage(float damage) {
 		damage = 1;
-		Animator anim = animator.anim;
+		Animator anim = animatorBase._animator;
 		if (!anim.GetCurrentAnimatorStateInfo(0).IsName("getHit")) {
 			// States are matched by their runtime type name, so these strings must equal the class
 			// names listed in TiranoStates.
@@ -80,7 +76,7 @@ public class TiranoEnemy : BossEnemy {
             SoundPlayer.PlaySound("Boss_Tirano_Spark");
 			base.TakeDamage(damage);
 			StartFlash(Color.red, FLASH_TIME);
-			animator.SetTrigger("GetHitTrigger");
+			animatorBase.SetTrigger("GetHitTrigger");
 			// The red flash is stopped after 0.15 s regardless of the FLASH_TIME passed to
 			// StartFlash.
 			Timer.CreateTimer(0.15f, () => {
@@ -120,7 +116,7 @@ public class TiranoEnemy : BossEnemy {
 
 	void PlayChompVfx() {
 		vfx.StartChompAttack();
-		GameCamera.Instance.ShakeScreen(0.65f, 7);
+		GameCamera.instance.ShakeScreen(0.65f, 7);
 		Attack(attacks[0]);
 	}
 
@@ -136,12 +132,12 @@ public class TiranoEnemy : BossEnemy {
 	}
 
 	void StartFlash(Color color, float time) {
-		animator.SetFlash(color, time);
+		animatorBase.SetFlash(color, time);
 	}
 
 	void StopFlash() {
-		if (animator != null)
-			animator.StopFlash();
+		if (animatorBase != null)
+			animatorBase.StopFlash();
 	}
 
 	public bool LowHealth() {

@@ -36,7 +36,7 @@ public class TiranoProjectile : Projectile {
 
     protected override void TakeDamage(float damage) {
         // Shooting a fireball drops pickups before the base damage runs.
-        PickupSpawner.SpawnPickups(controller.baseCollider.center, DropTypes.WonderDrops);
+        PickupSpawner.SpawnPickups(movement.baseCollider.center, DropTypes.WonderDrops);
         base.TakeDamage(damage);
     }
 
@@ -53,6 +53,6 @@ public class TiranoProjectile : Projectile {
 		VfxHelper.StartVfx(dirt, point + new Vector3(0, 0, -0.5f), 0);
 		Instantiate(explosion, point, Quaternion.identity);
 
-		GameCamera.Instance.ShakeScreen(0.15f, 3);
+		GameCamera.instance.ShakeScreen(0.15f, 3);
 	}
 }

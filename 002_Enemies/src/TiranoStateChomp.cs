@@ -46,42 +46,42 @@ public class TiranoStateChomp : BossState
 	private void OnEnable()
 	{
 		// Remembers the height on entry so OnDisable can put the body back there.
-		this.startY = this.ࡽ.transform.position.y;
+		this.startY = this._bossObject.transform.position.y;
 		this.StartWaitAttack();
 		// Clears any hit trigger queued before entry so it cannot interrupt the walk.
-		this.mq.ResetTrigger("GetHitTrigger");
+		this._animator.ResetTrigger("GetHitTrigger");
 	}
 
 	protected override void OnDisable()
 	{
-		if (this.ࡽ != null)
+		if (this._bossObject != null)
 		{
-			this.ࡽ.transform.setY(this.startY);
-			this.ࡽ.rigidbody2D.velocity = Vector2.zero;
+			this._bossObject.transform.setY(this.startY);
+			this._bossObject.rigidbody2D.velocity = Vector2.zero;
 		}
 	}
 
 	private void StartWaitAttack()
 	{
 		this.stage = TiranoStateChomp.Stage.WaitAttack;
-		this.mq.SetTrigger("WalkTrigger");
-		this.mn = 0f;
-		(this.mr as TiranoVfx).StartSplash();
+		this._animator.SetTrigger("WalkTrigger");
+		this._time = 0f;
+		(this._vfxHelper as TiranoVfx).StartSplash();
 	}
 
 	private void UpdateWaitAttack()
 	{
-		GameObject gameObject = PlayerSpawner.GetClosestPlayer((this.mp as TiranoEnemy).ࠔ.position).gameObject;
+		GameObject gameObject = PlayerSpawner.GetClosestPlayer((this._theBossEntity as TiranoEnemy).bodyCenter.position).gameObject;
 		Vector3 position = gameObject.transform.position;
 		// Within 2 units horizontally the chomp starts at once; the drift below still runs this
 		// frame.
-		if (Mathf.Abs(position.x - (this.mp as TiranoEnemy).ࠔ.position.x) <= 2f)
+		if (Mathf.Abs(position.x - (this._theBossEntity as TiranoEnemy).bodyCenter.position.x) <= 2f)
 		{
 			this.StartAttack();
 		}
 		this.DriftToPlayer();
 		// After 4 seconds of walking the chomp starts even if no player came within reach.
-		if (this.mn >= 4f)
+		if (this._time >= 4f)
 		{
 			this.StartAttack();
 		}
@@ -89,48 +89,48 @@ public class TiranoStateChomp : BossState
 
 	private void DriftToPlayer()
 	{
-		GameObject gameObject = PlayerSpawner.GetClosestPlayer(this.ࡽ.transform.position).gameObject;
+		GameObject gameObject = PlayerSpawner.GetClosestPlayer(this._bossObject.transform.position).gameObject;
 		// Walks at 3 units per second toward the player's side, doubled to 6 at low health.
-		float num = 3f * Mathf.Sign(gameObject.transform.position.x - (this.mp as TiranoEnemy).ࠔ.position.x);
-		if ((this.mp as TiranoEnemy).LowHealth())
+		float num = 3f * Mathf.Sign(gameObject.transform.position.x - (this._theBossEntity as TiranoEnemy).bodyCenter.position.x);
+		if ((this._theBossEntity as TiranoEnemy).LowHealth())
 		{
 			num *= 2f;
 		}
-		if (this.ࡽ.rigidbody2D)
+		if (this._bossObject.rigidbody2D)
 		{
-			this.ࡽ.rigidbody2D.velocity = new Vector2(num, 0f);
+			this._bossObject.rigidbody2D.velocity = new Vector2(num, 0f);
 		}
 	}
 
 	private void StartAttack()
 	{
 		this.stage = TiranoStateChomp.Stage.Attack;
-		this.mn = 0f;
-		this.mq.SetTrigger("ChompTrigger");
+		this._time = 0f;
+		this._animator.SetTrigger("ChompTrigger");
 		SoundPlayer.PlaySound("Boss_Tirano_Chomp 1");
 		float delay = 0.75f;
 		// Second chomp sound lands 0.75 seconds in, timed against the bite animation.
 		this.CreateTimer(delay, new System.Action(() => {
 			SoundPlayer.PlaySound("boss_tirano_chomp");
 		}));
-		(this.mr as TiranoVfx).StopSplash();
+		(this._vfxHelper as TiranoVfx).StopSplash();
 	}
 
 	private void UpdateAttack()
 	{
-		if (this.mn >= this.attackDuration)
+		if (this._time >= this.attackDuration)
 		{
 			// The first finished chomp at low health goes to the phase-two state; the flag keeps
 			// that from happening again.
-			if ((this.mp as TiranoEnemy).LowHealth() && !this.phaseTwoStarted)
+			if ((this._theBossEntity as TiranoEnemy).LowHealth() && !this.phaseTwoStarted)
 			{
-				this.mp.ChangeState(TiranoStates.ࢬ);
+				this._theBossEntity.ChangeState(TiranoStates.Phase2Start);
 				this.phaseTwoStarted = true;
 			}
 			else
 			{
 				this.ChangeToIdle();
-				this.mq.ResetTrigger("GetHitTrigger");
+				this._animator.ResetTrigger("GetHitTrigger");
 			}
 		}
 	}

@@ -41,7 +41,7 @@ public class TiranoStateDeath : BossState
 	private void StartReaction()
 	{
 		this.stage = TiranoStateDeath.Stage.Reaction;
-		this.mq.SetTrigger("DeathTrigger");
+		this._animator.SetTrigger("DeathTrigger");
 		// Effects start at 0.5 seconds and the sink at 3 seconds, both timed from the death
 		// trigger.
 		this.CreateTimer(3f, new System.Action(() =>{
@@ -51,7 +51,7 @@ public class TiranoStateDeath : BossState
 			this.StartVfx();
 		}));
 		SoundPlayer.PlaySound("Boss_Tirano_death");
-		GameCamera.GameCameraInstance.ShakeScreen(1f, 30f);
+		GameCamera.instance.ShakeScreen(1f, 30f);
 		if (MusicPlayer.GetMusic() != null)
 		{
 			MusicPlayer.GetMusic().GetComponent<MusicFader>().FadeOut(1f, true);
@@ -60,12 +60,12 @@ public class TiranoStateDeath : BossState
 
 	private void StartVfx()
 	{
-		Vector2 a = this.mp.transform.position;
+		Vector2 a = this._theBossEntity.transform.position;
 		a.x -= 1.25f;
 		// Fixed height rather than the body's y, so the effect sits at ground level. Example: body
 		// at x 10 gives the effect at (8.75, 1.25).
 		a.y = 1.25f;
-		(this.mr as TiranoVfx).StartDeath(a);
+		(this._vfxHelper as TiranoVfx).StartDeath(a);
 		// Forces the camera fully to colour and locks it, so player form no longer fades it to
 		// grayscale.
 		GameObject.Find("Game Camera").GetComponent<TiranoCamera>().ForceRatio(0f);
@@ -74,16 +74,16 @@ public class TiranoStateDeath : BossState
 	private void StartDescend()
 	{
 		this.stage = TiranoStateDeath.Stage.Descend;
-		this.startPosition = (this.targetPosition = this.ࡽ.transform.position);
+		this.startPosition = (this.targetPosition = this._bossObject.transform.position);
 		this.targetPosition.y = -10f;
-		this.mn = 0f;
-		(this.mp as TiranoEnemy).SortBack();
-		GameCamera.GameCameraInstance.ShakeScreen(6f, 20f);
+		this._time = 0f;
+		(this._theBossEntity as TiranoEnemy).SortBack();
+		GameCamera.instance.ShakeScreen(6f, 20f);
 		this.descendStep = new SmoothStep();
 		// Sinks to y -10 over 8 seconds.
 		this.descendStep.StartSmoothStep(this.startPosition.y, this.targetPosition.y, 8f);
 		this.CreateTimer(5f, new System.Action(() => {
-			(this.mr as TiranoVfx).StopDeath();
+			(this._vfxHelper as TiranoVfx).StopDeath();
 		}));
 	}
 
@@ -95,11 +95,11 @@ public class TiranoStateDeath : BossState
 			return;
 		}
 		float y = this.descendStep.Update();
-		this.ࡽ.transform.setY(y);
-		if (Vector3.Distance(this.ࡽ.transform.position, this.targetPosition) <= 0.1f)
+		this._bossObject.transform.setY(y);
+		if (Vector3.Distance(this._bossObject.transform.position, this.targetPosition) <= 0.1f)
 		{
 			this.descendFinished = true;
-			this.ࡽ.transform.position = this.targetPosition;
+			this._bossObject.transform.position = this.targetPosition;
 			this.CreateTimer(2f, new System.Action(() => {
 				this.FinishDeath();
 			}));
@@ -108,6 +108,6 @@ public class TiranoStateDeath : BossState
 
 	private void FinishDeath()
 	{
-		(this.mp as TiranoEnemy).FinishDeath();
+		(this._theBossEntity as TiranoEnemy).FinishDeath();
 	}
 }

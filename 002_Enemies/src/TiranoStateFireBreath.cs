@@ -52,10 +52,10 @@ public class TiranoStateFireBreath : BossState
 
 	private void OnEnable()
 	{
-		this.startPosition = this.mp.transform.position;
+		this.startPosition = this._theBossEntity.transform.position;
 		this.StartBreath();
 		// homeX is read after StartBreath but before any movement, so it is the entry position.
-		this.homeX = this.ࡽ.transform.position.x;
+		this.homeX = this._bossObject.transform.position.x;
 		this.breathTime = 0f;
 	}
 
@@ -106,9 +106,9 @@ public class TiranoStateFireBreath : BossState
 	{
 		this.stage = TiranoStateFireBreath.Stage.StartBreath;
 		this.breathTime = 0f;
-		this.mq.SetTrigger("FireBreathTrigger");
-		(this.mr as TiranoVfx).StartFireBreath();
-		(this.mp as TiranoEnemy).StartFireSfx();
+		this._animator.SetTrigger("FireBreathTrigger");
+		(this._vfxHelper as TiranoVfx).StartFireBreath();
+		(this._theBossEntity as TiranoEnemy).StartFireSfx();
 		this.sweepCount = 0;
 		// These three 2 second timers start the sweep, splash and long shake together, once the
 		// dip has finished.
@@ -121,48 +121,48 @@ public class TiranoStateFireBreath : BossState
 		this.CreateTimer(2f, new System.Action(() => {
 			this.StartSweepCameraShake();
 		}));
-		GameCamera.GameCameraInstance.ShakeScreen(1f, 2f);
-		this.verticalStep.StartSmoothStep(this.ࡽ.transform.position.y, this.ࡽ.transform.position.y + this.breathYOffset, 1f);
+		GameCamera.instance.ShakeScreen(1f, 2f);
+		this.verticalStep.StartSmoothStep(this._bossObject.transform.position.y, this._bossObject.transform.position.y + this.breathYOffset, 1f);
 	}
 
 	private void UpdateStartBreath()
 	{
 		float y = this.verticalStep.Update();
-		this.ࡽ.transform.setY(y);
+		this._bossObject.transform.setY(y);
 	}
 
 	private void StartSplashVfx()
 	{
-		(this.mr as TiranoVfx).StartSplash();
+		(this._vfxHelper as TiranoVfx).StartSplash();
 	}
 
 	private void StartSweepCameraShake()
 	{
 		// Shakes for the rest of the breath, which begins 2 seconds in. Example: 15 second breath
 		// gives 13 seconds of shake.
-		GameCamera.GameCameraInstance.ShakeScreen(this.breathDuration - 2f, 5f);
+		GameCamera.instance.ShakeScreen(this.breathDuration - 2f, 5f);
 	}
 
 	private void StartSweepScreen()
 	{
-		this.mn = 0f;
+		this._time = 0f;
 		this.emberTimer = 0f;
 		this.stage = TiranoStateFireBreath.Stage.SweepScreen;
 		this.AcquireTargetPos();
-		this.sweepStartX = this.ࡽ.transform.position.x;
+		this.sweepStartX = this._bossObject.transform.position.x;
 		float num = Mathf.Abs(this.sweepStartX - this.targetX);
 		// Example: a 20 unit distance gives a move-home duration of 50.
 		this.moveHomeDuration = 50f * (num / 20f);
 		this.sweepTime = 0f;
 		// Sweep time is 0.25 seconds per unit. Example: 20 units take 5 seconds.
 		float delay = num * 0.25f;
-		this.horizontalStep.StartSmoothStep(this.ࡽ.transform.position.x, this.targetX, delay);
+		this.horizontalStep.StartSmoothStep(this._bossObject.transform.position.x, this.targetX, delay);
 	}
 
 	private void AcquireTargetPos()
 	{
-		this.target = PlayerSpawner.GetFurthestPlayer(this.mp.collision.attackCollider.transform.position).gameObject;
-		Vector3 position = this.mp.collision.attackCollider.transform.position;
+		this.target = PlayerSpawner.GetFurthestPlayer(this._theBossEntity.collision.attackCollider.transform.position).gameObject;
+		Vector3 position = this._theBossEntity.collision.attackCollider.transform.position;
 		// Side is judged from the attack collider, not the body. leftTargetX is never assigned
 		// here, so it stays at 0.
 		if (Mathf.Sign(this.target.transform.position.x - position.x) < 0f)
@@ -177,11 +177,11 @@ public class TiranoStateFireBreath : BossState
 
 	private void UpdateSweepScreen()
 	{
-		Vector2 position = this.ࡽ.transform.position;
+		Vector2 position = this._bossObject.transform.position;
 		position.x = this.targetX;
-		Vector3 position2 = this.mp.collision.attackCollider.transform.position;
+		Vector3 position2 = this._theBossEntity.collision.attackCollider.transform.position;
 		float x = this.horizontalStep.Update();
-		this.ࡽ.transform.setX(x);
+		this._bossObject.transform.setX(x);
 		this.emberTimer += Time.deltaTime;
 		// Every 0.75 seconds, a roll of 0 to 25 out of 0 to 99 (26 in 100) drops an ember at y 1
 		// under the attack collider.
@@ -201,14 +201,14 @@ public class TiranoStateFireBreath : BossState
 		}
 		else
 		{
-			Vector3 position3 = this.ࡽ.transform.position;
+			Vector3 position3 = this._bossObject.transform.position;
 			if (Mathf.Abs(position3.x - position.x) <= 0.05f)
 			{
 				this.StartSlowDown();
 			}
 			else if (Mathf.Abs(position2.x - this.target.transform.position.x) > 2f)
 			{
-				if (Mathf.Sign(position2.x - this.target.transform.position.x) != Mathf.Sign(this.ࡽ.transform.position.x - position.x))
+				if (Mathf.Sign(position2.x - this.target.transform.position.x) != Mathf.Sign(this._bossObject.transform.position.x - position.x))
 				{
 					this.StartSlowDown();
 				}
@@ -219,20 +219,20 @@ public class TiranoStateFireBreath : BossState
 	private void StartSlowDown()
 	{
 		this.stage = TiranoStateFireBreath.Stage.SlowDown;
-		this.mn = 0f;
-		Vector2 position = this.ࡽ.transform.position;
+		this._time = 0f;
+		Vector2 position = this._bossObject.transform.position;
 		position.x = this.targetX;
-		this.slowDownTarget = this.ࡽ.transform.position;
+		this.slowDownTarget = this._bossObject.transform.position;
 		// Eases 0.5 units further in the direction of travel before turning.
-		this.slowDownTarget.x += Mathf.Sign(position.x - this.ࡽ.transform.position.x) * 0.5f;
+		this.slowDownTarget.x += Mathf.Sign(position.x - this._bossObject.transform.position.x) * 0.5f;
 	}
 
 	private void UpdateSlowDown()
 	{
 		// The lerp factor reaches 1 after 2 seconds, so the position snaps to the target by then
 		// at the latest.
-		this.ࡽ.transform.position = Vector2.Lerp(this.ࡽ.transform.position, this.slowDownTarget, this.mn / 2f);
-		if (Mathf.Abs(this.ࡽ.transform.position.x - this.slowDownTarget.x) <= 0.01f)
+		this._bossObject.transform.position = Vector2.Lerp(this._bossObject.transform.position, this.slowDownTarget, this._time / 2f);
+		if (Mathf.Abs(this._bossObject.transform.position.x - this.slowDownTarget.x) <= 0.01f)
 		{
 			this.MidwayPause();
 		}
@@ -251,20 +251,20 @@ public class TiranoStateFireBreath : BossState
 
 	private void StartMoveHome()
 	{
-		this.mn = 0f;
+		this._time = 0f;
 		this.stage = TiranoStateFireBreath.Stage.MoveHome;
 	}
 
 	private void UpdateMoveHome()
 	{
-		Vector2 position = this.ࡽ.transform.position;
+		Vector2 position = this._bossObject.transform.position;
 		position.x = this.homeX;
-		this.ࡽ.transform.position = Vector2.Lerp(this.ࡽ.transform.position, position, Mathf.SmoothStep(0f, 1f, this.mn / this.moveHomeDuration));
-		if (Mathf.Abs(this.ࡽ.transform.position.x - position.x) <= 0.05f)
+		this._bossObject.transform.position = Vector2.Lerp(this._bossObject.transform.position, position, Mathf.SmoothStep(0f, 1f, this._time / this.moveHomeDuration));
+		if (Mathf.Abs(this._bossObject.transform.position.x - position.x) <= 0.05f)
 		{
-			this.ࡽ.transform.position = position;
-			(this.mr as TiranoVfx).StopFireBreath();
-			this.mp.transform.position = this.startPosition;
+			this._bossObject.transform.position = position;
+			(this._vfxHelper as TiranoVfx).StopFireBreath();
+			this._theBossEntity.transform.position = this.startPosition;
 			this.ChangeToIdle();
 		}
 	}
@@ -272,11 +272,11 @@ public class TiranoStateFireBreath : BossState
 	private void StartEndSweep()
 	{
 		this.stage = TiranoStateFireBreath.Stage.EndSweep;
-		this.mn = 0f;
-		this.verticalStep.StartSmoothStep(this.ࡽ.transform.position.y, this.startPosition.y, 1f);
-		(this.mr as TiranoVfx).StopSplash();
-		(this.mr as TiranoVfx).StopFireBreath();
-		(this.mp as TiranoEnemy).EndFireSfx();
+		this._time = 0f;
+		this.verticalStep.StartSmoothStep(this._bossObject.transform.position.y, this.startPosition.y, 1f);
+		(this._vfxHelper as TiranoVfx).StopSplash();
+		(this._vfxHelper as TiranoVfx).StopFireBreath();
+		(this._theBossEntity as TiranoEnemy).EndFireSfx();
 		this.CreateTimer(1f, new System.Action(() => {
 			this.EndSweep();
 		}));
@@ -284,12 +284,12 @@ public class TiranoStateFireBreath : BossState
 
 	private void UpdateEndSweep()
 	{
-		this.ࡽ.transform.setY(this.verticalStep.Update());
+		this._bossObject.transform.setY(this.verticalStep.Update());
 	}
 
 	private void EndSweep()
 	{
-		this.mp.transform.setY(this.startPosition.y);
+		this._theBossEntity.transform.setY(this.startPosition.y);
 		this.ChangeToIdle();
 	}
 
@@ -303,12 +303,12 @@ public class TiranoStateFireBreath : BossState
 		{
 			return;
 		}
-		Vector2 position = this.mp.transform.position;
+		Vector2 position = this._theBossEntity.transform.position;
 		// Example: amplitude 2, offset -0.2: y = start + 2·sin(t·freq) + 0.8, between start - 1.2
 		// and start + 2.8.
 		position.y = this.startPosition.y + this.waveAmplitude * Mathf.Sin(this.breathTime * this.waveFrequency);
 		position.y = position.y + (this.waveAmplitude / 2f + this.breathYOffset);
-		this.mp.transform.position = position;
+		this._theBossEntity.transform.position = position;
 		// Example: y 2.3 gives scale 0.95, and y -0.7 gives 1.05. The vector built below is not
 		// assigned to any transform.
 		float d = (2.3f - position.y) / 3f * 0.1f + 0.95f;

@@ -15,8 +15,8 @@ public class TiranoStateFireSpit : BossState
 	private void OnEnable()
 	{
 		// The spit state lasts 6 seconds, or 3 at low health.
-		float seconds = (!(this.mp as TiranoEnemy).LowHealth()) ? 6f : 3f;
-		this.mq.SetTrigger("FireSpitTrigger");
+		float seconds = (!(this._theBossEntity as TiranoEnemy).LowHealth()) ? 6f : 3f;
+		this._animator.SetTrigger("FireSpitTrigger");
 		this.CreateTimer(seconds, new System.Action(() => {
 			this.ChangeToIdle();
 		}));

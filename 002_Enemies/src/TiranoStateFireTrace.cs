@@ -36,7 +36,7 @@ public class TiranoStateFireTrace : BossState
 
 	private void OnEnable()
 	{
-		this.startPosition = this.mp.transform.position;
+		this.startPosition = this._theBossEntity.transform.position;
 		this.StartBreath();
 		// elapsed is reset after StartBreath; the first sweep begins 2 seconds later from a timer.
 		this.elapsed = 0f;
@@ -72,9 +72,9 @@ public class TiranoStateFireTrace : BossState
 	private void StartBreath()
 	{
 		this.stage = TiranoStateFireTrace.Stage.StartBreath;
-		this.mq.SetTrigger("FireBreathTrigger");
-		(this.mr as TiranoVfx).StartFireBreath();
-		(this.mp as TiranoEnemy).StartFireSfx();
+		this._animator.SetTrigger("FireBreathTrigger");
+		(this._vfxHelper as TiranoVfx).StartFireBreath();
+		(this._theBossEntity as TiranoEnemy).StartFireSfx();
 		this.sweepCount = 0;
 		this.CreateTimer(2f, new System.Action(() => {
 			this.StartSweepScreen();
@@ -86,24 +86,24 @@ public class TiranoStateFireTrace : BossState
 
 	private void StartSplashVfx()
 	{
-		(this.mr as TiranoVfx).StartSplash();
+		(this._vfxHelper as TiranoVfx).StartSplash();
 	}
 
 	private void StartSweepScreen()
 	{
-		this.mn = 0f;
+		this._time = 0f;
 		this.emberTimer = 0f;
 		this.stage = TiranoStateFireTrace.Stage.SweepScreen;
-		this.target = PlayerSpawner.GetFurthestPlayer(this.ࡽ.transform.position).gameObject;
+		this.target = PlayerSpawner.GetFurthestPlayer(this._bossObject.transform.position).gameObject;
 		Vector3 position = this.target.transform.position;
-		if (Mathf.Sign(position.x - this.ࡽ.transform.position.x) < 0f)
+		if (Mathf.Sign(position.x - this._bossObject.transform.position.x) < 0f)
 		{
 			this.targetX = this.leftTargetX;
 			// Facing is only changed from the second sweep onward, so the first run keeps the
 			// current facing.
 			if (this.sweepCount > 0)
 			{
-				this.mp.ࡱ.SetLookDirection(1);
+				this._theBossEntity.LookerBase.SetLookDirection(1);
 			}
 			SoundPlayer.PlaySound("Boss_Tirano_Stampede_left");
 		}
@@ -112,7 +112,7 @@ public class TiranoStateFireTrace : BossState
 			this.targetX = this.rightTargetX;
 			if (this.sweepCount > 0)
 			{
-				this.mp.ࡱ.SetLookDirection(-1);
+				this._theBossEntity.LookerBase.SetLookDirection(-1);
 			}
 			SoundPlayer.PlaySound("Boss_Tirano_Stampede_Right");
 		}
@@ -120,12 +120,12 @@ public class TiranoStateFireTrace : BossState
 
 	private void UpdateSweepScreen()
 	{
-		Vector2 position = this.ࡽ.transform.position;
+		Vector2 position = this._bossObject.transform.position;
 		position.x = this.targetX;
-		Vector3 position2 = this.mp.collision.attackCollider.transform.position;
+		Vector3 position2 = this._theBossEntity.collision.attackCollider.transform.position;
 		// The eased factor reaches 1 after 20 seconds, but the run ends earlier, at the 0.3
 		// tolerance below.
-		this.ࡽ.transform.position = Vector2.Lerp(this.ࡽ.transform.position, position, Mathf.SmoothStep(0f, 1f, this.mn / this.sweepDuration));
+		this._bossObject.transform.position = Vector2.Lerp(this._bossObject.transform.position, position, Mathf.SmoothStep(0f, 1f, this._time / this.sweepDuration));
 		this.emberTimer += Time.deltaTime;
 		if (this.emberTimer >= 0.5f)
 		{
@@ -137,7 +137,7 @@ public class TiranoStateFireTrace : BossState
 				UnityEngine.Object.Instantiate(this.emberPrefab, position2D, Quaternion.identity);
 			}
 		}
-		if (Mathf.Abs(this.ࡽ.transform.position.x - position.x) <= 0.3f)
+		if (Mathf.Abs(this._bossObject.transform.position.x - position.x) <= 0.3f)
 		{
 			this.MidwayPause();
 		}
@@ -157,24 +157,24 @@ public class TiranoStateFireTrace : BossState
 		{
 			float y = 1f;
 			// Height is pinned to 1 between runs.
-			this.mp.transform.setY(y);
+			this._theBossEntity.transform.setY(y);
 			this.StartSweepScreen();
 		}
 	}
 
 	private void StartMoveHome()
 	{
-		this.mn = 0f;
+		this._time = 0f;
 		this.stage = TiranoStateFireTrace.Stage.MoveHome;
 		// Faces the fixed direction 1 for the run home.
-		this.mp.ࡱ.SetLookDirection(1);
+		this._theBossEntity.LookerBase.SetLookDirection(1);
 	}
 
 	private void UpdateMoveHome()
 	{
 		Vector2 position = this.startPosition;
-		this.ࡽ.transform.position = Vector2.Lerp(this.ࡽ.transform.position, position, Mathf.SmoothStep(0f, 1f, this.mn / this.sweepDuration));
-		if (Mathf.Abs(this.ࡽ.transform.position.x - position.x) <= 0.3f)
+		this._bossObject.transform.position = Vector2.Lerp(this._bossObject.transform.position, position, Mathf.SmoothStep(0f, 1f, this._time / this.sweepDuration));
+		if (Mathf.Abs(this._bossObject.transform.position.x - position.x) <= 0.3f)
 		{
 			this.EndSweep();
 		}
@@ -182,10 +182,10 @@ public class TiranoStateFireTrace : BossState
 
 	private void EndSweep()
 	{
-		(this.mr as TiranoVfx).StopSplash();
-		(this.mr as TiranoVfx).StopFireBreath();
-		(this.mp as TiranoEnemy).EndFireSfx();
-		this.mp.transform.setY(this.startPosition.y);
+		(this._vfxHelper as TiranoVfx).StopSplash();
+		(this._vfxHelper as TiranoVfx).StopFireBreath();
+		(this._theBossEntity as TiranoEnemy).EndFireSfx();
+		this._theBossEntity.transform.setY(this.startPosition.y);
 		this.ChangeToIdle();
 	}
 }

@@ -20,8 +20,8 @@ public class TiranoStateIdle : BossState
 		}
 		base.Update();
 		// Waits 2 seconds between attacks, or 1 at low health.
-		float seconds = (!(this.mp as TiranoEnemy).LowHealth()) ? 2f : 1f;
-		if (this.mn >= seconds)
+		float seconds = (!(this._theBossEntity as TiranoEnemy).LowHealth()) ? 2f : 1f;
+		if (this._time >= seconds)
 		{
 			this.ChooseNextState();
 		}
@@ -29,21 +29,21 @@ public class TiranoStateIdle : BossState
 
 	private void OnEnable()
 	{
-		this.mn = 0f;
-		this.mq.SetTrigger("IdleTrigger");
+		this._time = 0f;
+		this._animator.SetTrigger("IdleTrigger");
 	}
 
 	protected override void OnDisable()
 	{
-		if (this.mq != null)
+		if (this._animator != null)
 		{
-			this.mq.ResetTrigger("IdleTrigger");
+			this._animator.ResetTrigger("IdleTrigger");
 		}
 	}
 
 	private void ChooseNextState()
 	{
-		string stateName = TiranoStates.ur;
+		string stateName = TiranoStates.Idle;
 		this.attackIndex++;
 		if (this.attackIndex >= 4)
 		{
@@ -53,18 +53,18 @@ public class TiranoStateIdle : BossState
 		switch (this.attackIndex)
 		{
 		case 0:
-			stateName = TiranoStates.ࡑ;
+			stateName = TiranoStates.FireSpit;
 			break;
 		case 1:
-			stateName = TiranoStates.ut;
+			stateName = TiranoStates.Chomp;
 			break;
 		case 2:
-			stateName = TiranoStates.ࡑ;
+			stateName = TiranoStates.FireSpit;
 			break;
 		case 3:
-			stateName = ((!(this.mp as TiranoEnemy).LowHealth()) ? TiranoStates.us : TiranoStates.ࢶ);
+			stateName = ((!(this._theBossEntity as TiranoEnemy).LowHealth()) ? TiranoStates.FireBreath : TiranoStates.FireTrace);
 			break;
 		}
-		this.mp.ChangeState(stateName);
+		this._theBossEntity.ChangeState(stateName);
 	}
 }

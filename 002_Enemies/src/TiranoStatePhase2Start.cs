@@ -24,21 +24,21 @@ public class TiranoStatePhase2Start : BossState
 
 	private void OnEnable()
 	{
-		this.mq.SetTrigger("IdleTrigger");
+		this._animator.SetTrigger("IdleTrigger");
 		this.CreateTimer(1f, new System.Action(() => {
 			this.Roar();
 		}));
-		(this.mp as TiranoEnemy).SparkSound();
+		(this._theBossEntity as TiranoEnemy).SparkSound();
 	}
 
 	private void Roar()
 	{
-		this.mq.SetTrigger("RoarTrigger");
+		this._animator.SetTrigger("RoarTrigger");
 		this.CreateTimer(3f, new System.Action(() => {
 			this.ChangeToIdle();
 		}));
-		GameCamera.GameCameraInstance.ShakeScreen(1f, 30f);
+		GameCamera.instance.ShakeScreen(1f, 30f);
 		SoundPlayer.PlaySound("boss_tirano_roar");
-		(this.mr as TiranoVfx).StartDamaged();
+		(this._vfxHelper as TiranoVfx).StartDamaged();
 	}
 }

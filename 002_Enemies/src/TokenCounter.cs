@@ -13,11 +13,11 @@ public class TokenCounter : UIWindow
     private TextMesh textCount, creditsCount;
     protected int tokens
     {
-        get { return GameInfo.Tokens; }
+        get { return GameInfo.tokenCount; }
     }
     protected int Credits
     {
-        get { return GameInfo.Credits; }
+        get { return GameInfo.creditCount; }
     }
 
 

@@ -38,7 +38,7 @@ public class TokenCounter_Catcher : TokenCounter
             {
                 // Presses do nothing once 9 or more credits were seen at the last refresh, or
                 // while a prompt is open or the catcher has no control.
-                if (GameInfo.Tokens >= 0 && tmpCredits < 9) 
+                if (GameInfo.tokenCount >= 0 && tmpCredits < 9) 
                 {
                     if (hud.IsWindowOpen("YesNoPrompt") == false && hud.IsWindowOpen("InformationPrompt") == false && catcher.canControl)
                     {
@@ -67,7 +67,7 @@ public class TokenCounter_Catcher : TokenCounter
     {
         base.CheckTokens();
 
-        tmpCredits = GameInfo.Credits;
+        tmpCredits = GameInfo.creditCount;
     }
 
     #endregion

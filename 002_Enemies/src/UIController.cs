@@ -30,9 +30,6 @@ public class UIController : UniqueAndPersistent
 			return _current;
 		}
 	}
-	public static UIController inst { get { return current; } }
-	public static UIController instance { get { return current; } }
-	public static UIController Instance { get { return current; } }
 
 	/// <summary>
 	/// Reports whether an instance exists without creating one, unlike current.
@@ -109,9 +106,9 @@ public class UIController : UniqueAndPersistent
 	
 	private void UnloadCurrentState()
 	{
-		if(GameUI.current != null)
+		if(GameUI.instance != null)
 		{
-			Component.Destroy(GameUI.current.gameObject);
+			Component.Destroy(GameUI.instance.gameObject);
 		}
 	}	
 	
@@ -167,13 +164,13 @@ public class UIController : UniqueAndPersistent
         if (!pausing)
 		{
 			// If UIs are initialized, re-calibrates the aspect ratio.
-			if( GameUI.current )
+			if( GameUI.instance )
 			{
 				GL.InvalidateState();
-				GameUI._2DCamera.ResetAspect();
+				GameUI.display.ResetAspect();
 				// Forces a 16:9 rect for the 2D camera after resuming, because the screen may have
 				// changed while paused.
-				GameUI._2DCamera.rect = GameCamera.CalculateScreenRect(16f/9f, 16f/9f);
+				GameUI.display.rect = GameCamera.CalculateScreenRect(16f/9f, 16f/9f);
 			}
 		}
     }

@@ -296,6 +296,4 @@ public class UIGraphic : MonoBehaviour , IElement
 	public bool isSelected { get; set; }
 	// Hides this graphic's own renderer only (the dialog bubble's text is a child and stays).
 	public bool hideGraphic { get { return !renderer.enabled; } set { renderer.enabled = !value; } }
-	// The texture cut of the sliced mesh (border); set after _width/_inside are written directly, it rebuilds the mesh.
-	public Vector4 uvs { get { return border; } set { border = value; } }
 }

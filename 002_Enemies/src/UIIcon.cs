@@ -28,15 +28,15 @@ public class UIIcon : UIGraphic, System.IComparable<IElement>, IElement, IValue
         // texture later set.
         if (this.keepAspectRatio)
         {
-            if (ࣁ > ࡼ)
+            if (width > height)
             {
-                ࡼ = ࣁ;
+                height = width;
             }
             else
             {
-                ࣁ = ࡼ;
+                width = height;
             }
-            this.baseHeight = this.ࡼ;
+            this.baseHeight = this.height;
         }
     }
 
@@ -74,7 +74,7 @@ public class UIIcon : UIGraphic, System.IComparable<IElement>, IElement, IValue
             {
                 // For a 200x100 texture the ratio is 2, so a base of 50 becomes 25.
                 float num = (float)texture.width / (float)texture.height;
-                this.ࡼ = this.baseHeight / num;
+                this.height = this.baseHeight / num;
             }
             if (this.onTextureChanged != null)
             {
@@ -87,7 +87,4 @@ public class UIIcon : UIGraphic, System.IComparable<IElement>, IElement, IValue
     {
         return this._graphic;
     }
-
-    private float ࡼ { get { return this.height; } set { this.height = value; } }
-    private float ࣁ { get { return this.width; } set { this.width = value; } }
 }

@@ -41,24 +41,24 @@ public class UIMusicCollectionsPanel : UICollectionsPanel
     {
         // Resetting the speed lets each open or close ease up from rest.
         this.slideSpeed = 0f;
-        this.ࡑ = UICollectionsPanel.collectionPanelStates.opening;
+        this.currentPanelState = UICollectionsPanel.collectionPanelStates.opening;
     }
 
     public override void Deactivate()
     {
         this.slideSpeed = 0f;
-        this.ࡑ = UICollectionsPanel.collectionPanelStates.closing;
+        this.currentPanelState = UICollectionsPanel.collectionPanelStates.closing;
     }
 
     protected override void ProcessAnimation()
     {
         base.ProcessAnimation();
-        if (this.ࡑ == UICollectionsPanel.collectionPanelStates.inactive)
+        if (this.currentPanelState == UICollectionsPanel.collectionPanelStates.inactive)
         {
             this.spinAngle = 0f;
             return;
         }
-        if (this.ࡑ == UICollectionsPanel.collectionPanelStates.opening)
+        if (this.currentPanelState == UICollectionsPanel.collectionPanelStates.opening)
         {
             float x = this.record.transform.localPosition.x;
             // Each frame the speed moves a fixed fraction toward maxSlideSpeed; with an ease of
@@ -74,10 +74,10 @@ public class UIMusicCollectionsPanel : UICollectionsPanel
             }
             else
             {
-                this.ࡑ = UICollectionsPanel.collectionPanelStates.opened;
+                this.currentPanelState = UICollectionsPanel.collectionPanelStates.opened;
             }
         }
-        else if (this.ࡑ == UICollectionsPanel.collectionPanelStates.closing)
+        else if (this.currentPanelState == UICollectionsPanel.collectionPanelStates.closing)
         {
             Vector3 localPosition = this.record.transform.localPosition;
             this.slideSpeed = Mathf.Lerp(this.slideSpeed, this.maxSlideSpeed, this.closeEase);
@@ -89,10 +89,10 @@ public class UIMusicCollectionsPanel : UICollectionsPanel
             }
             else
             {
-                this.ࡑ = UICollectionsPanel.collectionPanelStates.inactive;
+                this.currentPanelState = UICollectionsPanel.collectionPanelStates.inactive;
             }
         }
-        else if (this.ࡑ == UICollectionsPanel.collectionPanelStates.opened)
+        else if (this.currentPanelState == UICollectionsPanel.collectionPanelStates.opened)
         {
             if (this.spinAngle < this.spinSpeed)
             {
@@ -103,6 +103,5 @@ public class UIMusicCollectionsPanel : UICollectionsPanel
         }
     }
 
-    private UICollectionsPanel.collectionPanelStates ࡑ { get { return this.currentPanelState; } set { this.currentPanelState = value; } }
     public GameObject lockedTab;
 }

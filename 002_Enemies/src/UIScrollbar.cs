@@ -112,7 +112,7 @@ public class UIScrollbar : MonoBehaviour, IComparable<IElement>, IElement, IValu
     {
         // The release is registered globally, so letting go outside the scrollbar still ends the
         // drag.
-        GameUI.bbb.RegisterCallback(HitPhase.up, new Action<Vector2>(this.ScrollbarUp));
+        GameUI.instance.RegisterCallback(HitPhase.up, new Action<Vector2>(this.ScrollbarUp));
     }
 
     public void Update()
@@ -120,7 +120,7 @@ public class UIScrollbar : MonoBehaviour, IComparable<IElement>, IElement, IValu
         if (this.dragging)
         {
             Vector2 position = Input.mousePosition;
-            Vector3 screenPosition = GameUI.bbb.GetScreenPosition(position, 10f);
+            Vector3 screenPosition = GameUI.instance.GetScreenPosition(position, 10f);
             if (!this.isVertical)
             {
                 // Gives the pointer's fraction of the way from start to end, clamped to the track;
@@ -142,7 +142,7 @@ public class UIScrollbar : MonoBehaviour, IComparable<IElement>, IElement, IValu
     private void ScrollbarSnap()
     {
         Vector2 position = Input.mousePosition;
-        Vector3 screenPosition = GameUI.bbb.GetScreenPosition(position, 10f);
+        Vector3 screenPosition = GameUI.instance.GetScreenPosition(position, 10f);
         if (!this.isVertical)
         {
             this.scrollValue = 1f - Mathf.Clamp01((this.end.position.x - screenPosition.x) / (this.end.position.x - this.start.position.x));
@@ -171,7 +171,7 @@ public class UIScrollbar : MonoBehaviour, IComparable<IElement>, IElement, IValu
         if (this.dragging)
         {
             this.dragging = false;
-            Vector3 screenPosition = GameUI.bbb.GetScreenPosition(a, 10f);
+            Vector3 screenPosition = GameUI.instance.GetScreenPosition(a, 10f);
             if (!this.isVertical)
             {
                 this.scrollValue = 1f - Mathf.Clamp01((this.end.position.x - screenPosition.x) / (this.end.position.x - this.start.position.x));

@@ -335,7 +335,7 @@ public class UIWindow : MonoBehaviour, IWindow
         }
         else if (Input.GetKeyDown(KeyCode.Return) || cInput.GetButtonDown("Pause1") || cInput.GetButtonDown("Pause2"))
         {
-            if (UIController.instance.state == GameState.MainMenu)
+            if (UIController.current.state == GameState.MainMenu)
             {
                 activeButton.Trigger(HitPhase.down);
                 activeButton.Trigger(HitPhase.up);

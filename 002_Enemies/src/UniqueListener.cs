@@ -56,8 +56,8 @@ public class UniqueListener : MonoBehaviour {
 	/// Follows the player once spawned and falls back to the origin when there is none.
 	/// </summary>
 	void Update( ) {
-		if( !player && PlayerSpawner.PlayerExists && PlayerSpawner.player ) {
-			player = PlayerSpawner.player.transform;
+		if( !player && PlayerSpawner.PlayerExists && PlayerSpawner.Momoko ) {
+			player = PlayerSpawner.Momoko.transform;
 		}
 
 		if( player != null ) {

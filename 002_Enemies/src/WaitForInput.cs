@@ -17,7 +17,7 @@ public class WaitForInput : BaseEvent {
 		if(PauseManager.IsPaused(PauseManager.EntityMask.Unpausable))
 			return;
 		
-		InputAction input = (InputAction)ValueInt;
+		InputAction input = (InputAction)Priority;
 		// Button names are the action name plus "1", the player-one suffix.
 		string actionKey = input.ToString() + "1";
 		if(cInput.GetButtonDown (actionKey))

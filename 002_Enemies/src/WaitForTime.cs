@@ -5,7 +5,7 @@ public class WaitForTime : BaseEvent {
 	
 	public override void StartEvent ()
 	{
-		Timer.CreateTimer(musicLoop, Finished);
+		Timer.CreateTimer(Duration, Finished);
 	}
 	
 	public override void Finished()

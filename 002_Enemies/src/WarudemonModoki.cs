@@ -15,7 +15,7 @@ public class WarudemonModoki : Enemy
     {
         base.Awake();
 
-        float pathHeight = LevelInfo.axj.pathData.GetPathHeight(transform.position);
+        float pathHeight = LevelInfo.instance.pathData.GetPathHeight(transform.position);
         // Spawned below the path: the body becomes a trigger and the shadow hides while it emerges
         // from the floor.
         if (transform.position.y < pathHeight)
@@ -35,26 +35,26 @@ public class WarudemonModoki : Enemy
         if (!ࢫ)
         {
             // Swap the first two enemy states
-            if (ࢲ.Length > 1)
+            if (stateTransitions.Length > 1)
             {
-                Enemy.EnemyStateNode first = ࢲ[0];
-                Enemy.EnemyStateNode second = ࢲ[1];
-                ࢲ[0] = second;
-                ࢲ[1] = first;
+                Enemy.EnemyStateNode first = stateTransitions[0];
+                Enemy.EnemyStateNode second = stateTransitions[1];
+                stateTransitions[0] = second;
+                stateTransitions[1] = first;
             }
 
             // The portal opens at the body's centre, then moves to the screen top or the path
             // height if the body is beyond either.
-            GameObject portalObject = Instantiate(ࢨ.spawn, ࡰ.baseCollider.center, Quaternion.identity) as GameObject;
+            GameObject portalObject = Instantiate(m_entityEffects.spawn, moverBase.baseCollider.center, Quaternion.identity) as GameObject;
             ModokiPortal modokiPortal = portalObject.GetComponent<ModokiPortal>();
 
             if ((bool)modokiPortal)
             {
                 var spawnLocation = ModokiPortal.SpawnLocation.floating;
 
-                var screenRect = GameCamera.iq.GetScreenRect();
-                Vector2 position = ࡰ.baseCollider.center;
-                float pathHeight = LevelInfo.axj.pathData.GetPathHeight(transform.position);
+                var screenRect = GameCamera.instance.GetScreenRect();
+                Vector2 position = moverBase.baseCollider.center;
+                float pathHeight = LevelInfo.instance.pathData.GetPathHeight(transform.position);
                 if (position.y > screenRect.yMax)
                 {
                     position.y = screenRect.yMax;
@@ -71,25 +71,25 @@ public class WarudemonModoki : Enemy
 
                 // The enemy stays hidden for one second while the portal plays, then reappears.
                 gameObject.SetActive(false);
-                bqy.sprite.enabled = false;
+                animatorBase.sprite.enabled = false;
                 Timer.CreateTimer(1f, () =>
                 {
                     gameObject.SetActive(true);
                     // A zero-second timer shows the sprite a step after reactivation.
                     Timer.CreateTimer(0f, () =>
                     {
-                        bqy.sprite.enabled = true;
+                        animatorBase.sprite.enabled = true;
                         if (spawnLocation == ModokiPortal.SpawnLocation.floor)
                         {
                             // Floor arrivals draw behind the ground for 2.5 seconds; both
                             // references are checked because the enemy may be destroyed by then.
-                            bqy.sprite.renderer.sortingOrder = -3;
+                            animatorBase.sprite.renderer.sortingOrder = -3;
                             Timer.CreateTimer(2.5f, () =>
                             {
                                 if (shadow)
                                     shadow.gameObject.SetActive(true);
-                                if (bqy)
-                                    bqy.sprite.renderer.sortingOrder = 1;
+                                if (animatorBase)
+                                    animatorBase.sprite.renderer.sortingOrder = 1;
                             });
                         }
                     });
@@ -101,22 +101,22 @@ public class WarudemonModoki : Enemy
     protected override void SetBehaviour()
     {
         base.SetBehaviour();
-        float pathHeight = LevelInfo.axj.pathData.GetPathHeight(transform.position);
+        float pathHeight = LevelInfo.instance.pathData.GetPathHeight(transform.position);
         // Snaps onto the walkable path height.
         transform.position = new Vector2(transform.position.x, pathHeight);
     }
 
     protected override void AutoJumpStart()
     {
-        bqy.SetTrigger("Jump");
+        animatorBase.SetTrigger("Jump");
         base.AutoJumpStart();
     }
 
     protected override void AutoJumpEnd()
     {
-        bqy.SetTrigger("Land");
+        animatorBase.SetTrigger("Land");
         // Holds the first override state for 0.2 seconds after landing.
-        SetOverrideState(ࠒ[0]);
+        SetOverrideState(m_enemyStates[0]);
         Timer.CreateTimer(0.2f, () =>
         {
             SetOverrideState(null);
@@ -143,9 +143,9 @@ public class WarudemonModoki : Enemy
                 var death = ModokiDissolveController.DeathPose.GetHit;
                 // In the air the dissolve pose follows the current jump animation; grounded it
                 // stays GetHit.
-                if (!ࡰ.brc)
+                if (!moverBase.TouchingGround)
                 {
-                    var info = ahi.ࢎ.GetCurrentAnimatorStateInfo(0);
+                    var info = animatorBase._animator.GetCurrentAnimatorStateInfo(0);
                     if (info.IsName("Base.jump"))
                         death = ModokiDissolveController.DeathPose.Rise;
                     else if (info.IsName("Base.apex"))
@@ -155,23 +155,23 @@ public class WarudemonModoki : Enemy
                 }
 
                 if (dissolve != null)
-                    dissolve.SetDissolvePose(bqy.sprite, death);
+                    dissolve.SetDissolvePose(animatorBase.sprite, death);
             }
 
             var colliders = gameObject.GetComponentsInChildren<Collider2D>();
             foreach (var item in colliders)
                 item.enabled = false;
-            ࠁ.PlayDeath();
-            SoundPlayer.PlaySound(oq.deathSound);
+            m_voiceSet.PlayDeath();
+            SoundPlayer.PlaySound(m_entitySounds.deathSound);
             Destroy(gameObject);
             ChangeState(EntityState.Destroyed);
 
-            Vector3 pickupPosition = ahj.baseCollider.center - Vector2.up;
-            float pathHeight = LevelInfo.axj.pathData.GetPathHeight(pickupPosition);
+            Vector3 pickupPosition = moverBase.baseCollider.center - Vector2.up;
+            float pathHeight = LevelInfo.instance.pathData.GetPathHeight(pickupPosition);
             // Pickups drop one unit below the centre but never lower than half a unit above the
             // path.
             pickupPosition.y = Mathf.Max(pickupPosition.y, pathHeight + 0.5f);
-            PickupSpawner.SpawnPickups(pickupPosition, ࡖ);
+            PickupSpawner.SpawnPickups(pickupPosition, m_dropType);
         });
     }
 
@@ -184,9 +184,9 @@ public class WarudemonModoki : Enemy
 
             var dissolve = corpseObject.GetComponent<ModokiDissolveController>();
             var death = ModokiDissolveController.DeathPose.GetHit;
-            if (!ࡰ.brc)
+            if (!moverBase.TouchingGround)
             {
-                var info = ahi.ࢎ.GetCurrentAnimatorStateInfo(0);
+                var info = animatorBase._animator.GetCurrentAnimatorStateInfo(0);
                 if (info.IsName("Base.jump"))
                     death = ModokiDissolveController.DeathPose.Rise;
                 else if (info.IsName("Base.apex"))
@@ -196,20 +196,20 @@ public class WarudemonModoki : Enemy
             }
 
             if (dissolve != null)
-                dissolve.SetDissolvePose(bqy.sprite, death);
+                dissolve.SetDissolvePose(animatorBase.sprite, death);
         }
 
         var colliders = gameObject.GetComponentsInChildren<Collider2D>();
         foreach (var item in colliders)
             item.enabled = false;
-        ࠁ.PlayDeath();
-        SoundPlayer.PlaySound(oq.deathSound);
+        m_voiceSet.PlayDeath();
+        SoundPlayer.PlaySound(m_entitySounds.deathSound);
         Destroy(gameObject);
         ChangeState(EntityState.Destroyed);
 
-        Vector3 pickupPosition = ahj.baseCollider.center - Vector2.up;
-        float pathHeight = LevelInfo.axj.pathData.GetPathHeight(pickupPosition);
+        Vector3 pickupPosition = moverBase.baseCollider.center - Vector2.up;
+        float pathHeight = LevelInfo.instance.pathData.GetPathHeight(pickupPosition);
         pickupPosition.y = Mathf.Max(pickupPosition.y, pathHeight + 0.5f);
-        PickupSpawner.SpawnPickups(pickupPosition, ࡖ);
+        PickupSpawner.SpawnPickups(pickupPosition, m_dropType);
     }
 }

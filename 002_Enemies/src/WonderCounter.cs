@@ -97,7 +97,7 @@ public class WonderCounter : UIWindow
 
                 //award free addition token.
                 
-                PlayerSpawner.player.AddToken();
+                PlayerSpawner.Momoko.AddToken();
                 maxCount++;
             }
             else
@@ -147,12 +147,12 @@ public class WonderCounter : UIWindow
     {
         if (PlayerForms.InWonderForm(1))
         {
-            PlayerSpawner.player.Energize(soundindex);
+            PlayerSpawner.Momoko.Energize(soundindex);
         }
 
-        if (PlayerSpawner.player2 && PlayerForms.InWonderForm(3))
+        if (PlayerSpawner.MomoMom && PlayerForms.InWonderForm(3))
         {
-            PlayerSpawner.player2.Energize(soundindex);
+            PlayerSpawner.MomoMom.Energize(soundindex);
         }
     }
 

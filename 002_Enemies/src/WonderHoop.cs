@@ -107,20 +107,10 @@ public class WonderHoop : MobileEntity {
 		get { return throwType; }
 		private set { throwType = value; }
 	}
-	public Players owner {
-		get { return playerEntered; }
-		set { playerEntered = value; }
-	}
-	public MoverBase bodyCollider {
-		get { return moverBase; }
-	}
-	private IMover mobileBehaviour {
-		get { return moverBase; }
-	}
 
 	protected override void Start() {
 		base.Start();
-		mover = mobileBehaviour as HoopMover;
+		mover = moverBase as HoopMover;
 		this.throwConfig = ThrowConfigurations.NotThrown;
 		throwEmitters = GetChildrenEmitters(throwEffect);
 		stationaryEmitters = GetChildrenEmitters(stationaryEffect);
@@ -128,7 +118,7 @@ public class WonderHoop : MobileEntity {
 		staleEmitters = GetChildrenEmitters(staleEffect);
 
 		PlayerController player = PlayerSpawner.GetPlayer(enteredPlayer);
-		transform.position = player.bodyCollider.baseCollider.center;
+		transform.position = player.MoverBase.baseCollider.center;
 
 		// Spawns already held by the player and skips the collect effect.
 		Collect(enteredPlayer, true);
@@ -163,11 +153,11 @@ public class WonderHoop : MobileEntity {
 		collider2D.isTrigger = false;
 		existTimer = 0;
 		transform.localScale = Vector3.one;
-		transform.position = PlayerSpawner.GetPlayer(enteredPlayer).bodyCollider.baseCollider.center;
+		transform.position = PlayerSpawner.GetPlayer(enteredPlayer).MoverBase.baseCollider.center;
 		emit = false;
 		SetLayerCollision(true);
 
-		(mobileBehaviour as HoopMover).isBounce = false;
+		(moverBase as HoopMover).isBounce = false;
 
 		this.Attack (attacks [0]);
 		// Throwing with an Empty configuration still sets the attack up but switches it off at
@@ -211,7 +201,7 @@ public class WonderHoop : MobileEntity {
 			SetLayerCollision(true);
 			existTimer = 0;
 			if (!onStart) {
-				Vector2 center = PlayerSpawner.GetPlayer(player).bodyCollider.baseCollider.center;
+				Vector2 center = PlayerSpawner.GetPlayer(player).MoverBase.baseCollider.center;
 				GameObject t = GameObject.Instantiate (collectEffect, center, Quaternion.identity) as GameObject;
 				t.transform.parent = PlayerSpawner.GetPlayer (player).transform;
 				t.AddComponent<TimedLife> ().lifeTime = 3.0f;
@@ -268,7 +258,7 @@ public class WonderHoop : MobileEntity {
 		case ThrowConfigurations.BounceMode:
 			// A nearly still bouncing hoop shows the warning particles and dies after kAirIncrease
 			// seconds. Any movement resets the timer.
-			if(mobileBehaviour.velocity.sqrMagnitude < kHoopNudge) {
+			if(moverBase.velocity.sqrMagnitude < kHoopNudge) {
 				if(bounceLiveTimer > 0) {
 					if(!emit) {
 						SetParticles(true);
@@ -306,8 +296,8 @@ public class WonderHoop : MobileEntity {
 	private void LateUpdate() {
 		if (!isThrown) {
 			PlayerController player = PlayerSpawner.GetPlayer(enteredPlayer);
-			player.bodyCollider.baseCollider.SetBoundingRect();
-			Vector3 position = player.bodyCollider.baseCollider.center;
+			player.MoverBase.baseCollider.SetBoundingRect();
+			Vector3 position = player.MoverBase.baseCollider.center;
 			if (position != transform.position) {
 				float distSqr = (position - transform.position).sqrMagnitude;
 				// Compares squared distance, so the snap range is about 0.87 units. Beyond that

@@ -108,7 +108,7 @@ public class WonderHoopTracker : UIWindow
             // Scales game camera offsets to HUD units; half the HUD span over the base camera size
             // maps a full base view to the HUD edge.
             parentScale.y = (topLocY - botLocY) * 0.5f / GameCamera.instance.baseCameraHeight;
-            parentScale.x = (_rightLocX - _leftLocX) * 0.5f / GameCamera.instance.BASE_CAMERA_WIDTH;
+            parentScale.x = (_rightLocX - _leftLocX) * 0.5f / GameCamera.instance.halfWidth;
             gameX *= parentScale.x;
             gameY *= parentScale.y;
 

@@ -53,7 +53,7 @@ public class WorldBoundaries : MonoBehaviour
 	public void SetBounds()
 	{
 		// Matches the bounds to what the camera currently shows.
-		float width = GameCamera.instance.cameraHalfWidth * 2f;
+		float width = GameCamera.instance.halfWidth * 2f;
 		float center = GameCamera.instance.transform.position.x;
 
 		SetBounds( center, width );
@@ -106,8 +106,4 @@ public class WorldBoundaries : MonoBehaviour
 							 new Vector3( rightBounds, deathHeight ) );
 		}
 	}
-
-	// Names the Daruma states use for the left and right bounds.
-	public float lowerX { get { return Left; } }
-	public float upperX { get { return Right; } }
 }

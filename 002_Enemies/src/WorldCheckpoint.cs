@@ -7,10 +7,10 @@ public class WorldCheckpoint : BaseEvent {
 	
 	public override void StartEvent ()
 	{
-		PlayerSpawner.player.checkpoint = position;
-		if (PlayerSpawner.player2)
+		PlayerSpawner.Momoko.checkpoint = Value;
+		if (PlayerSpawner.MomoMom)
 		{
-			PlayerSpawner.player2.checkpoint = position;
+			PlayerSpawner.MomoMom.checkpoint = Value;
 		}
 		Finished();
 	}

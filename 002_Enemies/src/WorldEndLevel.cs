@@ -7,7 +7,7 @@ public class WorldEndLevel : BaseEvent {
 	
 	public override void StartEvent ()
 	{
-		GameInfo.SetNextLevel(audioName, valueLoop);
+		GameInfo.SetNextLevel(Target, IsConditional);
 		GameInfo.LevelEnd ();
 		Finished();
 	}

@@ -6,7 +6,7 @@ using UnityEngine;
 public class WorldSetBoundaries : BaseEvent {
 	
 	public override void StartEvent() {
-		LevelInfo.staticLevelInfo.levelBounds.SetBounds(position);
+		LevelInfo.instance.levelBounds.SetBounds(Value);
 		Finished();
 	}
 }

@@ -8,8 +8,8 @@ public class WorldStartBattle : BaseEvent {
 	public override void StartEvent () {
 		// Without an entity or sequencer the event finishes immediately, so the script never
 		// stalls.
-		if(entityObject) {
-			BattleSequencer battleSequencer = entityObject.GetComponent<BattleSequencer>();
+		if(ObjRef) {
+			BattleSequencer battleSequencer = ObjRef.GetComponent<BattleSequencer>();
 			if(battleSequencer) {
 				battleSequencer.StartBattle(Finished);
 			}

@@ -10,7 +10,7 @@ public class WorldStartDialog : BaseEvent
 	public override void Init(string audio, float time, Vector2 position, int wait, bool loop, string entity, GameObject child)
 	{
 		base.Init (audio, time, position, wait, loop, entity, child);
-		node = DialogTable.GetDialogNode(audioName);
+		node = DialogTable.GetDialogNode(Target);
 	}
 	
 	public override void StartEvent ()
@@ -32,14 +32,14 @@ public class WorldStartDialog : BaseEvent
 	
 	void AdvanceDialog() {
 		// A missing node or the end of the chain finishes the event.
-		if(!node || node.nextNode == null) {
+		if(!node || node.next == null) {
 			Finished();
 			return;
 		}
 		
 		// Skipped nodes recurse straight into the next, so a long skipped run deepens the call
 		// stack.
-		node = node.nextNode;
+		node = node.next;
 		PlayDialog();
 	}
 	

@@ -5,9 +5,9 @@ public class WorldStartElevator : BaseEvent {
 	
 	public override void StartEvent()
 	{
-		if (LevelInfo.staticLevelInfo.elevator != null) 
+		if (LevelInfo.instance.elevator != null) 
 		{
-			LevelInfo.staticLevelInfo.elevator.StartElevator ();
+			LevelInfo.instance.elevator.StartElevator ();
 		}
 		Finished ();
 	}

@@ -7,9 +7,9 @@ public class WorldStopElevator : BaseEvent {
 	
 	public override void StartEvent()
 	{
-		if (LevelInfo.staticLevelInfo.elevator != null) 
+		if (LevelInfo.instance.elevator != null) 
 		{
-			LevelInfo.staticLevelInfo.elevator.StopElevator (true);
+			LevelInfo.instance.elevator.StopElevator (true);
 		}
 		Finished ();
 	}

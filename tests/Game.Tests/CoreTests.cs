@@ -232,11 +232,11 @@ namespace Game.Tests
 
 			e.HitByAttack(new Attack { attackStats = new AttackStats { damage = 1f } });
 			Assert.Equal(2f, e.baseStats.health);
-			Assert.Equal(Color.grey, e.visibleSpriteAnim.sprite.color);
+			Assert.Equal(Color.grey, e.AnimatorBase.sprite.color);
 			Loop.Run(4);
-			Assert.NotEqual(Color.grey, e.visibleSpriteAnim.sprite.color);
+			Assert.NotEqual(Color.grey, e.AnimatorBase.sprite.color);
 			Loop.Run(30);
-			Assert.Equal(Color.white, e.visibleSpriteAnim.sprite.color);	// the flicker ends on its base colour
+			Assert.Equal(Color.white, e.AnimatorBase.sprite.color);	// the flicker ends on its base colour
 		}
 
 		[Fact]

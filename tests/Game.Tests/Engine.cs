@@ -15,8 +15,8 @@ namespace Game.Tests
 			Loop.SceneLoaded = null;	// an earlier test's stand-in for the host would start its scenes' objects
 			Debug.Errors.Clear();
 			Application.persistentDataPath = dataDir;
-			MomoInput.isMenuOpen = false;	// game statics that an earlier test may have left set
-			GameInfo.levelSelectUnlocked = false;
+			MomoInput._suspended = false;	// game statics that an earlier test may have left set
+			GameInfo.updatedScreen = false;
 			GameInfo.hardEnemies = false;
 			PauseManager.ClearHandlers();	// handlers of the objects Loop.Reset dropped (a HUD's would reset the menu flag)
 			PauseManager.UnpauseAll();

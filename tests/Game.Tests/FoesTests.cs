@@ -24,7 +24,7 @@ namespace Game.Tests
 		/// 40 frames of 1/60 s in all, 60 for a jump kick.</summary>
 		internal static void Kick(Component boss, bool jump = false)
 		{
-			PlayerSpawner.player.transform.position = new Vector3(boss.transform.position.x - 1.2f, 0f, 0f);
+			PlayerSpawner.Momoko.transform.position = new Vector3(boss.transform.position.x - 1.2f, 0f, 0f);
 			if (jump) Press(KeyCode.X, 19);
 			Press(KeyCode.Z);
 			Loop.Run(38, 1f / 60f);
@@ -92,9 +92,9 @@ namespace Game.Tests
 			float y = spit.transform.position.y;
 			Loop.Run(10, 1f / 60f);
 			Assert.True(spit.transform.position.y > y + 1f);	// the spit flies up
-			PlayerSpawner.player.transform.position = new Vector3(1.5f, 0f, 0f);	// under a column
+			PlayerSpawner.Momoko.transform.position = new Vector3(1.5f, 0f, 0f);	// under a column
 			Loop.Run(60 * 6, 1f / 60f);	// then six fireballs drop across the six columns, one on the player
-			Assert.Equal(9f, PlayerSpawner.player.baseStats.health);
+			Assert.Equal(9f, PlayerSpawner.Momoko.baseStats.health);
 		}
 
 		[Fact]
@@ -148,7 +148,7 @@ namespace Game.Tests
 			Loop.Run(60 * 5, 1f / 60f);
 			Assert.Equal("TiranoStateChomp", State(tirano.gameObject));
 			Assert.InRange(tirano.transform.position.x, -1.5f, 0f);	// its mover brakes the walk
-			Assert.Equal(9f, PlayerSpawner.player.baseStats.health);	// its jaw closed on him as it came on
+			Assert.Equal(9f, PlayerSpawner.Momoko.baseStats.health);	// its jaw closed on him as it came on
 			Loop.Run(30, 1f / 60f);
 			Assert.Equal("TiranoStateIdle", State(tirano.gameObject));	// five seconds after it came within reach, not after its four second limit
 		}
@@ -159,7 +159,7 @@ namespace Game.Tests
 			Level();
 			TiranoEnemy tirano = Tirano();
 			Loop.Run(60 * 10, 1f / 60f);
-			PlayerSpawner.player.transform.position = new Vector3(10f, 0f, 0f);
+			PlayerSpawner.Momoko.transform.position = new Vector3(10f, 0f, 0f);
 			UnityEngine.Random.InitState(7);
 			Assert.Equal("TiranoStateFireSpit TiranoStateChomp TiranoStateFireSpit TiranoStateFireBreath", string.Join(" ", Picks(tirano.gameObject, TiranoStates.Idle, TiranoStates.FireBreath)));
 			float left = 99f, right = -99f;
@@ -238,7 +238,7 @@ namespace Game.Tests
 			DarumaBossEnemy daruma = Daruma();
 			Loop.Run(2);
 			Assert.Equal("DarumaBossStateIntro", State(daruma.gameObject));
-			for (int i = 0; i < 60 * 3 && !daruma.GetComponent<MoverBase>().onGround; i++) Loop.Step(1f / 60f);
+			for (int i = 0; i < 60 * 3 && !daruma.GetComponent<MoverBase>().TouchingGround; i++) Loop.Step(1f / 60f);
 			Assert.Equal(0.5f, daruma.transform.position.y, 2);	// landed on the floor
 			Kick(daruma);
 			Kick(daruma);
@@ -250,7 +250,7 @@ namespace Game.Tests
 			Assert.Equal(6f, daruma.baseStats.health);
 			Assert.Equal("DarumaBossStateJumpOut", State(daruma.gameObject));	// two thirds of its health gone: its idle takes it out
 			Loop.Run(60 * 5, 1f / 60f);
-			Assert.Equal(1, daruma.m_phaseManager.phase);
+			Assert.Equal(1, daruma.darumaBossPhaseManager.currentBossPhase);
 			Assert.True(daruma.darumaBossSpawner.enabled);
 		}
 
@@ -260,7 +260,7 @@ namespace Game.Tests
 			Level();
 			DarumaBossEnemy daruma = DarumaOnGroundIn(DarumaBossStates.jump_spin);
 			Vector3 start = daruma.transform.position;
-			float target = PlayerSpawner.player.transform.position.x;
+			float target = PlayerSpawner.Momoko.transform.position.x;
 			float top = start.y;
 			for (int i = 0; i < 60 * 4 && State(daruma.gameObject) == "DarumaBossStateAttackJumpSpin"; i++)
 			{
@@ -276,7 +276,7 @@ namespace Game.Tests
 		static DarumaBossEnemy DarumaOnGroundIn(string state)
 		{
 			DarumaBossEnemy daruma = Daruma();
-			for (int i = 0; i < 60 * 6 && !daruma.GetComponent<MoverBase>().onGround; i++) Loop.Step(1f / 60f);
+			for (int i = 0; i < 60 * 6 && !daruma.GetComponent<MoverBase>().TouchingGround; i++) Loop.Step(1f / 60f);
 			daruma.ChangeState(state);
 			return daruma;
 		}
@@ -291,7 +291,7 @@ namespace Game.Tests
 			for (int i = 0; i < 60 * 4 && State(daruma.gameObject) == "DarumaBossStateAttackCharge"; i++) Loop.Step(1f / 60f);
 			Assert.Equal("DarumaBossStateIdle", State(daruma.gameObject));
 			Assert.Equal(-2f, daruma.transform.position.x);
-			Assert.Equal(9f, PlayerSpawner.player.baseStats.health);	// it ran into the player
+			Assert.Equal(9f, PlayerSpawner.Momoko.baseStats.health);	// it ran into the player
 		}
 
 		[Fact]
@@ -304,18 +304,18 @@ namespace Game.Tests
 			{
 				Loop.Step(1f / 60f);
 				top = Mathf.Max(top, daruma.transform.position.y);
-				if (top > 1f && landedX == 0f && daruma.GetComponent<MoverBase>().onGround) landedX = daruma.transform.position.x;
+				if (top > 1f && landedX == 0f && daruma.GetComponent<MoverBase>().TouchingGround) landedX = daruma.transform.position.x;
 			}
 			Assert.Equal("DarumaBossStateIdle", State(daruma.gameObject));
 			Assert.InRange(top, 4f, 5f);	// 9 up, falling by 10 a second
 			Assert.InRange(landedX, 1f, 2f);	// 2 a second toward the player for its 1.8 s in the air
-			Assert.Null(daruma._tower._right);
+			Assert.Null(daruma.darumaBossTowerManager._right);
 
-			daruma.m_phaseManager.NextPhase();	// as its jump-out does: from phase one on, its landings raise a tower
+			daruma.darumaBossPhaseManager.NextPhase();	// as its jump-out does: from phase one on, its landings raise a tower
 			daruma.GetComponent<MoverBase>().SetPosition(new Vector2(5f, 0.5f));
 			daruma.ChangeState(DarumaBossStates.jump);
 			for (int i = 0; i < 60 * 4 && State(daruma.gameObject) == "DarumaBossStateAttackJump"; i++) Loop.Step(1f / 60f);
-			Assert.NotNull(daruma._tower._right);
+			Assert.NotNull(daruma.darumaBossTowerManager._right);
 		}
 
 		[Fact]
@@ -323,8 +323,8 @@ namespace Game.Tests
 		{
 			Level();
 			DarumaBossEnemy daruma = DarumaOnGroundIn(DarumaBossStates.idle);
-			daruma.m_phaseManager.NextPhase();
-			daruma.m_phaseManager.NextPhase();	// as its two jump-outs do
+			daruma.darumaBossPhaseManager.NextPhase();
+			daruma.darumaBossPhaseManager.NextPhase();	// as its two jump-outs do
 			daruma.darumaBossSpawner.enabled = false;	// its minion waves done, as when its big boss spawn brings it back
 			UnityEngine.Random.InitState(3);	// its idle picks a hop first
 			Assert.NotNull(WaitFor<Enemies.Enemy>(60 * 3));	// the hop's landing drops a minion
@@ -372,7 +372,7 @@ namespace Game.Tests
 			Kick(amazona);
 			Kick(amazona);
 			Assert.Equal("AmazonaStateDefeated", State(amazona.gameObject));
-			Assert.True(amazona.isDying);
+			Assert.True(amazona.Dead);
 			amazona.HitByAttack(Hit(1f), null);
 			Assert.Equal(0f, amazona.baseStats.health);	// no damage once defeated
 		}
@@ -435,7 +435,7 @@ namespace Game.Tests
 			foreach (var move in moves)
 			{
 				amazona.ChangeState(move.Item1);
-				float health = PlayerSpawner.player.baseStats.health;
+				float health = PlayerSpawner.Momoko.baseStats.health;
 				int atCentre = 0;
 				for (int i = 0; i < 60 * 10 && State(amazona.gameObject) == move.Item1; i++)
 				{
@@ -463,8 +463,8 @@ namespace Game.Tests
 				("RAmazonaStateJumpCharge", "AnchorRight", true),	// jumps to the centre, dashes on across
 				("RAmazonaStateShootJump", "AnchorLeft", false),	// shoots, then jumps across
 				("RAmazonaStateSliceCharge", "AnchorRight", false) };	// slices, then dashes across
-			Moves(amazona, () => amazona.currentAnchor, "RAmazonaStateIdle", moves, (state, health) => {
-				if (state == RAmazonaStates.ShootJump) Assert.Equal(health - 1f, PlayerSpawner.player.baseStats.health);	// her level shot met the player at the centre
+			Moves(amazona, () => amazona.destination, "RAmazonaStateIdle", moves, (state, health) => {
+				if (state == RAmazonaStates.ShootJump) Assert.Equal(health - 1f, PlayerSpawner.Momoko.baseStats.health);	// her level shot met the player at the centre
 			});
 		}
 
@@ -496,11 +496,11 @@ namespace Game.Tests
 		{
 			Level();
 			RAmazonaEnemy rAmazona = RAmazona();
-			OneIdleTimerOnHerAnchor(rAmazona, RAmazonaStates.SliceCharge, () => rAmazona.px, "RAmazonaStateIdle");
+			OneIdleTimerOnHerAnchor(rAmazona, RAmazonaStates.SliceCharge, () => rAmazona.furtherDestination, "RAmazonaStateIdle");
 			AmazonaEnemy amazona = Amazona();
-			OneIdleTimerOnHerAnchor(amazona, AmazonaStates.SliceCharge, () => amazona.targetAnchor, "AmazonaStateIdle");
+			OneIdleTimerOnHerAnchor(amazona, AmazonaStates.SliceCharge, () => amazona.nextAnchor, "AmazonaStateIdle");
 			TAmazonaEnemy tAmazona = TAmazona();
-			OneIdleTimerOnHerAnchor(tAmazona, TAmazonaStates.TAmazonaStateJumpCharge, () => tAmazona.mTargetAnchor, "TAmazonaStateIdle");
+			OneIdleTimerOnHerAnchor(tAmazona, TAmazonaStates.TAmazonaStateJumpCharge, () => tAmazona.target, "TAmazonaStateIdle");
 		}
 
 		[Fact]
@@ -508,7 +508,7 @@ namespace Game.Tests
 		{
 			Level();
 			RAmazonaEnemy amazona = RAmazona();
-			PlayerSpawner.player.transform.position = new Vector3(-4f, 0f, 0f);	// ahead of her, away from the centre she jumps from
+			PlayerSpawner.Momoko.transform.position = new Vector3(-4f, 0f, 0f);	// ahead of her, away from the centre she jumps from
 			Loop.Run(2);
 			amazona.ChangeState(RAmazonaStates.ChargeShoot);
 			Assert.NotNull(WaitFor<Projectile>(60 * 4));	// her dash, skid and jump, and the shot her shoot clip allows
@@ -516,7 +516,7 @@ namespace Game.Tests
 			Projectile[] shots = UnityEngine.Object.FindObjectsOfType<Projectile>();
 			Assert.Equal(3, shots.Length);
 			Vector3 from = amazona.swordAnchor.transform.position;
-			Vector2 aim = ((Vector2)(PlayerSpawner.player.transform.position + new Vector3(0f, 1.5f, 0f) - from)).normalized;	// 1.5 above the player
+			Vector2 aim = ((Vector2)(PlayerSpawner.Momoko.transform.position + new Vector3(0f, 1.5f, 0f) - from)).normalized;	// 1.5 above the player
 			float[] angles = Array.ConvertAll(shots, s => Vector2.Angle(aim, s.GetComponent<Rigidbody2D>().velocity));
 			Array.Sort(angles);
 			Assert.Equal(new[] { 0f, 20f, 20f }, Array.ConvertAll(angles, a => Mathf.Round(a)));
@@ -524,7 +524,7 @@ namespace Game.Tests
 			Loop.Run(10, 1f / 60f);
 			Assert.Equal(from, amazona.swordAnchor.transform.position);	// her jump holds for 0.2 s after the shot
 			Loop.Run(60, 1f / 60f);
-			Assert.Equal(9f, PlayerSpawner.player.baseStats.health);
+			Assert.Equal(9f, PlayerSpawner.Momoko.baseStats.health);
 		}
 
 		/// <summary>The shots of the boss's charge shoot at a player who stands high above her, as on a ledge: her aim is held
@@ -536,7 +536,7 @@ namespace Game.Tests
 			Projectile[] shots = new Projectile[0];
 			for (int i = 0; i < 60 * 4 && shots.Length == 0; i++)
 			{
-				PlayerSpawner.player.transform.position = boss.transform.position + new Vector3(-0.5f, above, 0f);
+				PlayerSpawner.Momoko.transform.position = boss.transform.position + new Vector3(-0.5f, above, 0f);
 				Loop.Step(1f / 60f);
 				shots = UnityEngine.Object.FindObjectsOfType<Projectile>();
 			}
@@ -568,9 +568,9 @@ namespace Game.Tests
 			var slice = WaitFor<AmazonaSlice>(60);	// her slice clip's swipe sends it
 			Assert.NotNull(slice);
 			Assert.Equal(new Vector2(-4f, 0f), slice.GetComponent<Rigidbody2D>().velocity);	// the way she faces, at the right anchor
-			Assert.True(slice.flip);
+			Assert.True(slice.mirror);
 			Loop.Run(60 + 30, 1f / 60f);
-			Assert.Equal(9f, PlayerSpawner.player.baseStats.health);
+			Assert.Equal(9f, PlayerSpawner.Momoko.baseStats.health);
 		}
 
 		static TAmazonaEnemy TAmazona() { return Amazona<TAmazonaEnemy>("TAmazona"); }
@@ -586,7 +586,7 @@ namespace Game.Tests
 			Kick(amazona);
 			Assert.Equal(3f, amazona.baseStats.health);	// the shield takes it
 
-			amazona.ChangeState(TAmazonaStates.Attack3);
+			amazona.ChangeState(TAmazonaStates.TAmazonaStateLaugh);
 			Loop.Run(30, 1f / 60f);
 			player.Pose();
 			Loop.Run(2);
@@ -606,7 +606,7 @@ namespace Game.Tests
 			Level();
 			TAmazonaEnemy amazona = TAmazona();
 			Loop.Run(60 * 2 + 20, 1f / 60f);
-			foreach (string attack in new[] { TAmazonaStates.Attack2, TAmazonaStates.Attack4, TAmazonaStates.Attack5 })
+			foreach (string attack in new[] { TAmazonaStates.TAmazonaStateGroundStab, TAmazonaStates.TAmazonaStateChargeScreen, TAmazonaStates.TAmazonaStateSliceJumpHell })
 			{
 				amazona.ChangeState(attack);
 				Loop.Run(2);
@@ -623,7 +623,7 @@ namespace Game.Tests
 			TAmazonaEnemy amazona = TAmazona();
 			Loop.Run(60 * 2 + 20, 1f / 60f);
 			// no file picks the stand shoot (TAmazonaStates names no attack for it): entered by its name
-			foreach (string attack in new[] { TAmazonaStates.TAmazonaStateStandShoot, TAmazonaStates.Attack1A, TAmazonaStates.Attack1B, TAmazonaStates.Attack0 })
+			foreach (string attack in new[] { TAmazonaStates.TAmazonaStateStandShoot, TAmazonaStates.TAmazonaStateShootJump, TAmazonaStates.TAmazonaStateJumpCharge, TAmazonaStates.TAmazonaStateSliceJump })
 			{
 				amazona.ChangeState(attack);
 				Loop.Run(30, 1f / 60f);
@@ -682,7 +682,7 @@ namespace Game.Tests
 			GameObject sprite = amazona.transform.Find("Sprite").gameObject;
 			Vector3 at = amazona.transform.position;
 
-			amazona.ChangeState(TAmazonaStates.Phase2);
+			amazona.ChangeState(TAmazonaStates.TAmazonaStateSubBoss);
 			Assert.False(sprite.activeSelf);
 			RAmazonaEnemy[] twins = UnityEngine.Object.FindObjectsOfType<RAmazonaEnemy>();
 			Assert.Equal(2, twins.Length);
@@ -694,7 +694,7 @@ namespace Game.Tests
 			Assert.Equal(at, amazona.transform.position);	// back where she vanished
 			Assert.True(twins[0] == null && twins[1] == null);
 
-			amazona.ChangeState(TAmazonaStates.Phase2);
+			amazona.ChangeState(TAmazonaStates.TAmazonaStateSubBoss);
 			TiranoEnemy tirano = UnityEngine.Object.FindObjectOfType<TiranoEnemy>();
 			Assert.Equal("TiranoStateChomp", State(tirano.gameObject));
 			Assert.Equal(240f, tirano.baseStats.health);
@@ -702,7 +702,7 @@ namespace Game.Tests
 			Assert.Equal("TAmazonaStateIdle", State(amazona.gameObject));
 			Assert.True(tirano == null);
 
-			amazona.ChangeState(TAmazonaStates.Phase2);
+			amazona.ChangeState(TAmazonaStates.TAmazonaStateSubBoss);
 			DarumaBossEnemy daruma = UnityEngine.Object.FindObjectOfType<DarumaBossEnemy>();
 			Assert.Equal("DarumaBossStateIntro", State(daruma.gameObject));
 			Assert.Equal(6.7f, daruma.transform.position.y, 3);	// dropping in from 6.2 above the centre anchor
@@ -719,7 +719,7 @@ namespace Game.Tests
 			Loop.Run(2);
 			for (int i = 0; i < 60 * 3 && State(amazona.gameObject) != "TAmazonaStateIdle"; i++) Loop.Step(1f / 60f);	// past her intro
 			player.transform.position = new Vector3(-4f, 0f, 0f);
-			amazona.ChangeState(TAmazonaStates.Attack2);	// her ground stab: its sparks go out from the slam her stab clip plays
+			amazona.ChangeState(TAmazonaStates.TAmazonaStateGroundStab);	// her ground stab: its sparks go out from the slam her stab clip plays
 			Assert.NotNull(WaitFor<TAmazonaSpark>(60 * 5));
 			TAmazonaSpark[] sparks = UnityEngine.Object.FindObjectsOfType<TAmazonaSpark>();
 			Assert.Equal(2, sparks.Length);
@@ -750,7 +750,7 @@ namespace Game.Tests
 
 			player.Pose();
 			Loop.Run(2);
-			Assert.True(akiho.busy && akiho.fightFinished);
+			Assert.True(akiho.busy && akiho.busy);
 			Loop.Run(60, 1f / 60f);
 			Assert.Equal(-7.75f, view.transform.position.x, 3);	// on him
 			Assert.Null(UnityEngine.Object.FindObjectOfType<ScreenFader>());
@@ -884,7 +884,7 @@ namespace Game.Tests
 			for (int i = 0; i < 200 && kicks < most && foe != null; i++)
 			{
 				float dx = foe.transform.position.x - player.transform.position.x;
-				if (Mathf.Abs(dx) > 1.2f || player.Looker.GetLookDirection() != Math.Sign(dx))
+				if (Mathf.Abs(dx) > 1.2f || player.LookerBase.GetLookDirection() != Math.Sign(dx))
 				{
 					Press(dx < 0f ? KeyCode.LeftArrow : KeyCode.RightArrow, Mathf.Abs(dx) > 1.2f ? 5 : 1);
 					continue;
@@ -1131,7 +1131,7 @@ namespace Game.Tests
 			Loop.Run(10, 1f / 60f);	// its rush state runs its aim as well as its move, twice a step
 			Assert.True(anim.GetBool("Homing"));
 			Assert.Equal(-2, anim.GetInteger("Horizontal"));	// the player is level with it
-			Assert.Equal(-1, bot.ahk.GetLookDirection());	// to its left
+			Assert.Equal(-1, bot.LookerBase.GetLookDirection());	// to its left
 			Loop.Run(60 * 3, 1f / 60f);	// its first shot went the way it faced before it aimed; the next goes at the player
 			Assert.Equal(9f, player.baseStats.health);
 		}
@@ -1155,7 +1155,7 @@ namespace Game.Tests
 			Assert.True(Debug.Errors.Count == 0, string.Join("\n", Debug.Errors));
 			Assert.InRange(mozu.moveSpeed, 1f, 3.9f);
 			Assert.True(mozu.transform.position.x < 4f);	// swooping toward the player
-			Assert.Equal(-1, mozu.ahk.GetLookDirection());
+			Assert.Equal(-1, mozu.LookerBase.GetLookDirection());
 		}
 
 		[Fact]
@@ -1171,7 +1171,7 @@ namespace Game.Tests
 				Loop.Step(1f / 60f);
 				Enemies.Enemy[] minions = UnityEngine.Object.FindObjectsOfType<Enemies.Enemy>();
 				Assert.True(minions.Length <= 1, minions.Length + " at once");
-				if (minions.Length == 1 && minions[0].motion == Enemies.Enemy.MotionType.Jumper)	// hopping after its entry
+				if (minions.Length == 1 && minions[0].m_motionType == Enemies.Enemy.MotionType.Jumper)	// hopping after its entry
 				{
 					minions[0].HitByAttack(Hit(5f), null);
 					beaten++;
@@ -1182,7 +1182,7 @@ namespace Game.Tests
 			DarumaBossEnemy daruma = UnityEngine.Object.FindObjectOfType<DarumaBossEnemy>();
 			Assert.Equal(new Vector3(7f, 11f, 0f), daruma.transform.position);	// the boss comes in above the arena
 			Assert.Equal("HoopPassThrough", daruma.transform.Find("sprite/BaseCollider").tag);
-			for (int i = 0; i < 60 * 6 && !daruma.GetComponent<MoverBase>().onGround; i++) Loop.Step(1f / 60f);
+			for (int i = 0; i < 60 * 6 && !daruma.GetComponent<MoverBase>().TouchingGround; i++) Loop.Step(1f / 60f);
 			Assert.Equal(0.5f, daruma.transform.position.y, 2);	// and drops in onto the floor
 			Assert.Equal("DarumaBossStateIntro", State(daruma.gameObject));
 		}
@@ -1261,7 +1261,7 @@ namespace Game.Tests
 			Assert.True(shot.transform.position.x < x - 0.5f);	// her velocity carries it: the shot's mover does not steer it
 			Loop.Run(60, 1f / 60f);
 			Assert.True(shot == null);
-			Assert.Equal(9f, PlayerSpawner.player.baseStats.health);
+			Assert.Equal(9f, PlayerSpawner.Momoko.baseStats.health);
 		}
 
 		[Fact]
@@ -1283,20 +1283,20 @@ namespace Game.Tests
 		{
 			Level();
 			AmazonaEnemy amazona = Amazona();
-			PlayerSpawner.player.transform.position = new Vector3(-4f, 0f, 0f);	// ahead of her, away from the centre she jumps from
+			PlayerSpawner.Momoko.transform.position = new Vector3(-4f, 0f, 0f);	// ahead of her, away from the centre she jumps from
 			Loop.Run(2);
 			amazona.ChangeState(AmazonaStates.ChargeShoot);
 			Projectile shot = WaitFor<Projectile>(60 * 4);	// her dash, skid and jump, and the shot her shoot clip allows
 			Assert.True(amazona.transform.position.y > 0.55f);	// from her leap
-			Vector3 from = amazona.firePoint.position;
-			Vector2 aim = ((Vector2)(PlayerSpawner.player.transform.position + new Vector3(0f, 1.5f, 0f) - from)).normalized;	// 1.5 above the player
+			Vector3 from = amazona.projectileSpawnPoint.position;
+			Vector2 aim = ((Vector2)(PlayerSpawner.Momoko.transform.position + new Vector3(0f, 1.5f, 0f) - from)).normalized;	// 1.5 above the player
 			Assert.Equal(0f, Vector2.Angle(aim, shot.GetComponent<Rigidbody2D>().velocity), 1);
 			Assert.Equal(10f, shot.GetComponent<Rigidbody2D>().velocity.magnitude, 3);
 			Loop.Run(10, 1f / 60f);
-			Assert.Equal(from, amazona.firePoint.position);	// her jump holds for 0.2 s after the shot
+			Assert.Equal(from, amazona.projectileSpawnPoint.position);	// her jump holds for 0.2 s after the shot
 			Loop.Run(60, 1f / 60f);
 			Assert.True(shot == null);
-			Assert.Equal(9f, PlayerSpawner.player.baseStats.health);
+			Assert.Equal(9f, PlayerSpawner.Momoko.baseStats.health);
 		}
 
 		[Fact]
@@ -1310,7 +1310,7 @@ namespace Game.Tests
 			Assert.Equal(new Vector2(-10f, 0f), missile.GetComponent<Rigidbody2D>().velocity);	// she faces left at the right anchor
 			Loop.Run(60, 1f / 60f);
 			Assert.True(missile == null);
-			Assert.Equal(9f, PlayerSpawner.player.baseStats.health);
+			Assert.Equal(9f, PlayerSpawner.Momoko.baseStats.health);
 		}
 	}
 }

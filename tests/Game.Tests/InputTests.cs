@@ -85,14 +85,14 @@ namespace Game.Tests
 		public void MenuPausesPlayerActionsButNotTheMenuCommands()
 		{
 			Restart();
-			MomoInput.isMenuOpen = true;
+			MomoInput._suspended = true;
 			Hold(KeyCode.Escape);
 			Assert.True(MomoInput.GetCancel());
 			Input.ReleaseAll();
 			Hold(KeyCode.X);
 			Assert.False(MomoInput.GetActionStart(Players.One, InputAction.Jump));
 			Assert.True(cInput.GetButtonDown("ConfirmA"));
-			MomoInput.isMenuOpen = false;
+			MomoInput._suspended = false;
 			Assert.True(MomoInput.GetActionStart(Players.One, InputAction.Jump));
 		}
 
@@ -120,7 +120,7 @@ namespace Game.Tests
 		public void KeyboardAssignmentReadsTheKeyboardPreset()
 		{
 			Restart();
-			PlayerInputSettings settings = MomoInput.battleControllers[1];
+			PlayerInputSettings settings = MomoInput.playerControls[1];
 			settings.AssignInput(255, Players.Two, false);
 			Assert.Equal(ControllerType.Keyboard, settings.controllerType);
 			Assert.Equal(2, settings.id);

@@ -182,13 +182,13 @@ namespace Game.Tests
 			SaveManager.Save("Tokens", 9);
 			SaveManager.WriteToDisk();
 			MainMenu menu = BootToMainMenu();
-			Assert.True(GameInfo.levelSelectUnlocked);
+			Assert.True(GameInfo.updatedScreen);
 			for (int i = 0; i < 3; i++) Press(KeyCode.DownArrow);
 			Assert.Equal("MenuWindow/CreditsButton", Selected(menu));
 			Press(KeyCode.Return);
 			Assert.Equal("YesNoPrompt/ConfirmButton", Selected(menu));
 			Press(KeyCode.Return);
-			Assert.False(GameInfo.levelSelectUnlocked);
+			Assert.False(GameInfo.updatedScreen);
 			Assert.Equal(4, GameInfo.tokenCount);
 			Assert.Equal("X", cInput.GetText("Jump1", 2));
 			// The explosion and fades take five seconds, then the game starts over.
@@ -209,13 +209,13 @@ namespace Game.Tests
 			Assert.True(window.isOpen);
 			// The key that claims a device does not press Ready.
 			Press(KeyCode.Return);
-			Assert.Equal(ControllerType.Keyboard, MomoInput.battleControllers[0].controllerType);
+			Assert.Equal(ControllerType.Keyboard, MomoInput.playerControls[0].controllerType);
 			// The keyboard is taken: another key does not make player two.
 			Press(KeyCode.M);
 			Assert.False(window.animators[1].GetBool("Ready"));
 			Press(KeyCode.Joystick1Button0);
 			Assert.True(window.animators[1].GetBool("Ready"));
-			Assert.Equal(ControllerType.Xbox360, MomoInput.battleControllers[1].controllerType);
+			Assert.Equal(ControllerType.Xbox360, MomoInput.playerControls[1].controllerType);
 			Loop.Step();
 			Assert.Equal("InputAssignmentWindow/ReadyButton", Selected(menu));
 			Press(KeyCode.Return);
@@ -255,17 +255,17 @@ namespace Game.Tests
 		[Fact]
 		public void VolumesMoveWithTheArrowsAndAreReadBackAtTheNextStart()
 		{
-			MusicPlayer.playerMusicVolume = 0.5f;
-			SoundPlayer.playerSoundVolume = 0.5f;
+			MusicPlayer.volume = 0.5f;
+			SoundPlayer.volume = 0.5f;
 			MainMenu menu = OpenSoundAndVideo();
 			Assert.Equal("OptionsSoundandVideo/MusicSliderButton", Selected(menu));
 			// Held arrows move a volume 0.005 a frame.
 			Press(KeyCode.RightArrow, 20);
-			Assert.Equal(0.6f, MusicPlayer.playerMusicVolume, 3);
+			Assert.Equal(0.6f, MusicPlayer.volume, 3);
 			Press(KeyCode.UpArrow);
 			Assert.Equal("OptionsSoundandVideo/SoundSliderButton", Selected(menu));
 			Press(KeyCode.LeftArrow, 40);
-			Assert.Equal(0.3f, SoundPlayer.playerSoundVolume, 3);
+			Assert.Equal(0.3f, SoundPlayer.volume, 3);
 			Press(KeyCode.Escape);
 			Assert.Equal("OptionsWindow", ((UIWindow)menu.activeWindow).ID);
 
@@ -278,7 +278,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheMusicVolumeNubDragsAlongItsTrack()
 		{
-			MusicPlayer.playerMusicVolume = 0.5f;
+			MusicPlayer.volume = 0.5f;
 			MainMenu menu = OpenSoundAndVideo();
 			UIScrollbar bar = (UIScrollbar)((UIWindow)menu.activeWindow).GetValue("MusicVolumeScroller");
 			Input.SetMouse(GameUI.display.WorldToScreenPoint(bar.nub.transform.position));
@@ -288,7 +288,7 @@ namespace Game.Tests
 			Loop.Run(2);
 			Input.SetKey(KeyCode.Mouse0, false);
 			Loop.Step();
-			Assert.Equal(1f, MusicPlayer.playerMusicVolume, 3);
+			Assert.Equal(1f, MusicPlayer.volume, 3);
 			Assert.Equal(bar.end.position, bar.nub.transform.position);
 		}
 

@@ -11,7 +11,7 @@ namespace Game.Tests
 		internal static PlayerController Spawn(byte players = 1)
 		{
 			MomoInput.Init();
-			MomoInput.isMenuOpen = false;	// a menu of an earlier test may have left input suspended
+			MomoInput._suspended = false;	// a menu of an earlier test may have left input suspended
 			GameInfo.SetCurrentMode(0);	// from the menu, as a new game starts
 			GameInfo.SetCurrentMode(players);
 			var ground = new GameObject("Ground");
@@ -35,18 +35,18 @@ namespace Game.Tests
 
 			new GameObject("Players").AddComponent<PlayerSpawner>();
 			Loop.Run(2);
-			return PlayerSpawner.player;
+			return PlayerSpawner.Momoko;
 		}
 
 		[Fact]
 		public void PlayerRunsAndJumpsByInput()
 		{
 			PlayerController player = Spawn();
-			Assert.True(player.movement.TouchingGround);
+			Assert.True(player.MoverBase.TouchingGround);
 
 			Press(KeyCode.RightArrow, 30);
 			Assert.True(player.transform.position.x > 0.5f);
-			Assert.Equal(1, player.Looker.GetLookDirection());
+			Assert.Equal(1, player.LookerBase.GetLookDirection());
 
 			float top = 0f;
 			Input.SetKey(KeyCode.X, true);
@@ -67,9 +67,9 @@ namespace Game.Tests
 		public void CoopSpawnsBothPlayers()
 		{
 			Spawn(2);
-			Assert.NotNull(PlayerSpawner.player2);
-			Assert.False(PlayerSpawner.player2.isMomoko);
-			Assert.Equal(Players.Two, PlayerSpawner.player2.playerID);
+			Assert.NotNull(PlayerSpawner.MomoMom);
+			Assert.False(PlayerSpawner.MomoMom.isMomoko);
+			Assert.Equal(Players.Two, PlayerSpawner.MomoMom.playerID);
 		}
 
 		/// <summary>The hover enemy's prefab, placed at x.</summary>
@@ -115,7 +115,7 @@ namespace Game.Tests
 			Loop.Run(40);
 			player.HitByAttack(hit);
 			Loop.Run(2);
-			Assert.True(player.isDead);
+			Assert.True(player.Dead);
 			Assert.Equal(1, deaths);
 
 			float x = player.transform.position.x;
@@ -144,7 +144,7 @@ namespace Game.Tests
 		{
 			PlayerController player = Spawn();
 			WonderHoop hoop = PlayerProjectile.SpawnHoop(Players.One);
-			hoop.owner = Players.One;
+			hoop.enteredPlayer = Players.One;
 			player.hoop = hoop;
 			player.SetPlayerForm(PlayerForms.WONDER_MOMO, false);
 			Loop.Run(2);
@@ -178,7 +178,7 @@ namespace Game.Tests
 			Loop.Run(40);
 			Assert.Equal(tokens + 1, GameInfo.tokenCount);
 			Assert.Equal((tokens + 1).ToString(), Window("TokenInfo").transform.Find("TokenText").GetComponent<TextMesh>().text);
-			Assert.Equal(10f, player.wonderMeter);
+			Assert.Equal(10f, player.wonder);
 			Assert.Equal(0.1f, (float)Window("PlayerInfo").GetValue("WonderDisplay").GetValue(), 3);
 			Assert.Null(Object.FindObjectOfType<PickupBase>());
 		}
@@ -250,19 +250,19 @@ namespace Game.Tests
 			Assert.True(GameUI.instance.IsWindowOpen("GameOverWindow"));
 
 			Press(KeyCode.X);
-			Assert.True(player.isDead);	// no credit yet
+			Assert.True(player.Dead);	// no credit yet
 			Press(KeyCode.Space);	// a token becomes a credit
-			Assert.Equal(1, GameInfo.credits);
+			Assert.Equal(1, GameInfo.creditCount);
 			Press(KeyCode.X);
 			Loop.Run(3);
-			Assert.False(player.isDead);
-			Assert.Equal(0, GameInfo.credits);
+			Assert.False(player.Dead);
+			Assert.Equal(0, GameInfo.creditCount);
 			Assert.False(GameUI.instance.IsWindowOpen("GameOverWindow"));
 
 			player.HitByAttack(fatal);
 			Loop.Run(70);
 			Press(KeyCode.X);
-			Assert.True(player.isDead);	// no credit left
+			Assert.True(player.Dead);	// no credit left
 			Loop.Run(300, 0.1f);
 			Assert.Equal("Menu", Application.loadedLevelName);
 		}
@@ -288,7 +288,7 @@ namespace Game.Tests
 			player.SetHealth(1f);
 			player.transform.position = new Vector3(120f, 0f, 0f);
 			Loop.Run(150);
-			Assert.True(player.isDead);
+			Assert.True(player.Dead);
 			Assert.True(GameUI.instance.IsWindowOpen("GameOverWindow"));
 		}
 
@@ -340,7 +340,7 @@ namespace Game.Tests
 			Assert.True(Debug.Errors.Count == 0, string.Join("\n", Debug.Errors));
 			spawner.InitializePlayers();
 			Loop.Run(2);
-			PlayerController player = PlayerSpawner.player;
+			PlayerController player = PlayerSpawner.Momoko;
 			player.HitByAttack(new Attack { attackStats = new AttackStats { damage = 4f } });
 			Loop.Run(2);
 			Assert.Equal(6f, player.baseStats.health);
@@ -349,7 +349,7 @@ namespace Game.Tests
 			Loop.Step();
 			new GameObject("Players").AddComponent<PlayerSpawner>();
 			Loop.Run(2);
-			Assert.Equal(6f, PlayerSpawner.player.baseStats.health);
+			Assert.Equal(6f, PlayerSpawner.Momoko.baseStats.health);
 		}
 	}
 }

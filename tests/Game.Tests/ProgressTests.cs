@@ -38,12 +38,12 @@ namespace Game.Tests
 			GameInfo.Save();
 			GameInfo.SetTokensAndCredits(0, 0);
 			Restart();
-			Assert.Equal(2, GameInfo.Tokens);
-			Assert.Equal(1, GameInfo.Credits);
-			Assert.True(GameInfo.levelSelectUnlocked);
+			Assert.Equal(2, GameInfo.tokenCount);
+			Assert.Equal(1, GameInfo.creditCount);
+			Assert.True(GameInfo.updatedScreen);
 			GameInfo.LoadAudioSettings();
-			Assert.Equal(0.25f, MusicPlayer.bgmVolume);
-			Assert.Equal(0.5f, SoundPlayer.sfxVolume);
+			Assert.Equal(0.25f, MusicPlayer.volume);
+			Assert.Equal(0.5f, SoundPlayer.volume);
 		}
 
 		[Fact]
@@ -52,11 +52,11 @@ namespace Game.Tests
 			GameInfo.SetTokensAndCredits(3, 9);
 			Assert.False(GameInfo.UseToken());
 			Assert.True(GameInfo.UseCredit());
-			Assert.Equal(8, GameInfo.Credits);
+			Assert.Equal(8, GameInfo.creditCount);
 			GameInfo.SetTokensAndCredits(0, 0);
 			GameInfo.Save();
 			Restart();
-			Assert.Equal(4, GameInfo.Tokens);
+			Assert.Equal(4, GameInfo.tokenCount);
 			Assert.False(GameInfo.UseCredit());
 		}
 
@@ -65,9 +65,9 @@ namespace Game.Tests
 		{
 			SaveManager.Clear();
 			Restart();
-			Assert.Equal(4, GameInfo.Tokens);
-			Assert.Equal(0, GameInfo.Credits);
-			Assert.False(GameInfo.levelSelectUnlocked);
+			Assert.Equal(4, GameInfo.tokenCount);
+			Assert.Equal(0, GameInfo.creditCount);
+			Assert.False(GameInfo.updatedScreen);
 			Assert.Equal(0, GameCollection.GetNumCollections(GameCollection.CollectionType.Art));
 		}
 	}

@@ -230,7 +230,7 @@ namespace Game.Tests
 			graphic._width = 8f;
 			graphic._height = 2f;
 			graphic._inside = new Vector4(0.25f, 0f, 0.25f, 0f);
-			graphic.uvs = new Vector4(0.5f, 0f, 0.5f, 0f);
+			graphic.border = new Vector4(0.5f, 0f, 0.5f, 0f);
 			Mesh mesh = graphic.GetComponent<MeshFilter>().mesh;
 			Assert.Equal(16, mesh.vertices.Length);
 			Assert.Equal(54, mesh.triangles.Length);

@@ -113,7 +113,7 @@ namespace Game.Tests
 			Loop.Run(240);
 			Assert.True(list.IsFinished);
 			Assert.Equal(2f, player.transform.position.x, 2);
-			Assert.Equal(-1, player.Looker.GetLookDirection());
+			Assert.Equal(-1, player.LookerBase.GetLookDirection());
 			Assert.False(player.transform.GetChild(0).renderer.enabled);
 			Assert.Equal(2.5f, player.baseStats.health);
 
@@ -122,7 +122,7 @@ namespace Game.Tests
 				new EventList.ScriptedEvent { eventType = TypeOf<PlayerFaceDirection>(), duration = 1 });
 			Loop.Run(2);
 			Assert.True(list.IsFinished);	// the heal reports its end, so the event after it runs
-			Assert.Equal(1, player.Looker.GetLookDirection());
+			Assert.Equal(1, player.LookerBase.GetLookDirection());
 			Assert.Equal(3.5f, player.baseStats.health);
 		}
 
@@ -352,12 +352,12 @@ namespace Game.Tests
 			target.position = new Vector3(10f, 0f, 0f);
 			Loop.Run(30);
 			Assert.InRange(camera.transform.position.x, 10f, 11f);
-			Assert.Equal(camera.transform.position.x, camera.cameraPos.x, 3);
+			Assert.Equal(camera.transform.position.x, camera.cameraCenterPoint.x, 3);
 
 			target.position = new Vector3(100f, 0f, 0f);
 			Loop.Run(60);
 			Assert.Equal(camera.maxX, camera.transform.position.x, 3);
-			Assert.Equal(30f - camera.cameraHalfWidth, camera.maxX, 3);
+			Assert.Equal(30f - camera.halfWidth, camera.maxX, 3);
 		}
 
 		[Fact]
@@ -393,7 +393,7 @@ namespace Game.Tests
 			Loop.Run(2);
 			Vector3 rest = camera.transform.position;
 			bool done = false;
-			GameCamera.Instance.ShakeScreen(0.5f, 20f, () => done = true);
+			GameCamera.instance.ShakeScreen(0.5f, 20f, () => done = true);
 			bool moved = false;
 			for (int i = 0; i < 25; i++) { Loop.Step(); moved |= camera.transform.position != rest; }
 			Assert.True(moved);
@@ -490,7 +490,7 @@ namespace Game.Tests
 			SoundPlayer.LoadShared();
 			SoundPlayer.LoadLevel();
 			Timer.AttachToLateUpdate(SoundPlayer.PlayBuffer, true);
-			SoundPlayer.playerSoundVolume = 0.5f;
+			SoundPlayer.volume = 0.5f;
 			CTSounds.PlaySound(CTSounds.Actions.Shoot);
 			CTSounds.PlaySound(CTSounds.Actions.Shoot, Vector3.right);
 			Assert.True(SoundPlayer.IsSoundQueued("Enemy_CrystalTower_shoot"));
@@ -509,7 +509,7 @@ namespace Game.Tests
 		public void StageCameraFollowsPlayerOneAndCutsToPlayerTwoWhenItTransforms()
 		{
 			PlayerTests.Spawn(2);
-			PlayerController one = PlayerSpawner.PlayerOne, two = PlayerSpawner.PlayerTwo;
+			PlayerController one = PlayerSpawner.Momoko, two = PlayerSpawner.MomoMom;
 			one.transform.position = new Vector3(-3f, 0f, 0f);
 			two.transform.position = new Vector3(4f, 0f, 0f);
 			GameObject go = new GameObject("Stage Camera");
@@ -518,14 +518,14 @@ namespace Game.Tests
 			go.AddComponent<StageCamera>().bossLevel = false;
 			go.SetActive(true);
 			Loop.Run(60);
-			Assert.Equal(-3f + 0.25f * one.Looker.GetLookDirection(), go.transform.position.x, 2);
+			Assert.Equal(-3f + 0.25f * one.LookerBase.GetLookDirection(), go.transform.position.x, 2);
 			Assert.Equal(-1f, go.transform.position.z, 2);
 
-			PlayerSpawner.play.SetEvent(Players.Two, PlayerMessages.Transformed);
+			PlayerSpawner._instance.SetEvent(Players.Two, PlayerMessages.Transformed);
 			Loop.Run(3);
 			Assert.InRange(go.transform.position.x, -2.9f, 3f);
 			Loop.Run(60);
-			Assert.Equal(4f + 0.25f * two.Looker.GetLookDirection(), go.transform.position.x, 2);
+			Assert.Equal(4f + 0.25f * two.LookerBase.GetLookDirection(), go.transform.position.x, 2);
 		}
 
 		[Fact]

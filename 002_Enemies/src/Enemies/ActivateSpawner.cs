@@ -15,7 +15,7 @@ namespace Enemies
 				EnemySpawner spawner = spawnerObj.GetComponent<EnemySpawner>();
 				// Objects tagged "Spawner" without the component are skipped; several spawners may
 				// share one index.
-				if (spawner != null && spawner.index == ValueInt)
+				if (spawner != null && spawner.index == Priority)
 				{
 					spawner.SpawnEnemy();
 				}

@@ -47,22 +47,22 @@ namespace Enemies
                 Instantiate(blockEffects, pos, Quaternion.identity);
             }
 
-            bqy.SetTrigger("Block");
+            animatorBase.SetTrigger("Block");
             // ࢸ suppresses repeat sounds for 0.5 seconds; a hit sound already queued also skips
             // the block sound.
             if (!ࢸ)
             {
                 bool playSound = true;
-                for (int i = 0; i < ࠁ.hitSounds.Length; i++)
+                for (int i = 0; i < m_voiceSet.hitSounds.Length; i++)
                 {
-                    if (SoundPlayer.IsSoundQueued(ࠁ.hitSounds[i]))
+                    if (SoundPlayer.IsSoundQueued(m_voiceSet.hitSounds[i]))
                     {
                         playSound = false;
                         break;
                     }
                 }
                 if (playSound)
-                    ࠁ.PlayMisc();
+                    m_voiceSet.PlayMisc();
             }
             ࢸ = true;
             // Each block starts a new timer, so an earlier timer can clear the flag before the
@@ -78,7 +78,7 @@ namespace Enemies
             // The counter waits retaliateTime, 0.3 seconds by default, before forcing the third
             // override state and the first attack.
             yield return new WaitForSeconds(retaliateTime);
-            SetOverrideState(ࠒ[2]);
+            SetOverrideState(m_enemyStates[2]);
             Attack(attacks[0]);
         }
 
@@ -111,7 +111,7 @@ namespace Enemies
                 // Range with ints excludes the max, so this yields 0 or 1, matching High and Low.
                 blockMode = (BlockMode)mode;
             }
-            bqy.SetBool("High", blockMode == BlockMode.High);
+            animatorBase.SetBool("High", blockMode == BlockMode.High);
         }
     }
 }

@@ -18,17 +18,17 @@ namespace Enemies
             if (homingTimer >= 0.5)
             {
                 homingTimer -= 0.5f;
-                bqy.SetBool("Homing", true);
+                animatorBase.SetBool("Homing", true);
                 int horizontal = 0;
-                Vector2 target = PlayerSpawner.GetClosestPlayer(transform.position).ࡰ.baseCollider.center;
+                Vector2 target = PlayerSpawner.GetClosestPlayer(transform.position).MoverBase.baseCollider.center;
                 Vector2 dir = ((Vector2)projectileSpawnPoint.position - target).normalized;
                 float f = Vector2.Dot(Vector2.right, dir);
                 // Always zero or negative: a mostly horizontal aim (|f| near 1) gives -2, mostly
                 // vertical gives 0, diagonal gives -1.
                 horizontal = -Mathf.Abs(Mathf.RoundToInt(f * 2));
 
-                bqy.SetInt("Horizontal", horizontal);
-                ahk.SetLookDirection(Math.Sign(target.x - projectileSpawnPoint.position.x));
+                animatorBase.SetInt("Horizontal", horizontal);
+                lookerBase.SetLookDirection(Math.Sign(target.x - projectileSpawnPoint.position.x));
             }
         }
     }

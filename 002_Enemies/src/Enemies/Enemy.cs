@@ -124,49 +124,11 @@ namespace Enemies
 						this.currentState = this.m_enemyStates[state].ToString();
 						return this.m_enemyStates[state];
 					}
-					return this.m_enemyStates[(int)this.m_state];
+					return this.m_enemyStates[(int)this.eState];
 				}
 			}
 		}
 
-		// Other names the enemy files and spawners use for the members above and the
-		// MobileEntity components.
-		public LookerBase m_actor { get { return lookerBase; } }
-		public LookerBase ahk { get { return lookerBase; } }
-		public AutoWalker m_mover { get { return walker; } }
-		public AutoWalker mover { get { return walker; } }
-		public AutoWalker myMovement { get { return walker; } }
-		public AutoWalker behavior { get { return walker; } }
-		public AutoWalker ࢢ { get { return walker; } }
-		public MoverBase m_physicsCharacter { get { return moverBase; } }
-		public MoverBase physicsCharacter { get { return moverBase; } }
-		public MoverBase movement { get { return moverBase; } }
-		public MoverBase ࡰ { get { return moverBase; } }
-		public MoverBase ahj { get { return moverBase; } }
-		public AnimatorBase m_animator { get { return animatorBase; } }
-		public AnimatorBase m_animator2 { get { return animatorBase; } }
-		public AnimatorBase bqy { get { return animatorBase; } }
-		public AnimatorBase ahi { get { return animatorBase; } }
-		public ProjectilePatternSpawner m_projectilePatternSpawner { get { return ProjectileSpawner; } }
-		public MobileEntity.EntityState m_state { get { return eState; } set { eState = value; } }
-		internal EnemyState bps { get { return stateOverride; } set { stateOverride = value; } }
-		internal EnemyState patrol { get { return stateOverride; } set { stateOverride = value; } }
-		internal EnemyState[] ࠒ { get { return m_enemyStates; } }
-		public MotionType motionType { get { return m_motionType; } set { m_motionType = value; } }
-		public MotionType motion { get { return m_motionType; } set { m_motionType = value; } }
-		public MotionType ࡼ { get { return m_motionType; } }
-		public AnimationCurve motionCurve { get { return m_floatCurve; } set { m_floatCurve = value; } }
-		public AnimationCurve ࡽ { get { return m_floatCurve; } }
-		public DropTypes drop_type { get { return m_dropType; } set { m_dropType = value; } }
-		public DropTypes ࡖ { get { return m_dropType; } }
-		public bool randomizeMovement { get { return m_randomTransition; } set { m_randomTransition = value; } }
-		public EntitySounds oq { get { return m_entitySounds; } }
-		public VoiceSet ࠁ { get { return m_voiceSet; } }
-		public EntityEffects ࢨ { get { return m_entityEffects; } }
-		public EnemyStateNode[] ࢲ { get { return stateTransitions; } }
-		public int ࢼ { get { return stateIndex; } }
-		public float ࠊ { get { return m_state_timer; } }
-		public Vector2 os { get { return m_motionOffset; } }
 		public bool isFacingLeft { get { return lookerBase.IsLookingLeft(); } set { lookerBase.SetLookDirection(value ? -1 : 1); } }
 
 		// Speed ramp over a jump's progress (AutoWalker), keyed 0 to 1.
@@ -183,14 +145,14 @@ namespace Enemies
 		//
 		public virtual void SetMovePosition(Vector2 position)
 		{
-			m_mover.SetDestination(this.transform.position, position, SetBehaviour);
+			walker.SetDestination(this.transform.position, position, SetBehaviour);
 		}
 
 		protected override void Awake()
 		{
 			// Hard mode doubles max health before base Awake runs, so the base setup sees the
 			// doubled value.
-			if (GameInfo.isHardMode)
+			if (GameInfo.hardEnemies)
 			{
 				this.baseStats.maxHealth *= 2.0f;
 			}
@@ -214,9 +176,9 @@ namespace Enemies
 			base.Start();
 			// Enemies take hits through a trigger collider, with gravity off and no rotation;
 			// movement is driven by the mover.
-			this.m_physicsCharacter.baseCollider.GetComponent<Collider2D>().isTrigger = true;
-			this.m_physicsCharacter.rigidbody2d.gravityScale = 0.0f;
-			this.m_physicsCharacter.rigidbody2d.fixedAngle = true;
+			this.moverBase.baseCollider.GetComponent<Collider2D>().isTrigger = true;
+			this.moverBase.MoverTransform.gravityScale = 0.0f;
+			this.moverBase.MoverTransform.fixedAngle = true;
 			// The offset is applied after Awake recorded m_startPosition, so patrol and hover
 			// enemies are moved back to their start point below.
 			this.transform.position += (Vector3)this.m_motionOffset;
@@ -228,13 +190,13 @@ namespace Enemies
 				this.SetBehaviour();
 			}
 			
-			m_mover.AddJumpFXCallback(DoJumpFX);
+			walker.AddJumpFXCallback(DoJumpFX);
 		}
 
 		public override void TriggerAttack(string attackName, Entity launcher)
 		{
 			// A patrolling enemy that is airborne while moving ignores attack triggers.
-			if (m_motionType == MotionType.Patrol && m_physicsCharacter.onGround == false
+			if (m_motionType == MotionType.Patrol && moverBase.TouchingGround == false
 				&& this.enemyState is EnemyMove)
 			{
 				return;
@@ -251,7 +213,7 @@ namespace Enemies
 			// Faces the launcher before attacking; Sign returns 0 when both are at the same x.
 			dir = Math.Sign(pos.x - this.transform.position.x);
 
-			m_actor.SetLookDirection(dir);
+			lookerBase.SetLookDirection(dir);
 
 			base.TriggerAttack(attackName, launcher);
 		}
@@ -262,9 +224,9 @@ namespace Enemies
             // because it is not turned around here.
             if (m_preRendered)
             {
-                Vector3 pos = PlayerSpawner.GetClosestPlayer(transform.position).m_physicsCharacter.baseCollider.center;
+                Vector3 pos = PlayerSpawner.GetClosestPlayer(transform.position).MoverBase.baseCollider.center;
                 float dir = Math.Sign(pos.x - this.transform.position.x);
-                if (dir != m_actor.GetLookDirection())
+                if (dir != lookerBase.GetLookDirection())
                 {
                     return;
                 }
@@ -278,9 +240,9 @@ namespace Enemies
 				this.enemyState.Enter();
 			}
 
-			if (this.m_animator)
+			if (this.animatorBase)
 			{
-				this.m_animator.SetTrigger("Attacking");
+				this.animatorBase.SetTrigger("Attacking");
 			}
 
 			this.m_voiceSet.PlayAttack();
@@ -308,7 +270,7 @@ namespace Enemies
 						// Patrol points are pulled inward by half the collider width so the body
 						// stays inside the patrol range. Example: distance 0.5 and width 0.4 give
 						// points 0.3 either side of the spawn.
-						float x = this.physicsCharacter.baseCollider.bounds.width / 2.0f;
+						float x = this.moverBase.baseCollider.bounds.width / 2.0f;
 
 						this.patrolPosition1 = this.transform.position - Vector3.right * (patrolDistance - x);
 						this.patrolPosition2 = this.transform.position + Vector3.right * (patrolDistance - x);
@@ -398,12 +360,12 @@ namespace Enemies
 
 		public virtual void AdvancePatrol()
 		{
-            if (m_mover.m_jumping)
+            if (walker.IsWalking)
             {
                 return;
             }
 
-			float x = this.m_physicsCharacter.baseCollider.bounds.width / 2.0f;
+			float x = this.moverBase.baseCollider.bounds.width / 2.0f;
 
 			m_patrolCount++;
 
@@ -448,12 +410,12 @@ namespace Enemies
 			}
 
 			// Starts from the last position the walker produced, not from transform.position.
-			m_mover.SetDestination(m_newPosition, position, SetBehaviour);
+			walker.SetDestination(m_newPosition, position, SetBehaviour);
 		}
 
 		public virtual void AdvanceKamikaze()
 		{
-            if (m_mover.m_jumping)
+            if (walker.IsWalking)
             {
                 return;
             }
@@ -472,14 +434,14 @@ namespace Enemies
 			{
 				position = playerPos - (thisPos - playerPos).normalized * 1.2f;
 			}
-			m_mover.SetDestination(transform.position, position, SetBehaviour);
+			walker.SetDestination(transform.position, position, SetBehaviour);
 		}
 
 		private void HandleJumpEnd()
 		{
 			// Only bodies heavier than 10 mass shake the camera. Example: mass 25 gives a shake
 			// strength of 2.5.
-			float num = this.m_physicsCharacter.rigidbody2d.mass / 10.0f;
+			float num = this.moverBase.MoverTransform.mass / 10.0f;
 			if (num > 1.0f)
 			{
 				GameCamera.GetSingletonInstance().ShakeScreen(0.5f, num, null);
@@ -489,7 +451,7 @@ namespace Enemies
 			// Snaps the body 0.1 below the path height so the ground raycast detects ground on
 			// landing.
 			Vector2 pos = new Vector2(this.transform.position.x, pathHeight - 0.1f);
-			this.m_physicsCharacter.SetPosition(pos);
+			this.moverBase.SetPosition(pos);
 
 			DoLandFX();
 			SetBehaviour();
@@ -497,47 +459,47 @@ namespace Enemies
 
 		public virtual void AdvanceJump()
 		{
-            if (m_mover.m_jumping)
+            if (walker.IsWalking)
             {
                 return;
             }
 
-			if (this.m_state != MobileEntity.EntityState.Dead)
+			if (this.eState != MobileEntity.EntityState.Dead)
 			{
 				Vector2 position = this.transform.position;
-				float targetWidth = this.m_physicsCharacter.baseCollider.bounds.width;
+				float targetWidth = this.moverBase.baseCollider.bounds.width;
 				// moveSpeed is the horizontal jump length here, and its sign sets the direction.
 				Vector2 vector = position + Vector2.right * this.moveSpeed;
 				Vector2 vector2;
 				if (LevelInfo.GetLevelInfo().pathData.IsOnPath(vector, out vector2) == true)
 				{
-                    m_mover.SetDestination(position, vector2, new System.Action(HandleJumpEnd));
+                    walker.SetDestination(position, vector2, new System.Action(HandleJumpEnd));
 				}
 				else 
                     if (vector.x < LevelInfo.GetLevelInfo().pathData.GetPathEnd(0))
 				{
                     this.moveSpeed *= -1.0f;
                     vector = position + Vector2.right * this.moveSpeed;
-                    m_mover.SetDestination(position, vector, new System.Action(HandleJumpEnd));
+                    walker.SetDestination(position, vector, new System.Action(HandleJumpEnd));
                 }
                 else if (vector.x > LevelInfo.GetLevelInfo().pathData.GetPathEnd(1))
 				{
                     this.moveSpeed *= -1.0f;
                     vector = position + Vector2.right * this.moveSpeed;
-					m_mover.SetDestination(position, vector, new System.Action(HandleJumpEnd));
+					walker.SetDestination(position, vector, new System.Action(HandleJumpEnd));
 				}
 				else
 				{
-					Vector2 vector3 = (Math.Sign(this.m_physicsCharacter.velocity.x) >= 0) ? LevelInfo.GetLevelInfo().pathData.GetLeftPoint(vector) : LevelInfo.GetLevelInfo().pathData.GetRightPoint(vector);
+					Vector2 vector3 = (Math.Sign(this.moverBase.velocity.x) >= 0) ? LevelInfo.GetLevelInfo().pathData.GetLeftPoint(vector) : LevelInfo.GetLevelInfo().pathData.GetRightPoint(vector);
 					// A gap narrower than the body width lands on the nearest path edge. A wider
 					// gap is a pit: the jump ends in FallInPit.
 					if (Mathf.Abs(vector3.x - vector.x) < targetWidth)
 					{
-						m_mover.SetDestination(position, vector3, new System.Action(HandleJumpEnd));
+						walker.SetDestination(position, vector3, new System.Action(HandleJumpEnd));
 					}
 					else
 					{
-						m_mover.SetDestination(position, vector, new System.Action(this.FallInPit));
+						walker.SetDestination(position, vector, new System.Action(this.FallInPit));
 						// A negative landTime is set on the pit jump only.
 						landTime = -0.1f;
 					}
@@ -594,15 +556,15 @@ namespace Enemies
 
 			// Enemies set to ignore airborne hits still take damage, but skip the hit reaction
 			// while airborne or entering.
-			if (m_ignoreAirborneHits == true && (m_physicsCharacter.onGround == false || this.enemyState is EnemyEnter))
+			if (m_ignoreAirborneHits == true && (moverBase.TouchingGround == false || this.enemyState is EnemyEnter))
 			{
-				this.m_animator.ResetTrigger("Hit");
+				this.animatorBase.ResetTrigger("Hit");
 			}
 			else
 			{
-				if (this.m_animator2 != null)
+				if (this.animatorBase != null)
 				{
-					this.m_animator2.SetTrigger("Hit");
+					this.animatorBase.SetTrigger("Hit");
 				}
 
 				// Hit does not replace an override that is already active, such as a swing.
@@ -615,14 +577,14 @@ namespace Enemies
 
 		public void FallInPit()
 		{
-			this.m_physicsCharacter.useVelocity = false;
-			this.m_physicsCharacter.rigidbody2d.gravityScale = 0.0f;
-			this.m_physicsCharacter.rigidbody2d.velocity = Vector2.zero;
+			this.moverBase.useVelocity = false;
+			this.moverBase.MoverTransform.gravityScale = 0.0f;
+			this.moverBase.MoverTransform.velocity = Vector2.zero;
 			// Turns the mover's speed per step into a force so the body keeps its momentum as it
 			// drops. Physics is disabled after the force is added.
-			Vector2 force = 100.0f * this.m_physicsCharacter.rigidbody2d.mass * (this.m_mover.velocity / Time.fixedDeltaTime);
-			this.m_physicsCharacter.rigidbody2d.AddForce(force);
-			this.m_physicsCharacter.enabled = false;
+			Vector2 force = 100.0f * this.moverBase.MoverTransform.mass * (this.walker.velocity / Time.fixedDeltaTime);
+			this.moverBase.MoverTransform.AddForce(force);
+			this.moverBase.enabled = false;
 			// A pit death drops no pickups. Die runs after one second.
 			this.m_dropType = DropTypes.Empty;
 			this.ChangeState(MobileEntity.EntityState.Dead);
@@ -637,7 +599,7 @@ namespace Enemies
 			// Destroy takes effect at the end of the frame, so the code below still runs.
 			UnityEngine.Object.Destroy(base.gameObject);
 			this.ChangeState(MobileEntity.EntityState.Dead);
-			Vector3 position = this.m_physicsCharacter.baseCollider.center - Vector2.up;
+			Vector3 position = this.moverBase.baseCollider.center - Vector2.up;
 			float num = 0.0f;
 			 if (LevelInfo.GetLevelInfo().pathData != null)
 			 {
@@ -672,21 +634,21 @@ namespace Enemies
 
 			// Outside the camera cull range plus kamikazeRange, the animator is paused and no
 			// state runs, unless m_ignoreCulling is set.
-			float cull_radius = kamikazeRange + GameCamera.GetSingletonInstance().cullRange;
-			if (Mathf.Abs(GameCamera.GetSingletonInstance().position.x - this.transform.position.x) > cull_radius && m_ignoreCulling == false)
+			float cull_radius = kamikazeRange + GameCamera.GetSingletonInstance().halfWidth;
+			if (Mathf.Abs(GameCamera.GetSingletonInstance().cameraCenterPoint.x - this.transform.position.x) > cull_radius && m_ignoreCulling == false)
 			{
-				if(this.m_animator != null && this.m_animator.animator.enabled == true)
+				if(this.animatorBase != null && this.animatorBase.animator.enabled == true)
 				{
-					this.m_animator.animator.enabled = false;
+					this.animatorBase.animator.enabled = false;
 				}
 
 				return;
 			}
 			else
 			{
-				if(this.m_animator != null && this.m_animator.animator.enabled == false)
+				if(this.animatorBase != null && this.animatorBase.animator.enabled == false)
 				{
-					this.m_animator.animator.enabled = true;
+					this.animatorBase.animator.enabled = true;
 				}
 
 				if (enemyState != null)
@@ -709,19 +671,19 @@ namespace Enemies
 
 		internal virtual void UpdateMovement()
 		{
-			if (!this.baseStats.attack.inAction)
+			if (!this.baseStats.attack.isAttacking)
 			{
 				if (this.m_motionType == MotionType.Patrol)
 				{
-					m_newPosition = this.mover.UpdateWalker();
-					this.m_physicsCharacter.SetPosition(m_newPosition);
+					m_newPosition = this.walker.UpdateWalker();
+					this.moverBase.SetPosition(m_newPosition);
 				}
 				else
 				{
 					if (this.m_motionType == MotionType.Jumper)
 					{
-						m_newPosition = this.mover.UpdateJump(true);
-					    this.m_physicsCharacter.SetPosition(m_newPosition);
+						m_newPosition = this.walker.UpdateJump(true);
+					    this.moverBase.SetPosition(m_newPosition);
                     }
 				}
 			}
@@ -731,22 +693,22 @@ namespace Enemies
 				// Hover bob follows m_floatCurve over accumulated time, added on top of the
 				// mover's path.
 				this.floatTime += Time.deltaTime;
-				m_newPosition = this.mover.UpdateFloat();
-				this.m_physicsCharacter.SetPosition(m_newPosition + (Vector2.up * m_floatCurve.Evaluate(this.floatTime)));
+				m_newPosition = this.walker.UpdateFloat();
+				this.moverBase.SetPosition(m_newPosition + (Vector2.up * m_floatCurve.Evaluate(this.floatTime)));
 			}
 			else
 			{
 				if (m_motionType == MotionType.Enter)
 				{
-					m_newPosition = this.mover.UpdateFloat();
-					this.m_physicsCharacter.SetPosition(m_newPosition);
+					m_newPosition = this.walker.UpdateFloat();
+					this.moverBase.SetPosition(m_newPosition);
 				}
 				else
 				{
 					if (m_motionType == MotionType.Kamikaze)
 					{
-						m_newPosition = this.mover.UpdateFloat();
-						this.m_physicsCharacter.SetPosition(m_newPosition);
+						m_newPosition = this.walker.UpdateFloat();
+						this.moverBase.SetPosition(m_newPosition);
 					}
 				}
 			}
@@ -755,31 +717,31 @@ namespace Enemies
 
 		internal virtual void UpdateAnim()
 		{
-			if (this.m_animator2 != null && this.m_animator2.enabled == true)
+			if (this.animatorBase != null && this.animatorBase.enabled == true)
             {
-                this.m_animator2.SetInt("Horizontal", Math.Sign(this.physicsCharacter.velocity.x));
-				if (this.m_physicsCharacter.onGround == true)
+                this.animatorBase.SetInt("Horizontal", Math.Sign(this.moverBase.velocity.x));
+				if (this.moverBase.TouchingGround == true)
 				{
-                	this.m_animator2.SetInt("Vertical", 0);
+                	this.animatorBase.SetInt("Vertical", 0);
 				}
 				else
 				{
-                	this.m_animator2.SetInt("Vertical", Math.Sign(this.physicsCharacter.velocity.y));
+                	this.animatorBase.SetInt("Vertical", Math.Sign(this.moverBase.velocity.y));
 				}
 			}
 
-			if (!this.baseStats.attack.inAction)
+			if (!this.baseStats.attack.isAttacking)
 			{
 				if (!m_trackingPlayer)
 				{
-					int num = Math.Sign(this.physicsCharacter.velocity.x);
-					m_actor.SetLookDirection(num);
+					int num = Math.Sign(this.moverBase.velocity.x);
+					lookerBase.SetLookDirection(num);
 				}
 				else
 				{
-					Vector3 pos = PlayerSpawner.GetClosestPlayer(this.transform.position).m_physicsCharacter.baseCollider.center;
+					Vector3 pos = PlayerSpawner.GetClosestPlayer(this.transform.position).MoverBase.baseCollider.center;
 					int lookDir = Math.Sign(pos.x - this.transform.position.x);
-					m_actor.SetLookDirection(lookDir);
+					lookerBase.SetLookDirection(lookDir);
 					// A tracking enemy turns its move direction to match its look direction; a
 					// lookDir of 0 keeps the direction it has.
 					if (lookDir != 0 && Mathf.Sign(this.moveSpeed) != lookDir)
@@ -792,14 +754,14 @@ namespace Enemies
 
 		private RaycastHit2D Raycast(Vector2 dest)
 		{
-			Vector2 origin = this.physicsCharacter.baseCollider.center;
+			Vector2 origin = this.moverBase.baseCollider.center;
 			if (dest.x > origin.x)
 			{
-				origin.x += this.physicsCharacter.baseCollider.bounds.width / 2.0f;
+				origin.x += this.moverBase.baseCollider.bounds.width / 2.0f;
 			}
 			else
 			{
-				origin.x -= this.physicsCharacter.baseCollider.bounds.width / 2.0f;
+				origin.x -= this.moverBase.baseCollider.bounds.width / 2.0f;
 			}
 			Vector2 vector = dest;
 			float distance = Vector2.Distance(origin, vector);
@@ -814,7 +776,7 @@ namespace Enemies
 			this.ExitState();
 			// Setting the index to -1 makes enemyState fall back to m_state.
 			this.stateIndex = -1;
-			this.m_state = state;
+			this.eState = state;
 			this.EnterState();
 		}
 
@@ -827,7 +789,7 @@ namespace Enemies
 
 		internal void UpdateAttack()
 		{
-			if (physicsCharacter.baseCollider.inViewRegion)
+			if (moverBase.baseCollider.isVisible)
 			{
 				for (int i = 0; i < attacks.Length; i++)
 				{

@@ -47,11 +47,11 @@ namespace Enemies
                 if (enemyUnit.attacks.Length > 0 && enemyUnit.attacks[0].attackStats.type == AttackType.Projectile)
                 {
                     EnemyRush rush = new EnemyRush(enemyUnit, moveState);
-                    enemyUnit.bps = rush;
+                    enemyUnit.stateOverride = rush;
                 }
                 else
                 {
-                    enemyUnit.bps = moveState;
+                    enemyUnit.stateOverride = moveState;
                 }
                     
                 if (direction == ActivationType.left) { enemyUnit.isFacingLeft = true; }
@@ -95,11 +95,11 @@ namespace Enemies
         {
             bool result = false;
 
-            float effectiveActivation = activationDistance + GameCamera.instance.cameraSize;
+            float effectiveActivation = activationDistance + GameCamera.instance.halfWidth;
 
             if (direction == ActivationType.left)
             {
-                Vector2 cameraPos = GameCamera.instance.cameraPos;
+                Vector2 cameraPos = GameCamera.instance.cameraCenterPoint;
                 // Left spawners trigger once the camera is more than the effective distance to the
                 // right of them, e.g. distance 2 and size 5 need camera x above spawner x + 7.
                 if (cameraPos.x - transform.position.x > effectiveActivation)
@@ -111,7 +111,7 @@ namespace Enemies
             {
                 // Right spawners trigger once the camera is within the effective distance to their
                 // left or anywhere past them.
-                if (GameCamera.instance.cameraPos.x - transform.position.x > -effectiveActivation)
+                if (GameCamera.instance.cameraCenterPoint.x - transform.position.x > -effectiveActivation)
                 {
                     result = true;
                 }

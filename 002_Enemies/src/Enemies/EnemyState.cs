@@ -30,8 +30,8 @@ namespace Enemies
         {
             base.Execute();
 
-            enemy.movement.useVelocity = true;
-            enemy.movement.SetVelocity(Vector2.zero);
+            enemy.MoverBase.useVelocity = true;
+            enemy.MoverBase.SetVelocity(Vector2.zero);
         }
     }
 
@@ -46,10 +46,10 @@ namespace Enemies
         /// </summary>
         internal override void Enter()
         {
-            if (enemy.motionType == Enemy.MotionType.Patrol) { enemy.AdvancePatrol(); }
-            else if (enemy.motionType == Enemy.MotionType.Jumper) { enemy.AdvanceJump(); }
-            else if (enemy.motionType == Enemy.MotionType.Hover) { enemy.AdvancePatrol();  }
-            else if (enemy.motionType == Enemy.MotionType.Kamikaze) { enemy.AdvanceKamikaze(); }
+            if (enemy.m_motionType == Enemy.MotionType.Patrol) { enemy.AdvancePatrol(); }
+            else if (enemy.m_motionType == Enemy.MotionType.Jumper) { enemy.AdvanceJump(); }
+            else if (enemy.m_motionType == Enemy.MotionType.Hover) { enemy.AdvancePatrol();  }
+            else if (enemy.m_motionType == Enemy.MotionType.Kamikaze) { enemy.AdvanceKamikaze(); }
         }
 
         internal override void Execute()
@@ -71,8 +71,8 @@ namespace Enemies
         {
             base.Execute();
 
-            enemy.movement.useVelocity = true;
-            enemy.movement.SetVelocity(Vector2.zero);
+            enemy.MoverBase.useVelocity = true;
+            enemy.MoverBase.SetVelocity(Vector2.zero);
 
 
             enemy.UpdateAttack();
@@ -134,7 +134,7 @@ namespace Enemies
             {
                 // Clearing the state ends the stun once the timer expires; whatever reads bps
                 // decides the next state.
-                enemy.bps = null;
+                enemy.stateOverride = null;
             }
         }    
     }
@@ -172,12 +172,12 @@ namespace Enemies
 
         internal override void Enter()
         {
-            storeMotionType = enemy.motionType;
-            enemy.motionType = Enemy.MotionType.Enter;
-            storeCurve = enemy.motionCurve;
+            storeMotionType = enemy.m_motionType;
+            enemy.m_motionType = Enemy.MotionType.Enter;
+            storeCurve = enemy.m_floatCurve;
             storeMovespeed = enemy.moveSpeed;
             // A flat zero curve removes curve-based motion during the entry.
-            enemy.motionCurve = AnimationCurve.Linear(0.0f, 0.0f, 0.0f, 0.0f);
+            enemy.m_floatCurve = AnimationCurve.Linear(0.0f, 0.0f, 0.0f, 0.0f);
             storeInvuln = enemy.invulnerable;
             // Invulnerability is forced off while entering and the stored value is put back on
             // Exit.
@@ -204,8 +204,8 @@ namespace Enemies
         {
             base.Exit();
 
-            enemy.motionType = storeMotionType;
-            enemy.motionCurve = storeCurve;
+            enemy.m_motionType = storeMotionType;
+            enemy.m_floatCurve = storeCurve;
             enemy.moveSpeed = storeMovespeed;
             enemy.invulnerable = storeInvuln;
         }

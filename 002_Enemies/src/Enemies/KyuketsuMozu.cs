@@ -30,10 +30,10 @@ namespace Enemies
         internal override void UpdateMovement()
         {
             // Plays the jump sound only when the kamikaze step index is 1 and ࠊ is zero.
-            if (ࡼ == MotionType.Kamikaze && ࢼ == 1 && ࠊ == 0)
-                SoundPlayer.PlaySound(oq.jumpSound);
-            if (ࡼ == MotionType.Kamikaze && ࢲ[ࢼ].minTime > 0f)
-                moveSpeed = Mathf.Lerp(baseSpeed, ࡻ, ࡽ.Evaluate(ࢢ.ࠈ));
+            if (m_motionType == MotionType.Kamikaze && stateIndex == 1 && m_state_timer == 0)
+                SoundPlayer.PlaySound(m_entitySounds.jumpSound);
+            if (m_motionType == MotionType.Kamikaze && stateTransitions[stateIndex].minTime > 0f)
+                moveSpeed = Mathf.Lerp(baseSpeed, ࡻ, m_floatCurve.Evaluate(walker.Progress));
             base.UpdateMovement();
         }
 
@@ -41,7 +41,7 @@ namespace Enemies
         {
             Vector3 playerPosition = (PlayerSpawner.GetClosestPlayer(transform.position)).transform.position;
             float playerX = playerPosition.x;
-            ahk.SetLookDirection(Math.Sign(playerX - transform.position.x));
+            lookerBase.SetLookDirection(Math.Sign(playerX - transform.position.x));
         }
     }
 }

@@ -17,7 +17,7 @@ namespace Enemies
         protected override void AutoJumpEnd()
         {
             base.AutoJumpEnd();
-            bqy.SetTrigger("Jump");
+            animatorBase.SetTrigger("Jump");
             if (sf)
                 moveSpeed *= -1f;
         }
@@ -28,7 +28,7 @@ namespace Enemies
             {
                 // Previews one hop in the editor: a parabola from the offset start to 0.8 times
                 // moveSpeed ahead.
-                var start = os + (Vector2)transform.position;
+                var start = m_motionOffset + (Vector2)transform.position;
                 var next = start + Vector2.right * moveSpeed * 0.8f;
                 var previous = start;
                 for (float i = 0.1f; i <= 1f; i += 0.075f)

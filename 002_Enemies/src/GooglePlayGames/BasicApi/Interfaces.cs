@@ -51,15 +51,6 @@ public interface IButton : IComparable<IElement>, IElement, IHitZone {
 
     float width { get; }
     float height { get; }
-
-    // Other names the menus use for the neighbour map and the id.
-    ButtonMap navData { get { return map; } }
-    ButtonMap navigation { get { return map; } }
-    ButtonMap buttonData { get { return map; } }
-    ButtonMap currentMap { get { return map; } }
-    ButtonMap buttonMap { get { return map; } }
-    ButtonMap bsn { get { return map; } }
-    string ࠊ { get { return ID; } }
 }
 
 public interface IButtonList : IComparable<IElement>, IButton, IElement, IHitZone {
@@ -145,8 +136,6 @@ public interface IElement: IComparable<IElement> {
 
 
     void UpdateElementID(string newID);
-
-    string elementName { get { return ID; } }
 }
 
 ///<summary>
