@@ -33,7 +33,7 @@ public class BossEnemy : MobileEntity
         //stats multiplier if hard enemies are active
         if(GameInfo.hardEnemies)
         {
-            // Doubles maxHealth and refills currentHealth to the new maximum, e.g. 50 becomes
+            // Doubles maxHealth and refills health to the new maximum, e.g. 50 becomes
             // 100/100.
             this.baseStats.health =  this.baseStats.maxHealth *= 2;;
         }

@@ -145,7 +145,7 @@ public class DarumaBossStateAttackCharge : BossState {
   void UpdateSlowDown() {
     Vector2 pos = (Vector2)_bossObject.transform.position;
 
-    // _tick is reset in StartSlowDown, so the lerp factor grows from 0. The step is taken from the
+    // _time is reset in StartSlowDown, so the lerp factor grows from 0. The step is taken from the
     // current position, which makes the stop ease out.
     pos.x = Mathf.Lerp(_bossObject.transform.position.x, _dest.x, _time * 0.5f);
 

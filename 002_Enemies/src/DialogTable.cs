@@ -3,23 +3,23 @@ using System.Collections.Generic;
 
 public class DialogTable : ScriptableObject
 {
-	public List<DialogTableNode> js = new List<DialogTableNode>();
+	public List<DialogTableNode> entries = new List<DialogTableNode>();
 	static Dictionary<string, DialogNode> dialogs = null;
 	static bool initialized = false;
 		
 	public void LoadTable()
 	{
 		dialogs = new Dictionary<string, DialogNode>();
-		for (int id = 0; id < js.Count; id++)
+		for (int id = 0; id < entries.Count; id++)
 		{
 			// Only the first entry for an ID is kept; later duplicates are skipped with a warning.
-			if(dialogs.ContainsKey(js[id].ID))
+			if(dialogs.ContainsKey(entries[id].ID))
 			{
-				Debug.LogWarning("Error: Duplicate dialog found: " + js[id].ID);
+				Debug.LogWarning("Error: Duplicate dialog found: " + entries[id].ID);
 			}
 			else
 			{
-				dialogs.Add(js[id].ID, js[id].node);
+				dialogs.Add(entries[id].ID, entries[id].node);
 			}
 		}
 	}

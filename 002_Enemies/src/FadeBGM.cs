@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Fades out current music over musicLoop seconds; nothing happens without music.
+/// Fades out current music over Duration seconds; nothing happens without music.
 /// </summary>
 public class FadeBGM : BaseEvent {
 	

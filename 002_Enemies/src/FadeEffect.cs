@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Fades the screen to the packed colour over musicLoop seconds, finishing afterwards.
+/// Fades the screen to the packed colour over Duration seconds, finishing afterwards.
 /// </summary>
 public class FadeEffect : BaseEvent {
 	
@@ -9,7 +9,7 @@ public class FadeEffect : BaseEvent {
 	{
 		byte r, g, b, a;
 		ColorUtil.UnpackInt (Priority, out r, out g, out b, out a);
-		// Only the colour channels are used; alpha is 0 when valueLoop is set, otherwise 255.
+		// Only the colour channels are used; alpha is 0 when IsConditional is set, otherwise 255.
 		ScreenFader.FadeScreen (new Color32 (r, g, b, (byte)(IsConditional ? 0 : 255)), Duration, Finished);
 	}
 }

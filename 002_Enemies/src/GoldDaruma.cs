@@ -6,13 +6,13 @@ using UnityEngine;
 /// </summary>
 public class GoldDaruma : Enemy
 {
-    public float ࣅ = 0.33f;
+    public float spawnChance = 0.33f;
 
     protected override void Awake()
     {
         float value = UnityEngine.Random.value;
-        // With ࣅ = 0.33, roughly two in three spawns are destroyed.
-        if (value > ࣅ)
+        // With spawnChance = 0.33, roughly two in three spawns are destroyed.
+        if (value > spawnChance)
             Destroy(gameObject);
         base.Awake();
     }

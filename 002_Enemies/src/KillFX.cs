@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Destroys the scene object whose name is ValueString; no match is ignored.
+/// Destroys the scene object whose name is ConditionalTarget; no match is ignored.
 /// </summary>
 public class KillFX : BaseEvent
 {

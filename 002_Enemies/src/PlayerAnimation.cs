@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Fires an animator trigger on player one only, named by audioName.
+/// Fires an animator trigger on player one only, named by Target.
 /// </summary>
 public class PlayerAnimation : BaseEvent {
 	

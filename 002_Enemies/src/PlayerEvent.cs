@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Sends message ValueInt to player one and finishes through a zero-length modal timer.
+/// Sends message Priority to player one and finishes through a zero-length modal timer.
 /// </summary>
 public class PlayerEvent : BaseEvent {
 	

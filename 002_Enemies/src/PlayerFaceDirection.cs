@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Faces both players in the direction given by ValueInt, then finishes.
+/// Faces both players in the direction given by Priority, then finishes.
 /// </summary>
 public class PlayerFaceDirection : BaseEvent {
 	

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Heals both players by musicLoop, then refreshes the shown stats.
+/// Heals both players by Duration, then refreshes the shown stats.
 /// </summary>
 public class PlayerSetHealth : BaseEvent {
 	

@@ -105,7 +105,7 @@ public class RAmazonaStateChargeShoot : BossState
     private void UpdateSlowDown()
     {
         var vec2 = (Vector2)_bossObject.transform.position;
-        // Using timeInState as the lerp factor makes the blend grow over time. By 1 second it
+        // Using _time as the lerp factor makes the blend grow over time. By 1 second it
         // snaps to the target.
         vec2.x = Mathf.Lerp(_bossObject.transform.position.x, enemy.furtherDestination.transform.position.x, _time);
         _mover.SetPosition(vec2);
@@ -198,7 +198,7 @@ public class RAmazonaStateChargeShoot : BossState
 
     private void UpdateJump()
     {
-        // jumpTime, not timeInState, drives the arc, so the arc resumes exactly where it stopped
+        // jumpTime, not _time, drives the arc, so the arc resumes exactly where it stopped
         // after the pause.
         if (paused) return;
         jumpTime += Time.deltaTime;

@@ -18,7 +18,7 @@ public class RAmazonaStateSliceCharge : BossState
     }
 
     Stage stage;
-    public float ࣈ = 10;
+    public float speed = 10;
 
     protected override void Awake()
     {
@@ -47,7 +47,7 @@ public class RAmazonaStateSliceCharge : BossState
 
     void OnEnable()
     {
-        // Resetting mn here matters because the slow-down lerp uses it as its blend factor.
+        // Resetting _time here matters because the slow-down lerp uses it as its blend factor.
         _time = 0;
         _animator.SetTrigger("OnSlice");
         stage = Stage.Slice;
@@ -80,10 +80,10 @@ public class RAmazonaStateSliceCharge : BossState
     void UpdateCharge()
     {
         Vector2 position = (Vector2)_bossObject.transform.position;
-        // Moves at a fixed ࣈ units per second toward the target; at ࣈ = 10 and 60 fps that is
+        // Moves at a fixed speed units per second toward the target; at speed = 10 and 60 fps that is
         // about 0.17 units a frame, under the 0.2 stop threshold, so the dash cannot overshoot at
         // that rate.
-        position.x = _bossObject.transform.position.x + Mathf.Sign(amazona.furtherDestination.transform.position.x - _bossObject.transform.position.x) * ࣈ * Time.deltaTime;
+        position.x = _bossObject.transform.position.x + Mathf.Sign(amazona.furtherDestination.transform.position.x - _bossObject.transform.position.x) * speed * Time.deltaTime;
         _mover.SetPosition(position);
         if (Mathf.Abs(amazona.furtherDestination.transform.position.x - _bossObject.transform.position.x) <= 0.2f)
             StartSlowDown();
@@ -106,7 +106,7 @@ public class RAmazonaStateSliceCharge : BossState
     void UpdateSlowDown()
     {
         Vector2 position = (Vector2)_bossObject.transform.position;
-        // Lerps from the current position each frame, so the approach eases out as mn grows.
+        // Lerps from the current position each frame, so the approach eases out as _time grows.
         position.x = Mathf.Lerp(_bossObject.transform.position.x, amazona.furtherDestination.transform.position.x, _time);
         _mover.SetPosition(position);
         if (Mathf.Abs(amazona.furtherDestination.transform.position.x - _bossObject.transform.position.x) <= 0.05f)

@@ -24,13 +24,13 @@ public class RAmazonaStateSliceJumpShoot : BossState
     }
 
     Stage stage;
-    public GameObject ࣇ;
-    public float ࡡ = 3;
-    public float rr = 5;
-    public float ࠐ = 10;
+    public GameObject shotPrefab;
+    public float jumpSpeed = 3;
+    public float gravity = 5;
+    public float shootSpeed = 10;
     bool hasShot;
     float stageTime;
-    public float ࠊ = 10;
+    public float airChargeSpeed = 10;
     bool shotPaused;
 
     protected override void Awake()
@@ -111,13 +111,13 @@ public class RAmazonaStateSliceJumpShoot : BossState
 
         stageTime += Time.deltaTime;
         var velocity = Vector2.zero;
-        // Linear deceleration: with ࡡ = 3 and rr = 5 the upward speed reaches zero after 0.6
+        // Linear deceleration: with jumpSpeed = 3 and gravity = 5 the upward speed reaches zero after 0.6
         // seconds and then turns into a fall.
-        velocity.y = ࡡ - stageTime * rr;
+        velocity.y = jumpSpeed - stageTime * gravity;
         _mover.useVelocity = true;
         _mover.SetVelocity(velocity);
         _animator.SetFloat("JumpVelocity", velocity.y);
-        // Fires once per jump, only when the enemy reports py.
+        // Fires once per jump, only when the enemy reports allowShot.
         if (!hasShot && (_theBossEntity as RAmazonaEnemy).allowShot)
         {
             hasShot = true;
@@ -140,25 +140,25 @@ public class RAmazonaStateSliceJumpShoot : BossState
         var aim = target.transform.position + new Vector3(0, 1.5f, 0);
         Vector3 dir = (aim - pos).normalized;
         dir = (_theBossEntity as RAmazonaEnemy).LimitShotAngle(dir);
-        GameObject bullet = Instantiate(ࣇ, pos, Quaternion.identity) as GameObject;
-        bullet.rigidbody2D.velocity = (Vector2)(dir * ࠐ);
+        GameObject bullet = Instantiate(shotPrefab, pos, Quaternion.identity) as GameObject;
+        bullet.rigidbody2D.velocity = (Vector2)(dir * shootSpeed);
 
         // Rotate counter-clockwise
-        bullet = Instantiate(ࣇ, pos, Quaternion.identity) as GameObject;
+        bullet = Instantiate(shotPrefab, pos, Quaternion.identity) as GameObject;
         float angle = Mathf.Atan2(dir.y, dir.x);
         // Converts radians to degrees before adding the spread, because AngleAxis takes degrees.
         angle = angle * 57.29578f + spreadAngle;
         Quaternion quaternion = Quaternion.AngleAxis(angle, Vector3.forward);
         Vector3 bulletDir = quaternion * Vector3.right;
-        bullet.rigidbody2D.velocity = (Vector2)(bulletDir * ࠐ);
+        bullet.rigidbody2D.velocity = (Vector2)(bulletDir * shootSpeed);
 
         // Rotate clockwise
-        bullet = Instantiate(ࣇ, pos, Quaternion.identity) as GameObject;
+        bullet = Instantiate(shotPrefab, pos, Quaternion.identity) as GameObject;
         angle = Mathf.Atan2(dir.y, dir.x);
         angle = angle * 57.29578f - spreadAngle;
         quaternion = Quaternion.AngleAxis(angle, Vector3.forward);
         bulletDir = quaternion * Vector3.right;
-        bullet.rigidbody2D.velocity = (Vector2)(bulletDir * ࠐ);
+        bullet.rigidbody2D.velocity = (Vector2)(bulletDir * shootSpeed);
 
         (_vfxHelper as AmazonaVfx).StartBulletFire(pos);
         AmazonaSounds.PlaySound(AmazonaSounds.Actions.Shoot);
@@ -215,9 +215,9 @@ public class RAmazonaStateSliceJumpShoot : BossState
     void UpdateAirCharge()
     {
         Vector2 position = (Vector2)_bossObject.transform.position;
-        // Same fixed-speed step as the ground dash but using ࠊ; the 0.2 stop threshold assumes the
+        // Same fixed-speed step as the ground dash but using airChargeSpeed; the 0.2 stop threshold assumes the
         // per-frame step stays smaller than it.
-        position.x = _bossObject.transform.position.x + Mathf.Sign(amazona.furtherDestination.transform.position.x - _bossObject.transform.position.x) * ࠊ * Time.deltaTime;
+        position.x = _bossObject.transform.position.x + Mathf.Sign(amazona.furtherDestination.transform.position.x - _bossObject.transform.position.x) * airChargeSpeed * Time.deltaTime;
         _mover.SetPosition(position);
         if (Mathf.Abs(amazona.furtherDestination.transform.position.x - _bossObject.transform.position.x) <= 0.2f)
             StartSlowDown();
@@ -269,8 +269,8 @@ public class RAmazonaStateSliceJumpShoot : BossState
     {
         stageTime += Time.deltaTime;
         var velocity = Vector2.zero;
-        // Falls from rest, accelerating at rr per second squared.
-        velocity.y = -(stageTime * rr);
+        // Falls from rest, accelerating at gravity per second squared.
+        velocity.y = -(stageTime * gravity);
         _mover.useVelocity = true;
         _mover.SetVelocity(velocity);
         _animator.SetFloat("JumpVelocity", velocity.y);

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Fires an animator trigger, named by audioName, on a named actor.
+/// Fires an animator trigger, named by Target, on a named actor.
 /// </summary>
 public class SetEntityAnim : BaseEvent {
 	

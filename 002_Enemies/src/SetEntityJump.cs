@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Makes a named actor jump to position; ValueInt is passed as the jump count.
+/// Makes a named actor jump to position; Priority is passed as the jump count.
 /// </summary>
 public class SetEntityJump : BaseEvent {
 	

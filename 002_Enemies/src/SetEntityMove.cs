@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Moves a named actor to position over musicLoop seconds via its CinematicMover.
+/// Moves a named actor to position over Duration seconds via its CinematicMover.
 /// </summary>
 public class SetEntityMove : BaseEvent {
 	

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Sets a named actor's rotation rate to musicLoop; the event never calls Finished.
+/// Sets a named actor's rotation rate to Duration; the event never calls Finished.
 /// </summary>
 public class SetEntityRotate : BaseEvent {
 	

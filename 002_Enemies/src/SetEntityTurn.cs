@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Turns a named actor by musicLoop and finishes at once.
+/// Turns a named actor by Duration and finishes at once.
 /// </summary>
 public class SetEntityTurn : BaseEvent {
 	

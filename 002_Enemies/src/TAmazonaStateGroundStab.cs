@@ -163,7 +163,7 @@ public class TAmazonaStateGroundStab : BossState {
         mStage  = Stage.Stab;
         _animator.SetTrigger("OnStab");
         // The stab lasts 3.25 s. At a 0.75 s interval this leaves room for at most five wave
-        // bursts, depending on when mIsStabbing is raised.
+        // bursts, depending on when playerHitReceived is raised.
         CreateTimer(3.25f, EndStab);
         StartCoroutine("StabWaves");
     }
@@ -183,7 +183,7 @@ public class TAmazonaStateGroundStab : BossState {
 
     IEnumerator StabWaves()
     {
-        // Waits each frame while paused or until the enemy raises mIsStabbing, then fires every
+        // Waits each frame while paused or until the enemy raises playerHitReceived, then fires every
         // 0.75 s until stopped. WaitForSeconds keeps counting during a pause.
         while (true)
         {

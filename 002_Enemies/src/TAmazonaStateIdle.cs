@@ -19,7 +19,7 @@ public class TAmazonaStateIdle : BossState {
         // ChangeState is expected to disable this state, so this block runs once per idle.
         if (_time >= mTimeBeforeNextAttack)
         {
-            // Index values with no case fall back to Attack0.
+            // Index values with no case fall back to TAmazonaStateSliceJump.
             string stateName    = TAmazonaStates.TAmazonaStateSliceJump;
 
             switch (mDecModifier)

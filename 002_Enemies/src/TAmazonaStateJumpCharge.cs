@@ -121,7 +121,7 @@ public class TAmazonaStateJumpCharge : BossState
     void    UpdateSlowDown()
     {
         Vector2 pos = transform.position;
-        // mTimer is used directly as the lerp factor. It grows from 0, so the approach speeds up
+        // _time is used directly as the lerp factor. It grows from 0, so the approach speeds up
         // and reaches the anchor by about 1 s.
         pos.x       = Mathf.Lerp(transform.position.x, mEnemy.target.transform.position.x, _time);
         _mover.SetPosition(pos);

@@ -2,8 +2,8 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// Laughs for laughTime. In phase 1 a player pose during the laugh switches to PunishPose; in phase
-/// 2 it switches to Phase2 when done.
+/// Laughs for laughTime. In phase 1 a player pose during the laugh switches to TAmazonaStateStunned; in phase
+/// 2 it switches to TAmazonaStateSubBoss when done.
 /// </summary>
 public class TAmazonaStateLaugh : BossState
 {
@@ -34,7 +34,7 @@ public class TAmazonaStateLaugh : BossState
     {
         base.OnDisable();
 
-        // The mEntity check covers teardown order. The phase test must match the one used at
+        // The _theBossEntity check covers teardown order. The phase test must match the one used at
         // registration, or the handler stays registered.
         if (_theBossEntity && !(_theBossEntity as TAmazonaEnemy).IsPhase2())
         {

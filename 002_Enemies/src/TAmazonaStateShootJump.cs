@@ -73,7 +73,7 @@ public class TAmazonaStateShootJump : BossState
 
     void    UpdateShoot()
     {
-        // The shot waits until mFacingLeft is set, which idle clears, so it fires once.
+        // The shot waits until allowShooting is set, which idle clears, so it fires once.
         if (!mShot && (_theBossEntity as TAmazonaEnemy).allowShooting)
         {
             mShot = true;

@@ -145,7 +145,7 @@ public class TAmazonaStateSliceJumpHell : BossState
         _mover.SetVelocity(velocity);
         _animator.SetFloat("JumpVelocity", velocity.y);
 
-        // The stream starts once per jump, the first frame the enemy reports isFurthestPlayer;
+        // The stream starts once per jump, the first frame the enemy reports allowShooting;
         // pauseShot blocks a second start.
         if (!pauseShot && (_theBossEntity as TAmazonaEnemy).allowShooting)
         {

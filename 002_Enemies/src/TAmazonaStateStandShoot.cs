@@ -58,7 +58,7 @@ public class TAmazonaStateStandShoot : BossState
 
     void UpdateStartShoot()
     {
-        // Waits, possibly indefinitely, until the enemy reports isFurthestPlayer before firing.
+        // Waits, possibly indefinitely, until the enemy reports allowShooting before firing.
         if ((_theBossEntity as TAmazonaEnemy).allowShooting)
         {
             StartShoot();

@@ -8,7 +8,7 @@ public class TAmazonaVfx : AmazonaVfx
 
     public override void StartDeath()
     {
-        // The default death effect is hitBloodFx; phase 2 uses its own effect.
+        // The default death effect is deathEffect; phase 2 uses its own effect.
         GameObject deathvfx = deathEffect;
 		if (gameObject.GetComponent<TAmazonaEnemy>().IsPhase2())
         {

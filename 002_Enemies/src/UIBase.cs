@@ -8,7 +8,7 @@ public class UIBase : MonoBehaviour
         private const float hudDistance = 5.0f;
         private const float zNearPlane = 0.2f;
         private const float hudFarPlane = 20.0f;
-        public static UIBase bct;
+        public static UIBase instance;
         public IWindow activeWindow;
         private bool isHit = false;
         public LayerMask hudLayers;
@@ -71,9 +71,9 @@ public class UIBase : MonoBehaviour
         #region untiy callbacks
         void Awake ( )
         {
-                // The last UIBase to wake becomes bct. The HUD camera is static, so only the first
+                // The last UIBase to wake becomes instance. The HUD camera is static, so only the first
                 // instance creates it.
-                bct = this;
+                instance = this;
                 if (singleton == null) {
                         GameObject HUD = new GameObject ("HUD Camera");
                         // The camera is placed far from the scene so HUD geometry does not overlap
@@ -362,7 +362,7 @@ public class UIBase : MonoBehaviour
         {
                 // These window methods do nothing, or return null or false, until some UIBase has
                 // woken.
-                if (bct == null)
+                if (instance == null)
                         return;
                 IWindow w;
                 if (windows.TryGetValue (id, out w)) {
@@ -377,7 +377,7 @@ public class UIBase : MonoBehaviour
         /// </summary>
         public void OpenDefaultWindows ( )
         {
-                if (bct == null)
+                if (instance == null)
                         return;
                 foreach (KeyValuePair<string, IWindow> w in windows) {
                         if (w.Value.isDefault)
@@ -391,7 +391,7 @@ public class UIBase : MonoBehaviour
         /// <param name="id">ID, the window.</param>
         public void HideWindow (string id)
         {
-                if (bct == null)
+                if (instance == null)
                         return;
 
                 // The id "*" closes every registered window.
@@ -414,7 +414,7 @@ public class UIBase : MonoBehaviour
         /// <param name="id">ID, the window.</param>
         public bool IsWindowOpen (string id)
         {
-                if (bct == null)
+                if (instance == null)
                         return false;
                 IWindow window;
                 if (windows.TryGetValue (id, out window)) {
@@ -430,7 +430,7 @@ public class UIBase : MonoBehaviour
         /// <param name="id">ID, the window.</param>
         public IWindow GetWindow (string id)
         {
-                if (bct == null)
+                if (instance == null)
                         return null;
                 IWindow w;
                 if (windows.TryGetValue (id, out w)) {
@@ -446,7 +446,7 @@ public class UIBase : MonoBehaviour
         public List<IWindow> GetOpenWindows ( )
         {
                 // Before any instance wakes, this returns null, not an empty list.
-                if (bct == null)
+                if (instance == null)
                         return null;
                 List<IWindow> windowList = new List<IWindow> ( );
                 foreach (KeyValuePair<string, IWindow> w in windows)

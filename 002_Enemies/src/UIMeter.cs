@@ -47,7 +47,7 @@ public class UIMeter : MonoBehaviour, IComparable<IElement>, IElement, IValue
 
     public string _elementID = string.Empty;
 
-    public string ࠊ
+    public string ID
     {
         get
         {
@@ -59,7 +59,7 @@ public class UIMeter : MonoBehaviour, IComparable<IElement>, IElement, IValue
         }
     }
 
-    public int ࢴ
+    public int depth
     {
         get
         {
@@ -331,11 +331,11 @@ public class UIMeter : MonoBehaviour, IComparable<IElement>, IElement, IValue
 
     public int CompareTo(IElement a)
     {
-        if (this.ࢴ > a.depth)
+        if (this.depth > a.depth)
         {
             return 1;
         }
-        if (this.ࢴ < a.depth)
+        if (this.depth < a.depth)
         {
             return -1;
         }
@@ -381,8 +381,6 @@ public class UIMeter : MonoBehaviour, IComparable<IElement>, IElement, IValue
         get { return base.gameObject; }
     }
 
-    string IElement.ID { get { return this.ࠊ; } set { this.ࠊ = value; } }
-    int IElement.depth { get { return this.ࢴ; } }
     public int type { get; set; }
     public bool isSelected { get; set; }
 }

@@ -25,7 +25,7 @@ public class UIScrollbar : MonoBehaviour, IComparable<IElement>, IElement, IValu
 
     public string _elementID = string.Empty;
 
-    public string ࠊ
+    public string ID
     {
         get
         {
@@ -37,7 +37,7 @@ public class UIScrollbar : MonoBehaviour, IComparable<IElement>, IElement, IValu
         }
     }
 
-    public int ࢴ
+    public int depth
     {
         get
         {
@@ -226,11 +226,11 @@ public class UIScrollbar : MonoBehaviour, IComparable<IElement>, IElement, IValu
 
     public int CompareTo(IElement other)
     {
-        if (this.ࢴ < other.depth)
+        if (this.depth < other.depth)
         {
             return -1;
         }
-        if (this.ࢴ > other.depth)
+        if (this.depth > other.depth)
         {
             return 1;
         }
@@ -247,8 +247,6 @@ public class UIScrollbar : MonoBehaviour, IComparable<IElement>, IElement, IValu
         get { return base.gameObject; }
     }
 
-    string IElement.ID { get { return this.ࠊ; } set { this.ࠊ = value; } }
-    int IElement.depth { get { return this.ࢴ; } }
     public int type { get; set; }
     public bool isSelected { get; set; }
 }

@@ -11,7 +11,7 @@ public class UISprite : MonoBehaviour, IComparable<IElement>, IElement, IValue
 
     public string _elementID = string.Empty;
 
-    public string ࠊ
+    public string ID
     {
         get
         {
@@ -23,7 +23,7 @@ public class UISprite : MonoBehaviour, IComparable<IElement>, IElement, IValue
         }
     }
 
-    public int ࢴ
+    public int depth
     {
         get
         {
@@ -87,11 +87,11 @@ public class UISprite : MonoBehaviour, IComparable<IElement>, IElement, IValue
 
     public int CompareTo(IElement other)
     {
-        if (this.ࢴ < other.depth)
+        if (this.depth < other.depth)
         {
             return -1;
         }
-        if (this.ࢴ > other.depth)
+        if (this.depth > other.depth)
         {
             return 1;
         }
@@ -103,8 +103,6 @@ public class UISprite : MonoBehaviour, IComparable<IElement>, IElement, IValue
         get { return base.gameObject; }
     }
 
-    string IElement.ID { get { return this.ࠊ; } set { this.ࠊ = value; } }
-    int IElement.depth { get { return this.ࢴ; } }
     public int type { get; set; }
     public bool isSelected { get; set; }
 }

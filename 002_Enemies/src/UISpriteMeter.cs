@@ -23,7 +23,7 @@ public class UISpriteMeter : MonoBehaviour, IComparable<IElement>, IElement, IVa
 
     public GameObject _foreGround;
 
-    public string ࠊ
+    public string ID
     {
         get
         {
@@ -35,7 +35,7 @@ public class UISpriteMeter : MonoBehaviour, IComparable<IElement>, IElement, IVa
         }
     }
 
-    public int ࢴ
+    public int depth
     {
         get
         {
@@ -161,11 +161,11 @@ public class UISpriteMeter : MonoBehaviour, IComparable<IElement>, IElement, IVa
 
     public int CompareTo(IElement other)
     {
-        if (this.ࢴ < other.depth)
+        if (this.depth < other.depth)
         {
             return -1;
         }
-        if (this.ࢴ > other.depth)
+        if (this.depth > other.depth)
         {
             return 1;
         }
@@ -177,8 +177,6 @@ public class UISpriteMeter : MonoBehaviour, IComparable<IElement>, IElement, IVa
         get { return base.gameObject; }
     }
 
-    string IElement.ID { get { return this.ࠊ; } set { this.ࠊ = value; } }
-    int IElement.depth { get { return this.ࢴ; } }
     public int type { get; set; }
     public bool isSelected { get; set; }
 }

@@ -549,7 +549,7 @@ public class UIWindow : MonoBehaviour, IWindow
 		}
 	}
 	
-	public void RemoveButtonListener(string key, System.Action ng, HitPhase phase = HitPhase.up)
+	public void RemoveButtonListener(string key, System.Action callback, HitPhase phase = HitPhase.up)
 	{
 		IHitZone button;
 		
@@ -557,7 +557,7 @@ public class UIWindow : MonoBehaviour, IWindow
 		
 		if (button != null) 
 		{
-			button.DeregisterForHitPhase(phase, ng);
+			button.DeregisterForHitPhase(phase, callback);
 		}
 	}
 	

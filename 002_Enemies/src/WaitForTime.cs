@@ -1,5 +1,5 @@
 /// <summary>
-/// Finishes after musicLoop seconds.
+/// Finishes after Duration seconds.
 /// </summary>
 public class WaitForTime : BaseEvent {
 	

@@ -7,7 +7,7 @@ using UnityEngine;
 /// </summary>
 public class WarudemonModoki : Enemy
 {
-    public bool ࢫ;
+    public bool skipPortal;
     bool isDying;
     SpriteShadow shadow;
 
@@ -32,7 +32,7 @@ public class WarudemonModoki : Enemy
         base.Start();
 
         // The swap puts the second state first for portal arrivals.
-        if (!ࢫ)
+        if (!skipPortal)
         {
             // Swap the first two enemy states
             if (stateTransitions.Length > 1)

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Sets the next level from audioName and valueLoop, then ends the current one.
+/// Sets the next level from Target and IsConditional, then ends the current one.
 /// </summary>
 public class WorldEndLevel : BaseEvent {
 	

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Plays a chain of dialog nodes starting from the node named by audioName.
+/// Plays a chain of dialog nodes starting from the node named by Target.
 /// </summary>
 public class WorldStartDialog : BaseEvent
 {

@@ -3,7 +3,7 @@ using UnityEngine;
 namespace Enemies
 {
 	/// <summary>
-	/// Spawns an enemy from every tagged spawner whose index equals ValueInt.
+	/// Spawns an enemy from every tagged spawner whose index equals Priority.
 	/// </summary>
 	public class ActivateSpawner : BaseEvent
 	{

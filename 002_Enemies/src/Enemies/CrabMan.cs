@@ -16,7 +16,7 @@ namespace Enemies
         public bool riposte;
         public float retaliateTime = 0.3f;
         BlockMode blockMode = BlockMode.Low;
-        bool ࢸ;
+        bool soundCooldown;
 
         enum BlockMode
         {
@@ -48,9 +48,9 @@ namespace Enemies
             }
 
             animatorBase.SetTrigger("Block");
-            // ࢸ suppresses repeat sounds for 0.5 seconds; a hit sound already queued also skips
+            // soundCooldown suppresses repeat sounds for 0.5 seconds; a hit sound already queued also skips
             // the block sound.
-            if (!ࢸ)
+            if (!soundCooldown)
             {
                 bool playSound = true;
                 for (int i = 0; i < m_voiceSet.hitSounds.Length; i++)
@@ -64,10 +64,10 @@ namespace Enemies
                 if (playSound)
                     m_voiceSet.PlayMisc();
             }
-            ࢸ = true;
+            soundCooldown = true;
             // Each block starts a new timer, so an earlier timer can clear the flag before the
             // latest 0.5 seconds have passed.
-            Timer.CreateTimer(0.5f, () => { ࢸ = false; });
+            Timer.CreateTimer(0.5f, () => { soundCooldown = false; });
 
             if (riposte)
                 StartCoroutine(Retaliate());
@@ -87,8 +87,8 @@ namespace Enemies
             base.TakeDamage(damage);
             // Each hit toggles between high and low, or picks either at random.
             SwitchBlocking();
-            ࢸ = true;
-            Timer.CreateTimer(0.5f, () => { ࢸ = false; });
+            soundCooldown = true;
+            Timer.CreateTimer(0.5f, () => { soundCooldown = false; });
         }
 
         void SwitchBlocking()

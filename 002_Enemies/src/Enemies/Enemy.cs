@@ -354,7 +354,7 @@ namespace Enemies
                 ChangeState(newState);
             }
             // EnterState also runs when the list is empty, re-entering the state chosen by
-            // m_state.
+            // eState.
             EnterState();
 		}
 
@@ -774,7 +774,7 @@ namespace Enemies
 		protected override void ChangeState(MobileEntity.EntityState state)
 		{
 			this.ExitState();
-			// Setting the index to -1 makes enemyState fall back to m_state.
+			// Setting the index to -1 makes enemyState fall back to eState.
 			this.stateIndex = -1;
 			this.eState = state;
 			this.EnterState();

@@ -132,7 +132,7 @@ namespace Enemies
             hitTimer -= Time.deltaTime;
             if (hitTimer <= 0.0f)
             {
-                // Clearing the state ends the stun once the timer expires; whatever reads bps
+                // Clearing the state ends the stun once the timer expires; whatever reads stateOverride
                 // decides the next state.
                 enemy.stateOverride = null;
             }

@@ -4,13 +4,13 @@ using UnityEngine;
 namespace Enemies
 {
     /// <summary>
-    /// Enemy that slows toward ࡻ along a curve during timed kamikaze steps and always faces the
+    /// Enemy that slows toward endSpeed along a curve during timed kamikaze steps and always faces the
     /// closest player.
     /// </summary>
     public class KyuketsuMozu : Enemy
     {
         float baseSpeed;
-        public float ࡻ = 2;
+        public float endSpeed = 2;
 
         protected override void Awake()
         {
@@ -29,11 +29,11 @@ namespace Enemies
 
         internal override void UpdateMovement()
         {
-            // Plays the jump sound only when the kamikaze step index is 1 and ࠊ is zero.
+            // Plays the jump sound only when the kamikaze step index is 1 and m_state_timer is zero.
             if (m_motionType == MotionType.Kamikaze && stateIndex == 1 && m_state_timer == 0)
                 SoundPlayer.PlaySound(m_entitySounds.jumpSound);
             if (m_motionType == MotionType.Kamikaze && stateTransitions[stateIndex].minTime > 0f)
-                moveSpeed = Mathf.Lerp(baseSpeed, ࡻ, m_floatCurve.Evaluate(walker.Progress));
+                moveSpeed = Mathf.Lerp(baseSpeed, endSpeed, m_floatCurve.Evaluate(walker.Progress));
             base.UpdateMovement();
         }
 

@@ -3,11 +3,11 @@ using UnityEngine;
 namespace Enemies
 {
     /// <summary>
-    /// Enemy that hops; with sf set it reverses direction after every landing.
+    /// Enemy that hops; with turnOnLanding set it reverses direction after every landing.
     /// </summary>
     public class Suika : Enemy
     {
-        public bool sf;
+        public bool turnOnLanding;
 
         protected override void SetupEnemy()
         {
@@ -18,13 +18,13 @@ namespace Enemies
         {
             base.AutoJumpEnd();
             animatorBase.SetTrigger("Jump");
-            if (sf)
+            if (turnOnLanding)
                 moveSpeed *= -1f;
         }
 
         protected override void OnDrawGizmosSelected()
         {
-            if (sf)
+            if (turnOnLanding)
             {
                 // Previews one hop in the editor: a parabola from the offset start to 0.8 times
                 // moveSpeed ahead.
