@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Game.Entities;
 
 /// <summary>
 /// Falling fireball that faces along its velocity and bursts on the ground.

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UT.API;
 
 /// <summary>
 /// Death sequence: a 3 second reaction, then a sink below the screen, then FinishDeath 2 seconds

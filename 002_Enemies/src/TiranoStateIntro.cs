@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UT.API;
 
 public class TiranoStateIntro : BossState
 {

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UT.API;
 
 /// <summary>
 /// Short phase-two transition: idle pose, roar after 1 second, damaged effects, back to idle 3
