@@ -63,7 +63,7 @@ public class BackgroundCamera : MonoBehaviour {
 			// Sets the viewport height so width/height comes to 2.3. On a 1920x1080 screen the
 			// viewport height is about 0.77, centred vertically.
 			float desiredWidth = (float) Screen.width / 2.3f;
-			float desiredAspect = (float) desiredWidth / (float) Screen.height;
+			float desiredAspect = desiredWidth / Screen.height;
 			camera.rect = new Rect(0, (1 - desiredAspect) / 2, 1, desiredAspect);
 		}
 

@@ -7,7 +7,7 @@ public static class EnemyExtensions
     /// </summary>
     public static void ChangeState(this MobileEntity me, string fsmTargetStateName)
     {
-        BossFSM bossfsm = me.GetComponentInChildren<BossFSM>() as BossFSM;
+        BossFSM bossfsm = me.GetComponentInChildren<BossFSM>();
         
         if (bossfsm != null)
             bossfsm.ChangeState(fsmTargetStateName);

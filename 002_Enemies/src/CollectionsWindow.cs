@@ -12,7 +12,7 @@ public class CollectionsWindow : SubMenuWindow
 
     protected override void OnAwake()
     {
-        ((IElement)GetButton("CollectionsNVidia")).gameObject.SetActive(false);
+        GetButton("CollectionsNVidia").gameObject.SetActive(false);
         base.OnAwake();
     }
 
@@ -54,12 +54,12 @@ public class CollectionsWindow : SubMenuWindow
     {
         // Totals come from list Capacity, not Count, so the denominator is the reserved size of
         // each collection, e.g. "3/20".
-        int num1 = gameCollection.ArtCollection.Capacity;
-        int num2 = gameCollection.MusicCollection.Capacity;
+        int artTotal = gameCollection.ArtCollection.Capacity;
+        int musicTotal = gameCollection.MusicCollection.Capacity;
         int numArtPics = GameCollection.GetNumCollections(GameCollection.CollectionType.Art);
         int numMP3 = GameCollection.GetNumCollections(GameCollection.CollectionType.Music);
-        string numArtStr = numArtPics + "/" + num1;
-        string numMP3Str = numMP3 + "/" + num2;
+        string numArtStr = numArtPics + "/" + artTotal;
+        string numMP3Str = numMP3 + "/" + musicTotal;
         artTextMesh.text = numArtStr;
         musicTextMesh.text = numMP3Str;
     }

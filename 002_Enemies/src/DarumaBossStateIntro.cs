@@ -40,7 +40,7 @@ public class DarumaBossStateIntro : BossState
     {
         m_stage = Stage.Delay;
 
-        GameCamera.GetSingletonInstance().ShakeScreen(1.0f, 7.0f, null);
+        GameCamera.instance.ShakeScreen(1.0f, 7.0f, null);
 
         // Level 25 gets the shake but no voice line.
         if (Application.loadedLevel != 25)
@@ -131,7 +131,7 @@ public class DarumaBossStateIntro : BossState
         m_stage = Stage.Land;
         _animator.SetTrigger("BigLandTrigger");
 
-        GameCamera.GetSingletonInstance().ShakeScreen(1.0f, 7.0f, null);
+        GameCamera.instance.ShakeScreen(1.0f, 7.0f, null);
 
         CreateTimer(2.0f, delegate
             {

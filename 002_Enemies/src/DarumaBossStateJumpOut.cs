@@ -76,7 +76,7 @@ public class DarumaBossStateJumpOut : BossState
         m_stage = Stage.Jump;
         _time = 0.0f;
         // A short, light shake for take-off, unlike the heavier landing shake in the intro.
-        GameCamera.GetSingletonInstance().ShakeScreen(0.2f, 3.0f, null);
+        GameCamera.instance.ShakeScreen(0.2f, 3.0f, null);
 
         CreateTimer(2.0f, delegate
             {

@@ -16,9 +16,9 @@ public class EnemyMover : MoverBase
 		// written to the position is one step of the velocity.
 		Vector2 nextPos = pos + velocity * Time.fixedDeltaTime;
 		Vector2 result;
-        if (LevelInfo.GetLevelInfo().pathData != null)
+        if (LevelInfo.instance.pathData != null)
         {
-			if (LevelInfo.GetLevelInfo().pathData.IsOnPath(nextPos + Vector2.right * Mathf.Sign(velocity.x) * baseCollider.bounds.width, out result))
+			if (LevelInfo.instance.pathData.IsOnPath(nextPos + Vector2.right * Mathf.Sign(velocity.x) * baseCollider.bounds.width, out result))
 			{
 				transform.position = nextPos;
 			}

@@ -44,7 +44,7 @@ public class ExtrasWindow : SubMenuWindow
 
     private void OpenStaffRoll()
     {
-        mainMenu.OpenWindow(((IElement)mainMenu.creditsWindow).ID);
+        mainMenu.OpenWindow(mainMenu.creditsWindow.ID);
         mainMenu.activeWindow = mainMenu.creditsWindow;
         CloseWindow();
     }

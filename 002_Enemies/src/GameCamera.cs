@@ -26,7 +26,6 @@ public class GameCamera : MonoBehaviour {
 	public Vector2 targetOffset = Vector3.right;
 	
 	public static GameCamera instance;
-	public static GameCamera GetSingletonInstance() { return instance; }
 	
 	private Transform myTransform;
 	

@@ -180,8 +180,6 @@ public class InputAssignWindow : SubMenuWindow
 
     private void StartGame(byte numPlayers)
     {
-        byte num1 = numPlayers;
-
         // Clearing the active window blocks menu input during the fade.
         mainMenu.activeWindow = null;
 
@@ -197,8 +195,7 @@ public class InputAssignWindow : SubMenuWindow
         ScreenFader.FadeScreen(c, 1f, delegate
         {
             UIController.current.SetState(GameState.Loader);
-            // Copied to a local so the fade callback uses the count captured at the call.
-            GameInfo.SetCurrentMode(num1);
+            GameInfo.SetCurrentMode(numPlayers);
             Timer.CreateTimer(1f, delegate
             {
                 Application.LoadLevel("IntroComic");

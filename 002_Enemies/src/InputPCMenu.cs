@@ -93,39 +93,39 @@ public class InputPCMenu : SubMenuWindow
 		// fills slot 0.
 		for (int i = 1; i <= joystickNames.Length; i++)
 		{
-			int num = i - 1;
-			this.playerOneSettings[num] = new PlayerInputSettings();
-			this.playerTwoSettings[num] = new PlayerInputSettings();
-			this.playerOneSettings[num].AssignInput(i, Players.One, false);
-			this.playerTwoSettings[num].AssignInput(i, Players.Two, false);
+			int slot = i - 1;
+			this.playerOneSettings[slot] = new PlayerInputSettings();
+			this.playerTwoSettings[slot] = new PlayerInputSettings();
+			this.playerOneSettings[slot].AssignInput(i, Players.One, false);
+			this.playerTwoSettings[slot].AssignInput(i, Players.Two, false);
 			string key = string.Empty;
-			if (this.playerOneSettings[num] != null)
+			if (this.playerOneSettings[slot] != null)
 			{
-				key = this.playerOneSettings[num].GenerateKey();
+				key = this.playerOneSettings[slot].GenerateKey();
 			}
 			// With no saved entry for this key, the device falls back to its default bindings.
 			if (SaveManager.HasData(key))
 			{
 				string data = SaveManager.Load(key) as string;
 				MonoBehaviour.print(data);
-				this.playerOneSettings[num].LoadExternal(data);
+				this.playerOneSettings[slot].LoadExternal(data);
 			}
 			else
 			{
-				this.playerOneSettings[num].ResetBindings();
+				this.playerOneSettings[slot].ResetBindings();
 			}
-			if (this.playerTwoSettings[num] != null)
+			if (this.playerTwoSettings[slot] != null)
 			{
-				key = this.playerTwoSettings[num].GenerateKey();
+				key = this.playerTwoSettings[slot].GenerateKey();
 			}
 			if (SaveManager.HasData(key))
 			{
 				string data2 = SaveManager.Load(key) as string;
-				this.playerTwoSettings[num].LoadExternal(data2);
+				this.playerTwoSettings[slot].LoadExternal(data2);
 			}
 			else
 			{
-				this.playerTwoSettings[num].ResetBindings();
+				this.playerTwoSettings[slot].ResetBindings();
 			}
 		}
 	}
@@ -155,10 +155,10 @@ public class InputPCMenu : SubMenuWindow
 			}
 			// Copied so each delegate keeps its own index; the loop variable is shared by all
 			// iterations.
-			int num = i;
+			int slot = i;
 			base.AddButtonListener(this.controllerButtons[i].ID, delegate
 			{
-				this.SelectInput(num);
+				this.SelectInput(slot);
 			}, HitPhase.up);
 		}
 		if (this.keyboardButton.gameObject.activeInHierarchy)
@@ -174,15 +174,15 @@ public class InputPCMenu : SubMenuWindow
 	private int GetNumJoysticks()
 	{
 		string[] joystickNames = UnityEngine.Input.GetJoystickNames();
-		int num = 0;
+		int count = 0;
 		for (int i = 0; i < joystickNames.Length; i++)
 		{
 			if (!string.IsNullOrEmpty(joystickNames[i]))
 			{
-				num++;
+				count++;
 			}
 		}
-		return num;
+		return count;
 	}
 
 	private int[] GetActiveJoysticks()
@@ -206,12 +206,12 @@ public class InputPCMenu : SubMenuWindow
 
 	private void ShowControllerButtons(int numActivePlayers)
 	{
-		int num = 0;
+		int index = 0;
 		foreach (IButton intButton in this.controllerButtons)
 		{
 			// Buttons 0 through numActivePlayers inclusive are shown. A value of 2 shows buttons
 			// 0, 1 and 2.
-			if (num > numActivePlayers)
+			if (index > numActivePlayers)
 			{
 				intButton.gameObject.SetActive(false);
 			}
@@ -219,7 +219,7 @@ public class InputPCMenu : SubMenuWindow
 			{
 				intButton.gameObject.SetActive(true);
 			}
-			num++;
+			index++;
 		}
 	}
 
@@ -232,11 +232,11 @@ public class InputPCMenu : SubMenuWindow
 		{
 			this.controllerButtons[i].gameObject.SetActive(false);
 		}
-		foreach (int num in activeControllers)
+		foreach (int slot in activeControllers)
 		{
-			if (num < this.controllerButtons.Length)
+			if (slot < this.controllerButtons.Length)
 			{
-				this.controllerButtons[num].gameObject.SetActive(true);
+				this.controllerButtons[slot].gameObject.SetActive(true);
 			}
 		}
 	}
@@ -366,25 +366,25 @@ public class InputPCMenu : SubMenuWindow
 		MonoBehaviour.print("Choosing an input setting");
 		// Remembered so Cancel and OnUpdate can return focus here.
 		this.previousButton = this.activeButton;
-		PlayerInputSettings[] array;
+		PlayerInputSettings[] settings;
 		// Any player value other than Two uses player one's settings.
 		if (this.currentPlayer != Players.One)
 		{
 			if (this.currentPlayer == Players.Two)
 			{
-				array = this.playerTwoSettings;
+				settings = this.playerTwoSettings;
 			}
 			else
 			{
-				array = this.playerOneSettings;
+				settings = this.playerOneSettings;
 			}
 		}
 		else
 		{
-			array = this.playerOneSettings;
+			settings = this.playerOneSettings;
 		}
 		MonoBehaviour.print(controllerNum);
-		this.activeSettings = array[controllerNum];
+		this.activeSettings = settings[controllerNum];
 		this.activeSlot = controllerNum;
 		this.ToggleInputButtons(true);
 		this.SetActiveButton(this.inputButtons[0]);

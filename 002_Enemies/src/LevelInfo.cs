@@ -48,7 +48,4 @@ public class LevelInfo : MonoBehaviour {
             hud.BeginLevel();
         }
     }
-
-    // Names the callers use for instance.
-    public static LevelInfo GetLevelInfo() { return instance; }
 }

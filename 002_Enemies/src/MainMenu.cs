@@ -208,7 +208,7 @@ public class MainMenu : GameUI
         // also reaches the animation.
         if (backgroundWindow.windowIsSetup)
         {
-            ((IElement)backgroundWindow).gameObject.GetComponent<Animator>().SetInteger("MenuState", menuState);
+            backgroundWindow.gameObject.GetComponent<Animator>().SetInteger("MenuState", menuState);
         }
 
         if (Input.GetKeyDown(KeyCode.Escape))
@@ -397,7 +397,7 @@ public class MainMenu : GameUI
     {
         // Depends on a child named MomoBig under the background window; FindChild returns null if
         // it is missing, and the next call then throws.
-        Animator animator = ((IElement)backgroundWindow).gameObject.transform.FindChild("MomoBig").GetComponent<Animator>();
+        Animator animator = backgroundWindow.gameObject.transform.FindChild("MomoBig").GetComponent<Animator>();
         if (animator.GetCurrentAnimatorStateInfo(0).IsName("done"))
             return true;
         return false;
@@ -405,7 +405,7 @@ public class MainMenu : GameUI
 
     bool SplashToMainFinished()
     {
-        Animator animator = ((IElement)backgroundWindow).gameObject.GetComponent<Animator>();
+        Animator animator = backgroundWindow.gameObject.GetComponent<Animator>();
         if (animator.GetCurrentAnimatorStateInfo(0).IsName("Splash_to_Main"))
             return true;
         return false;
@@ -413,7 +413,7 @@ public class MainMenu : GameUI
 
     bool BackgroundAnimFinished(string stateName)
     {
-        Animator animator = ((IElement)backgroundWindow).gameObject.GetComponent<Animator>();
+        Animator animator = backgroundWindow.gameObject.GetComponent<Animator>();
         if (animator.GetCurrentAnimatorStateInfo(0).IsName(stateName))
             return true;
         return false;
@@ -421,7 +421,7 @@ public class MainMenu : GameUI
 
     void Transition_SplashToMain()
     {
-        Animator momoAnimator = ((IElement)backgroundWindow).gameObject.transform.FindChild("MomoBig").GetComponent<Animator>();
+        Animator momoAnimator = backgroundWindow.gameObject.transform.FindChild("MomoBig").GetComponent<Animator>();
         momoAnimator.SetTrigger("Finished");
         SoundPlayer.PlaySound("Menu_PressStart");
         anyButton.renderer.enabled = false;
@@ -618,7 +618,7 @@ public class MainMenu : GameUI
 
     void RunQuit()
     {
-        ((IElement)mainWindow).gameObject.SetActive(false);
+        mainWindow.gameObject.SetActive(false);
         activeWindow = null;
         // Clearing GameUI.current leaves no UI handling input during the quit fade.
         GameUI.instance = null;

@@ -801,7 +801,7 @@ public static class MomoInput
 
 		// Players other than One and Two leave keyButtons empty, so those secondaries are set to
 		// null.
-		if ((int) player == (int) Players.One)
+		if (player == Players.One)
 		{
 			keyButtons = minControls_keyboard1;
 		}
@@ -869,7 +869,7 @@ public static class MomoInput
 		string[] buttons 			= (string[])minControls.Clone();
 		string[] keyButtons 		= new string[minControls_keyboard1.Length];
 		
-		if ((int) player == (int) Players.One)
+		if (player == Players.One)
 		{
 			keyButtons = minControls_keyboard1;
 		}
@@ -911,7 +911,7 @@ public static class MomoInput
 		string[] buttons 			= (string[])minControls.Clone();
 		string[] keyButtons 		= new string[minControls_keyboard1.Length];
 
-		if ((int) player == (int) Players.One)
+		if (player == Players.One)
 		{
 			keyButtons = minControls_keyboard1;
 		}

@@ -223,11 +223,11 @@ public class OptionsWindowBase : UIWindow
 	/// <param name="resolutionToArray">Array of resolutions to remove from.</param>
 	public Resolution[] RemoveUnsupportedResolutions( Resolution[] resolutionToArray )
 	{
-		List<Resolution> array = new List<Resolution>();
+		List<Resolution> resolutions = new List<Resolution>();
 		List<Resolution> removal = new List<Resolution>();
-		array.AddRange(resolutionToArray);
+		resolutions.AddRange(resolutionToArray);
 		
-		foreach(Resolution res in array)
+		foreach(Resolution res in resolutions)
 		{
 			float resWidth = res.width;
 			float resHeight = res.height;
@@ -239,10 +239,10 @@ public class OptionsWindowBase : UIWindow
 		
 		foreach(Resolution res in removal)
 		{
-			array.Remove(res);
+			resolutions.Remove(res);
 		}
 		
-		return array.ToArray();
+		return resolutions.ToArray();
 	}
 	
 	/// <summary>
@@ -294,7 +294,7 @@ public class OptionsWindowBase : UIWindow
 	/// </summary>
 	protected int GetIndexfromScrollerValue( float val )
 	{
-		int index = Mathf.FloorToInt( (float)val * (float)(supportedResolutions.Length-1) );
+		int index = Mathf.FloorToInt( val * (supportedResolutions.Length-1) );
 		index = Mathf.Clamp(index, 0, resolutionMax);
 		return index;
 	}

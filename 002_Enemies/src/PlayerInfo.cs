@@ -88,8 +88,8 @@ public class PlayerInfo : UIWindow
         // threshold of 3.
         float wonderInt = wonderPercentage * 8;
 
-        // Forms 1 and 3 get no ready flash or sound here; only other forms reach the checks below.
-        if ((byte)playerController.form != 3 && (byte)playerController.form != 1)    
+        // The wonder forms get no ready flash or sound here; only other forms reach the checks below.
+        if (playerController.form != PlayerForms.WONDER_MAMA && playerController.form != PlayerForms.WONDER_MOMO)    
         {
             // Fires only on the update that first reaches exactly 100, because wonderStorage still
             // holds the previous value.

@@ -27,7 +27,7 @@ public static class PopupUtilities
 			{
 				// Save IElement code
 				string activeWindowName;
-				activeWindowName = ((IElement)ui.activeWindow).ID;
+				activeWindowName = ui.activeWindow.ID;
 				
 				// The popup records its parent by name, so the hidden window can be restored when
 				// the popup closes.

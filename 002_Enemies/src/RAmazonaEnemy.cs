@@ -168,22 +168,22 @@ public class RAmazonaEnemy : BossEnemy
   /// </summary>
   public Vector3 LimitShotAngle(Vector3 pStartToEnd)
   {
-    Vector3 vector = ( !base.gameObject.GetComponent<LookerBase>().IsLookingLeft() ) ? new Vector3(1f, 0f, 0f) : new Vector3(-1f, 0f, 0f);
-    float num = Mathf.Atan2(vector.y, vector.x) * 57.29578f;
-    float num2 = Vector3.Angle(vector, pStartToEnd);
-    Vector3 result = pStartToEnd;
-    float num3 = 60f;
-    if ( num2 > num3 )
+    Vector3 finalDir = ( !base.gameObject.GetComponent<LookerBase>().IsLookingLeft() ) ? new Vector3(1f, 0f, 0f) : new Vector3(-1f, 0f, 0f);
+    float vForwardsAngle = Mathf.Atan2(finalDir.y, finalDir.x) * Mathf.Rad2Deg;
+    float totalAngle = Vector3.Angle(finalDir, pStartToEnd);
+    Vector3 limitedShot = pStartToEnd;
+    float maxAngle = 60f;
+    if ( totalAngle > maxAngle )
     {
       // The cone edge is reached by rotating away from the facing angle by 60 degrees, toward the
       // direction: anticlockwise when it lies anticlockwise of the facing, else clockwise.
-      float num4 = ( Vector3.Cross(vector, pStartToEnd).z >= 0f ) ? ( num + num3 ) : ( num - num3 );
-      num4 *= 0.017453292f;
-      result.x = Mathf.Cos(num4);
-      result.y = Mathf.Sin(num4);
-      result.Normalize();
+      float limit = ( Vector3.Cross(finalDir, pStartToEnd).z >= 0f ) ? ( vForwardsAngle + maxAngle ) : ( vForwardsAngle - maxAngle );
+      limit *= Mathf.Deg2Rad;
+      limitedShot.x = Mathf.Cos(limit);
+      limitedShot.y = Mathf.Sin(limit);
+      limitedShot.Normalize();
     }
-    return result;
+    return limitedShot;
   }
   
   /// <summary>

@@ -127,23 +127,23 @@ public class RAmazonaStateChargeShoot : BossState
         Vector3 position = (_theBossEntity as RAmazonaEnemy).swordAnchor.transform.position;
         GameObject player = PlayerSpawner.GetFurthestPlayer(_bossObject.transform.position).gameObject;
         // Aims 1.5 units above the player's position.
-        Vector3 vector = player.transform.position + new Vector3(0f, 1.5f, 0);
-        Vector3 vector2 = (vector - position).normalized;
-        vector2 = (_theBossEntity as RAmazonaEnemy).LimitShotAngle(vector2);
-        GameObject gameObject = UnityEngine.Object.Instantiate(shotPrefab, position, Quaternion.identity) as GameObject;
-        gameObject.rigidbody2D.velocity = vector2 * dashSpeed;
-        gameObject = (UnityEngine.Object.Instantiate(this.shotPrefab, position, Quaternion.identity) as GameObject);
-        float num = Mathf.Atan2(vector2.y, vector2.x);
-        num = num * 57.29578f + spread;
-        Quaternion rotation = Quaternion.AngleAxis(num, Vector3.forward);
+        Vector3 aim = player.transform.position + new Vector3(0f, 1.5f, 0);
+        Vector3 dir = (aim - position).normalized;
+        dir = (_theBossEntity as RAmazonaEnemy).LimitShotAngle(dir);
+        GameObject bullet = UnityEngine.Object.Instantiate(shotPrefab, position, Quaternion.identity) as GameObject;
+        bullet.rigidbody2D.velocity = dir * dashSpeed;
+        bullet = (UnityEngine.Object.Instantiate(this.shotPrefab, position, Quaternion.identity) as GameObject);
+        float angle = Mathf.Atan2(dir.y, dir.x);
+        angle = angle * Mathf.Rad2Deg + spread;
+        Quaternion rotation = Quaternion.AngleAxis(angle, Vector3.forward);
         Vector3 v = rotation * Vector3.right;
-        gameObject.rigidbody2D.velocity = v * dashSpeed;
-        gameObject = (UnityEngine.Object.Instantiate(shotPrefab, position, Quaternion.identity) as GameObject);
-        num = Mathf.Atan2(vector2.y, vector2.x);
-        num = num * 57.29578f - spread;
-        rotation = Quaternion.AngleAxis(num, Vector3.forward);
+        bullet.rigidbody2D.velocity = v * dashSpeed;
+        bullet = (UnityEngine.Object.Instantiate(shotPrefab, position, Quaternion.identity) as GameObject);
+        angle = Mathf.Atan2(dir.y, dir.x);
+        angle = angle * Mathf.Rad2Deg - spread;
+        rotation = Quaternion.AngleAxis(angle, Vector3.forward);
         v = rotation * Vector3.right;
-        gameObject.rigidbody2D.velocity = v * dashSpeed;
+        bullet.rigidbody2D.velocity = v * dashSpeed;
         (_vfxHelper as AmazonaVfx).StartBulletFire(position);
         AmazonaSounds.PlaySound(AmazonaSounds.Actions.Shoot);
         // The jump freezes for 0.2 s after shooting. UpdateJump skips while paused, and the body

@@ -147,7 +147,7 @@ public class RAmazonaStateSliceJumpShoot : BossState
         bullet = Instantiate(shotPrefab, pos, Quaternion.identity) as GameObject;
         float angle = Mathf.Atan2(dir.y, dir.x);
         // Converts radians to degrees before adding the spread, because AngleAxis takes degrees.
-        angle = angle * 57.29578f + spreadAngle;
+        angle = angle * Mathf.Rad2Deg + spreadAngle;
         Quaternion quaternion = Quaternion.AngleAxis(angle, Vector3.forward);
         Vector3 bulletDir = quaternion * Vector3.right;
         bullet.rigidbody2D.velocity = (Vector2)(bulletDir * shootSpeed);
@@ -155,7 +155,7 @@ public class RAmazonaStateSliceJumpShoot : BossState
         // Rotate clockwise
         bullet = Instantiate(shotPrefab, pos, Quaternion.identity) as GameObject;
         angle = Mathf.Atan2(dir.y, dir.x);
-        angle = angle * 57.29578f - spreadAngle;
+        angle = angle * Mathf.Rad2Deg - spreadAngle;
         quaternion = Quaternion.AngleAxis(angle, Vector3.forward);
         bulletDir = quaternion * Vector3.right;
         bullet.rigidbody2D.velocity = (Vector2)(bulletDir * shootSpeed);

@@ -59,13 +59,13 @@ public class TiranoCamera : MonoBehaviour
 		{
 			return;
 		}
-		bool flag = PlayerSpawner.PlayerInWonderForm(Players.Any);
+		bool inWonderForm = PlayerSpawner.PlayerInWonderForm(Players.Any);
 		// Only starts from exact 0 or 1, the values the fade snaps to on finishing.
-		if (flag && this.grayscale.Ratio == 1f)
+		if (inWonderForm && this.grayscale.Ratio == 1f)
 		{
 			this.StartFade(0f);
 		}
-		else if (!flag && this.grayscale.Ratio == 0f)
+		else if (!inWonderForm && this.grayscale.Ratio == 0f)
 		{
 			this.StartFade(1f);
 		}

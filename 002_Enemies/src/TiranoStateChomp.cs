@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UT.API;
 
 /// <summary>
 /// Bite attack: walks toward the closest player, then chomps once in range or after a time limit.
@@ -91,14 +90,14 @@ public class TiranoStateChomp : BossState
 	{
 		GameObject gameObject = PlayerSpawner.GetClosestPlayer(this._bossObject.transform.position).gameObject;
 		// Walks at 3 units per second toward the player's side, doubled to 6 at low health.
-		float num = 3f * Mathf.Sign(gameObject.transform.position.x - (this._theBossEntity as TiranoEnemy).bodyCenter.position.x);
+		float walkSpeed = 3f * Mathf.Sign(gameObject.transform.position.x - (this._theBossEntity as TiranoEnemy).bodyCenter.position.x);
 		if ((this._theBossEntity as TiranoEnemy).LowHealth())
 		{
-			num *= 2f;
+			walkSpeed *= 2f;
 		}
 		if (this._bossObject.rigidbody2D)
 		{
-			this._bossObject.rigidbody2D.velocity = new Vector2(num, 0f);
+			this._bossObject.rigidbody2D.velocity = new Vector2(walkSpeed, 0f);
 		}
 	}
 

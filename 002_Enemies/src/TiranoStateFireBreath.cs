@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UT.API;
 
 /// <summary>
 /// Fire breath: dips slightly, then sweeps toward the screen edge on the side of the furthest
@@ -150,12 +149,12 @@ public class TiranoStateFireBreath : BossState
 		this.stage = TiranoStateFireBreath.Stage.SweepScreen;
 		this.AcquireTargetPos();
 		this.sweepStartX = this._bossObject.transform.position.x;
-		float num = Mathf.Abs(this.sweepStartX - this.targetX);
+		float distance = Mathf.Abs(this.sweepStartX - this.targetX);
 		// Example: a 20 unit distance gives a move-home duration of 50.
-		this.moveHomeDuration = 50f * (num / 20f);
+		this.moveHomeDuration = 50f * (distance / 20f);
 		this.sweepTime = 0f;
 		// Sweep time is 0.25 seconds per unit. Example: 20 units take 5 seconds.
-		float delay = num * 0.25f;
+		float delay = distance * 0.25f;
 		this.horizontalStep.StartSmoothStep(this._bossObject.transform.position.x, this.targetX, delay);
 	}
 

@@ -73,8 +73,8 @@ public class UIIcon : UIGraphic, System.IComparable<IElement>, IElement, IValue
             if (this.keepAspectRatio)
             {
                 // For a 200x100 texture the ratio is 2, so a base of 50 becomes 25.
-                float num = (float)texture.width / (float)texture.height;
-                this.height = this.baseHeight / num;
+                float aspect = (float)texture.width / (float)texture.height;
+                this.height = this.baseHeight / aspect;
             }
             if (this.onTextureChanged != null)
             {

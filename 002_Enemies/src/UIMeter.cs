@@ -210,10 +210,10 @@ public class UIMeter : MonoBehaviour, IComparable<IElement>, IElement, IValue
         }
         else
         {
-            float num;
-            if (float.TryParse(a.ToString(), out num))
+            float parsed;
+            if (float.TryParse(a.ToString(), out parsed))
             {
-                this.targetValue = num;
+                this.targetValue = parsed;
             }
         }
         // Coroutines cannot start on an inactive object, so a value set while hidden is stored and
@@ -283,14 +283,14 @@ public class UIMeter : MonoBehaviour, IComparable<IElement>, IElement, IValue
             this.UpdateSlices(this._nineSlice);
             return;
         }
-        Vector3[] array = new Vector3[4];
-        float num = this.Width * 0.5f;
-        float num2 = this.Height * 0.5f;
-        array[0] = new Vector3(-num, num2, 0f);
-        array[1] = new Vector3(num, num2, 0f);
-        array[2] = new Vector3(num, -num2, 0f);
-        array[3] = new Vector3(-num, -num2, 0f);
-        this.mesh.vertices = array;
+        Vector3[] vertices = new Vector3[4];
+        float halfWidth = this.Width * 0.5f;
+        float halfHeight = this.Height * 0.5f;
+        vertices[0] = new Vector3(-halfWidth, halfHeight, 0f);
+        vertices[1] = new Vector3(halfWidth, halfHeight, 0f);
+        vertices[2] = new Vector3(halfWidth, -halfHeight, 0f);
+        vertices[3] = new Vector3(-halfWidth, -halfHeight, 0f);
+        this.mesh.vertices = vertices;
     }
 
     private void UpdateSlices(bool nineSlice)
@@ -363,13 +363,13 @@ public class UIMeter : MonoBehaviour, IComparable<IElement>, IElement, IValue
             base.renderer.material.SetTextureOffset("_Overlay", this.OverlayOffset);
             if (this._nineSlice)
             {
-                float num = Mathf.PingPong(this.initialInside.x + this.OverlayOffset.x, 0.5f);
-                float num2 = Mathf.PingPong(this.OverlayOffset.x - this.initialInside.z, 0.5f);
-                num2 = Mathf.Clamp(num, this.Inside.z, num2);
-                Vector4 vector = this._inside;
-                vector.x = num;
-                vector.z = num2;
-                this.Inside = vector;
+                float left = Mathf.PingPong(this.initialInside.x + this.OverlayOffset.x, 0.5f);
+                float right = Mathf.PingPong(this.OverlayOffset.x - this.initialInside.z, 0.5f);
+                right = Mathf.Clamp(left, this.Inside.z, right);
+                Vector4 inside = this._inside;
+                inside.x = left;
+                inside.z = right;
+                this.Inside = inside;
             }
             yield return null;
         }

@@ -64,13 +64,13 @@ public class UIMusicCollectionsPanel : UICollectionsPanel
             // Each frame the speed moves a fixed fraction toward maxSlideSpeed; with an ease of
             // 0.5 it reaches 0.25, then 0.375, and so on.
             this.slideSpeed = Mathf.Lerp(this.slideSpeed, this.maxSlideSpeed, this.openEase);
-            Vector3 vector = new Vector3(this.slideSpeed, 0f, 0f) * Time.deltaTime;
+            Vector3 step = new Vector3(this.slideSpeed, 0f, 0f) * Time.deltaTime;
             if (x < this.openDistance)
             {
                 // Sleeve and record move apart by equal amounts, so the gap grows twice as fast as
                 // the record moves.
-                this.sleeve.transform.localPosition = this.sleeve.transform.localPosition - vector;
-                this.record.transform.localPosition = this.record.transform.localPosition + vector;
+                this.sleeve.transform.localPosition = this.sleeve.transform.localPosition - step;
+                this.record.transform.localPosition = this.record.transform.localPosition + step;
             }
             else
             {
@@ -81,11 +81,11 @@ public class UIMusicCollectionsPanel : UICollectionsPanel
         {
             Vector3 localPosition = this.record.transform.localPosition;
             this.slideSpeed = Mathf.Lerp(this.slideSpeed, this.maxSlideSpeed, this.closeEase);
-            Vector3 vector2 = new Vector3(this.slideSpeed, 0f, 0f) * Time.deltaTime;
+            Vector3 step = new Vector3(this.slideSpeed, 0f, 0f) * Time.deltaTime;
             if (localPosition.x > 0f)
             {
-                this.sleeve.transform.localPosition = this.sleeve.transform.localPosition + vector2;
-                this.record.transform.localPosition = this.record.transform.localPosition - vector2;
+                this.sleeve.transform.localPosition = this.sleeve.transform.localPosition + step;
+                this.record.transform.localPosition = this.record.transform.localPosition - step;
             }
             else
             {

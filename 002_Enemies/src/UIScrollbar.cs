@@ -211,10 +211,10 @@ public class UIScrollbar : MonoBehaviour, IComparable<IElement>, IElement, IValu
         }
         else
         {
-            float num;
-            if (newValue is string && float.TryParse((string)newValue, out num))
+            float parsed;
+            if (newValue is string && float.TryParse((string)newValue, out parsed))
             {
-                this.scrollValue = num;
+                this.scrollValue = parsed;
             }
         }
         this.scrollValue = Mathf.Clamp01(this.scrollValue);

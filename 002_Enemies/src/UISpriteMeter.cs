@@ -77,40 +77,40 @@ public class UISpriteMeter : MonoBehaviour, IComparable<IElement>, IElement, IVa
         {
             return;
         }
-        float num = Convert.ToSingle(a);
-        num = Mathf.Clamp01(num);
+        float newValue = Convert.ToSingle(a);
+        newValue = Mathf.Clamp01(newValue);
         // With 4 sprites, 0.6 gives index 2.
-        int num2 = (int)(num * (float)this.sprites.Count);
-        if (num2 > 0 && num < this.currentValue)
+        int index = (int)(newValue * this.sprites.Count);
+        if (index > 0 && newValue < this.currentValue)
         {
-            this.currentSprite = this.sprites[num2 - 1];
+            this.currentSprite = this.sprites[index - 1];
         }
-        else if (num2 >= 0 && num > this.currentValue && num < 1f)
+        else if (index >= 0 && newValue > this.currentValue && newValue < 1f)
         {
-            this.currentSprite = this.sprites[num2];
+            this.currentSprite = this.sprites[index];
         }
         base.StopCoroutine("LerpValue");
         // Each new value animates from the last value set, not from the value currently shown.
-        base.StartCoroutine("LerpValue", num);
-        num = Mathf.Clamp01(num);
-        this.currentValue = num;
+        base.StartCoroutine("LerpValue", newValue);
+        newValue = Mathf.Clamp01(newValue);
+        this.currentValue = newValue;
     }
 
     private void UpdateValue(float amount)
     {
-        int num = (int)(amount * (float)this.sprites.Count);
-        for (int i = 0; i < num; i++)
+        int fullSprites = (int)(amount * this.sprites.Count);
+        for (int i = 0; i < fullSprites; i++)
         {
             this.sprites[i].IsVisible = true;
             this.sprites[i].SetValue(Color.white);
         }
-        if (num < this.sprites.Count)
+        if (fullSprites < this.sprites.Count)
         {
             // With 4 sprites and 0.6, two sprites show fully and the third has an alpha of 0.4.
-            float g = amount * (float)this.sprites.Count - (float)num;
-            this.sprites[num].enabled = true;
-            this.sprites[num].SetValue(new Color(1f, 1f, 1f, g));
-            for (int j = num + 1; j < this.sprites.Count; j++)
+            float g = amount * this.sprites.Count - fullSprites;
+            this.sprites[fullSprites].enabled = true;
+            this.sprites[fullSprites].SetValue(new Color(1f, 1f, 1f, g));
+            for (int j = fullSprites + 1; j < this.sprites.Count; j++)
             {
                 this.sprites[j].IsVisible = false;
             }
@@ -121,12 +121,12 @@ public class UISpriteMeter : MonoBehaviour, IComparable<IElement>, IElement, IVa
     {
         float startValue = this.currentValue;
         float endValue = target;
-        float num = 0f;
-        while (num < 1f)
+        float progress = 0f;
+        while (progress < 1f)
         {
             // At speed 2 a transition lasts half a second.
-            num += Time.deltaTime * this.speed;
-            this.UpdateValue(Mathf.Lerp(startValue, endValue, num));
+            progress += Time.deltaTime * this.speed;
+            this.UpdateValue(Mathf.Lerp(startValue, endValue, progress));
             yield return null;
         }
         yield break;

@@ -218,7 +218,7 @@ public class UITextField : MonoBehaviour, IValue
 		{
 			// this is pretty still pretty slow and clunky
 			float resultingCharSize;
-			input = fontMap.FitToRect(input, (float)width, (float)height, originalCharacterSize, out resultingCharSize, wrapLines);
+			input = fontMap.FitToRect(input, width, height, originalCharacterSize, out resultingCharSize, wrapLines);
 			_textMesh.characterSize = resultingCharSize;
 		}
 		else if (input.Length > maxCharactersPerLine && !input.Contains("\n")) {

@@ -54,9 +54,9 @@ public class VoiceSet {
 
 		if( numberOfVoices > 1 ) {
 			waiting = true;
-			int num = Random.Range( 0, numberOfVoices );
+			int index = Random.Range( 0, numberOfVoices );
 
-			float time = SoundPlayer.PlaySound( voices[num], false );
+			float time = SoundPlayer.PlaySound( voices[index], false );
 			// PlaySound returns -1 for a missing clip, so the timer then fires at once.
 			Timer.CreateTimer( time, ( ) => { waiting = false; } );
 		} else {

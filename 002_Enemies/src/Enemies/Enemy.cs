@@ -276,22 +276,22 @@ namespace Enemies
 						this.patrolPosition2 = this.transform.position + Vector3.right * (patrolDistance - x);
 
                         // Clamped so the collider stays inside the level bounds.
-                        patrolPosition1.x = Mathf.Max(patrolPosition1.x, LevelInfo.GetLevelInfo().levelBounds.Left + x);
-                        patrolPosition2.x = Mathf.Min(patrolPosition2.x, LevelInfo.GetLevelInfo().levelBounds.Right - x);
+                        patrolPosition1.x = Mathf.Max(patrolPosition1.x, LevelInfo.instance.levelBounds.Left + x);
+                        patrolPosition2.x = Mathf.Min(patrolPosition2.x, LevelInfo.instance.levelBounds.Right - x);
 
 						Vector2 bottom;
                     	// A point off the walkable path is moved to the nearest path edge, then
                     	// pushed inward by half a width.
-                    	if (LevelInfo.GetLevelInfo().pathData.IsOnPath(patrolPosition1, out bottom) == false)
+                    	if (LevelInfo.instance.pathData.IsOnPath(patrolPosition1, out bottom) == false)
                     	{
-                        	patrolPosition1 = LevelInfo.GetLevelInfo().pathData.GetRightPoint(patrolPosition1);
+                        	patrolPosition1 = LevelInfo.instance.pathData.GetRightPoint(patrolPosition1);
                         	patrolPosition1.x += x;
                     	}
                     
 						Vector2 top;
-                    	if (LevelInfo.GetLevelInfo().pathData.IsOnPath(patrolPosition2, out top) == false)
+                    	if (LevelInfo.instance.pathData.IsOnPath(patrolPosition2, out top) == false)
                     	{
-                        	patrolPosition2 = LevelInfo.GetLevelInfo().pathData.GetLeftPoint(patrolPosition2);
+                        	patrolPosition2 = LevelInfo.instance.pathData.GetLeftPoint(patrolPosition2);
                         	patrolPosition2.x -= x;
                     	}
 						break;
@@ -374,15 +374,15 @@ namespace Enemies
 			// 1, so the first leg heads to point 2.
 			if (m_patrolCount % 2 == 0)
 			{
-                if (patrolPosition1.x > LevelInfo.GetLevelInfo().levelBounds.Right - x)
+                if (patrolPosition1.x > LevelInfo.instance.levelBounds.Right - x)
 				{
-					position = new Vector3(LevelInfo.GetLevelInfo().levelBounds.Right - x, patrolPosition1.y, 0.0f);
+					position = new Vector3(LevelInfo.instance.levelBounds.Right - x, patrolPosition1.y, 0.0f);
 				}
 				else
 				{
-                    if (patrolPosition1.x < LevelInfo.GetLevelInfo().levelBounds.Left + x)
+                    if (patrolPosition1.x < LevelInfo.instance.levelBounds.Left + x)
 					{
-						position = new Vector3(LevelInfo.GetLevelInfo().levelBounds.Left + x, patrolPosition1.y, 0.0f);
+						position = new Vector3(LevelInfo.instance.levelBounds.Left + x, patrolPosition1.y, 0.0f);
 					}
 					else
 					{
@@ -392,15 +392,15 @@ namespace Enemies
 			}
 			else
 			{
-                if (patrolPosition2.x > LevelInfo.GetLevelInfo().levelBounds.Right - x)
+                if (patrolPosition2.x > LevelInfo.instance.levelBounds.Right - x)
 				{
-					position = new Vector3(LevelInfo.GetLevelInfo().levelBounds.Right - x, patrolPosition2.y, 0.0f);
+					position = new Vector3(LevelInfo.instance.levelBounds.Right - x, patrolPosition2.y, 0.0f);
 				}
 				else
 				{
-                    if (patrolPosition2.x < LevelInfo.GetLevelInfo().levelBounds.Left + x)
+                    if (patrolPosition2.x < LevelInfo.instance.levelBounds.Left + x)
 					{
-						position = new Vector3(LevelInfo.GetLevelInfo().levelBounds.Left + x, patrolPosition2.y, 0.0f);
+						position = new Vector3(LevelInfo.instance.levelBounds.Left + x, patrolPosition2.y, 0.0f);
 					}
 					else
 					{
@@ -441,13 +441,13 @@ namespace Enemies
 		{
 			// Only bodies heavier than 10 mass shake the camera. Example: mass 25 gives a shake
 			// strength of 2.5.
-			float num = this.moverBase.MoverTransform.mass / 10.0f;
-			if (num > 1.0f)
+			float shakeStrength = this.moverBase.MoverTransform.mass / 10.0f;
+			if (shakeStrength > 1.0f)
 			{
-				GameCamera.GetSingletonInstance().ShakeScreen(0.5f, num, null);
+				GameCamera.instance.ShakeScreen(0.5f, shakeStrength, null);
 			}
 
-			float pathHeight = LevelInfo.GetLevelInfo().pathData.GetPathHeight(this.transform.position);
+			float pathHeight = LevelInfo.instance.pathData.GetPathHeight(this.transform.position);
 			// Snaps the body 0.1 below the path height so the ground raycast detects ground on
 			// landing.
 			Vector2 pos = new Vector2(this.transform.position.x, pathHeight - 0.1f);
@@ -469,37 +469,37 @@ namespace Enemies
 				Vector2 position = this.transform.position;
 				float targetWidth = this.moverBase.baseCollider.bounds.width;
 				// moveSpeed is the horizontal jump length here, and its sign sets the direction.
-				Vector2 vector = position + Vector2.right * this.moveSpeed;
-				Vector2 vector2;
-				if (LevelInfo.GetLevelInfo().pathData.IsOnPath(vector, out vector2) == true)
+				Vector2 landing = position + Vector2.right * this.moveSpeed;
+				Vector2 pathPoint;
+				if (LevelInfo.instance.pathData.IsOnPath(landing, out pathPoint) == true)
 				{
-                    walker.SetDestination(position, vector2, new System.Action(HandleJumpEnd));
+                    walker.SetDestination(position, pathPoint, new System.Action(HandleJumpEnd));
 				}
 				else 
-                    if (vector.x < LevelInfo.GetLevelInfo().pathData.GetPathEnd(0))
+                    if (landing.x < LevelInfo.instance.pathData.GetPathEnd(0))
 				{
                     this.moveSpeed *= -1.0f;
-                    vector = position + Vector2.right * this.moveSpeed;
-                    walker.SetDestination(position, vector, new System.Action(HandleJumpEnd));
+                    landing = position + Vector2.right * this.moveSpeed;
+                    walker.SetDestination(position, landing, new System.Action(HandleJumpEnd));
                 }
-                else if (vector.x > LevelInfo.GetLevelInfo().pathData.GetPathEnd(1))
+                else if (landing.x > LevelInfo.instance.pathData.GetPathEnd(1))
 				{
                     this.moveSpeed *= -1.0f;
-                    vector = position + Vector2.right * this.moveSpeed;
-					walker.SetDestination(position, vector, new System.Action(HandleJumpEnd));
+                    landing = position + Vector2.right * this.moveSpeed;
+					walker.SetDestination(position, landing, new System.Action(HandleJumpEnd));
 				}
 				else
 				{
-					Vector2 vector3 = (Math.Sign(this.moverBase.velocity.x) >= 0) ? LevelInfo.GetLevelInfo().pathData.GetLeftPoint(vector) : LevelInfo.GetLevelInfo().pathData.GetRightPoint(vector);
+					Vector2 edgePoint = (Math.Sign(this.moverBase.velocity.x) >= 0) ? LevelInfo.instance.pathData.GetLeftPoint(landing) : LevelInfo.instance.pathData.GetRightPoint(landing);
 					// A gap narrower than the body width lands on the nearest path edge. A wider
 					// gap is a pit: the jump ends in FallInPit.
-					if (Mathf.Abs(vector3.x - vector.x) < targetWidth)
+					if (Mathf.Abs(edgePoint.x - landing.x) < targetWidth)
 					{
-						walker.SetDestination(position, vector3, new System.Action(HandleJumpEnd));
+						walker.SetDestination(position, edgePoint, new System.Action(HandleJumpEnd));
 					}
 					else
 					{
-						walker.SetDestination(position, vector, new System.Action(this.FallInPit));
+						walker.SetDestination(position, landing, new System.Action(this.FallInPit));
 						// A negative landTime is set on the pit jump only.
 						landTime = -0.1f;
 					}
@@ -600,15 +600,15 @@ namespace Enemies
 			UnityEngine.Object.Destroy(base.gameObject);
 			this.ChangeState(MobileEntity.EntityState.Dead);
 			Vector3 position = this.moverBase.baseCollider.center - Vector2.up;
-			float num = 0.0f;
-			 if (LevelInfo.GetLevelInfo().pathData != null)
+			float pathHeight = 0.0f;
+			 if (LevelInfo.instance.pathData != null)
 			 {
-				 num = LevelInfo.GetLevelInfo().pathData.GetPathHeight(position);
+				 pathHeight = LevelInfo.instance.pathData.GetPathHeight(position);
 			 }
 
 			 // Pickups spawn at least 0.5 above the path, starting one unit below the collider
 			 // center.
-			 position.y = Mathf.Max(position.y, num + 0.5f);
+			 position.y = Mathf.Max(position.y, pathHeight + 0.5f);
 			 PickupSpawner.SpawnPickups(position, m_dropType);
 		}
 
@@ -634,8 +634,8 @@ namespace Enemies
 
 			// Outside the camera cull range plus kamikazeRange, the animator is paused and no
 			// state runs, unless m_ignoreCulling is set.
-			float cull_radius = kamikazeRange + GameCamera.GetSingletonInstance().halfWidth;
-			if (Mathf.Abs(GameCamera.GetSingletonInstance().cameraCenterPoint.x - this.transform.position.x) > cull_radius && m_ignoreCulling == false)
+			float cull_radius = kamikazeRange + GameCamera.instance.halfWidth;
+			if (Mathf.Abs(GameCamera.instance.cameraCenterPoint.x - this.transform.position.x) > cull_radius && m_ignoreCulling == false)
 			{
 				if(this.animatorBase != null && this.animatorBase.animator.enabled == true)
 				{
@@ -734,8 +734,8 @@ namespace Enemies
 			{
 				if (!m_trackingPlayer)
 				{
-					int num = Math.Sign(this.moverBase.velocity.x);
-					lookerBase.SetLookDirection(num);
+					int moveDir = Math.Sign(this.moverBase.velocity.x);
+					lookerBase.SetLookDirection(moveDir);
 				}
 				else
 				{
@@ -763,12 +763,11 @@ namespace Enemies
 			{
 				origin.x -= this.moverBase.baseCollider.bounds.width / 2.0f;
 			}
-			Vector2 vector = dest;
-			float distance = Vector2.Distance(origin, vector);
+			float distance = Vector2.Distance(origin, dest);
 			// Checks only the Ground layer between the side of the collider nearest the target and
 			// the target.
 			int layer = 1 << LayerMask.NameToLayer("Ground");
-			return Physics2D.Raycast(origin, vector - origin, distance, layer);
+			return Physics2D.Raycast(origin, dest - origin, distance, layer);
 		}
 
 		protected override void ChangeState(MobileEntity.EntityState state)
