@@ -500,7 +500,6 @@ public class SubCollectionsWindow : UIWindow
 		desiredMasterPagePosition = new Vector3(deltaPage*-m_currentPageIdx, 0f, 0f);
 	}
 
-	// Names the collection windows use for the members above.
 	public static bool musicOpen;
 	public bool optionWindow;
 	protected bool checkAvailability = true;

@@ -8,7 +8,7 @@ public class TokenCounter : UIWindow
     public static TokenCounter instance;
 
     protected int oldTokens = 0;
-    public Transform[] tokenObjs = new Transform[8];
+    public Transform[] tokenObjs = new Transform[MAX_TOKENS];
 
     private TextMesh textCount, creditsCount;
     protected int tokens

@@ -622,7 +622,7 @@ namespace Game.Tests
 			PlayerController player = Level();
 			TAmazonaEnemy amazona = TAmazona();
 			Loop.Run(60 * 2 + 20, 1f / 60f);
-			// no file picks the stand shoot (TAmazonaStates names no attack for it): entered by its name
+			// no file picks the stand shoot (the idle's attack cycle has no slot for it): entered by its name
 			foreach (string attack in new[] { TAmazonaStates.TAmazonaStateStandShoot, TAmazonaStates.TAmazonaStateShootJump, TAmazonaStates.TAmazonaStateJumpCharge, TAmazonaStates.TAmazonaStateSliceJump })
 			{
 				amazona.ChangeState(attack);

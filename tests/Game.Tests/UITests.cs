@@ -224,7 +224,7 @@ namespace Game.Tests
 		[Fact]
 		public void ASlicedPlaneKeepsItsStripsWhenStretched()
 		{
-			// As the dialog bubble sets it: size and strips written, then the texture cut through uvs.
+			// As the dialog bubble sets it: size and strips written, then the texture cut through border.
 			UIGraphic graphic = new GameObject("Bubble").AddComponent<UIGraphic>();
 			graphic._anchorPoint = TextAnchor.MiddleCenter;
 			graphic._width = 8f;

@@ -15,9 +15,9 @@ namespace Enemies
         {
             homingTimer += Time.deltaTime;
             // Subtracting keeps leftover time so the interval stays even at uneven frame rates.
-            if (homingTimer >= 0.5)
+            if (homingTimer >= HomingInterval)
             {
-                homingTimer -= 0.5f;
+                homingTimer -= HomingInterval;
                 animatorBase.SetBool("Homing", true);
                 int horizontal = 0;
                 Vector2 target = PlayerSpawner.GetClosestPlayer(transform.position).MoverBase.baseCollider.center;
