@@ -13,7 +13,7 @@ public static class GameInfo {
     private const string LOADER_SCENE = "Loader";
     private const string DEFAULT_NEXT_LEVEL = "1-1";
 
-    public static bool updatedScreen = false;
+    public static bool levelSelectUnlocked = false;
     private static string _goToLevel;
     private static byte _type;
     public static byte type {
@@ -88,7 +88,7 @@ public static class GameInfo {
 
     public static void Load() {
         if (SaveManager.HasData("LevelSelectUnlocked")) {
-            updatedScreen = (bool)SaveManager.Load("LevelSelectUnlocked");
+            levelSelectUnlocked = (bool)SaveManager.Load("LevelSelectUnlocked");
         }
         if (SaveManager.HasData("Tokens")) {
             tokenCount = (int)SaveManager.Load("Tokens");
@@ -120,7 +120,7 @@ public static class GameInfo {
     public static void Save() {
         SaveManager.Save("Tokens", tokenCount);
         SaveManager.Save("Credits", creditCount);
-        SaveManager.Save("LevelSelectUnlocked", updatedScreen);
+        SaveManager.Save("LevelSelectUnlocked", levelSelectUnlocked);
         SaveManager.WriteToDisk();
     }
 
@@ -129,8 +129,8 @@ public static class GameInfo {
     }
 
     public static void UnlockLevelSelect() {
-        updatedScreen = true;
-        SaveManager.Save("LevelSelectUnlocked", updatedScreen);
+        levelSelectUnlocked = true;
+        SaveManager.Save("LevelSelectUnlocked", levelSelectUnlocked);
         SaveManager.WriteToDisk();
     }
 

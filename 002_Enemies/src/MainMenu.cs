@@ -284,11 +284,11 @@ public class MainMenu : GameUI
         //do button setup
         mainWindow.AddButtonListener("OnePlayerButton", delegate
         {
-            StartGame(1, GameInfo.updatedScreen);
+            StartGame(1, GameInfo.levelSelectUnlocked);
         }, HitPhase.up);
         mainWindow.AddButtonListener("TwoPlayerButton", delegate
         {
-            StartGame(2, GameInfo.updatedScreen);
+            StartGame(2, GameInfo.levelSelectUnlocked);
         }, HitPhase.up);
         mainWindow.AddButtonListener("CollectionsButton", OpenCollectionsMenu, HitPhase.up);
         mainWindow.AddButtonListener("OptionsButton", OpenOptionsMenu, HitPhase.up);
@@ -568,7 +568,7 @@ public class MainMenu : GameUI
         // Defaults are restored after the cInput bindings are cleared so controls remain usable.
         MomoInput.InitDefaults();
 
-        GameInfo.updatedScreen = false;
+        GameInfo.levelSelectUnlocked = false;
         // After a wipe the player starts with 4 tokens and 0 credits.
         GameInfo.SetTokensAndCredits(4, 0);
         GameInfo.Save();

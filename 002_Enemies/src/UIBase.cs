@@ -25,7 +25,7 @@ public class UIBase : MonoBehaviour
         private string currentWindow;
 
         #region setable/gettable variables
-        public static Camera singleton {
+        public static Camera hudCamera {
                 get {
                         return hud;
                 }
@@ -74,7 +74,7 @@ public class UIBase : MonoBehaviour
                 // The last UIBase to wake becomes instance. The HUD camera is static, so only the first
                 // instance creates it.
                 instance = this;
-                if (singleton == null) {
+                if (hudCamera == null) {
                         GameObject HUD = new GameObject ("HUD Camera");
                         // The camera is placed far from the scene so HUD geometry does not overlap
                         // world objects.

@@ -16,7 +16,7 @@ namespace Game.Tests
 			Debug.Errors.Clear();
 			Application.persistentDataPath = dataDir;
 			MomoInput._suspended = false;	// game statics that an earlier test may have left set
-			GameInfo.updatedScreen = false;
+			GameInfo.levelSelectUnlocked = false;
 			GameInfo.hardEnemies = false;
 			PauseManager.ClearHandlers();	// handlers of the objects Loop.Reset dropped (a HUD's would reset the menu flag)
 			PauseManager.UnpauseAll();

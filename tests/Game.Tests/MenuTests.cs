@@ -182,13 +182,13 @@ namespace Game.Tests
 			SaveManager.Save("Tokens", 9);
 			SaveManager.WriteToDisk();
 			MainMenu menu = BootToMainMenu();
-			Assert.True(GameInfo.updatedScreen);
+			Assert.True(GameInfo.levelSelectUnlocked);
 			for (int i = 0; i < 3; i++) Press(KeyCode.DownArrow);
 			Assert.Equal("MenuWindow/CreditsButton", Selected(menu));
 			Press(KeyCode.Return);
 			Assert.Equal("YesNoPrompt/ConfirmButton", Selected(menu));
 			Press(KeyCode.Return);
-			Assert.False(GameInfo.updatedScreen);
+			Assert.False(GameInfo.levelSelectUnlocked);
 			Assert.Equal(4, GameInfo.tokenCount);
 			Assert.Equal("X", cInput.GetText("Jump1", 2));
 			// The explosion and fades take five seconds, then the game starts over.

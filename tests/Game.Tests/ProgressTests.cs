@@ -40,7 +40,7 @@ namespace Game.Tests
 			Restart();
 			Assert.Equal(2, GameInfo.tokenCount);
 			Assert.Equal(1, GameInfo.creditCount);
-			Assert.True(GameInfo.updatedScreen);
+			Assert.True(GameInfo.levelSelectUnlocked);
 			GameInfo.LoadAudioSettings();
 			Assert.Equal(0.25f, MusicPlayer.volume);
 			Assert.Equal(0.5f, SoundPlayer.volume);
@@ -67,7 +67,7 @@ namespace Game.Tests
 			Restart();
 			Assert.Equal(4, GameInfo.tokenCount);
 			Assert.Equal(0, GameInfo.creditCount);
-			Assert.False(GameInfo.updatedScreen);
+			Assert.False(GameInfo.levelSelectUnlocked);
 			Assert.Equal(0, GameCollection.GetNumCollections(GameCollection.CollectionType.Art));
 		}
 	}
