@@ -80,7 +80,7 @@ public class RAmazonaStateSliceCharge : BossState
     void UpdateCharge()
     {
         Vector2 position = (Vector2)_bossObject.transform.position;
-        // Moves at a fixed speed units per second toward the target; at speed = 10 and 60 fps that is
+        // Moves speed units per second toward the target; at speed = 10 and 60 fps that is
         // about 0.17 units a frame, under the 0.2 stop threshold, so the dash cannot overshoot at
         // that rate.
         position.x = _bossObject.transform.position.x + Mathf.Sign(amazona.furtherDestination.transform.position.x - _bossObject.transform.position.x) * speed * Time.deltaTime;
